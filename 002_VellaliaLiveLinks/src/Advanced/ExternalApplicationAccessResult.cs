@@ -1,0 +1,11 @@
+namespace Vellalia.LiveLinks.Advanced
+{
+  /// <summary>
+  /// Result passed to the feedback after trying an outside application.
+  /// </summary>
+  public enum ExternalApplicationAccessResult
+  {
+    Succeeded,
+    Failed
+  }
+}

@@ -1,0 +1,12 @@
+namespace Vellalia.LiveLinks
+{
+  /// <summary>
+  /// When watching for outside changes begins for a link, if ever.
+  /// </summary>
+  public enum TrackExternalChangeStrategy
+  {
+    AfterCreation,
+    AfterFirstUpdate,
+    Never
+  }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.ComponentModel;
+
+using Ixvivex.Core.Runtime.Globalization;
+
+namespace Ixvivex.Core.Runtime
+{
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple=false, Inherited=false)]
+    public class ExecutableDescriptionAttribute : LocalizableAttribute
+    {
+        public ExecutableDescriptionAttribute(Type resourceType, [Localizable(false)] string resourcePropertyName) : base( resourceType, resourcePropertyName )
+        {}
+
+        /// <summary>
+        /// Looked up from the resource type and property name on every read; nothing is cached.
+        /// </summary>
+        public string Description
+        {
+            get
+            {
+                return GetResourcePropertyValue<string>();
+            }
+        }
+    }
+}

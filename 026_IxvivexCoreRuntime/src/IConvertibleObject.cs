@@ -1,0 +1,7 @@
+namespace Ixvivex.Core.Runtime
+{
+    public interface IConvertibleObject
+    {
+        object ConvertedObject { get; }
+    }
+}

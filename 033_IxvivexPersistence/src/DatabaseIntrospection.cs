@@ -1,0 +1,7 @@
+using NHibernate;
+using NHibernate.Metadata;
+using Ixvivex.Core.Utilities;
+using Ixvivex.Core.Contracts;
+
+namespace Ixvivex.Persistence {
+}

@@ -1,0 +1,17 @@
+namespace Vellalia.eSankey.Calculation.UI.Dialogs
+{
+  public enum SupportActivityTypes
+  {
+    /// <summary>
+    /// Kinds of automatic value a property may be filled with. Nothing means none.
+    /// </summary>
+    NewGuid,
+    ParentGuid,
+    NewDefaultText,
+    UniqueVarName,
+    UniqueName,
+    CheckDelete,
+    DateTime,
+    Nothing
+  }
+}

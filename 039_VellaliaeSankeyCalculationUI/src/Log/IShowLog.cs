@@ -1,0 +1,10 @@
+namespace Vellalia.eSankey.Calculation.UI.Log
+{
+  public interface IShowLog
+  {
+    /// <summary>
+    /// Opens the log for one model.
+    /// </summary>
+    void ShowLogFor(ModelId modelId);
+  }
+}

@@ -1,0 +1,7 @@
+namespace Vellalia.eSankey.Calculation.UI.SiUnits
+{
+  public interface IShowSiUnits
+  {
+    void Show();
+  }
+}

@@ -1,0 +1,7 @@
+namespace Vellalia.eSankey.Calculation.UI.TimeFrame
+{
+  public interface IShowTimeFrame
+  {
+    bool ShowTimeFrameFor(ModelId modelId);
+  }
+}

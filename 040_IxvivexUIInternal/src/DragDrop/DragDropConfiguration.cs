@@ -1,0 +1,6 @@
+namespace Ixvivex.UI.Internal.DragDrop
+{
+	public class DragDropConfiguration
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using Ixvivex.Core.Runtime;
+using Ixvivex.UI.UA.Help;
+
+namespace Ixvivex.UI.Internal.UA.Help
+{
+    /// <summary>
+    /// Configures the provider when it is constructed. The provider must implement IConfigurable of
+    /// its data type, or the cast throws.
+    /// </summary>
+    internal class HelpProviderWrapper
+    {
+        public IHelpProvider HelpProvider { get; private set; }
+
+        public HelpProviderWrapper(IHelpProvider helpProvider, HelpProviderConfigurationData configurationData)
+        {
+            this.HelpProvider = helpProvider;
+            ((IConfigurable<HelpProviderConfigurationData>)HelpProvider).Configure(configurationData);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+namespace Vellalia.Windows.Forms.Properties {
+    
+    
+    [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "14.0.0.0")]
+    public sealed class Settings : global::System.Configuration.ApplicationSettingsBase {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+        
+        public static Settings Default {
+            get {
+                return defaultInstance;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public global::Vellalia.Windows.Forms.FormOption[] FormSettings {
+            get {
+                return ((global::Vellalia.Windows.Forms.FormOption[])(this["FormSettings"]));
+            }
+            set {
+                this["FormSettings"] = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Vellalia.eSankey.Calculation.DomainModel.Entries
+{
+    /// <summary>
+    /// Each flag is a power of two so that flags can combine, for example Elementary | Costs is 5.
+    /// None is 0 and never tests as set.
+    /// </summary>
+    [Flags]
+    public enum EntryBoundaries
+    {
+        None = 0,
+        Elementary = 1,
+        InternalElementary = 2,
+        Costs = 4,
+        Unspecified = 8
+    }
+}

@@ -1,0 +1,12 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.Entries
+{
+    /// <summary>
+    /// Neutral is 0, so an unset field reads as Neutral.
+    /// </summary>
+    public enum EntryType
+    {
+        Neutral,
+        Good,
+        Bad
+    }
+}

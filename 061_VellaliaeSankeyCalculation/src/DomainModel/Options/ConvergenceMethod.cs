@@ -1,0 +1,13 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.Options
+{
+    /// <summary>
+    /// Wegstein is 0 and so is the default.
+    /// </summary>
+    public enum ConvergenceMethod
+    {
+        Wegstein,
+        DirectSubstitution,
+        Broyden
+
+    }
+}

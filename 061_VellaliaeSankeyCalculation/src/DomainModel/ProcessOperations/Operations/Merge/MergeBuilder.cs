@@ -1,0 +1,13 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations.Merge
+{
+    internal class MergeBuilder : IProcessOperationBuilder
+    {
+        public ProcessOperation Create(ProcessOperationConfiguration configuration)
+        {
+            // Throws InvalidCastException if handed a configuration for another operation.
+            var mergeConfiguration = (MergeConfiguration)configuration;
+            var operation = new Merge(mergeConfiguration.ProcessId, mergeConfiguration.Direction);
+            return operation;
+        }
+    }
+}

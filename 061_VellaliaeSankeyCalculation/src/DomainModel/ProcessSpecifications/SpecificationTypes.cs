@@ -1,0 +1,10 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
+{
+    public enum SpecificationTypes
+    {
+        /// <summary>
+        /// This is the only member, with value 0.
+        /// </summary>
+        DefaultProcess
+    }
+}

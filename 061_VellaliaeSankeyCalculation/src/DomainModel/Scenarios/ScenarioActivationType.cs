@@ -1,0 +1,11 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
+{
+    public enum ScenarioActivationType
+    {
+        /// <summary>
+        /// Activated is 0 and so is the default.
+        /// </summary>
+        Activated,
+        Deactivated
+    }
+}

@@ -1,0 +1,13 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
+{
+    public enum ScenarioType
+    {
+        /// <summary>
+        /// Explicit values. Default is 0.
+        /// </summary>
+        Default = 0,
+        Optimized = 1,
+        Improved = 2,
+        User_Defined = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace Vellalia.eSankey.Calculation.DomainModel.Storages
+{
+    /// <summary>
+    /// Holds no state or members.
+    /// </summary>
+    public class Storage
+    {
+        public Storage()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Vellalia.Umberto.FloatingLicensing.FloatingLicenseProvider;
+
+namespace Vellalia.Umberto.FloatingLicensing.LicenseServers
+{
+    /// <summary>
+    /// A remoting endpoint for one product, published under ObjectUri with its provider.
+    /// </summary>
+    public class UmbertoLCALicenseServer : LicenseServer
+    {
+        public const string ObjectUri = "UmbertoLCA";
+
+        public UmbertoLCALicenseServer()
+            : base(UmbertoLCAFloatingLicenseProvider.Create())
+        {
+        }
+    }
+}
