@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 
 namespace Vellalia.eSankey.Plugin.Contract.UserInterface
 {

@@ -1,5 +1,4 @@
 using System;
-using Vellalia.eSankey.Calculation.SI_Units.Interfaces;
 
 
 namespace Vellalia.eSankey.Calculation.SI_Units

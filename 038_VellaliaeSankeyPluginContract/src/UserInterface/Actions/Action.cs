@@ -50,5 +50,19 @@ namespace Vellalia.eSankey.Plugin.Contract.UserInterface.Actions
                 m_Description = value;
             }
         }
+
+        /// <summary>
+        /// This action only describes where it appears; it carries nothing to run, so it never
+        /// applies and Execute reports failure without undo information.
+        /// </summary>
+        public ActionResult Execute(ActionParameterContainer parameters)
+        {
+            return new ActionResult(false, null);
+        }
+
+        public bool CanExecute(ActionParameterContainer parameters)
+        {
+            return false;
+        }
     }
 }

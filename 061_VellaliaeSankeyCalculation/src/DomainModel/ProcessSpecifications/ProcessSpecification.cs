@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.Serialization;
 
 using Vellalia.eSankey.Calculation.DomainModel.Entries;
-using Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications.ResultingSignals;
 using Vellalia.eSankey.Calculation.DomainModel.Processes;
 
 namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications

@@ -1,0 +1,57 @@
+using System;
+
+namespace Vellalia.eSankey.Plugin.Contract.UserInterface.GraphicalComponents
+{
+    /// <summary>
+    /// Null or empty ids throw ArgumentException. Comparison is ordinal and case-sensitive.
+    /// </summary>
+    public class DynamicActionProviderId : IEquatable<DynamicActionProviderId>
+    {
+        private readonly string m_Id;
+
+        public DynamicActionProviderId(string id)
+        {
+            if (string.IsNullOrEmpty(id))
+            {
+                throw new ArgumentException(nameof(id));
+            }
+
+            m_Id = id;
+        }
+
+        public override string ToString()
+        {
+            return m_Id;
+        }
+
+        public bool Equals(DynamicActionProviderId other)
+        {
+            if (other is null) return false;
+            if (ReferenceEquals(this, other)) return true;
+            return string.Equals(m_Id, other.m_Id);
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (obj is null) return false;
+            if (ReferenceEquals(this, obj)) return true;
+            if (obj.GetType() != this.GetType()) return false;
+            return Equals((DynamicActionProviderId) obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return m_Id.GetHashCode();
+        }
+
+        public static bool operator ==(DynamicActionProviderId left, DynamicActionProviderId right)
+        {
+            return Equals(left, right);
+        }
+
+        public static bool operator !=(DynamicActionProviderId left, DynamicActionProviderId right)
+        {
+            return !Equals(left, right);
+        }
+    }
+}
