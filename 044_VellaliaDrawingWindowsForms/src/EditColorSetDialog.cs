@@ -348,12 +348,12 @@ namespace Vellalia.Drawing.Windows.Forms
                 throw new InvalidOperationException();
 
             if (tabbedColorPicker.CustomColors != null)
-                tabbedColorPicker.CustomColors.ListChanged -= CustomColorsDataSourceListChanged;
+                ((IBindingList)tabbedColorPicker.CustomColors).ListChanged -= CustomColorsDataSourceListChanged;
 
             tabbedColorPicker.CustomColors = dataSource;
 
             if (dataSource != null)
-                tabbedColorPicker.CustomColors.ListChanged += CustomColorsDataSourceListChanged;
+                ((IBindingList)tabbedColorPicker.CustomColors).ListChanged += CustomColorsDataSourceListChanged;
         }
 
         private void CustomColorsDataSourceListChanged(object sender, ListChangedEventArgs e)

@@ -4,11 +4,14 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.Rendering;
-using Section = MigraDoc.DocumentObjectModel.Section;
-using Unit = MigraDoc.DocumentObjectModel.Unit;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
+using Section = MigraDocCore.DocumentObjectModel.Section;
+using Unit = MigraDocCore.DocumentObjectModel.Unit;
 
 #endregion
 
@@ -26,7 +29,15 @@ namespace Vellalia.Drawing.Windows.Forms
 
         #endregion Fields
 
-        #region Constructors (1)
+        #region Constructors (2)
+
+        /// <summary>
+        /// MigraDocCore reads images through the ImageSource set here.
+        /// </summary>
+        static PdfFile()
+        {
+            ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
+        }
 
         private PdfFile()
         {
@@ -77,13 +88,14 @@ namespace Vellalia.Drawing.Windows.Forms
                 bmp.Save(ms, ImageFormat.Png);
                 ms.Flush();
 
-                string filename = MigraDocFilenameFromByteArray(ms.ToArray());
-                MigraDoc.DocumentObjectModel.Shapes.Image migraDocImage = section.AddImage(filename);
+                byte[] imageData = ms.ToArray();
+                string filename = MigraDocFilenameFromByteArray(imageData);
+                MigraDocCore.DocumentObjectModel.Shapes.Image migraDocImage = section.AddImage(ImageSource.FromBinary(filename, () => imageData));
                 FormatImage(bmp, migraDocImage);
             }
         }
 
-        private void FormatImage(Bitmap bmp, MigraDoc.DocumentObjectModel.Shapes.Image migraDocImage)
+        private void FormatImage(Bitmap bmp, MigraDocCore.DocumentObjectModel.Shapes.Image migraDocImage)
         {
             // Zero wrap distances keep the image at the top edge, so with no margins it fills the
             // page.

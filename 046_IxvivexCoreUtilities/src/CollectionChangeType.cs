@@ -23,6 +23,11 @@ namespace Ixvivex.Core.Utilities
         /// <summary>
         /// Indicates that the value of the collection has changed.
         /// </summary>
-        Set
+        Set,
+
+        /// <summary>
+        /// Indicates that no change type has been given.
+        /// </summary>
+        None
     }
 }

@@ -1,0 +1,9 @@
+namespace Vellalia.Common.Memento
+{
+    /// <summary>
+    /// Extra data carried with a memento's saved state.
+    /// </summary>
+    public interface IMementoInformation
+    {
+    }
+}

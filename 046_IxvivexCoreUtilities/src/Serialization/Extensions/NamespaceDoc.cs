@@ -1,0 +1,4 @@
+namespace Ixvivex.Core.Utilities.Serialization.Extensions
+{
+    // Imported by the serialization code; holds no types yet.
+}

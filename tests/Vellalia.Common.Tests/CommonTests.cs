@@ -1,0 +1,170 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using Iesi.Collections;
+using Microsoft.Win32;
+using Vellalia.Common;
+using Vellalia.Common.Memento;
+using Xunit;
+
+namespace Vellalia.Common.Tests
+{
+    /// <summary>
+    /// Jobs of Vellalia.Common (part 003).
+    /// </summary>
+    public class CommonTests
+    {
+        public class Item : IBindable, IMementoSupporter, IComparable
+        {
+            public string Name { get; set; }
+
+            public int ListIndex { get; set; }
+
+            public IMemento Memento
+            {
+                get { return new ItemMemento { Name = Name }; }
+                set { Name = ((ItemMemento)value).Name; }
+            }
+
+            public int CompareTo(object obj) => string.CompareOrdinal(Name, ((Item)obj).Name);
+
+            public void BeginEdit() { }
+            public void EndEdit() { }
+            public void CancelEdit() { }
+            public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
+        }
+
+        public class ItemMemento : MementoBase
+        {
+            public string Name;
+            public override Type SavedType => typeof(Item);
+        }
+
+        [Fact]
+        public void BindableListAddsAndRemovesThroughCallbacks()
+        {
+            var added = new List<Item>();
+            var removed = new List<Item>();
+            var list = new BindableList<Item>(added.Add, removed.Add);
+            ((IWrapper)list).Value = new ArrayList();
+            var events = new List<ListChangedType>();
+            ((IBindingList)list).ListChanged += (s, e) => events.Add(e.ListChangedType);
+
+            var a = new Item();
+            var b = new Item();
+            list.Add(a);
+            Assert.Equal(1, list.Add(b));
+            list.Remove(a);
+
+            Assert.Equal(new[] { a, b }, added);
+            Assert.Equal(new[] { a }, removed);
+            Assert.Equal(-1, a.ListIndex);
+            Assert.Equal(new[] { b }, list.ToArray());
+            Assert.Equal(new[] { ListChangedType.ItemAdded, ListChangedType.ItemAdded, ListChangedType.ItemDeleted }, events.ToArray());
+        }
+
+        [Fact]
+        public void BindableSetKeepsItemsDistinctInIesiSet()
+        {
+            var removed = new List<Item>();
+            var set = new BindableSet<Item>(null, removed.Add);
+            var inner = new HashedSet();
+            ((IWrapper)set).Value = inner;
+            var a = new Item();
+
+            set.Add(a);
+            set.Add(a);
+            Assert.Single((ICollection<Item>)set);
+            Assert.True(((IList)set).Contains(a));
+
+            Assert.True(((ICollection<Item>)set).Remove(a));
+            Assert.False(((ICollection<Item>)set).Remove(a));
+            Assert.True(inner.IsEmpty);
+            Assert.Equal(new[] { a }, removed);
+        }
+
+        [Fact]
+        public void SortableMementoListReplaysRecordedChangesAndRestoresMemento()
+        {
+            var source = new SortableMementoList<Item>();
+            var target = new SortableMementoList<Item>();
+            source.RecordChanges = true;
+            source.Add(new Item { Name = "b" });
+            source.Add(new Item { Name = "a" });
+            source.RemoveAt(0);
+
+            target.ApplyRecordedChanges(source);
+            Assert.Equal(source.Select(i => i.Name), target.Select(i => i.Name));
+
+            IMemento memento = target.Memento;
+            target.Clear();
+            target.Memento = memento;
+            Assert.Equal(source.Select(i => i.Name), target.Select(i => i.Name));
+        }
+
+        [Fact]
+        public void NumberHelperRoundsByOptionsAndFormatsEpnNumbers()
+        {
+            INumberFormatOptions saved = NumberHelper.NumberFormatOptions;
+            try
+            {
+                NumberHelper.NumberFormatOptions = new NumberFormatOptions { NumberFormat = TNumberFormat.nfStandard, Digits = 2 };
+                Assert.Equal(12345.6789, NumberHelper.RoundValue(12345.6789));
+                Assert.Equal(12345.679, NumberHelper.RoundValue(12345.6789, true));
+                Assert.Equal("12345.679", NumberHelper.RoundedEpnFloatToString(12345.6789));
+
+                NumberHelper.NumberFormatOptions = new NumberFormatOptions { NumberFormat = TNumberFormat.nfFixedDigits, Digits = 2, RoundToSignificantDigits = true };
+                Assert.Equal(12345.6789, NumberHelper.RoundValue(12345.6789));
+
+                Assert.Equal("1E-05", NumberHelper.EpnFloatToString(0.00001));
+                Assert.Equal("(0-2.000000000000000E+000)", NumberHelper.NumberToStringCalculation(-2));
+            }
+            finally
+            {
+                NumberHelper.NumberFormatOptions = saved;
+            }
+        }
+
+        [Fact]
+        public void NumberFormatOptionsRoundTripThroughRegistry()
+        {
+            RegistryHelper.AppName = "VellaliaCommonTests" + Guid.NewGuid().ToString("N");
+            try
+            {
+                var options = new NumberFormatOptions();
+                Assert.Equal(NumberHelper.EpnFloatToStringDigits, options.Digits);
+                options.NumberFormat = TNumberFormat.nfScientific;
+                options.Digits = 4;
+                options.ThousandSeparator = true;
+                options.SaveValues();
+
+                var reloaded = new NumberFormatOptions();
+                Assert.Equal(TNumberFormat.nfScientific, reloaded.NumberFormat);
+                Assert.Equal(4, reloaded.Digits);
+                Assert.True(reloaded.ThousandSeparator);
+                Assert.False(reloaded.RoundToSignificantDigits);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(RegistryHelper.GetApplicationRegistryKey(false), false);
+            }
+        }
+
+        [Fact]
+        public void LocalizationHelperTranslatesListEntries()
+        {
+            Assert.Equal(new[] { "Alpha", "c" }, LocalizationHelper.GetLocalizedList("a=Alpha|b=Beta", new[] { "a", "c" }));
+        }
+
+        [Fact]
+        public void StringSortHelperSortsNumbersByValue()
+        {
+            var names = new List<string> { "item10", "Item2", "item1" };
+            names.Sort((x, y) => StringSortHelper.CompareNatural(x, y, CultureInfo.InvariantCulture, CompareOptions.IgnoreCase));
+            Assert.Equal(new[] { "item1", "Item2", "item10" }, names);
+        }
+    }
+}
