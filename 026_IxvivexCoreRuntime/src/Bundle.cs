@@ -11,7 +11,7 @@ namespace Ixvivex.Core.Runtime
         /// <summary>
         /// Only the startup path of a bundle will be used.
         /// </summary>
-        OnlyStartupPath,
+        Default,
         /// <summary>
         /// In addition to the startup path of the bundle the paths specified
         /// in the bundle configuration will be used.
@@ -37,6 +37,12 @@ namespace Ixvivex.Core.Runtime
         Created,
         Installed,
         Activated,
+        Registered,
+        Deployed,
+        /// <summary>
+        /// Same as <see cref="Activated"/>.
+        /// </summary>
+        Active = Activated,
     }
 
     /// <summary>
@@ -60,7 +66,7 @@ namespace Ixvivex.Core.Runtime
         /// <summary>
         /// Declared first, so it is the default value of a ClrType field that was never assigned.
         /// </summary>
-        Net,
+        NET,
         Mono
     }
 }

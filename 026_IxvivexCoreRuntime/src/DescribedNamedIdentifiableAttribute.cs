@@ -3,6 +3,7 @@ using System.ComponentModel;
 
 using Ixvivex.Core.Utilities;
 using Ixvivex.Core.Runtime.Globalization;
+using LocalizableAttribute = System.ComponentModel.LocalizableAttribute;
 
 namespace Ixvivex.Core.Runtime
 {

@@ -6,9 +6,9 @@ using Ixvivex.Core.Runtime.Globalization;
 namespace Ixvivex.Core.Runtime
 {
     [AttributeUsage(AttributeTargets.Class, AllowMultiple=false, Inherited=false)]
-    public class ExecutableDescriptionAttribute : LocalizableAttribute
+    public class ExecutableDescriptionAttribute : Globalization.LocalizableAttribute
     {
-        public ExecutableDescriptionAttribute(Type resourceType, [Localizable(false)] string resourcePropertyName) : base( resourceType, resourcePropertyName )
+        public ExecutableDescriptionAttribute(Type resourceType, [System.ComponentModel.Localizable(false)] string resourcePropertyName) : base( resourceType, resourcePropertyName )
         {}
 
         /// <summary>

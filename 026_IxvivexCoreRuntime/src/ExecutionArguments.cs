@@ -1,3 +1,4 @@
+using Ixvivex.Core.Runtime.Commands;
 using Ixvivex.Core.Runtime.Contexts;
 using Ixvivex.Core.Runtime.Parameterization;
 
@@ -19,6 +20,15 @@ namespace Ixvivex.Core.Runtime
             SourceContext  = sourceContext;
             ActiveContexts = activeContexts;
             Trigger        = trigger;
+        }
+
+        /// <summary>
+        /// The arguments a command handler passes to its executable; the id is the handler's.
+        /// </summary>
+        public ExecutionArguments (ICommandHandler                   commandHandler,
+                                   ICommandHandlerExecutionArguments arguments)
+            : this ( commandHandler.Id, arguments.SourceContext, arguments.ActiveContexts, arguments.Parameters, arguments.Trigger )
+        {
         }
 
         public string Id { get; }

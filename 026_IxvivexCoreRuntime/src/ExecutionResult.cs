@@ -268,7 +268,7 @@ namespace Ixvivex.Core.Runtime
         }
 
         public static IExecutionResult CreateComposite(string             message,
-                                                       IExecutionResult[] composites)
+                                                       params IExecutionResult[] composites)
         {
             return new ExecutionResult( message, composites, ExecutionResultCategory.Undefined );
         }

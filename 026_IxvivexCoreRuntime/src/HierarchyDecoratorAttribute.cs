@@ -13,7 +13,7 @@ namespace Ixvivex.Core.Runtime {
 		Justification = "Inheritance allowed and used.")]
 	[AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
 	[CodeAnalysis.Experimental("Needs refactoring and rethinking.")]
-	public class HierarchyDecoratorAttribute : Attribute, IHierarchyDecorator {
+	public class HierarchyDecoratorAttribute : Attribute, IHierarchyDecorator, IConfigurable<PropertyInfo> {
 
 		#region Fields
 

@@ -16,7 +16,7 @@ namespace Ixvivex.Core.Runtime
         [Browsable(true)]
         [ReadOnly(true)]
         [TypeConverter(typeof(StringConverter))]
-        [LocalizableDisplayName(typeof(Resources), "DisplayNameComponentId")]
+        [LocalizableDisplayName(typeof(Properties.Resources), "DisplayNameComponentId")]
         [System.ComponentModel.Category("Runtime")]
         [Description("The ID (identification string) of the component with which it's registered in the IoC container.")]
         string ComponentId { get; set; }

@@ -14,7 +14,7 @@ namespace Ixvivex.Core.Runtime
         [Browsable(true)]
         [ReadOnly(true)]
         [TypeConverter( typeof( StringConverter ) )]
-        [LocalizableDisplayName( typeof( Resources ), "DisplayNameId" )]
+        [LocalizableDisplayName( typeof( Properties.Resources ), "DisplayNameId" )]
         [Description("The identifier.")]
         [EditorBrowsable(EditorBrowsableState.Advanced)]
         T Id { get; }

@@ -18,7 +18,7 @@ namespace Ixvivex.Core.Runtime
 
         [System.ComponentModel.Category("Directories")]
         [Description("The local application cache path. This cannot be changed at runtime.")]
-        [LocalizableDisplayName( typeof( Resources ), "DisplayNameApplicationCachePath" )]
+        [LocalizableDisplayName( typeof( Properties.Resources ), "DisplayNameApplicationCachePath" )]
         string Path { get; }
 
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 
 using Ixvivex.Core.Runtime.CodeAnalysis;
 
@@ -18,170 +20,55 @@ namespace Ixvivex.Core.Runtime
         string Id { get; }
 
         /// <summary>
-        /// Gets the brand name of this product.
-        /// </summary>
-        string BrandName { get; }
-
-        /// <summary>
-        /// Gets the trademark name of this product.
-        /// </summary>
-        [Newest("v10.0.26.262")]
-        string TrademarkName { get; }
-
-        /// <summary>
-        /// Gets the product family name.
-        /// </summary>
-        string FamilyName { get; }
-
-        /// <summary>
-        /// Gets the edition name of this current product instance.
-        /// </summary>
-        [Stable]
-        string EditionName { get; }
-
-        /// <summary>
         /// Gets the name of this current product instance.
         /// </summary>
         [Stable]
         string Name { get; }
 
         /// <summary>
-        /// Gets the (globally) fully qualified product name including its version.
+        /// Gets the internal (file system) name of the product.
         /// </summary>
-        string DisplayName { get; }
+        string InternalName { get; }
 
         /// <summary>
-        /// Gets the product family display name - referring to the product's version name.
+        /// Gets the name of the company of the product.
         /// </summary>
-        string FamilyDisplayName { get; }
+        string CompanyName { get; }
 
         /// <summary>
-        /// Gets the brief description of this product instance.
+        /// Gets the home page of the product.
         /// </summary>
-        string Description { get; }
+        string HomeUrl { get; }
 
         /// <summary>
-        /// Gets the branded logo URI (unified resource identifier).
+        /// Gets the support e-mail address of the product.
         /// </summary>
-        string Logo { get; }
+        string SupportEmailAddress { get; }
 
         /// <summary>
-        /// Gets the splash-screen URI.
+        /// Gets the icon of the product.
         /// </summary>
-        string SplashScreen { get; }
+        Icon Icon { get; }
 
         /// <summary>
-        /// Gets the product version of this current product instance.
-        /// The version is combined of Major, Minor, Micro and Patch.
-        /// This is the officially version number shown to the customer sites.
-        /// In the about box under the tab "version and license".
+        /// Gets the version of the product.
         /// </summary>
         [Stable]
-        int[] Version { get; }
+        ProductVersion Version { get; }
 
         /// <summary>
-        /// Returns whether the given product property value is set or not.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Empty property defined is false, null property defined
-        /// is true, a null property value is not autodetected as being
-        /// defined unless its defined to be null.
+        /// Gets whether a splash screen is shown while the product launches.
         /// </summary>
-        /// <param name="property">The property name.</param>
-        /// <returns>True when defined, otherwise false.</returns>
-        bool IsDefined( string property );
+        bool ShowSplashScreen { get; }
 
         /// <summary>
-        /// Returns whether the given product property value is set or not.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Empty property defined is false, null property defined
-        /// is true, a null property value is not autodetected as being
-        /// defined unless its defined to be null.
+        /// Gets the additional product properties (e.g. feature switches).
         /// </summary>
-        /// <param name="property">The property name.</param>
-        /// <param name="defined">True when defined, otherwise false.</param>
-        void IsDefined( string property, out bool defined );
+        IDictionary<string, object> Properties { get; }
 
         /// <summary>
-        /// Gets a typed value of a given product property.
-        /// If the property is not defined then an exception is about to be thrown.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Two underscores in a property name will usually mean something like this,
-        /// i.e. the property name 'distribution__brand' is equal to the xml value of
-        /// the "distribution/brand". Lookups will get matched by 
-        /// this structure resolval so the string "Distribution.Brand" will map us to this property.
+        /// Gets the configuration the platform runs the product with.
         /// </summary>
-        /// <param name="property">The property name.</param>
-        [Stable]
-        T GetProperty<T>( string property ) where T : struct;
-
-        /// <summary>
-        /// Gets a typed value of a given product property.
-        /// If the property is not defined then an exception is about to be thrown.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Two underscores in a property name will usually mean something like this,
-        /// i.e. the property name 'distribution__brand' is equal to the xml value of
-        /// the "distribution/brand". Lookups will get matched by 
-        /// this structure resolval so the string "Distribution.Brand" will map us to this property.
-        /// </summary>
-        /// <param name="property">The property name.</param>
-        [Stable("Should be reimplemented to unified properties.")]
-        string GetProperty( string property );
-
-        /// <summary>
-        /// Gets a typed value of a given product property.
-        /// If the property is not defined then an exception is about to be thrown.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Two underscores in a property name will usually mean something like this,
-        /// i.e. the property name 'distribution__brand' is equal to the xml value of
-        /// the "distribution/brand". Lookups will get matched by 
-        /// this structure resolval so the string "Distribution.Brand" will map us to this property.
-        /// </summary>
-        /// <param name="property">The property name.</param>
-        [Stable]
-        T GetProperty<T>( string property, T defaultValue );
-
-        /// <summary>
-        /// Gets a typed value of a given product property.
-        /// If the property is not defined then an exception is about to be thrown.
-        /// The lookup is not case sensitive, hence the string "apiAssemblies"
-        /// is equal to the string "APIassemblies".
-        /// Two underscores in a property name will usually mean something like this,
-        /// i.e. the property name 'distribution__brand' is equal to the xml value of
-        /// the "distribution/brand". Lookups will get matched by 
-        /// this structure resolval so the string "Distribution.Brand" will map us to this property.
-        /// </summary>
-        /// <param name="property">The property name.</param>
-        [Stable("Should be reimplemented to unified properties.")]
-        string GetProperty( string property, string defaultValue );
-
-        /// <summary>
-        /// Returns whether the platform runs on a evaluation environment.
-        /// </summary>
-        [Obsolete("Use GetProperty(ProductPropertyNames.IsEvaluationVersion) instead.")]
-        bool IsEvaluationVersion { get; }
-
-        /// <summary>
-        /// Returns whether the platform runs on a production environment.
-        /// </summary>
-        [Obsolete("Use GetProperty(ProductPropertyNames.IsProductionVersion) instead.")]
-        bool IsProductionVersion { get; }
-
-        /// <summary>
-        /// Returns whether the platform runs on a development environment.
-        /// </summary>
-        [Obsolete("Use GetProperty(ProductPropertyNames.IsDevelopmentVersion) instead.")]
-        bool IsDevelopmentVersion { get; }
-
-        /// <summary>
-        /// Returns the configuration key of the product e.g. "release"
-        /// or "debug". NEW: or "toolset" or "deployment".
-        /// </summary>
-        [Obsolete("Use GetProperty(ProductPropertyNames.Confgiuration) instead.")]
-        string Configuration { get; }
+        IPlatformConfiguration PlatformConfiguration { get; }
     }
 }

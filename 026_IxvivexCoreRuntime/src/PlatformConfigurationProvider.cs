@@ -37,7 +37,7 @@ namespace Ixvivex.Core.Runtime
         public PlatformConfigurationProvider()
         {            
             // By default only the startup path is used for bundles until the setting is changed.
-            BundlePathUsage = BundlePathUsage.OnlyStartupPath;
+            BundlePathUsage = BundlePathUsage.Default;
         }
 
         #endregion

@@ -160,9 +160,9 @@ namespace Ixvivex.Core.Runtime.Contexts
             }
             catch (Exception e)
             {
-                // The transaction is aborted only while its state is UnDone, and the original
+                // The transaction is aborted only while it is still started, and the original
                 // exception is always rethrown.
-                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.UnDone)
+                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.Started)
                     t.Abort(e);
 
                 throw;
@@ -236,7 +236,7 @@ namespace Ixvivex.Core.Runtime.Contexts
             }
             catch (Exception e)
             {
-                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.UnDone)
+                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.Started)
                     t.Abort(e);
 
                 throw;

@@ -8,7 +8,7 @@ namespace Ixvivex.Core.Runtime.Contexts
     /// Declares a context on a class and also acts as that context's configuration.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
-    public sealed class ContextAttribute : Common.ExtensionAttribute, IContextConfiguration
+    public sealed class ContextAttribute : ExtensionAttribute, IContextConfiguration
     {
         private string m_ParentId = string.Empty;
 

@@ -49,7 +49,7 @@ namespace Ixvivex.Core.Runtime.Logging
         {
             // Null entries are dropped; the sequence stays lazy until the message copies it.
             var actualReferences = (references != null)
-                                       ? references.Where(x => x != null).Select(r => new LogReference(r))
+                                       ? references.Where(x => x != null).Select<string, ILogReference>(r => new LogReference(r))
                                        : m_EmptyReferences;
             return AddCore(code, details, actualReferences);
         }

@@ -1,0 +1,4 @@
+namespace Ixvivex.Core.Runtime.Diagnostics
+{
+    // Imported by ConfigurationElement; holds no types yet.
+}

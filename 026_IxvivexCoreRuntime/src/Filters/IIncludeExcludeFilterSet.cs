@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace Ixvivex.Core.Runtime.Filters
+{
+    /// <summary>
+    /// A filter of include and exclude filters: a value is included by default or by an include, and an
+    /// exclude takes it out again.
+    /// </summary>
+    public interface IIncludeExcludeFilterSet<T> : IFilter<T>
+    {
+        IEnumerable<IFilter<T>> Includes { get; }
+
+        IEnumerable<IFilter<T>> Excludes { get; }
+
+        bool PositiveIncludeByDefault { get; }
+    }
+}

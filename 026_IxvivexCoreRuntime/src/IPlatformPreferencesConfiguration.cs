@@ -1,0 +1,9 @@
+namespace Ixvivex.Core.Runtime
+{
+    public interface IPlatformPreferencesConfiguration
+    {
+        string Path { get; }
+
+        bool Enabled { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Ixvivex.Core.Runtime.Progress
+{
+    /// <summary>
+    /// How an operation progress is shown.
+    /// </summary>
+    public enum ProgressStyle
+    {
+        None,
+        Continuous,
+        Marquee
+    }
+}
