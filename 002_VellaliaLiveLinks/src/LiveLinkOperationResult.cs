@@ -61,7 +61,7 @@ namespace Vellalia.LiveLinks
 					   Message = exception.Message,
 					   Succeeded = false,
 					   Exception = exception,
-					   Category = ExecutionResultCategory.Fatal
+					   Category = ExecutionResultCategory.FailedFatally
 				   };
 		}
 
@@ -72,7 +72,7 @@ namespace Vellalia.LiveLinks
 					   Message = exception.Message,
 					   Succeeded = false,
 					   Exception = exception,
-					   Category = ExecutionResultCategory.Fatal
+					   Category = ExecutionResultCategory.FailedFatally
 				   };
 		}
 
@@ -104,7 +104,7 @@ namespace Vellalia.LiveLinks
 				   {
 					   Message = error,
 					   Succeeded = false,
-					   Category = ExecutionResultCategory.Fatal
+					   Category = ExecutionResultCategory.FailedFatally
 				   };
 		}
 
@@ -114,7 +114,7 @@ namespace Vellalia.LiveLinks
 				   {
 					   Message = error,
 					   Succeeded = false,
-					   Category = ExecutionResultCategory.Fatal
+					   Category = ExecutionResultCategory.FailedFatally
 				   };
 		}
 
@@ -125,7 +125,7 @@ namespace Vellalia.LiveLinks
 					   Message = exception.Message,
 					   Succeeded = false,
 					   Exception = exception,
-					   Category = ExecutionResultCategory.Fatal
+					   Category = ExecutionResultCategory.FailedFatally
 				   };
 		}
 
@@ -170,9 +170,9 @@ namespace Vellalia.LiveLinks
 				{
 					// Category is still the default here, so a failed composite with no aborted
 					// child always becomes Fatal.
-					if (Category == ExecutionResultCategory.None)
+					if (Category == ExecutionResultCategory.Undefined)
 					{
-						Category = ExecutionResultCategory.Fatal;
+						Category = ExecutionResultCategory.FailedFatally;
 					}
 				}
 			}

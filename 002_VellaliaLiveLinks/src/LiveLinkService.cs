@@ -43,7 +43,7 @@ namespace Vellalia.LiveLinks
         private ILog Log => m_Log;
 
         public LiveLinkService(LiveLinkServiceConfiguration configuration, IFileHandler fileHandler = null,
-            string supportAddress = null) : this(configuration, new NullLog(), fileHandler, supportAddress)
+            string supportAddress = null) : this(configuration, new Vellalia.Core.Logging.NullLog(), fileHandler, supportAddress)
         {
         }
 

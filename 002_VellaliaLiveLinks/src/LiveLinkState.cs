@@ -9,6 +9,10 @@ namespace Vellalia.LiveLinks
     InvalidValue,
     Valid,
     ValidLive,
-    Broken
+    Broken,
+    NotTracked = Error, Unknown = Error, None = Error,
+    ValidNotLive = Valid, OutOfDate = Valid, NotLive = Valid, Unavailable = Valid,
+    IsUpToDate = ValidLive, Live = ValidLive, Alive = ValidLive, Correct = ValidLive,
+    InvalidFloat = InvalidValue, Invalid = InvalidValue
   }
 }

@@ -6,6 +6,7 @@ namespace Vellalia.LiveLinks
   public enum LiveLinkUpdateMethod
   {
     Automatic,
-    Manual
+    Manual,
+    Auto = Automatic, OnExternalChange = Automatic
   }
 }

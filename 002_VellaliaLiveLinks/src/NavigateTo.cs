@@ -6,6 +6,7 @@ namespace Vellalia.LiveLinks
   public enum NavigateTo
   {
 	ResourceOnly,
-	Value
+	Value,
+	Bookmark = Value
   }
 }

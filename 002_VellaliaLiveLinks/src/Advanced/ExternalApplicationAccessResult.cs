@@ -6,6 +6,7 @@ namespace Vellalia.LiveLinks.Advanced
   public enum ExternalApplicationAccessResult
   {
     Succeeded,
-    Failed
+    Failed,
+    Success = Succeeded
   }
 }

@@ -4,7 +4,7 @@ namespace Vellalia.LiveLinks.Utilities
 {
     public static class StringHelper
     {
-        public static bool StringsMatchOrdinalIgnoreCase(string value1, string value2)
+        public static bool StringsMatchOrdinalIgnoreCase(this string value1, string value2)
         {
             return
                 String.Compare(value1, value2, StringComparison.OrdinalIgnoreCase) == 0;

@@ -45,6 +45,8 @@ namespace Vellalia.LiveLinks.Windows.Xls
         ///     </para>
         /// </summary>
         OnlyVisible,
+
+        UseForOpenBooks = Only, ExistsReadOnly = Only, UseForVisibleBooksOnly = OnlyVisible,
     }
 
     /// <summary>

@@ -19,6 +19,8 @@ namespace Vellalia.LiveLinks.Xls.Internal.EPPlus
         /// </summary>
         public bool IsValueError => m_WorksheetCell.Value is ExcelErrorValue;
 
+        public string ValueErrorText => m_WorksheetCell.Text;
+
         public bool IsFormula => !string.IsNullOrWhiteSpace(m_WorksheetCell.Formula);
 
         public void Dispose()

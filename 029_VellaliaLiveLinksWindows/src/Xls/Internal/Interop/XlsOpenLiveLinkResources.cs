@@ -26,7 +26,7 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
 			{
 				// The cast assumes every link handled here has an XlsSource; any other source type
 				// throws.
-				if (!app.TryGetBook((XlsSource)link.Source, out IXlsBook book, out string failureReason, forReference: false))
+				if (!app.TryGetBook((XlsSource)link.Source, out IXlsBook book, out string failureReason, shouldOpenReadonly: false))
 					return CreateFailure(link, failureReason);
 
 				book.StayOpen();
