@@ -61,7 +61,9 @@ namespace Vellalia.Updater
             get
             {
                 // Read on every call, so changing UseStagingServer redirects later requests
-                // without a restart.
+                // without a restart. A configured UpdateServerHost takes the place of both.
+                if (!string.IsNullOrEmpty(Properties.Settings.Default.UpdateServerHost))
+                    return Properties.Settings.Default.UpdateServerHost;
                 return Properties.Settings.Default.UseStagingServer ? StagingUpdateServerHost : ProductionUpdateServerHost;
             }
         }

@@ -301,9 +301,20 @@ namespace Vellalia.Updater
 			return false;
 		}
 
+		// A configured NewsServiceUri takes the place of the built-in address.
+		private static string NewsServiceUri
+		{
+			get
+			{
+				return string.IsNullOrEmpty(Vellalia.Updater.Properties.Settings.Default.NewsServiceUri)
+				       ? IusRemotePath
+				       : Vellalia.Updater.Properties.Settings.Default.NewsServiceUri;
+			}
+		}
+
 		private static bool TryGetServerResponse(string command, VersionInfo versionInfo, out string response)
 		{
-			string fullUriString = string.Concat(IusRemotePath, "?product=", versionInfo.ProductName, "&command=", command);
+			string fullUriString = string.Concat(NewsServiceUri, "?product=", versionInfo.ProductName, "&command=", command);
 			if (!string.IsNullOrEmpty(versionInfo.Code))
 			{
 			    fullUriString = fullUriString + "&code=" + versionInfo.Code;
