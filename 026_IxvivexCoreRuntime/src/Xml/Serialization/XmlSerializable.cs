@@ -105,7 +105,7 @@ namespace Ixvivex.Core.Runtime.Xml.Serialization
             return GetXmlSchema();
         }
 
-        void IXmlSerializable.ReadXml(XmlReader reader)
+        public void ReadXml(XmlReader reader)
         {
             reader.MoveToContent();
             ReadXmlAttributes(reader);

@@ -10,6 +10,8 @@ namespace Ixvivex.Core.Runtime.Xml.Serialization
     [Serializable]
     public abstract class XmlSerializableIdentifiable : XmlSerializable, IIdentifiable<string>
     {
+        public const string XmlAttributeId = "id";
+
         protected XmlSerializableIdentifiable()
         {
         }
@@ -24,13 +26,13 @@ namespace Ixvivex.Core.Runtime.Xml.Serialization
         protected override void ReadXmlAttributes(XmlReader reader)
         {
             base.ReadXmlAttributes(reader);
-            Id = reader.ReadOptionalAttributeString("id");
+            Id = reader.ReadOptionalAttributeString(XmlAttributeId);
         }
 
         protected override void WriteXmlAttributes(XmlWriter writer)
         {
             base.WriteXmlAttributes(writer);
-            writer.TryWriteAttributeString("id", Id);
+            writer.TryWriteAttributeString(XmlAttributeId, Id);
         }
     }
 }
