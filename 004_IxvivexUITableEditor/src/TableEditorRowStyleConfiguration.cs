@@ -1,6 +1,7 @@
 using System.Xml;
 using System.Xml.Schema;
 using Ixvivex.Core.Runtime;
+using Ixvivex.Core.Runtime.Xml.Serialization;
 using Ixvivex.Core.Utilities;
 
 namespace Ixvivex.UI.TableEditor

@@ -1,5 +1,4 @@
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Commands.Interactive;
 using System;
 
 namespace Ixvivex.UI.InputBindings

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.CodeAnalysis;
-using Ixvivex.Core.Runtime.Configuration;
 
 namespace Ixvivex.UI.Viewers
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Components;
-using Ixvivex.Core.Runtime.Components.Browsing.Viewers;
 using Ixvivex.Core.Runtime.CodeAnalysis;
 using Ixvivex.Core.Runtime.Filters;
 
@@ -21,6 +19,11 @@ namespace Ixvivex.UI.Viewers
         /// </summary>
         private readonly List<IFilter<object>> m_Filters = new List<IFilter<object>>();
         private readonly List<object> m_FilteredContent = new List<object>();
+        /// <summary>
+        /// Sorters in the order they were added; the first one decides first, each later one
+        /// orders only what the earlier ones leave equal.
+        /// </summary>
+        private readonly List<IComparer<object>> m_Sorters = new List<IComparer<object>>();
 
         protected StructuredViewer(ILogProvider logProvider)
             : base(logProvider)
@@ -40,6 +43,15 @@ namespace Ixvivex.UI.Viewers
             get
             {
                 return m_FilteredContent;
+            }
+        }
+
+        [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1006:DoNotNestGenericTypesInMemberSignatures")]
+        protected IList<IComparer<object>> Sorters
+        {
+            get
+            {
+                return m_Sorters;
             }
         }
 
@@ -124,6 +136,7 @@ namespace Ixvivex.UI.Viewers
                     FilterContentBindings(filter);
                 }
                 Filters.Add(filter);
+                SortFilteredContent();
                 Refresh();
             }
         }
@@ -178,7 +191,58 @@ namespace Ixvivex.UI.Viewers
                         FilterFilteredContent(o);
                     }
                 }
+                SortFilteredContent();
                 Refresh();
+            }
+        }
+
+        /// <inheritdoc/>
+        public virtual void AddSorter(IComparer<object> sorter)
+        {
+            if (sorter == null)
+            {
+                throw new ArgumentNullException("sorter");
+            }
+
+            if (!Sorters.Contains(sorter))
+            {
+                Sorters.Add(sorter);
+                SortFilteredContent();
+                Refresh();
+            }
+        }
+
+        /// <inheritdoc/>
+        public virtual void RemoveSorter(IComparer<object> sorter)
+        {
+            if (sorter == null)
+            {
+                throw new ArgumentNullException("sorter");
+            }
+
+            if (Sorters.Remove(sorter))
+            {
+                SortFilteredContent();
+                Refresh();
+            }
+        }
+
+        protected virtual void SortFilteredContent()
+        {
+            // Stable sorts from the last sorter to the first, so the first sorter added is the
+            // primary order. Without sorters the order is left as it is.
+            IEnumerable<object> sorted = FilteredContent;
+            for (int i = Sorters.Count - 1; i >= 0; i--)
+            {
+                IComparer<object> sorter = Sorters[i];
+                sorted = sorted.OrderBy(o => o, sorter);
+            }
+
+            List<object> result = sorted.ToList();
+            FilteredContent.Clear();
+            foreach (object o in result)
+            {
+                FilteredContent.Add(o);
             }
         }
     }

@@ -5,6 +5,6 @@ namespace Ixvivex.Core.Runtime.UndoRedo
     /// </summary>
     public interface IUndoRedoManagerAware
     {
-        IUndoRedoManager UndoRedoManager { get; }
+        IUndoRedoManager UndoRedoManager { get; set; }
     }
 }

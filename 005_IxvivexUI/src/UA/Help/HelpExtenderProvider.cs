@@ -5,7 +5,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Reflection;
 using Ixvivex.Core.Utilities;
 
 namespace Ixvivex.UI.UA.Help
