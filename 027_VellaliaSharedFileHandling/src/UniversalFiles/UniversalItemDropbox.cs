@@ -102,7 +102,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
                 case UniversalFileDropbox castedItem:
                     return castedItem;
                 case UniversalFolderDropbox folder:
-                    return await UniversalFileDropbox.CreateAsync(AccessToken, identifier: GetIdentifier());
+                    return await UniversalFileDropbox.CreateAsync(AccessToken, fileIdentifier: GetIdentifier());
             }
 
             return null;
@@ -113,7 +113,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
             switch (this)
             {
                 case UniversalFileDropbox file:
-                    return await UniversalFolderDropbox.CreateAsync(AccessToken, identifier: GetIdentifier());
+                    return await UniversalFolderDropbox.CreateAsync(AccessToken, fileIdentifier: GetIdentifier());
                 case UniversalFolderDropbox castedItem:
                     return castedItem;
             }

@@ -66,7 +66,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
                 case UniversalFileGoogleDrive castedItem:
                     return castedItem;
                 case UniversalFolderGoogleDrive folder:
-                    return await UniversalFileGoogleDrive.CreateAsync(AccessToken, identifier: GetIdentifier());
+                    return await UniversalFileGoogleDrive.CreateAsync(AccessToken, fileIdentifier: GetIdentifier());
             }
 
             return null;
@@ -77,7 +77,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
             switch (this)
             {
                 case UniversalFileGoogleDrive file:
-                    return await UniversalFolderGoogleDrive.CreateAsync(AccessToken, identifier: GetIdentifier());
+                    return await UniversalFolderGoogleDrive.CreateAsync(AccessToken, fileIdentifier: GetIdentifier());
                 case UniversalFolderGoogleDrive castedItem:
                     return castedItem;
             }

@@ -716,10 +716,10 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
                 case nameof(FileHandlingViewModel.CurrentContent):
                     switch (viewModel.CurrentContent)
                     {
-                        case FileDialogMode.AddStorage:
+                        case FileDialogMode.AddStorageAccount:
                             BringPanelToFront(panelAddStorageAccount);
                             break;
-                        case FileDialogMode.SelectFile:
+                        case FileDialogMode.ShowFileList:
                             BringPanelToFront(panelCurrentFolder);
                             break;
                     }
@@ -740,15 +740,15 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         {
             switch (state)
             {
-                case State.Idle: 
+                case State.Available: 
                     Cursor = Cursors.Default;
                     break;
                 case State.Busy: 
                     Cursor = Cursors.WaitCursor;
                     break;
-                // Error shows the AppStarting cursor rather than the wait cursor; unknown states
-                // fall back to the default cursor.
-                case State.Error:
+                // Working in background shows the AppStarting cursor rather than the wait cursor;
+                // unknown states fall back to the default cursor.
+                case State.WorkingInBackground:
                     Cursor = Cursors.AppStarting;
                     break;
                 default: 
