@@ -71,8 +71,8 @@ namespace Ixvivex.DomainModel
       sb.Append(string.Format(CultureInfo.InvariantCulture, "<{0} {1}='{2}' {3}='{4}' {5}='{6}' />",
         DomainInstanceFactoryConfiguration.XmlElementName,
         "id", Id,
-        DomainInstanceFactoryConfiguration.XmlFactoryInterfacePropertyName, this.FactoryInterface.GetImplementationName(),
-        DomainInstanceFactoryConfiguration.XmlFactoryImplementationPropertyName, this.Implementation.GetImplementationName()
+        DomainInstanceFactoryConfiguration.XmlFactoryInterfacePropertyName, Utils.GetImplementationName(this.FactoryInterface),
+        DomainInstanceFactoryConfiguration.XmlFactoryImplementationPropertyName, Utils.GetImplementationName(this.Implementation)
         ));
 
       return sb.ToString();
@@ -88,12 +88,12 @@ namespace Ixvivex.DomainModel
     /// </summary>
     string IDomainInstanceFactoryConfiguration.FactoryInterface
     {
-      get { return this.FactoryInterface.GetImplementationName(); }
+      get { return Utils.GetImplementationName(this.FactoryInterface); }
     }
 
     string IDomainInstanceFactoryConfiguration.FactoryImplementation
     {
-      get { return this.Implementation.GetImplementationName(); }
+      get { return Utils.GetImplementationName(this.Implementation); }
     }
 
     #endregion

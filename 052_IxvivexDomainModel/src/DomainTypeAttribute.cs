@@ -70,8 +70,8 @@ namespace Ixvivex.DomainModel
       sb.Append(string.Format(CultureInfo.InvariantCulture, "<{0} {1}='{2}' {3}='{4}' {5}='{6}' />",
                           DomainTypeConfiguration.XmlElementName,
                           "id", Id,
-                          DomainTypeConfiguration.XmlInterfacePropertyName, DomainType.GetImplementationName(),
-                          DomainTypeConfiguration.XmlImplementationPropertyName, Implementation.GetImplementationName()
+                          DomainTypeConfiguration.XmlInterfacePropertyName, Utils.GetImplementationName(DomainType),
+                          DomainTypeConfiguration.XmlImplementationPropertyName, Utils.GetImplementationName(Implementation)
                   ));
       return sb.ToString();
     }
@@ -82,13 +82,13 @@ namespace Ixvivex.DomainModel
     [NotNull]
     string IDomainTypeConfiguration.Interface
     {
-      get { return DomainType.GetImplementationName(); }
+      get { return Utils.GetImplementationName(DomainType); }
     }
 
     [NotNull]
     string IDomainTypeConfiguration.Implementation
     {
-      get { return Implementation.GetImplementationName(); }
+      get { return Utils.GetImplementationName(Implementation); }
     }
 
     #endregion

@@ -75,8 +75,9 @@ namespace Ixvivex.Rules.Configuration
 
                 // An empty rule element is consumed whole here; a non-empty one also needs its end
                 // tag read, so rule elements are expected to carry no content.
+                var isEmptyElement = reader.IsEmptyElement;
                 reader.ReadStartElement(XmlElementRule);
-                if (reader.IsEmptyElement == false) { reader.ReadEndElement(); }
+                if (isEmptyElement == false) { reader.ReadEndElement(); }
             }
         }
 

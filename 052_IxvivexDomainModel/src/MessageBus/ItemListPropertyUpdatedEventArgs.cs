@@ -58,7 +58,7 @@ namespace Ixvivex.DomainModel.MessageBus
       {
          // Any other value of ListPropertyOperation is rejected, including values cast from
          // integers.
-         if (operation != ListPropertyOperation.AddedOrUpdatedEntry && operation != ListPropertyOperation.RemovedEntry)
+         if (operation != ListPropertyOperation.AddedEntry && operation != ListPropertyOperation.RemovedEntry)
          {
             throw new ArgumentException("operation");
          }

@@ -1,0 +1,5 @@
+namespace Ixvivex.Core.Utilities.Validation
+{
+    // Imported by DomainTypeConfiguration, DomainInstanceFactoryConfiguration and
+    // DomainInstanceBuilderConfiguration; holds no types yet.
+}
