@@ -1,5 +1,4 @@
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Logging.Client;
 using Ixvivex.GraphMediator.UI.Configuration;
 
 namespace Ixvivex.GraphMediator.UI

@@ -15,7 +15,11 @@ namespace Ixvivex.UI.PropertyEditor
 	{
 		Undefined,
 		View,
-		Dialog
+		Modal,
+		/// <summary>
+		/// The display mode configured as default in the property editor settings.
+		/// </summary>
+		Default
 	}
 
 	/// <summary>
