@@ -68,7 +68,7 @@ namespace Ixvivex.Core.Runtime.Internal {
 			// Only a file ending in ".exe", in any letter case, is asked for its associated icon;
 			// otherwise, or if no icon comes back, the embedded Resources.Ixvivex icon is used.
 			var icon = string.IsNullOrEmpty(m_StartupFilename) || !m_StartupFilename.ToUpper().EndsWith(".EXE") ? null : Icon.ExtractAssociatedIcon(m_StartupFilename);
-			m_Icon = icon ?? Resources.Ixvivex;
+			m_Icon = icon ?? Properties.Resources.Ixvivex;
 
 			m_ShowSplashScreen = false;
 		}

@@ -1,5 +1,4 @@
 using System;
-using Ixvivex.Core.Runtime.Status;
 
 namespace Ixvivex.Core.Runtime.Internal {
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixvivex.Core.Runtime.Common;
-using Ixvivex.Core.Runtime.Status;
 
 namespace Ixvivex.Core.Runtime.Internal {
 

@@ -261,9 +261,9 @@ namespace Ixvivex.Core.Runtime.Internal.Commands
 
 		private static void GetSupportsUndoRedoFromAttribute(Type executableType, out bool undoRedoSupported)
 		{
-			UndoRedo.SupportsUndoRedoAttribute supportsUndoRedoAttribute;
+			Runtime.UndoRedo.SupportsUndoRedoAttribute supportsUndoRedoAttribute;
 			// An executable without the attribute is treated as supporting undo/redo.
-			undoRedoSupported = executableType.TryGetAttribute<UndoRedo.SupportsUndoRedoAttribute>(out supportsUndoRedoAttribute) ? supportsUndoRedoAttribute.SupportsUndoRedo : true;
+			undoRedoSupported = executableType.TryGetAttribute<Runtime.UndoRedo.SupportsUndoRedoAttribute>(out supportsUndoRedoAttribute) ? supportsUndoRedoAttribute.SupportsUndoRedo : true;
 		}
 
 		private IStatus ExecuteCommandWithTransaction(IExecutable executable, ICommandHandlerExecutionArguments arguments, string description)

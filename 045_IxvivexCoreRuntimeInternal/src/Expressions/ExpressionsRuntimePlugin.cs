@@ -113,5 +113,18 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions
             }
             reader.ReadEndElement();
         }
+
+        /// <summary>
+        /// Writes what ReadXml reads: the attributes and the expression element.
+        /// </summary>
+        public void WriteXml(XmlWriter writer)
+        {
+            Ixvivex.Core.Utilities.XmlUtils.WriteRequiredAttributeString(writer, "id", Id);
+            Ixvivex.Core.Utilities.XmlUtils.TryWriteAttributeString(writer, "name", Name);
+            if (Expression != null)
+            {
+                writer.WriteRaw(Expression);
+            }
+        }
     }
 }

@@ -67,8 +67,8 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 				repository.Configured = false;
 				repository.Shutdown();
 			}
-			LogManager.Shutdown();
-			LogManager.ResetConfiguration();
+			log4net.LogManager.Shutdown();
+			log4net.LogManager.ResetConfiguration();
 		}
 		#region Appender API
 
@@ -109,14 +109,14 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static bool RemoveAppender(string repositoryName, IAppender appender)
 		{
-			var repository = LogManager.GetRepository(repositoryName);
+			var repository = log4net.LogManager.GetRepository(repositoryName);
 			Hierarchy hierarchy = GetHierarchy(repository);
 			return hierarchy.Root.RemoveAppender(appender) == appender;
 		}
 
 		public static bool RemoveAppender(string repositoryName, string appenderName)
 		{
-			var repository = LogManager.GetRepository(repositoryName);
+			var repository = log4net.LogManager.GetRepository(repositoryName);
 			Hierarchy hierarchy = GetHierarchy(repository);
 			// Returns true when the removed appender has no name, not when the removal succeeded.
 			return String.IsNullOrEmpty(hierarchy.Root.RemoveAppender(appenderName).Name);
@@ -142,7 +142,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static void RemoveAllAppender(string repositoryName)
 		{
-			Hierarchy hierarchy = GetHierarchy(LogManager.GetRepository(repositoryName));
+			Hierarchy hierarchy = GetHierarchy(log4net.LogManager.GetRepository(repositoryName));
 			hierarchy.Root.RemoveAllAppenders();
 		}
 
@@ -159,7 +159,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 		{
 			foreach (IAppender appender in appenders)
 			{
-				Hierarchy hierarchy = GetHierarchy(LogManager.GetRepository(repository));
+				Hierarchy hierarchy = GetHierarchy(log4net.LogManager.GetRepository(repository));
 				hierarchy.Root.AddAppender(appender);
 			}
 		}
@@ -190,12 +190,12 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static Level GetRepositoryThreshold(String repositoryName)
 		{
-			return LogManager.GetRepository(repositoryName).Threshold;
+			return log4net.LogManager.GetRepository(repositoryName).Threshold;
 		}
 
 		public static void SetRepositoryConfigured(string loggerRepositoryName, bool isConfigured)
 		{
-			var hierarchy = GetHierarchy(LogManager.GetRepository(loggerRepositoryName));
+			var hierarchy = GetHierarchy(log4net.LogManager.GetRepository(loggerRepositoryName));
 			hierarchy.Configured = isConfigured;
 		}
 
@@ -207,7 +207,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		private static Hierarchy GetRootHierarchy(string repository)
 		{
-			var repo = LogManager.GetRepository(repository);
+			var repo = log4net.LogManager.GetRepository(repository);
 			return repo as Hierarchy;
 		}
 
@@ -280,7 +280,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static IEnumerable<String> GetRepositories()
 		{
-			return LogManager.GetAllRepositories().Select(repo => repo.Name);
+			return log4net.LogManager.GetAllRepositories().Select(repo => repo.Name);
 		}
 
 		/// <summary>
@@ -338,7 +338,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static log4net.ILog GetLog(String repository, String name)
 		{
-			return LogManager.GetLogger(repository, name);
+			return log4net.LogManager.GetLogger(repository, name);
 		}
 
 		public static void ConfigureFromConfigFiles(IEnumerable<BundlePathConfiguration> bundlePaths, string logPath, ILog log)

@@ -122,7 +122,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
                 // The appender takes the threshold current at creation; a later Threshold change
                 // is not passed on to an appender that already exists.
                 m_DefaultFileAppender = Log4NetFacade.CreateDefaultFileAppender(Name, Log4NetFacade.ToLevel(Threshold), m_LogPath);
-                Log4NetFacade.AddRootAppender(Name, m_DefaultFileAppender);
+                Log4NetFacade.AddRootAppender(Name, new[] { m_DefaultFileAppender });
             }
             else if (!UseDefaultFileLogging && m_DefaultFileAppender != null)
             {
@@ -137,7 +137,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
             if (UseDefaultConsoleLogging && (m_DefaultConsoleAppender == null))
             {
                 m_DefaultConsoleAppender = Log4NetFacade.CreateDefaultConsoleAppender(Name, Log4NetFacade.ToLevel(Threshold));
-                Log4NetFacade.AddRootAppender(Name, m_DefaultConsoleAppender);
+                Log4NetFacade.AddRootAppender(Name, new[] { m_DefaultConsoleAppender });
             }
             else if (!UseDefaultConsoleLogging && m_DefaultConsoleAppender != null)
             {
@@ -190,6 +190,16 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
         public ILog GetLog(Type type)
         {
             return GetLog(type.FullName);
+        }
+
+        public void Shutdown()
+        {
+            InnerRepository.Shutdown();
+        }
+
+        public void ResetConfiguration()
+        {
+            InnerRepository.ResetConfiguration();
         }
 
         /// <summary>

@@ -1,0 +1,136 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ixvivex.Core.Runtime.Contexts;
+using Ixvivex.Core.Runtime.DataBinding;
+using Ixvivex.Core.Runtime.Expressions;
+using Ixvivex.Core.Runtime.Globalization;
+using Ixvivex.Core.Runtime.Jobs;
+using Ixvivex.Core.Runtime.Preference;
+using Ixvivex.Core.Runtime.UndoRedo;
+using Xunit;
+
+namespace Ixvivex.Core.Runtime.Internal.Tests
+{
+    /// <summary>
+    /// Jobs 2 and 3: a plain start, and the platform's public calls through the real container.
+    /// </summary>
+    public class PlatformTests
+    {
+        [Fact]
+        public void PlainStartStartsTheServicesRunsTheServiceLauncherAndLogs()
+        {
+            Type[] services =
+                {
+                    typeof(IStatusService), typeof(IPreferenceService), typeof(ICacheService), typeof(IExpressionEvaluationService),
+                    typeof(IGlobalizationService), typeof(ILabelDecoratorService), typeof(IHierarchyDecoratorService),
+                    typeof(IProgressService), typeof(IJobService), typeof(IDataBindingService), typeof(IContextService)
+                };
+            Type[] missing = null;
+            string launched = null;
+            string statusServiceId = null;
+            Platform platform = new Platform(TestPlatform.CreateProvider(), new CommandLineArguments(new string[0]));
+            platform.Launched += (sender, e) =>
+                                     {
+                                         IServiceRegistry registry = platform.Resolve<IServiceRegistry>();
+                                         missing = services.Where(service => !registry.HasService(service)).ToArray();
+                                         launched = e.Launchable.GetType().Name;
+                                         statusServiceId = ((IService)registry.GetService<IStatusService>()).Id;
+                                     };
+
+            Assert.Equal(0, platform.Launch());
+            Assert.Empty(missing);
+            Assert.Equal("ServiceLauncher", launched);
+            Assert.Equal("ixvivex.core.runtime.statusService", statusServiceId);
+            string logs = Product.GetVersionLocalApplicationDataPath(TestPlatform.CompanyName, TestPlatform.InternalName, new ProductVersion(1, 0, 0, 0).VersionString);
+            Assert.True(File.Exists(Path.Combine(logs, "Logs", "Platform.log")));
+        }
+
+        [Fact]
+        public void ExtensionsAreFoundByPointAndIdAndBuilt()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IExtensionRegistry registry = platform.Resolve<IExtensionRegistry>();
+
+                IExtension launcher = registry.GetExtensions(Constants.Points.Applications).Single(e => e.Id == "ixvivex.core.runtime.serviceLauncher");
+                Assert.IsAssignableFrom<IApplicationLaunchable>(launcher.BuildTransient<IApplicationLaunchable>());
+
+                ServiceConfiguration service = registry.GetExtension("ixvivex.core.runtime.statusService").BuildConfigurationFromXml<ServiceConfiguration>();
+                Assert.Equal("ixvivex.core.runtime.statusService", service.Id);
+
+                StatusHandlerConfiguration[] handlers = registry.GetExtension("ixvivex.core.runtime.internal.tests.first").BuildConfigurationsFromXml<StatusHandlerConfiguration>();
+                Assert.Equal(new[] { "1", "2" }, handlers.Select(handler => handler.Priority));
+            }
+        }
+
+        [Fact]
+        public void UndoRedoManagerUndoesAndRedoesATransaction()
+        {
+            ProductProvider provider = TestPlatform.CreateProvider();
+            provider.ProductProperties[Constants.ProductPropertyNames.UndoRedoEnabled] = true;
+            using (Platform platform = TestPlatform.Start(provider))
+            {
+                IUndoRedoManager undoRedoManager = platform.Resolve<IUndoRedoManager>();
+                string value = "old";
+                using (ITransaction transaction = undoRedoManager.CreateTransaction("change"))
+                {
+                    value = "new";
+                    undoRedoManager.AddUndoRedoAction(new UndoRedoPropertyAction<string>("old", "new", v => value = v));
+                    transaction.Commit();
+                }
+
+                undoRedoManager.Undo();
+                Assert.Equal("old", value);
+                undoRedoManager.Redo();
+                Assert.Equal("new", value);
+            }
+        }
+
+        [Fact]
+        public void PreferenceStoresPersistAcrossStarts()
+        {
+            string text = Guid.NewGuid().ToString();
+            using (Platform platform = TestPlatform.Start())
+            {
+                IPreferenceStore store = platform.Resolve<IPreferenceService>().GetStore(TestPreferences.StoreId);
+                ((TestPreferences)store.GetInnerPreferences()).Text = text;
+                store.Save();
+            }
+
+            using (Platform platform = TestPlatform.Start())
+            {
+                IPreferenceStore store = platform.Resolve<IPreferenceService>().GetStore(TestPreferences.StoreId);
+                Assert.Equal(text, ((TestPreferences)store.GetInnerPreferences()).Text);
+            }
+        }
+
+        [Fact]
+        public void CacheServiceReadsBackWhatItCached()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                ICacheService cache = platform.Resolve<ICacheService>();
+                cache.XmlSerialize("runtime-tests", new TestPreferences { Text = "cached" });
+
+                TestPreferences result;
+                Assert.True(cache.TryXmlDeserializeWithXmlSerializer("runtime-tests", out result));
+                Assert.Equal("cached", result.Text);
+            }
+        }
+
+        [Theory]
+        [InlineData("<and><true/><false/></and>", EvaluationResultValue.False)]
+        [InlineData("<or><false/><true/></or>", EvaluationResultValue.True)]
+        [InlineData("<not><and><true/><false/></and></not>", EvaluationResultValue.True)]
+        public void ExpressionsEvaluateTheirOperators(string xml, EvaluationResultValue expected)
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IExpressionEvaluationService evaluation = platform.Resolve<IExpressionEvaluationService>();
+                IExpression expression = evaluation.Xml2Expression(xml);
+                Assert.Equal(expected, evaluation.Evaluate(expression, new EvaluationContext()).Value);
+            }
+        }
+    }
+}
