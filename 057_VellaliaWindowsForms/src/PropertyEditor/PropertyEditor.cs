@@ -9,7 +9,7 @@ namespace Vellalia.Windows.Forms.PropertyEditor
         {
             InitializeComponent();
             this.SelectedObject = null;
-            Vellalia.Windows.Forms.Wizard.Settings.Global.CurrentChanged += OnCurrentChanged;
+            Vellalia.Windows.Forms.Global.CurrentChanged += OnCurrentChanged;
         }
 
         public PropertyEditor(object selectedObject)

@@ -80,8 +80,8 @@ namespace Vellalia.Common.Windows
             m_FNumberFormat = Vellalia.Common.Core.TNumberFormat.nfScientific;
             break;
 
-          case (int) Vellalia.Common.Core.TNumberFormat.nfFixed:
-            m_FNumberFormat = Vellalia.Common.Core.TNumberFormat.nfFixed;
+          case (int) Vellalia.Common.Core.TNumberFormat.nfFixedDigits:
+            m_FNumberFormat = Vellalia.Common.Core.TNumberFormat.nfFixedDigits;
             break;
         }
         // Defaults apply when the key or value is absent or unreadable: 15 for the length, 2 for
