@@ -1,7 +1,3 @@
-using Ixvivex.ComponentModel.Extension;
-using Ixvivex.ComponentModel.Extension.Condition;
-using Ixvivex.ComponentModel.Base;
-
 namespace Ixvivex.UI.WinForms
 {
     /// <summary>

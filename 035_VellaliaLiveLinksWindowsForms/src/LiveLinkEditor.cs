@@ -30,9 +30,9 @@ namespace Vellalia.LiveLinks.Windows.Forms
         {
             // Both the dialog and the view are disposed when the modal call returns, so the view
             // must not be used afterwards.
-            using (ICustomizableDialog customizableDialog = new Dialog())
+            using (Dialog customizableDialog = new Dialog())
             {
-                customizableDialog.Buttons = new[] { ButtonType.Ok, ButtonType.Cancel };
+                customizableDialog.Buttons = new[] { ButtonType.OK, ButtonType.Cancel };
 
                 using (var view = new EditLiveLinkView())
                 {
@@ -53,9 +53,9 @@ namespace Vellalia.LiveLinks.Windows.Forms
         public bool Edit(IEnumerable<ILiveLink> links, LiveLinksOperationConfiguration configuration)
         {
             bool result;
-            using (ICustomizableDialog customizableDialog = new Dialog())
+            using (Dialog customizableDialog = new Dialog())
             {
-                customizableDialog.Buttons = new[] { ButtonType.Ok, ButtonType.Cancel };
+                customizableDialog.Buttons = new[] { ButtonType.OK, ButtonType.Cancel };
 
                 using (var view = new EditLiveLinksView())
                 {

@@ -233,9 +233,9 @@ namespace Vellalia.LiveLinks.Windows.Forms
         {
             using (m_OperationsFeedback.CreateSuppressor())
             {
-                using (Ixvivex.UI.Dialogs.ICustomizableDialog customDialog = new Ixvivex.UI.WinForms.Dialogs.Dialog())
+                using (Ixvivex.UI.WinForms.Dialogs.Dialog customDialog = new Ixvivex.UI.WinForms.Dialogs.Dialog())
                 {
-                    customDialog.Buttons = new[] { Ixvivex.UI.Dialogs.ButtonType.Ok, Ixvivex.UI.Dialogs.ButtonType.Cancel };
+                    customDialog.Buttons = new[] { Ixvivex.UI.Dialogs.ButtonType.OK, Ixvivex.UI.Dialogs.ButtonType.Cancel };
 
                     using (var view = new SelectTargetForLiveLinkView())
                     {

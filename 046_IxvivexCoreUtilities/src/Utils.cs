@@ -142,7 +142,7 @@ namespace Ixvivex.Core.Utilities
         /// </summary>
         public static bool IsNumeric(object value)
         {
-            if (value == null)
+            if (value == null || value is Enum)
                 return false;
 
             var text = value as string;

@@ -28,7 +28,7 @@ namespace Ixvivex.UI.WinForms.Dialogs
     /// DecisionRequestResult, can skip itself by replaying an answer saved under Context, and keeps
     /// retrying to bring itself to the front while it is open.
     /// </summary>
-    public class Dialog : Form, ICustomizableDialog, INonModalDialog
+    public class Dialog : Form, ICustomizableDialog, INonModalDialog, IDialogInitialize
     {
         #region private members
         private readonly ILogProvider m_LogProvider = new NullLogProvider();
@@ -49,7 +49,7 @@ namespace Ixvivex.UI.WinForms.Dialogs
         public Dialog()
         {
             LastHelpPanelWidth = 300;
-            StartPosition = DialogStartPosition.ScreenCenter;
+            StartPosition = DialogStartPosition.CenterScreen;
             DecisionRequestResult = DecisionRequestResult.None;
             AutomaticCloseOnButtonClick = true;
 
@@ -413,16 +413,16 @@ namespace Ixvivex.UI.WinForms.Dialogs
         {
             switch (StartPosition)
             {
-                case DialogStartPosition.ParentCenter:
+                case DialogStartPosition.CenterParent:
                     base.StartPosition = FormStartPosition.CenterParent;
                     break;
-                case DialogStartPosition.WindowManager:
+                case DialogStartPosition.WindowsDefaultBounds:
                     base.StartPosition = FormStartPosition.WindowsDefaultBounds;
                     break;
-                case DialogStartPosition.SystemDefault:
+                case DialogStartPosition.WindowsDefaultLocation:
                     base.StartPosition = FormStartPosition.WindowsDefaultLocation;
                     break;
-                case DialogStartPosition.ScreenCenter:
+                case DialogStartPosition.CenterScreen:
                     base.StartPosition = FormStartPosition.CenterScreen;
                     break;
                 case DialogStartPosition.Manual:

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Ixvivex.UI.Dialogs;
 using Vellalia.Core.Logging;
+using ILog = Vellalia.Core.Logging.ILog;
 using Vellalia.LiveLinks.Advanced;
 
 namespace Vellalia.LiveLinks.Windows.Forms.Views

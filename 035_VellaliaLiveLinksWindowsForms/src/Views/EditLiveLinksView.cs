@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Validation;
+using ILog = Vellalia.Core.Logging.ILog;
 using Ixvivex.UI;
 using Ixvivex.UI.Dialogs;
 using Ixvivex.UI.UA.Help;

@@ -301,6 +301,8 @@ namespace Vellalia.Common.Core.Collections
             get { return m_Filter; }
             set
             {
+                // Mono's BindingSource sets a null filter on every list it binds.
+                if (value == null) { RemoveFilter(); return; }
                 m_Filter = value;
                 // Set before UpdateFilter, so a filter that throws still leaves the list marked as
                 // filtered.

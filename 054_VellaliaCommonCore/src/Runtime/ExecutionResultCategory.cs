@@ -11,6 +11,7 @@ namespace Vellalia.Common.Core.Runtime
         Canceled,
         Skipped,
         Failed,
-        FailedFatally
+        FailedFatally,
+        FailureWithAffectedItem = Failed
     }
 }

@@ -40,7 +40,7 @@ namespace Ixvivex.UI.WinForms.Internal.UA.Help
     }
 
     /// <summary>
-    /// Keeps the cached binding in step with the manager; Reset and ItemReplaced re-query by id
+    /// Keeps the cached binding in step with the manager; Reset and BindingChanged re-query by id
     /// because the event does not say which binding is now current.
     /// </summary>
     private void BindingManagerChanged(object sender, BindingManagerChangedEventArgs e)
@@ -50,15 +50,15 @@ namespace Ixvivex.UI.WinForms.Internal.UA.Help
         case BindingManagerChangedType.Reset:
           m_ContextualHelpBinding = m_BindingManager.TryGetBinding(ContextualHelpBindingId, out var contextualHelpBinding) ? contextualHelpBinding : null;
           break;
-        case BindingManagerChangedType.ItemAdded:
+        case BindingManagerChangedType.BindingAdded:
           if (e.Binding.Id == ContextualHelpBindingId)
             m_ContextualHelpBinding = e.Binding;
           break;
-        case BindingManagerChangedType.ItemRemoved:
+        case BindingManagerChangedType.BindingRemoved:
           if (e.Binding.Id == ContextualHelpBindingId)
             m_ContextualHelpBinding = null;
           break;
-        case BindingManagerChangedType.ItemReplaced:
+        case BindingManagerChangedType.BindingChanged:
           m_ContextualHelpBinding = m_BindingManager.TryGetBinding(ContextualHelpBindingId, out var binding) ? binding : null;
           break;
         default:
