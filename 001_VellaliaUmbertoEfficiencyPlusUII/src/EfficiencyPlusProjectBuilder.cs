@@ -9,7 +9,7 @@ namespace Vellalia.Umberto.EfficiencyPlus.UI.Internal
 	/// <summary>
 	/// Default project builder for EfficiencyPlus.
 	/// </summary>
-	[DomainInstanceBuilder(Constants.Builders.EfficiencyPlusProjectBuilderId, Constants.Bundles.Internal, typeof(IProjectBuilder))]
+	[DomainInstanceBuilder(Constants.Builders.EfficiencyPlusProjectBuilderId, Constants.Bundles.Internal, typeof(IProjectBuilder), typeof(EfficiencyPlusProjectBuilder))]
 	sealed class EfficiencyPlusProjectBuilder : MasterDataProjectBuilder
 	{
 		#region Private fields
@@ -70,11 +70,11 @@ namespace Vellalia.Umberto.EfficiencyPlus.UI.Internal
 			// Each cost type group takes its Guid from the mapper for its group type, so the same
 			// type always gets the same Guid in every new project.
 			MaterialGroupBuilder.BuildCostTypeGroup("Waste management costs", String.Empty, RootCostTypeGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.WasteManagementCostsGroup), MfcaMaterialGroupType.WasteManagementCostsGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.WasteManagementCosts), MfcaMaterialGroupType.WasteManagementCosts, saveInstance);
 			MaterialGroupBuilder.BuildCostTypeGroup("Energy costs", String.Empty, RootCostTypeGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.EnergyCostsGroup), MfcaMaterialGroupType.EnergyCostsGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.EnergyCosts), MfcaMaterialGroupType.EnergyCosts, saveInstance);
 			MaterialGroupBuilder.BuildCostTypeGroup("System costs", String.Empty, RootCostTypeGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.SystemCostsGroup), MfcaMaterialGroupType.SystemCostsGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.SystemCosts), MfcaMaterialGroupType.SystemCosts, saveInstance);
 		}
 
 		/// <summary>
@@ -97,8 +97,8 @@ namespace Vellalia.Umberto.EfficiencyPlus.UI.Internal
 			// subgroups.
 			return MaterialGroupBuilder.BuildMaterialGroup(PublicResources.MaterialLossesGroupName,
 				String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.MaterialLossesGroup),
-				MfcaMaterialGroupType.MaterialLossesGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.MaterialLosses),
+				MfcaMaterialGroupType.MaterialLosses, saveInstance);
 		}
 
 		/// <summary>
@@ -107,45 +107,45 @@ namespace Vellalia.Umberto.EfficiencyPlus.UI.Internal
 		private void BuildDefaultMaterialGroups(IProject project, IMaterialGroup materialLossGroup, Boolean saveInstance)
 		{
 			MaterialGroupBuilder.BuildMaterialGroup("Raw, auxiliary and operating materials", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.RawAuxiliaryOperatingMaterialsGroup),
-				MfcaMaterialGroupType.RawAuxiliaryOperatingMaterialsGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.RawAndAuxiliaryMaterials),
+				MfcaMaterialGroupType.RawAndAuxiliaryMaterials, saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Intermediate goods", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.IntermediateGoodsGroup),
-				MfcaMaterialGroupType.IntermediateGoodsGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.IntermediateGoods),
+				MfcaMaterialGroupType.IntermediateGoods, saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Energy", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.EnergyCarrierGroup),
-				MfcaMaterialGroupType.EnergyCarrierGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.Energy),
+				MfcaMaterialGroupType.Energy, saveInstance);
 
-			// Loss subgroups share the MaterialLossesGroup type with their parent, so each carries
+			// Loss subgroups share the MaterialLosses type with their parent, so each carries
 			// its own fixed Guid instead of a mapper Guid, which would repeat the parent's.
 			MaterialGroupBuilder.BuildMaterialGroup("Waste", String.Empty, materialLossGroup, project,
-				new Guid("D299D2CB-17F0-46B5-81F7-6FD6FC765E0D"), MfcaMaterialGroupType.MaterialLossesGroup, saveInstance);
+				new Guid("D299D2CB-17F0-46B5-81F7-6FD6FC765E0D"), MfcaMaterialGroupType.MaterialLosses, saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Wastewater", String.Empty, materialLossGroup, project,
-				new Guid("1E6A39B7-2624-4326-B86F-08DC05547B7C"), MfcaMaterialGroupType.MaterialLossesGroup, saveInstance);
+				new Guid("1E6A39B7-2624-4326-B86F-08DC05547B7C"), MfcaMaterialGroupType.MaterialLosses, saveInstance);
 
 			// Emissions stays under the root material group, not the loss group, although
 			// emissions are also an output.
 			MaterialGroupBuilder.BuildMaterialGroup("Emissions", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.AllEmissionsGroup), MfcaMaterialGroupType.AllEmissionsGroup,
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.Emission), MfcaMaterialGroupType.Emission,
 				saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Products", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.ProductGroup),
-				MfcaMaterialGroupType.ProductGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.Product),
+				MfcaMaterialGroupType.Product, saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Defects", String.Empty, materialLossGroup, project,
-				new Guid("DA6B3B2E-E859-4A26-96D9-A74625D8BFA1"), MfcaMaterialGroupType.MaterialLossesGroup, saveInstance);
+				new Guid("DA6B3B2E-E859-4A26-96D9-A74625D8BFA1"), MfcaMaterialGroupType.MaterialLosses, saveInstance);
 
 			MaterialGroupBuilder.BuildMaterialGroup("Miscellaneous", String.Empty, materialLossGroup, project,
-				new Guid("C3B90698-38EC-4EE9-8B46-E44BE98BA577"), MfcaMaterialGroupType.MaterialLossesGroup, saveInstance);
+				new Guid("C3B90698-38EC-4EE9-8B46-E44BE98BA577"), MfcaMaterialGroupType.MaterialLosses, saveInstance);
 
 			// Unavoidable waste 
 			MaterialGroupBuilder.BuildMaterialGroup("Unavoidable waste", String.Empty, RootMaterialGroup, project,
-				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.UnavoidableWasteGroup),
-				MfcaMaterialGroupType.UnavoidableWasteGroup, saveInstance);
+				MaterialGroupGuidToGroupTypeMapper.GetGuid(MfcaMaterialGroupType.UnavoidableWaste),
+				MfcaMaterialGroupType.UnavoidableWaste, saveInstance);
 		}
 
 		#endregion

@@ -1,6 +1,8 @@
 namespace Ixvivex.UI.Workbench {
+  using System;
   using System.Windows.Forms;
   using Ixvivex.Core.Runtime;
+  using Ixvivex.Core.Runtime.Parameterization;
   using Ixvivex.UI.Actions;
   using Ixvivex.Core.Runtime.DataBinding;
   using Ixvivex.Core.Runtime.Contexts;
@@ -30,6 +32,111 @@ namespace Ixvivex.UI.Workbench {
           parent.Focus();
         }
       }
+    }
+
+    /// <summary>
+    /// Click handler of linked items: runs the action of this link.
+    /// </summary>
+    protected void DestinationClicked(object sender, EventArgs e) {
+      RunAction(sender, null);
+    }
+
+    /// <summary>
+    /// Click handler of linked toggle items: runs the action of this link.
+    /// </summary>
+    protected void ButtonClicked(object sender, EventArgs e) {
+      RunAction(sender, null);
+    }
+
+    /// <summary>
+    /// Double click handler of linked toggle buttons: runs the action of this link.
+    /// </summary>
+    protected void ButtonDoubleClicked(object sender, EventArgs e) {
+      RunAction(sender, null);
+    }
+
+    /// <summary>
+    /// Click handler of the button part of linked drop-down items: runs the action of this link.
+    /// </summary>
+    protected void DropDownButtonClick(object sender, EventArgs e) {
+      RunAction(sender, null);
+    }
+
+    /// <summary>
+    /// Click handler of the button part of linked split items: runs the checked entry of the
+    /// drop-down, the one the button shows, else the action of this link.
+    /// </summary>
+    protected void ButtonClick(object sender, EventArgs e) {
+      ToolStripDropDownItem owner = sender as ToolStripDropDownItem;
+      if (owner != null) {
+        foreach (ToolStripItem entry in owner.DropDownItems) {
+          ToolStripMenuItem menuItem = entry as ToolStripMenuItem;
+          if (menuItem != null && menuItem.Checked) {
+            RunEntry(owner, menuItem);
+            return;
+          }
+        }
+      }
+      RunAction(sender, null);
+    }
+
+    /// <summary>
+    /// Runs a drop-down entry that this link made: an action entry runs its action, any other
+    /// entry runs the action of this link with the entry's object as selection. The entry becomes
+    /// the checked one; a split button shows it. Entries that are linked items themselves run
+    /// through their own links.
+    /// </summary>
+    protected void DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e) {
+      ToolStripItem clicked = e.ClickedItem;
+      ToolStripDropDownItem owner = sender as ToolStripDropDownItem;
+      if (owner == null || clicked.Tag == null || IsLinkedItem(clicked)) {
+        return;
+      }
+      foreach (ToolStripItem entry in owner.DropDownItems) {
+        ToolStripMenuItem menuItem = entry as ToolStripMenuItem;
+        if (menuItem != null) {
+          menuItem.Checked = ReferenceEquals(entry, clicked);
+        }
+      }
+      if (owner is ToolStripSplitButton) {
+        owner.Text = clicked.Text;
+        owner.ToolTipText = clicked.ToolTipText;
+        owner.Image = clicked.Image;
+      }
+      RunEntry(owner, clicked);
+    }
+
+    private void RunEntry(ToolStripItem owner, ToolStripItem entry) {
+      IAction entryAction = entry.Tag as IAction;
+      if (entryAction != null) {
+        RunAction(owner, new Parameter("action", entryAction));
+      } else {
+        RunAction(owner, ObjectSelection.CreateSelectionParameter(entry.Tag));
+      }
+    }
+
+    private bool IsLinkedItem(ToolStripItem item) {
+      IAction itemAction = item.Tag as IAction;
+      if (itemAction != null) {
+        foreach (IDataLink link in DataBindingService.FindDataLinksForSource(itemAction)) {
+          foreach (object destination in link.Destinations) {
+            if (ReferenceEquals(destination, item)) {
+              return true;
+            }
+          }
+        }
+      }
+      return false;
+    }
+
+    /// <summary>
+    /// Asks the links of the action, over the message bus, to run it (see
+    /// <see cref="ActionDataLink.ReceiveMessage"/>).
+    /// </summary>
+    private void RunAction(object destination, IParameter parameter) {
+      FocusParentItem(destination);
+      IParameter[] parameters = parameter == null ? new IParameter[0] : new[] { parameter };
+      MessageBus.SendMessage(this, new DataChangedEventArgs(destination, parameters, DataChangedType.Execute));
     }
   }
 }

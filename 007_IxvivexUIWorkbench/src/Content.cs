@@ -15,7 +15,9 @@ namespace Ixvivex.UI.Workbench {
 
     protected abstract void ReadXmlAttributes(XmlReader reader);
 
-    public abstract XmlSchema GetSchema();
+    public virtual XmlSchema GetSchema() {
+      return null;
+    }
 
     /// <summary>
     /// Overrides that add attributes must call this, or the "type" attribute is lost.

@@ -19,7 +19,7 @@ namespace Ixvivex.UI.Workbench {
       } else if (severity.HasEqualOrWorseLevelThan(Severity.Question)) {
         return MessageDialogStyle.Question;
       } else {
-        return MessageDialogStyle.Empty;
+        return MessageDialogStyle.None;
       }
     }
   }

@@ -4,6 +4,7 @@ namespace Ixvivex.UI.Workbench {
   using System.Xml.Schema;
   using System.Xml.Serialization;
   using Ixvivex.Core.Runtime;
+  using Ixvivex.Core.Utilities;
 
   /// <summary>
   /// Maps a file suffix to the command that opens such files. It is read from a "fileSuffix"

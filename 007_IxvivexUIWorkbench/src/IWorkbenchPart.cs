@@ -16,7 +16,7 @@ namespace Ixvivex.UI.Workbench
     /// to make sure IWorkbenchPart's are sharing their UI objects --
     /// something that is done in WinFormsWorkbench
     /// </summary>
-    public interface IWorkbenchPart : IRuntimePart
+    public interface IWorkbenchPart : IRuntimePart, IDisposable
     {
         /// <summary>
         /// Each IWorkbenchPart object has a type id that

@@ -21,6 +21,36 @@ namespace Ixvivex.UI.Workbench
         /// <summary>
         /// A context menu toolbar.
         /// </summary>
-        Context
+        Context,
+
+        /// <summary>
+        /// No toolbar type assigned, e.g. items created for a context menu.
+        /// </summary>
+        UnAssigned,
+
+        /// <summary>
+        /// A floating toolbar.
+        /// </summary>
+        Floating,
+
+        /// <summary>
+        /// A toolbar holding several bars.
+        /// </summary>
+        MultiBar,
+
+        /// <summary>Other name of <see cref="Menu"/>.</summary>
+        Menubar = Menu,
+
+        /// <summary>Other name of <see cref="Toolbar"/>.</summary>
+        Fixed = Toolbar,
+
+        /// <summary>Other name of <see cref="Context"/>.</summary>
+        ContextMenu = Context,
+
+        /// <summary>Other name of <see cref="UnAssigned"/>.</summary>
+        Undefined = UnAssigned,
+
+        /// <summary>Other name of <see cref="UnAssigned"/>.</summary>
+        Unspecified = UnAssigned
     }
 }

@@ -65,7 +65,7 @@ namespace Ixvivex.UI.Workbench {
     protected virtual void ConfigureDialog(ICustomizableDialog dialog) { }
 
     protected virtual void ShowDialog() {
-      Dialog.Buttons = new[] { ButtonType.Ok, ButtonType.Cancel };
+      Dialog.Buttons = new[] { ButtonType.OK, ButtonType.Cancel };
       Dialog.Content = WinFormsEditor;
       if (Dialog.ShowModal() == DecisionRequestResult.Ok) {
         m_Value = WinFormsEditor.Value;

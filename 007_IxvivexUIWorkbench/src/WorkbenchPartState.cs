@@ -83,7 +83,52 @@ namespace Ixvivex.UI.Workbench
         /// If the creation of a part failed or some other error occured
         /// this state is set.
         /// </summary>
-        Error
+        Error,
+
+        /// <summary>Other name of <see cref="Creating"/>.</summary>
+        Constructing = Creating,
+
+        /// <summary>Other name of <see cref="Created"/>.</summary>
+        Constructed = Created,
+
+        /// <summary>Other name of <see cref="Created"/>: the part's widget is there to be shown.</summary>
+        Activated = Created,
+
+        /// <summary>Other name of <see cref="Recovered"/>: the part is shown again.</summary>
+        Active = Recovered,
+
+        /// <summary>Other name of <see cref="Hidden"/>.</summary>
+        Deactivated = Hidden,
+
+        /// <summary>Other name of <see cref="Closing"/>.</summary>
+        Inactive = Closing,
+
+        /// <summary>A toolbar part waits for its tool strip.</summary>
+        Initializing = Error + 1,
+
+        /// <summary>A toolbar part's tool strip is being assigned.</summary>
+        ResourceLoading,
+
+        /// <summary>A toolbar part's tool strip is assigned.</summary>
+        Started,
+
+        /// <summary>A part listener was added to the part.</summary>
+        Assigned,
+
+        /// <summary>The part is minimized.</summary>
+        Minimized,
+
+        /// <summary>The part is maximized.</summary>
+        Maximized,
+
+        /// <summary>The part is collapsed.</summary>
+        Collapsed,
+
+        /// <summary>The part is flown out.</summary>
+        FlyOut,
+
+        /// <summary>The part is dormant.</summary>
+        Dormant
     }
 
 }

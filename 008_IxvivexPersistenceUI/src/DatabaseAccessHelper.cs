@@ -59,7 +59,7 @@ namespace Ixvivex.Persistence.UI
 			// No is preselected so that an accidental confirm keeps the database open.
 			dialog.SelectedButton = ButtonType.No;
 
-			dialog.Style = MessageDialogStyle.Query;
+			dialog.Style = MessageDialogStyle.Question;
 
 			// Any result other than Yes, including a dismissed dialog, counts as a refusal.
 			return dialog.ShowModal() == DecisionRequestResult.Yes;

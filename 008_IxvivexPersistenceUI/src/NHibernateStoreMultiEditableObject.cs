@@ -22,7 +22,7 @@ namespace Ixvivex.Persistence.UI
 		[EditorBrowsable(EditorBrowsableState.Always), Browsable(true), ReadOnly(true), Core.Utilities.PropertyIndex(1)]
 		public string Name
 		{
-			get { return GetObjectCollectionValue(project => project.Name); }
+			get { return GetObjectCollectionValue(project => project.Name, null); }
 		}
 
 		public override string DisplayName

@@ -276,7 +276,7 @@ namespace Ixvivex.UI.Workbench.Internal
                 checkedSelected = true;
               }
             }
-            else if (action.State == State.On)
+            else if (action.State == State.Checked)
             {
               menuItem.Checked = true;
               sb.Text = menuItem.Text;

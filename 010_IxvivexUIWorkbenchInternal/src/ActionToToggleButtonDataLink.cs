@@ -196,7 +196,7 @@ namespace Ixvivex.UI.Workbench.Internal
 				result = new ToolStripMenuItem
 				         {
 					         CheckOnClick = true,
-					         Checked = (Action.State == State.Toggled)
+					         Checked = (Action.State == State.Checked)
 				         };
 			}
 			else
@@ -204,7 +204,7 @@ namespace Ixvivex.UI.Workbench.Internal
 				result = new ToolStripButton
 				         {
 					         CheckOnClick = true,
-					         Checked = (Action.State == State.Toggled)
+					         Checked = (Action.State == State.Checked)
 				         };
 			}
 

@@ -56,14 +56,14 @@ namespace Ixvivex.UI.Workbench.Internal
 				// check mark by itself.
 				result = new ToolStripMenuItem
 				         {
-					         Checked = (Action.State == State.Toggled)
+					         Checked = (Action.State == State.Checked)
 				         };
 			}
 			else
 			{
 				result = new ToolStripButton
 				         {
-					         Checked = (Action.State == State.Toggled)
+					         Checked = (Action.State == State.Checked)
 				         };
 			}
 

@@ -155,14 +155,14 @@ namespace Ixvivex.UI.Workbench.Internal
             bool enabledActionFound = false;
             foreach (IAction action in assignedActions)
             {
-                if (!enabledActionFound && action.InitialState == State.Enabled)
+                if (!enabledActionFound && action.InitialState == State.Checked)
                 {
-                    action.State = State.Enabled;
+                    action.State = State.Checked;
                     enabledActionFound = true;
                 }
                 else
                 {
-                    action.State = State.Disabled;
+                    action.State = State.Unchecked;
                 }
             }
 
@@ -170,7 +170,7 @@ namespace Ixvivex.UI.Workbench.Internal
             // enabled afterwards.
             if (!enabledActionFound)
             {
-                assignedActions[0].State = State.Enabled;
+                assignedActions[0].State = State.Checked;
             }
         }
 

@@ -21,7 +21,7 @@ namespace Ixvivex.UI.Workbench.Internal
 
         #region Public methods
 
-        [return:NotNull]
+        [NotNull]
         public static string GetTranslatedString([NotNull] string id, [NotNull] IGlobalizationService globalizationService)
         {
             if (string.IsNullOrEmpty(id))

@@ -8,8 +8,6 @@ using Ixvivex.Core.Utilities;
 using Ixvivex.UI;
 using Ixvivex.UI.Dialogs;
 
-using Application = Ixvivex.UI.Application;
-
 namespace Ixvivex.UI.Workbench.Internal
 {
 	/// <summary>

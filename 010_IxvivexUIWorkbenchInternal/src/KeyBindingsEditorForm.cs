@@ -164,31 +164,31 @@ namespace Ixvivex.UI.Workbench.Internal
         // gives Resources.ControlShift + "S".
         if (e.Control && e.Alt && e.Shift)
         {
-          m_SequenceField.Text = Resources.ControlAltShift + KeyCode;
+          m_SequenceField.Text = Properties.Resources.ControlAltShift + KeyCode;
         }
         else if (e.Alt && e.Shift)
         {
-          m_SequenceField.Text = Resources.AltShift + KeyCode;
+          m_SequenceField.Text = Properties.Resources.AltShift + KeyCode;
         }
         else if (e.Control && e.Shift)
         {
-          m_SequenceField.Text = Resources.ControlShift + KeyCode;
+          m_SequenceField.Text = Properties.Resources.ControlShift + KeyCode;
         }
         else if (e.Control && e.Alt)
         {
-          m_SequenceField.Text = Resources.ControlAlt + KeyCode;
+          m_SequenceField.Text = Properties.Resources.ControlAlt + KeyCode;
         }
         else if (e.Shift)
         {
-          m_SequenceField.Text = Resources.Shift + KeyCode;
+          m_SequenceField.Text = Properties.Resources.Shift + KeyCode;
         }
         else if (e.Alt)
         {
-          m_SequenceField.Text = Resources.Alt + KeyCode;
+          m_SequenceField.Text = Properties.Resources.Alt + KeyCode;
         }
         else if (e.Control)
         {
-          m_SequenceField.Text = Resources.Control + KeyCode;
+          m_SequenceField.Text = Properties.Resources.Control + KeyCode;
         }
         else
         {
@@ -355,7 +355,7 @@ namespace Ixvivex.UI.Workbench.Internal
             // m_UsageListBox_DrawItem paint this conflicting row red.
             m_Index.Add(m_UsageListBox.Items.Add(entry.Config.ActionId + " (" + 
               GetKeyBindingCfgPartTypeIdWithGlobal(entry.Config) + ")"));
-            m_AttentionTextBox.Text = Resources.KeyBindingAlreadyExistsInView;
+            m_AttentionTextBox.Text = Properties.Resources.KeyBindingAlreadyExistsInView;
           }
           else if (GetKeyBindingCfgPartTypeIdWithGlobal(entry.Config) == GlobalString &&
                    entry.Config.PartTypeId != GetSelectedPartTypeIdWithoutGlobal() && 
@@ -363,7 +363,7 @@ namespace Ixvivex.UI.Workbench.Internal
           {
             m_Index.Add(m_UsageListBox.Items.Add(entry.Config.ActionId + " (" + 
               GetKeyBindingCfgPartTypeIdWithGlobal(entry.Config) + ")"));
-            m_AttentionTextBox.Text = Resources.KeyBindingAlreadyExistsInGlobalView;
+            m_AttentionTextBox.Text = Properties.Resources.KeyBindingAlreadyExistsInGlobalView;
           }
           else
           {

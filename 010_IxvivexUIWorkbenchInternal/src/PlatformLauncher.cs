@@ -286,7 +286,7 @@ namespace Ixvivex.UI.Workbench.Internal
     {               
       // Status messages go to the splash only while it exists; events that arrive before it is
       // created or after it is closed are dropped.
-      if (e.EventType == EventType.ExecutableStatus)
+      if (e.EventType == EventType.Started)
       {
         Application.UseWaitCursor = false;
 
@@ -296,7 +296,7 @@ namespace Ixvivex.UI.Workbench.Internal
         }
       }
 
-      if (e.EventType == EventType.ExecuteCommandStatus)
+      if (e.EventType == EventType.Info)
       {
         Application.UseWaitCursor = false;
 
@@ -304,7 +304,7 @@ namespace Ixvivex.UI.Workbench.Internal
         {
           // Command execution status is shown with the important style, to set it apart from plain
           // executable status.
-          m_Splash.SetStatusByExternalThread(e.Message, StatusStyle.Important);
+          m_Splash.SetStatusByExternalThread(e.Message, StatusStyle.Highlight);
         }
       }
     }

@@ -27,7 +27,7 @@ namespace Ixvivex.UI.Workbench.Internal
 		private readonly IObjectBuilderService m_ObjectBuilderService;
 		private readonly IStatusService m_StatusService;
 		private readonly ILabelDecoratorService m_LabelDecoratorService;
-		private readonly Dialogs.IDialogFactory m_DialogFactory;
+		private readonly UI.Dialogs.IDialogFactory m_DialogFactory;
 		private bool m_IsForcedClose;
 		private bool m_Closing;
 		private bool m_Closed;
@@ -54,7 +54,7 @@ namespace Ixvivex.UI.Workbench.Internal
 		private readonly bool m_AskUserToConfirmOnWorkbenchClose = Utils.ReadAppSetting(AskUserToConfirmOnWorkbenchClose, false);
 		private ILog m_Log;
 
-		public Workbench(IProduct product, IPageService pageService, IPartRegistry partRegistry, IObjectBuilderService objectBuilderService, IStatusService statusService, ILabelDecoratorService labelDecoratorService, Dialogs.IDialogFactory dialogFactory, IInputBindingManager inputBindingManager, IContextService contextService, ILogProvider logProvider, IIconResourceService iconResourceService)
+		public Workbench(IProduct product, IPageService pageService, IPartRegistry partRegistry, IObjectBuilderService objectBuilderService, IStatusService statusService, ILabelDecoratorService labelDecoratorService, UI.Dialogs.IDialogFactory dialogFactory, IInputBindingManager inputBindingManager, IContextService contextService, ILogProvider logProvider, IIconResourceService iconResourceService)
 		{
 			m_Product = product;
 			m_StatusService = statusService;
@@ -253,13 +253,13 @@ namespace Ixvivex.UI.Workbench.Internal
 			{
 				return true;
 			}
-			var dialog = m_DialogFactory.CreateDialog<Dialogs.IMessageDialog>("ixvivex.ui.workbench.internal.dialogs.messageDialog", GetType().Name);
-			dialog.Style = MessageDialogStyle.YesNo;
+			var dialog = m_DialogFactory.CreateDialog<UI.Dialogs.IMessageDialog>("ixvivex.ui.workbench.internal.dialogs.messageDialog", GetType().Name);
+			dialog.Style = MessageDialogStyle.Question;
 			dialog.Title = "Close " + GetWorkbenchWindowTitle();
 			dialog.MessageText = string.Format(Messages.GetUserConfirmsCloseMessageText, Application.ProductName);
 			dialog.Buttons = new[]
 			{
-				ButtonType.NoButton, ButtonType.YesButton
+				ButtonType.No, ButtonType.Yes
 			};
 			// Anything other than an explicit No, including a dialog closed another way, counts as
 			// consent.

@@ -98,7 +98,7 @@ namespace Ixvivex.UI.Workbench.Internal
     
 		private void CreateWorkbench()
 		{
-			m_StatusMessageProvider.RaiseRuntimeChanged(this, new RuntimeChangedEventArgs("Starting Workbench ...", EventType.Data));
+			m_StatusMessageProvider.RaiseRuntimeChanged(this, new RuntimeChangedEventArgs("Starting Workbench ...", EventType.Info));
 			m_Workbench.Open();
 			// Subscribed after Open, so Closing and Closed raised during Open reach no handler
 			// here.

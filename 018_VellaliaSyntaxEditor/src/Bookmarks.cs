@@ -39,7 +39,7 @@ namespace Vellalia.SyntaxEditor
 		{
 			foreach (IBookmark bm in this.Items)
 			{
-				if (e.LinesCountChangedType == Vellalia.SyntaxEditor.LinesCountChangedType.Inserted && bm.LineNumber > e.LineNumber)
+				if (e.LinesCountChangedType == Vellalia.SyntaxEditor.LinesCountChangedType.NewLine && bm.LineNumber > e.LineNumber)
 				{
 					((Bookmark)bm).LineNumber++;
 				}				

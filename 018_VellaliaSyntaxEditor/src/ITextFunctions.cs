@@ -55,8 +55,6 @@ namespace Vellalia.SyntaxEditor
         /// </summary>
         bool ReplaceSelected(string newText);
 
-        bool ReplaceNext();
-
         void Copy();
 
         void Paste();

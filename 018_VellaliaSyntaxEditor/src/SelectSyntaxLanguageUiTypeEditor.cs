@@ -3,6 +3,7 @@ using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 
 namespace Vellalia.SyntaxEditor
 {
@@ -23,7 +24,7 @@ namespace Vellalia.SyntaxEditor
 				{
 					// The list is read through TypeDescriptor under the name
 					// "AvailableSyntaxLanguages", so renaming that property breaks this lookup.
-					string[] aAllowedSyntaxLanguages = TypeDescriptor.GetProperties(syntaxEditor.GetType()).Find("AvailableSyntaxLanguages", false).GetValue(syntaxEditor) as string[];
+					string[] aAllowedSyntaxLanguages = (TypeDescriptor.GetProperties(syntaxEditor.GetType()).Find("AvailableSyntaxLanguages", false).GetValue(syntaxEditor) as System.Collections.Generic.IEnumerable<string>)?.ToArray();
 					Trace.Assert(aAllowedSyntaxLanguages != null);
 					Vellalia.SyntaxEditor.Dialogs.SelectSyntaxLanguageDialog dialog = new Vellalia.SyntaxEditor.Dialogs.SelectSyntaxLanguageDialog((string)value, aAllowedSyntaxLanguages);
 					return dialog.SelectSyntaxLanguage();

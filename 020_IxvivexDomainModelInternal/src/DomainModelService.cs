@@ -727,7 +727,7 @@ namespace Ixvivex.DomainModel.Internal
         private void DomainModelStoreChanged(object sender, DomainModelStoreChangedEventArgs e)
         {
             // You should never add a store from itself, since sender mustn't react on its own events ;)
-            if (e.EventType == DomainModelStoreEventType.Added)
+            if (e.EventType == DomainModelStoreEventType.Opened)
                 PrepareStoreIfUnprepared(e.AffectedStore);
         }
 

@@ -7,7 +7,7 @@ namespace Ixvivex.UI.WinForms.DataBinding
 
   using Core.Runtime.Filters;
 
-  using Utilities;
+  using Core.Utilities;
 
   #endregion
 

@@ -7,7 +7,7 @@ namespace Ixvivex.UI.WinForms.DataBinding
 
   using Core.Runtime;
 
-  using Utilities;
+  using Core.Utilities;
 
   #endregion
 

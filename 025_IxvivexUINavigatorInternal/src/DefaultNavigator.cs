@@ -1231,7 +1231,7 @@ namespace Ixvivex.UI.Navigator.Internal
         private readonly List<object> m_RootElements = new List<object>();
         private ContextMenuStrip m_ContextMenu;
 
-        private readonly IKeyFilterCondition m_ContextMenuCondition = new KeyFilterCondition(Keys.Apps, Keys.None) ;
+        private readonly IKeyFilterCondition m_ContextMenuCondition = new KeyFilterCondition((int)Keys.Apps, (int)Keys.None) ;
 
         //this flag sets whether children are cached in the navigator
         private readonly bool m_CacheItems;

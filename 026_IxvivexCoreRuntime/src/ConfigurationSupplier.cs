@@ -13,6 +13,7 @@ namespace Ixvivex.Core.Runtime
         private readonly IExtensionRegistry m_ExtensionRegistry;
         private readonly List<T> m_ElementsWithoutId = new List<T>();
         private readonly List<T> m_NonUniqueElements = new List<T>();
+        private IDictionary<string, T> m_Configurations = new Dictionary<string, T>();
 
         public ConfigurationSupplier(IExtensionRegistry extensionRegistry)
         {
@@ -49,6 +50,14 @@ namespace Ixvivex.Core.Runtime
         public IList<T> NonUniqueElements
         {
             get { return m_NonUniqueElements; }
+        }
+
+        /// <summary>
+        /// Gets the configurations of the last fetch, keyed by their ids.
+        /// </summary>
+        public IDictionary<string, T> Configurations
+        {
+            get { return m_Configurations; }
         }
 
         /// <summary>
@@ -94,6 +103,7 @@ namespace Ixvivex.Core.Runtime
                 }
             }
 
+            m_Configurations = result;
             return result;
         }
     }

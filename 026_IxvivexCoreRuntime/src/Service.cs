@@ -126,7 +126,7 @@ namespace Ixvivex.Core.Runtime {
             }
 
             if ( StatusMessageProvider != null ) {
-                var args = new RuntimeChangedEventArgs( string.Format( CultureInfo.InvariantCulture, Messages.ServiceStarting, GetType().Name ), EventType.Started );
+                var args = new RuntimeChangedEventArgs( string.Format( CultureInfo.InvariantCulture, Messages.ServiceStarting, ComponentId, GetType().Name, null ), EventType.Started );
                 StatusMessageProvider.RaiseRuntimeChanged( this, args );
             }
 

@@ -19,17 +19,17 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration {
 			get {
 				switch(m_Alignment) {
 					case DockAlignment.Right:
-						return Alignment.Right;
+						return Workbench.Alignment.Right;
 					case DockAlignment.Left:
-						return Alignment.Left;
+						return Workbench.Alignment.Left;
 					case DockAlignment.Top:
-						return Alignment.Top;
+						return Workbench.Alignment.Top;
 					case DockAlignment.Bottom:
-						return Alignment.Bottom;
+						return Workbench.Alignment.Bottom;
 					// Values outside the four sides fall back to Right, the same as the field's
 					// initial value.
 					default:
-						return Alignment.Right;
+						return Workbench.Alignment.Right;
 				}
 			}
 		}

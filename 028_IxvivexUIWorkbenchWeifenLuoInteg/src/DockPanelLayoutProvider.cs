@@ -417,7 +417,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         #region Show (IWorkbenchPart part)
         public void Show(IWorkbenchPart part)
         {
-            Page.InvokeIfRequired(() => DoShow(part));
+            Page.InvokeSafe(() => DoShow(part));
         }
 
         private void DoShow(IWorkbenchPart part)
@@ -436,7 +436,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         #region Show (IViewPart view, Area area)
         public void Show(IViewPart view, Area area)
         {
-            Page.InvokeIfRequired(() => DoShow(view, area));
+            Page.InvokeSafe(() => DoShow(view, area));
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         #region void Show (IViewPart view, IViewPart layoutPartner, IPartLayout layoutArgs)
         public void Show(IViewPart view, IViewPart layoutPartner, IPartLayout layoutArgs)
         {
-            Page.InvokeIfRequired(() => DoShow(view, layoutPartner, layoutArgs));
+            Page.InvokeSafe(() => DoShow(view, layoutPartner, layoutArgs));
         }
 
         /// <summary>
@@ -580,7 +580,10 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             // The SkinSettings getter is used so the settings load before CreateSkinFromSettings
             // reads the backing field.
             if (SkinSettings == null) return;
-            m_Page.DockSpace.Skin = CreateSkinFromSettings();
+            // DockPanelSuite 3.x keeps the skin in the theme.
+            DockPanelSkin skin = CreateSkinFromSettings();
+            m_Page.DockSpace.Theme.Skin.DockPaneStripSkin = skin.DockPaneStripSkin;
+            m_Page.DockSpace.Theme.Skin.AutoHideStripSkin = skin.AutoHideStripSkin;
 
             // Child windows and float windows are invalidated separately so that windows outside
             // the main panel also repaint with the new skin.
@@ -1027,7 +1030,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             // is not used for it.
             if (memento.DockState == DockState.Float && content.DockPanel != null)
             {
-                targetPane = Page.DockSpace.DockPaneFactory.CreateDockPane(content, memento.Bounds, true);
+                targetPane = Page.DockSpace.Theme.Extender.DockPaneFactory.CreateDockPane(content, memento.Bounds, true);
                 SetStatus(
                     string.Format("Show {0}: Float currently at default position only.", content.Name),
                     StatusSeverity.None);
@@ -1051,7 +1054,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             //Dock content has no parent. Create a new pane for each and every new content
             if (content.DockPanel == null) return false;
 
-            targetPane = Page.DockSpace.DockPaneFactory.CreateDockPane(content, memento.DockState, false);
+            targetPane = Page.DockSpace.Theme.Extender.DockPaneFactory.CreateDockPane(content, memento.DockState, false);
             return true;
         }
         #endregion
@@ -1122,7 +1125,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             //take the alignment for the new branch to create from the stack
             nextBranchDirection = layoutMemento.DockPath.Pop();
             SetStatus(string.Format("Former layout tree broken. Recreating branch at {0}", nextBranchDirection), StatusSeverity.None);
-            suitablePane = Page.DockSpace.DockPaneFactory.CreateDockPane(content, pane, nextBranchDirection,
+            suitablePane = Page.DockSpace.Theme.Extender.DockPaneFactory.CreateDockPane(content, pane, nextBranchDirection,
                                                               layoutMemento.Proportion, false);
 
             return true;
@@ -1150,7 +1153,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
 
             if (area is DefaultArea && TryParseDefaultDockState((area as DefaultArea).Name, out defaultDockState))
             {
-                areaPane = Page.DockSpace.DockPaneFactory.CreateDockPane(content, defaultDockState, false);
+                areaPane = Page.DockSpace.Theme.Extender.DockPaneFactory.CreateDockPane(content, defaultDockState, false);
                 return true;
             }
 

@@ -56,6 +56,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             m_ToolbarContainers.Add(DockStyle.Left, LeftToolStripPanel);
 
             this.Dock = DockStyle.Fill;
+            // DockPanelSuite 3.x shows no dock panel without a theme.
+            m_DockSpace.Theme = new DockPanelSuiteTheme.PlainTheme();
             m_DockSpace.DocumentStyle = DocumentStyle.DockingWindow;
             m_DockSpace.Dock = DockStyle.Fill;
             m_DockSpace.ShowDocumentIcon = true;

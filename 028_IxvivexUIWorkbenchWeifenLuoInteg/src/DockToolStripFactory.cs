@@ -299,22 +299,22 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
                 {
                     switch (action.Style)
                     {
-                        case ActionStyle.Menu:
+                        case ActionStyle.MenuItem:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToMenu", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
-                        case ActionStyle.Button:
+                        case ActionStyle.Push:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToButton", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
-                        case ActionStyle.ToogleButton:
+                        case ActionStyle.ToggleButton:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToToggleButton", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
                         case ActionStyle.SplitButton:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToSplitButton", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
-                        case ActionStyle.DropDownButton:
+                        case ActionStyle.Dropdown:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToDropDownButton", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
-                        case ActionStyle.SplitDropDownButton:
+                        case ActionStyle.SplitDropdown:
                             item = SetName(LinkItem("ixvivex.ui.workbench.dataLinks.actionToSplitDropDownButton", action, context, greatestCommonType, toolBarType, strip), action);
                             break;
                         case ActionStyle.ComboBox:

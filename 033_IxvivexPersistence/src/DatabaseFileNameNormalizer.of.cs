@@ -26,8 +26,9 @@ namespace Ixvivex.Persistence
 		private static bool IsNetworkPath( string databaseFileName )
 		{
 			// Also true for a single leading separator such as \data\a.fdb, which is rewritten the
-			// same way.
-			return Path.IsPathRooted( databaseFileName ) && databaseFileName.IndexOf( Path.DirectorySeparatorChar ) == 0;
+			// same way. Only Windows has such paths; elsewhere every rooted path starts with the
+			// separator and is left as it is.
+			return Path.DirectorySeparatorChar == '\\' && Path.IsPathRooted( databaseFileName ) && databaseFileName.IndexOf( Path.DirectorySeparatorChar ) == 0;
 		}
 	}
 }

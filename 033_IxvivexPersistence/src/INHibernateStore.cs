@@ -22,7 +22,8 @@ namespace Ixvivex.Persistence {
 	public interface INHibernateStore :
                                         IDomainModelStore,
                                         IPersistencePerformanceStatistics,
-                                        ISyncable
+                                        ISyncable,
+                                        IDisposable
 	{
 		NHibernateStoreConfiguration Configuration { get; }
 

@@ -1,6 +1,5 @@
 #region  USED_INTERFACES
 using Ixvivex.Core.Runtime;
-using Ixvivex.Core.Runtime.Service;
 #endregion //  USED_INTERFACES
 
 namespace Ixvivex.Persistence  {

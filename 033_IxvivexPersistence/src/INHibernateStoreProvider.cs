@@ -7,6 +7,7 @@ namespace Ixvivex.Persistence  {
 	/// Implementation and ConnectionStringHelper hold type names that are instantiated at runtime.
 	/// Renaming those types breaks any configuration that stores the names.
 	/// </summary>
+	[LabelDecorator("ixvivex.persistence.storeProviderLabeler", "Name", "Description")]
 	public interface INHibernateStoreProvider  : IRuntimePart {
 		string Name { get; }
 		string Description { get; }

@@ -11,7 +11,7 @@ namespace Ixvivex.Persistence
 	/// 	Convenience base class for managed object.
 	/// </summary>
 	[Experimental]
-	public abstract class Persistable : IPersistable
+	public abstract class Persistable : IPersistable, IDomainModelStoreAware, IMessageBusAware, IMutableIdentifiable
 	{
 		/// <summary>
 		/// 	Initializes a new instance of the Persistable class.

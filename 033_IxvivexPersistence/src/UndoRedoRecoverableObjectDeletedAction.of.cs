@@ -55,7 +55,7 @@ namespace Ixvivex.Persistence
 					throw new InvalidOperationException( "Cant get ISyncable from DomainObject." );
 				}
 
-				yield return domainModelStoreAware.DomainModelStore;
+				yield return (ISyncable)domainModelStoreAware.DomainModelStore;
 			}
 		}
 

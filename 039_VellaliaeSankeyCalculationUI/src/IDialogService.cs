@@ -1,15 +1,19 @@
 using System;
+#if WPF
 using System.Windows;
+#endif
 using System.Windows.Forms;
 
 namespace Vellalia.eSankey.Calculation.UI
 {
   public interface IDialogService
   {
+#if WPF
     /// <summary>
     /// Returns the WPF dialog result. Null means the window closed without a result being set.
     /// </summary>
     bool? ShowDialog<T>(Func<T> viewFactory) where T : Window;
+#endif
     /// <summary>
     /// Returns the raw WinForms result. ToNullableBool folds it into true or false.
     /// </summary>

@@ -463,7 +463,6 @@ namespace Ixvivex.Core.Runtime.Internal
                         IObjectBuilderService objectBuilderService = m_Container.Resolve<IObjectBuilderService>();
 
                         m_PreferenceStoreManager = new PreferenceStoreManager(m_LogProvider, m_Product.PlatformConfiguration.Preferences, objectBuilderService.ResolveType);
-                        m_PreferenceStoreManager.Configure(extensionRegistry.GetExtensions("ixvivex.core.runtime.preference.stores"));
 
                         m_Container.Add("ixvivex.preferences.store.manager", m_PreferenceStoreManager, typeof(PreferenceStoreManager));
 

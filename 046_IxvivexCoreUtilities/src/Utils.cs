@@ -26,7 +26,7 @@ namespace Ixvivex.Core.Utilities
         /// Gets the implementation name of a type, i.e. its full name followed by the simple name of its
         /// assembly (<c>Namespace.Type, Assembly</c>), as <see cref="Type.GetType(string)"/> resolves it.
         /// </summary>
-        public static string GetImplementationName(Type type)
+        public static string GetImplementationName(this Type type)
         {
             if (type == null)
                 throw new ArgumentNullException("type");
@@ -46,7 +46,7 @@ namespace Ixvivex.Core.Utilities
         /// Gets the implementation names of a type, of its base types and of its interfaces, the most
         /// specific first. The names are cached per type in <paramref name="cache"/>.
         /// </summary>
-        public static string[] GetAllTypeNames(Type type, IDictionary<Type, string[]> cache)
+        public static string[] GetAllTypeNames(this Type type, IDictionary<Type, string[]> cache)
         {
             if (type == null)
                 throw new ArgumentNullException("type");

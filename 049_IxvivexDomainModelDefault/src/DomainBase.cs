@@ -6,6 +6,8 @@ using System.Text;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.CodeAnalysis;
 using Ixvivex.Core.Utilities;
+using PropertyChangingEventArgs = System.ComponentModel.PropertyChangingEventArgs;
+using PropertyChangingEventHandler = System.ComponentModel.PropertyChangingEventHandler;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.MessageBus;
 using Ixvivex.Persistence;
@@ -20,7 +22,7 @@ namespace Ixvivex.DomainModel.Default
   [ExperimentalAttribute("Plans exist to make this class obsolete. If you can please use Persistable instead.")]
   [TypeDescriptionProvider(typeof (IndexedDomainTypeDescriptionProvider))]
   [DataContract]
-  public class DomainBase : IDomainBase
+  public class DomainBase : IDomainBase, IMutableIdentifiable, IPropertyExtendable
   {
     private IDictionary<string, object> m_ExtendingPropertyValues;
     private int m_Id;

@@ -501,11 +501,11 @@ namespace Ixvivex.DomainModel.Default
                 switch (e.ListChangedType)
                 {
                     case ListChangedType.ItemAdded:
-                        this.MessageBus.RaiseItemListPropertyUpdated(Parent, m_ParentPropertyName, ListPropertyOperation.Add, item);
+                        this.MessageBus.RaiseItemListPropertyUpdated(Parent, m_ParentPropertyName, ListPropertyOperation.AddedEntry, item);
                         break;
 
                     case ListChangedType.ItemDeleted:
-                        this.MessageBus.RaiseItemListPropertyUpdated(Parent, m_ParentPropertyName, ListPropertyOperation.Remove, item);
+                        this.MessageBus.RaiseItemListPropertyUpdated(Parent, m_ParentPropertyName, ListPropertyOperation.RemovedEntry, item);
                         break;
                 }
             }

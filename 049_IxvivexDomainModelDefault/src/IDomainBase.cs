@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.CodeAnalysis;

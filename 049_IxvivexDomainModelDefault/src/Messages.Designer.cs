@@ -48,6 +48,15 @@ namespace Ixvivex.DomainModel.Default {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Cannot add an item..
+        /// </summary>
+        internal static string CannotAddAnItem {
+            get {
+                return ResourceManager.GetString("CannotAddAnItem", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Conversion resulted in null value.
         /// </summary>
         internal static string ConvertToNullValue {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using Ixvivex.Core.Utilities;
+using PropertyChangingEventArgs = System.ComponentModel.PropertyChangingEventArgs;
+using PropertyChangingEventHandler = System.ComponentModel.PropertyChangingEventHandler;
 using Ixvivex.DomainModel.MessageBus;
 using System.Runtime.CompilerServices;
 using Ixvivex.Core.Runtime;
@@ -18,7 +20,7 @@ namespace Ixvivex.DomainModel.Default
     [Experimental("Plans exist to make this class obsolete. If you can please use Persistable instead.")]
     [Serializable]
     public class VirtualDomainBase
-        : IDomainBase, IDomainModelStoreAware, IMessageBusAware
+        : IDomainBase, IDomainModelStoreAware, IMessageBusAware, IMutableIdentifiable, IPropertyExtendable
     {
         /// <summary>
         /// Shared by all instances as their Children. Sharing works because this list is empty and

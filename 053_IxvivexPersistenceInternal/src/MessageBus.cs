@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
+using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.MessageBus;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Utilities;

@@ -36,7 +36,7 @@ namespace Ixvivex.Persistence.Internal
         /// Holds one transaction per open update session. Nested sessions push and pop in order, so
         /// each end closes the most recent begin.
         /// </summary>
-        private readonly Stack<ITransaction> m_Transactions = new Stack<ITransaction>();
+        private readonly Stack<Core.Runtime.UndoRedo.ITransaction> m_Transactions = new Stack<Core.Runtime.UndoRedo.ITransaction>();
 
         protected override void StartCore()
         {
@@ -109,13 +109,13 @@ namespace Ixvivex.Persistence.Internal
 
             // Popped before the state check, so an unknown final state still removes the
             // transaction from the stack.
-            ITransaction transaction = this.m_Transactions.Pop();
+            Core.Runtime.UndoRedo.ITransaction transaction = this.m_Transactions.Pop();
             switch (e.UpdateStatus.FinalState)
             {
-                case FinalOperationState.Committed:
+                case FinalOperationState.Success:
                     transaction.Commit();
                     break;
-                case FinalOperationState.Aborted:
+                case FinalOperationState.Failure:
                     transaction.Abort();
                     break;
                 default:

@@ -9,6 +9,7 @@ using NHibernate;
 using NHibernate.Type;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using Ixvivex.Core.Exceptions;
 
 namespace Ixvivex.Persistence.Internal
@@ -109,18 +110,12 @@ namespace Ixvivex.Persistence.Internal
 		/// </summary>
 		object IInterceptor.Instantiate(
 			string entityName,
-			EntityMode entityMode,
 			object id)
 		{
 			if (Log.IsDebugEnabled)
 			{
 				LogDebugMessage("Instantiate {0}#{1}", entityName, id);
 			}
-
-            if (entityMode != EntityMode.Poco)
-            {
-                return null;
-            }
 
             DomainTypeAttribute domainTypeAttribute;
             if (!m_DomainTypeAttributeCache.TryGetValue(entityName, out domainTypeAttribute))
@@ -331,7 +326,7 @@ namespace Ixvivex.Persistence.Internal
 
         #region AfterTransactionBegin
 
-        void IInterceptor.AfterTransactionBegin(ITransaction tx)
+        void IInterceptor.AfterTransactionBegin(NHibernate.ITransaction tx)
         {
             if (Log.IsDebugEnabled)
             {
@@ -343,7 +338,7 @@ namespace Ixvivex.Persistence.Internal
 
         #region AfterTransactionCompletion
 
-		void IInterceptor.AfterTransactionCompletion(ITransaction tx)
+		void IInterceptor.AfterTransactionCompletion(NHibernate.ITransaction tx)
 		{
 			if (Log.IsDebugEnabled)
 			{
@@ -355,7 +350,7 @@ namespace Ixvivex.Persistence.Internal
 
         #region BeforeTransactionCompletion
 
-		void IInterceptor.BeforeTransactionCompletion(ITransaction tx)
+		void IInterceptor.BeforeTransactionCompletion(NHibernate.ITransaction tx)
 		{
 			if (Log.IsDebugEnabled)
 			{

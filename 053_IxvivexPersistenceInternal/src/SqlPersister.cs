@@ -105,7 +105,7 @@ namespace Ixvivex.Persistence.Internal
             DateTime commitBegin = DateTime.Now;
             int callsBeforeCommit = m_Container.Count;
 
-            using (ITransaction transaction = session.BeginTransaction(IsolationLevel.Serializable))
+            using (NHibernate.ITransaction transaction = session.BeginTransaction(IsolationLevel.Serializable))
             {
                 try
                 {
@@ -164,7 +164,7 @@ namespace Ixvivex.Persistence.Internal
             }
         }
 
-        private void PerformCommit(IEnumerable<KeyValuePair<Type, HashSet<ISqlPersistable>>> persistables, ISession session, ITransaction transaction, bool insert)
+        private void PerformCommit(IEnumerable<KeyValuePair<Type, HashSet<ISqlPersistable>>> persistables, ISession session, NHibernate.ITransaction transaction, bool insert)
         {
             foreach (var persistablesByType in persistables)
             {
@@ -178,7 +178,7 @@ namespace Ixvivex.Persistence.Internal
         /// One set of prepared commands, built from the first object, is reused for every object in
         /// the set; all objects of a type must share the same statements.
         /// </summary>
-        private void PerformCommitForType(ISession session, ITransaction transaction, bool insert, HashSet<ISqlPersistable> sqlPersistables)
+        private void PerformCommitForType(ISession session, NHibernate.ITransaction transaction, bool insert, HashSet<ISqlPersistable> sqlPersistables)
         {
             if (sqlPersistables.Count == 0)
             {
@@ -341,7 +341,7 @@ namespace Ixvivex.Persistence.Internal
         /// Commands are enlisted in the transaction, configured by the persistable, then prepared;
         /// preparing last lets parameters from ConfigureDbCommand be known.
         /// </summary>
-        internal virtual List<IDbCommand> CreateAndPrepareDbCommand(ISession session, ISqlPersistable sqlPersistable, ITransaction transaction, bool insert)
+        internal virtual List<IDbCommand> CreateAndPrepareDbCommand(ISession session, ISqlPersistable sqlPersistable, NHibernate.ITransaction transaction, bool insert)
         {
             List<IDbCommand> commands = new List<IDbCommand>();
 
@@ -352,7 +352,7 @@ namespace Ixvivex.Persistence.Internal
 
                 newCommand.CommandType = CommandType.Text;
                 newCommand.CommandText = statement;
-                transaction.Enlist(newCommand);
+                transaction.Enlist((System.Data.Common.DbCommand)newCommand);
 
                 commands.Add(newCommand);
             }

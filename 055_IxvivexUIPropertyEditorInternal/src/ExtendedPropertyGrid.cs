@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Utilities;
-using Ixvivex.Core.Utilities.Interfaces;
 using Ixvivex.UI.Editors;
 using Ixvivex.UI.Viewers;
 
@@ -193,7 +192,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         {
             // Mode is set before the selection, so anything reacting to the new selection already
             // sees the right mode.
-            Mode = ViewerMode.Edit;
+            Mode = ViewerMode.EditSingleValue;
             SelectedObject = value;
         }
 
@@ -204,7 +203,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         /// <param name="context"></param>
         public void Edit(object[] values, string context)
         {
-            Mode = ViewerMode.MultiEdit;
+            Mode = ViewerMode.EditMultipleValues;
             SelectedObjects = values;
         }
 
@@ -249,7 +248,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         /// <param name="value"></param>
         public void View(object value)
         {
-            Mode = ViewerMode.View;
+            Mode = ViewerMode.ViewSingleValue;
             SelectedObject = value;
         }
 
@@ -259,7 +258,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         /// <param name="values"></param>
         public void View(object[] values)
         {
-            Mode = ViewerMode.MultiView;
+            Mode = ViewerMode.ViewMultipleValues;
             SelectedObjects = values;
         }
 

@@ -179,7 +179,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         /// <summary>
         /// Determines whether the current values are capable for editing.
         /// </summary>
-        /// <param name="mode">ViewerMode.Edit or EditorMode.EditMultiple values are supported.</param>
+        /// <param name="mode">ViewerMode.EditSingleValue or EditorMode.EditMultiple values are supported.</param>
         protected override void AnalyseValues(PropertyEditorMode mode)
         {
             SuspendLayout();
@@ -193,7 +193,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             var oldMultiEditableObjects = (IList<MultiEditValue>)m_ValuesAsMultipleEditableObjects.ToList();
             m_ValuesAsMultipleEditableObjects.Clear();
 
-            if (mode == PropertyEditorMode.EditMultiple)
+            if (mode == PropertyEditorMode.MultipleValues)
             {
                 var accessible = new List<object>();
                 var notAccessible = new List<object>();
@@ -299,13 +299,13 @@ namespace Ixvivex.UI.PropertyEditor.Internal
                 // The requested mode is kept here, while the base only ever sees the single-object
                 // form, since each group is edited as one object.
                 m_InternalMode = value;
-                if (value == ViewerMode.MultiEdit)
+                if (value == ViewerMode.EditMultipleValues)
                 {
-                    base.Mode = ViewerMode.Edit;
+                    base.Mode = ViewerMode.EditSingleValue;
                 }
-                else if (value == ViewerMode.MultiView)
+                else if (value == ViewerMode.ViewMultipleValues)
                 {
-                    base.Mode = ViewerMode.View;
+                    base.Mode = ViewerMode.ViewSingleValue;
                 }
                 else
                 {
@@ -334,11 +334,11 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         {
             // The mode has to be set for deceding whether to get
             // the selected editable object as single or as multiple object...
-            if(m_InternalMode == ViewerMode.Edit)
+            if(m_InternalMode == ViewerMode.EditSingleValue)
                 defaultEditor.Edit(GetSelectedMultiEditableObject(Value), ActiveContext);
 
             // Any other internal mode, such as View, leaves the default editor without a value.
-            if (m_InternalMode == ViewerMode.MultiEdit)
+            if (m_InternalMode == ViewerMode.EditMultipleValues)
                 defaultEditor.Edit(GetSelectedMultiEditableObject(Values), ActiveContext);
         }
 
@@ -487,10 +487,10 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             // In view modes the old value stays null.
             switch (m_InternalMode)
             {
-                case ViewerMode.Edit:
+                case ViewerMode.EditSingleValue:
                     oldValue = Value;
                     break;
-                case ViewerMode.MultiEdit:
+                case ViewerMode.EditMultipleValues:
                     oldValue = Values;
                     break;
             }

@@ -30,7 +30,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 	/// </summary>
 	[PropertyEditor("ixvivex.ui.propertyEditor.propertyEditor", "ixvivex.ui.propertyEditor.internal", typeof(global::Ixvivex.UI.PropertyEditor.Internal.PropertyEditor), Name = "Property Editor Grid", Description = "An extended windows forms property grid.")]
 	[SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "Unable to reduce further.")]
-	internal class PropertyEditor : UserControl, IUndoablePropertyEditor
+	internal class PropertyEditor : UserControl, IUndoablePropertyEditor, IRefreshable
 	{
 		private const string HideAdvancedPropertyEditorTab = "HideAdvancedPropertyEditorTab";
 		protected const string OriginalName = "Property Editor Grid";
@@ -193,7 +193,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 					return;
 
 				m_Value = value;
-				AnalyseValues(PropertyEditorMode.Single);
+				AnalyseValues(PropertyEditorMode.SingleValue);
 				UpdateInfo(value, false);
 			}
 		}
@@ -221,7 +221,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 				if (m_Values != value)
 				{
 					m_Values = value;
-					AnalyseValues(PropertyEditorMode.Multiple);
+					AnalyseValues(PropertyEditorMode.MultipleValues);
 					UpdateInfo(value, true);
 				}
 			}
@@ -437,10 +437,10 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 		{
 			switch (Mode)
 			{
-				case ViewerMode.Single:
+				case ViewerMode.EditSingleValue:
 					UpdateOpenEditor(Value);
 					break;
-				case ViewerMode.Multiple:
+				case ViewerMode.EditMultipleValues:
 					UpdateOpenEditor(Values);
 					break;
 			}
@@ -652,9 +652,9 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 		protected virtual void OnDefaultEditorSet(IEditor defaultEditor)
 		{
 			// Propagate the selected value to the default editor.
-			if (this.Mode == ViewerMode.Single)
+			if (this.Mode == ViewerMode.EditSingleValue)
 				defaultEditor.Edit(this.Value, ActiveContext);
-			if (this.Mode == ViewerMode.Multiple)
+			if (this.Mode == ViewerMode.EditMultipleValues)
 				defaultEditor.Edit(this.Values, ActiveContext);
 		}
 
@@ -1007,13 +1007,13 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 
 		public void Edit(object value, string context)
 		{
-			if (Mode == ViewerMode.Single && object.Equals(Value, value) && ActiveContext == context)
+			if (Mode == ViewerMode.EditSingleValue && object.Equals(Value, value) && ActiveContext == context)
 				// Nothing to do.
 				return;
 
 			// The undo action is created first because it captures the current Mode, Value and
 			// ActiveContext as the "old" side.
-			CreateUndoRedoAction(value, context, ViewerMode.Single);
+			CreateUndoRedoAction(value, context, ViewerMode.EditSingleValue);
 
 			this.ActiveContext = context;
 			// The multi-value array is cleared before Value is set, so the two selections never
@@ -1026,7 +1026,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 				Mode = ViewerMode.None;
 			else
 			{
-				Mode = ViewerMode.Single;
+				Mode = ViewerMode.EditSingleValue;
 
 				UpdateContainer(ResolveInitialType(new[] {value}));
 				UpdateOpenEditor(value);
@@ -1043,10 +1043,10 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			object oldValue = null;
 			switch (Mode)
 			{
-				case ViewerMode.Single:
+				case ViewerMode.EditSingleValue:
 					oldValue = Value;
 					break;
-				case ViewerMode.Multiple:
+				case ViewerMode.EditMultipleValues:
 					oldValue = Values;
 					break;
 				default:
@@ -1074,7 +1074,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			var editorsToRemove = new HashSet<IEditor>();
 			var editorIdsToAdd = new HashSet<string>();
 
-			var multipleDataMode = Mode == ViewerMode.Multiple || Mode == ViewerMode.MultipleTransactedOperation;
+			var multipleDataMode = Mode == ViewerMode.EditMultipleValues;
 			foreach (var e in Editors)
 			{
 				// Operator precedence groups this as (not requested AND not this container's own
@@ -1135,11 +1135,11 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 		{
 			// Arrays are compared by reference, so a new array with the same elements still counts
 			// as a change and creates an undo step.
-			if (Mode == ViewerMode.Multiple && Values == values && ActiveContext == context)
+			if (Mode == ViewerMode.EditMultipleValues && Values == values && ActiveContext == context)
 				// Nothing to do.
 				return;
 
-			CreateUndoRedoAction(values, context, ViewerMode.Multiple);
+			CreateUndoRedoAction(values, context, ViewerMode.EditMultipleValues);
 
 			this.ActiveContext = context;
 			m_Value = null;
@@ -1149,7 +1149,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 				Mode = ViewerMode.None;
 			else
 			{
-				Mode = ViewerMode.Multiple;
+				Mode = ViewerMode.EditMultipleValues;
 
 				UpdateContainer(ResolveInitialType(values));
 				UpdateOpenEditor(values);
@@ -1335,10 +1335,10 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			{
 				switch (m_UndoRedoActionParameter.Mode)
 				{
-					case ViewerMode.Single:
+					case ViewerMode.EditSingleValue:
 						this.Edit(m_UndoRedoActionParameter.Value, m_UndoRedoActionParameter.Context);
 						break;
-					case ViewerMode.Multiple:
+					case ViewerMode.EditMultipleValues:
 						this.Edit(m_UndoRedoActionParameter.Value as object[], m_UndoRedoActionParameter.Context);
 						break;
 					case ViewerMode.None:

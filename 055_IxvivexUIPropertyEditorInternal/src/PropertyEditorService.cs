@@ -530,12 +530,12 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             dialog.Title = editor.Extension.Name;
             dialog.Buttons = new[]
             {
-                ButtonType.Default, ButtonType.Resume
+                ButtonType.OK
             };
             // Blocks until the dialog closes; it is disposed right after, so the dialog cannot be
             // reused.
             dialog.ShowModal();
-            dialog.Dispose();
+            ((IDisposable)dialog).Dispose();
         }
 
         public bool Suspended { get; private set; }

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
+using System.Xml.Serialization;
 
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Globalization;

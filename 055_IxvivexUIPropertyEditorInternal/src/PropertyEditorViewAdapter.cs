@@ -40,7 +40,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         {
             get
             {
-                return typeof(Ixvivex.UI.PropertyEditor.PropertyEditor);
+                return typeof(Ixvivex.UI.PropertyEditor.Internal.PropertyEditor);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             }
 
             m_Widget = (Control) adaptee;
-            m_PropertyEditor = (Ixvivex.UI.PropertyEditor.PropertyEditor) adaptee;
+            m_PropertyEditor = (Ixvivex.UI.PropertyEditor.Internal.PropertyEditor) adaptee;
             // OwningViewPart must already be set, because it is passed on here as it stands.
             m_PropertyEditor.Configure(OwningViewPart);
         }
@@ -92,7 +92,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         private Control ResolvePropertyEditorControl()
         {
             // The cast throws if the resolved editor is not a PropertyEditor.
-            var resolvedEditor = (Ixvivex.UI.PropertyEditor.PropertyEditor)m_PropertyEditorService.Resolver.ResolveEditor(PropertyEditorContainerId);
+            var resolvedEditor = (Ixvivex.UI.PropertyEditor.Internal.PropertyEditor)m_PropertyEditorService.Resolver.ResolveEditor(PropertyEditorContainerId);
             m_PropertyEditor = resolvedEditor;
 
             Ixvivex.UI.Editors.IEditor resolvedGrid = m_PropertyEditorService.Resolver.ResolveEditor("ixvivex.ui.propertyEditor.extendedPropertyGrid");
@@ -258,7 +258,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
                     {
                         // Parsed case-insensitively; an unknown name is logged and the current
                         // mode is kept.
-                        var editModeValue = (Ixvivex.UI.PropertyEditor.Internal.UserEditMode)Enum.Parse(typeof(Ixvivex.UI.PropertyEditor.Internal.UserEditMode), paramValue, true);
+                        var editModeValue = (Ixvivex.UI.PropertyEditor.UserEditMode)Enum.Parse(typeof(Ixvivex.UI.PropertyEditor.UserEditMode), paramValue, true);
                         m_PropertyEditor.UserEditingMode = editModeValue;
                     }
                     catch (ArgumentException ex)

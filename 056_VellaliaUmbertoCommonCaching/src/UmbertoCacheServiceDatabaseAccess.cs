@@ -101,7 +101,7 @@ namespace Vellalia.Umberto.Common.Caching
             if (!resultList.Any(x => x.StoringRequired))
                 return;
 
-            using (ITransaction transaction =
+            using (Ixvivex.Core.Runtime.UndoRedo.ITransaction transaction =
                 m_UndoRedoManager.CreateTransaction(
                     Resources.UmbertoCacheServiceDatabaseAccessSaveOrUpdateCachedValueDatabaseTransactionMessage)
             )

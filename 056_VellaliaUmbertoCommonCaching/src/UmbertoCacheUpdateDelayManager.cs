@@ -87,7 +87,7 @@ namespace Vellalia.Umberto.Common.Caching
         private void CurrentOperationOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
             if (propertyChangedEventArgs.PropertyName != "Status" || m_CurrentOperation == null ||
-                m_CurrentOperation.Status != OperationStatus.Done)
+                m_CurrentOperation.Status != OperationStatus.Complete)
                 return;
 
             m_CurrentOperation.PropertyChanged -= CurrentOperationOnPropertyChanged;

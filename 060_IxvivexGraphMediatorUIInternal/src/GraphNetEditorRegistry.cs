@@ -92,7 +92,7 @@ namespace Ixvivex.GraphMediator.UI.Internal
 
 			if (editorWp != null && editorWp.Widget is T)
 			{
-				editor = (T)editorWp.Widget;
+				editor = (T)(object)editorWp.Widget;
 				return true;
 			}
 

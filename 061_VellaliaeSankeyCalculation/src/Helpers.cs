@@ -68,7 +68,7 @@ namespace Vellalia.eSankey.Calculation
 			return convertedIdentifier.ToString();
 	    }
 
-		public static string UpdatedEnumText(string aText)
+		public static string UpdatedEnumText(this string aText)
 		{
 			// Order matters: the marked tokens and "__" must be replaced before the lone "_". For
 			// example, "Steam__Water" gives "Steam / Water".

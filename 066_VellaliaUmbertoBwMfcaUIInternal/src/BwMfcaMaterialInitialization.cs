@@ -6,10 +6,10 @@ using Vellalia.Umberto.Material.UI;
 namespace Vellalia.UmbertoBwMfca.UI.Internal
 {
 	[Extension(
-		Id = Constants.Extensions.MaterialPropertyMaterialInitialization,
-		Bundle = Constants.Bundles.Internal,
-		ExtensionPoint = "vellalia.umberto.material.ui.points.materialInitializations",
-		ExtensionType = typeof(BwMfcaMaterialInitialization))]
+		Constants.Extensions.MaterialPropertyMaterialInitialization,
+		Constants.Bundles.Internal,
+		"vellalia.umberto.material.ui.points.materialInitializations",
+		typeof(BwMfcaMaterialInitialization))]
 	public class BwMfcaMaterialInitialization : MaterialPropertyMaterialInitialization
 	{
 		/// <summary>

@@ -12,9 +12,9 @@ using Vellalia.Umberto.MaterialFlowNetwork;
 namespace Vellalia.UmbertoBwMfca.UI.Internal
 {
 	[DomainModelListener(
-		Id = Constants.Extensions.MaterialSynchronizer,
-		Bundle = Constants.Bundles.Internal,
-		SupportsDomainModel = typeof(BwMfcaMaterialSynchronizer))]
+		Constants.Extensions.MaterialSynchronizer,
+		Constants.Bundles.Internal,
+		typeof(BwMfcaMaterialSynchronizer))]
 	internal class BwMfcaMaterialSynchronizer : DomainModelListener
 	{
 		public override string Id

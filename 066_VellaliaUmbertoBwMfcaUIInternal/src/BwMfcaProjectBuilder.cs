@@ -8,10 +8,10 @@ using Ixvivex.Core.Utilities;
 namespace Vellalia.UmbertoBwMfca.UI.Internal
 {
     [DomainInstanceBuilder(
-        Id = Constants.Builders.BwMfcaProjectBuilderId,
-        Bundle = Constants.Bundles.Internal,
-        SupportsDomainInterface = typeof(IProjectBuilder),
-        SupportsDomainModel = typeof(BwMfcaProjectBuilder))]
+        Constants.Builders.BwMfcaProjectBuilderId,
+        Constants.Bundles.Internal,
+        typeof(IProjectBuilder),
+        typeof(BwMfcaProjectBuilder))]
     internal sealed class BwMfcaProjectBuilder : MasterDataProjectBuilder
     {
         private IMaterialGroup m_RootCostTypeGroup;

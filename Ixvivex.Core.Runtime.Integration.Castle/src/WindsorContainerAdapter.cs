@@ -36,7 +36,8 @@ namespace Ixvivex.Core.Runtime.Integration.Castle
         }
 
         /// <summary>
-        /// Tells a component the id it is registered with, unless it already has one.
+        /// Tells a component the id it is registered with, unless it already has one, and starts a
+        /// service that the container builds (the service registry stops them on shutdown).
         /// </summary>
         private void OnComponentCreated(ComponentModel model, object instance)
         {
@@ -44,6 +45,12 @@ namespace Ixvivex.Core.Runtime.Integration.Castle
             if (m_IdByName.TryGetValue(model.Name, out id))
             {
                 SetComponentId(instance, id);
+            }
+
+            IService service = instance as IService;
+            if (service != null)
+            {
+                service.Start();
             }
         }
 

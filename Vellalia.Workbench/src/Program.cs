@@ -12,9 +12,7 @@ namespace Vellalia.Workbench
         [STAThread]
         private static int Main(string[] args)
         {
-            // Once the workbench parts (010, 007) are in the build, this becomes:
-            // return Ixvivex.UI.Workbench.Internal.PlatformLauncher.Launch(new Ixvivex.UI.Workbench.DefaultWorkbenchProductProvider(), new CommandLineArguments(args));
-            return Platform.Launch(new ProductProvider("ixvivex.core.runtime.serviceLauncher"), new CommandLineArguments(args));
+            return Ixvivex.UI.Workbench.Internal.PlatformLauncher.Launch(new Ixvivex.UI.Workbench.DefaultWorkbenchProductProvider(), new CommandLineArguments(args));
         }
     }
 }

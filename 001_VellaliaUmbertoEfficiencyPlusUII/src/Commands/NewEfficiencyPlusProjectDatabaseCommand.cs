@@ -129,7 +129,7 @@ namespace Vellalia.Umberto.EfficiencyPlus.UI.Internal.Commands
 			// the opened model.
 			if (command.Enabled)
 			{
-				IStatus insertPhaseFrameStatus = command.Execute(CommandExecutionArguments.CreateEmptyArguments());
+				IStatus insertPhaseFrameStatus = command.Execute(CommandExecutionArguments.CreateEmptyArguments(null));
 				// The composite keeps the model-open result alongside the insert status.
 				result = ExecutionResult.CreateComposite(insertPhaseFrameStatus.Message, result, ExecutionResult.CreateFromStatus(insertPhaseFrameStatus));
 			}

@@ -14,6 +14,9 @@ namespace Ixvivex.UI.Dialogs
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1709:IdentifiersShouldBeCasedCorrectly")]
         OK,
 
+        // The name some callers use for OK.
+        Ok = OK,
+
         /// <summary>
         /// Activate the dialog's default Cancel command.
         /// </summary>

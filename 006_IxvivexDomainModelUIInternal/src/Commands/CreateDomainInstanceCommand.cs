@@ -73,7 +73,7 @@ namespace Ixvivex.DomainModel.UI.Internal.Commands {
                 m_Entity = m_Store.Activator.CreateInstance(domainTypeConfiguration.Id);
                 IPropertyEditor propertyEditor = (IPropertyEditor)m_PropertyEditorService.Resolver.ResolveEditor("ixvivex.ui.propertyEditor.propertyEditor");
                 ((Control)propertyEditor).ClientSize = new Size(400, 400);
-                propertyEditor.UserEditingMode = UserEditMode.UserEditValues;
+                propertyEditor.UserEditingMode = UserEditMode.Basic;
                 propertyEditor.InfoVisible = false;
 
                 // AutomaticCloseOnButtonClick is false, so the dialog stays open until

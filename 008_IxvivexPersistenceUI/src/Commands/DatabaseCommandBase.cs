@@ -386,7 +386,7 @@ namespace Ixvivex.Persistence.UI.Commands
 			var messageBox = m_DialogFactory.CreateDialog<IMessageDialog>("ixvivex.ui.workbench.internal.dialogs.messageDialog", CommandId);
 			messageBox.Title = caption;
 			messageBox.MessageText = message;
-			messageBox.Buttons = new[] { ButtonType.Ok };
+			messageBox.Buttons = new[] { ButtonType.OK };
 			messageBox.Style = MessageDialogStyle.Error;
 			messageBox.ShowModal();
 		}

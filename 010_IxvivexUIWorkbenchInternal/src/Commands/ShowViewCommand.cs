@@ -56,7 +56,7 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
          }
          else
          {
-            alignment = Alignment.After;
+            alignment = Alignment.Right;
          }
 
          IParameter proportionParameter;

@@ -33,7 +33,7 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
       {
          // Centered on the parent window; the meaning of the false flag is set by
          // DialogConfiguration.
-         IDialogConfiguration configuration = new DialogConfiguration(DialogStartPosition.ParentCenter, false);
+         IDialogConfiguration configuration = new DialogConfiguration(DialogStartPosition.CenterParent, false);
          ViewSelectionDialog viewSelectionDialog =  m_DialogFactory.CreateDialog<ViewSelectionDialog>("ixvivex.ui.workbench.internal.dialogs.viewSelectionDialog", "ViewSelection.Dialog", configuration);
          // A null view means nothing was chosen, and that still counts as success.
          IViewPart view = viewSelectionDialog.GetView();

@@ -40,6 +40,10 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
             return DialogResultConverter.ConvertToResult(this.m_FontDialog.ShowDialog((IWin32Window) owner));
         }
 
+        public void Close()
+        {
+        }
+
         public string Title
         {
             get { return this.m_Title;  }

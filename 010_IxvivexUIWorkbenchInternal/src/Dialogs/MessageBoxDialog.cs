@@ -14,7 +14,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 	/// This class is NOT intended to be implemented by third parties.
 	/// </remarks>
 	[DelayInitializePart]
-	internal class MessageBoxDialog : Form, IMessageBoxDialog
+	internal class MessageBoxDialog : Form, IMessageBoxDialog, IDialogInitialize
 	{
 		/// <summary>
 		/// Per-instance fields; the interface setters store values here and the show methods read
@@ -329,10 +329,10 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 					// The center of the operating user area.
 					base.StartPosition = FormStartPosition.CenterParent;
 					break;
-				case DialogStartPosition.Default:
+				case DialogStartPosition.WindowsDefaultBounds:
 					base.StartPosition = FormStartPosition.WindowsDefaultBounds;
 					break;
-				case DialogStartPosition.DefaultLocation:
+				case DialogStartPosition.WindowsDefaultLocation:
 					base.StartPosition = FormStartPosition.WindowsDefaultLocation;
 					break;
 				case DialogStartPosition.CenterScreen:

@@ -14,7 +14,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 	/// This class is not intended to be implemented outside the Object Builder repository.
 	/// </remarks>
 	[DelayInitializePart]
-	internal sealed class OpenFileDialogAdapter : IOpenFileDialog
+	internal sealed class OpenFileDialogAdapter : IOpenFileDialog, IDisposable
 	{
 		/// <summary>
 		/// Owned by this adapter and released in Dispose.

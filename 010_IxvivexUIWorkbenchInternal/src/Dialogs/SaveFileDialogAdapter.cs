@@ -9,7 +9,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 	/// Provides a file save dialog to the user
 	/// </summary>
 	[DelayInitializePart]
-	internal sealed class SaveFileDialogAdapter : ISaveFileDialog
+	internal sealed class SaveFileDialogAdapter : ISaveFileDialog, IDisposable
 	{
 		private readonly SaveFileDialog m_FileDialog;
 		private string m_Title;

@@ -68,7 +68,7 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
 
         public void SetStatusByExternalThread(string statusText)
         {
-            SetStatusByExternalThread(statusText, StatusStyle.Normal);
+            SetStatusByExternalThread(statusText, StatusStyle.Standard);
         }
 
         /// <summary>

@@ -306,7 +306,7 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
 
 		public virtual void SetStatusByExternalThread(string statusText)
 		{
-			SetStatusByExternalThread(statusText, StatusStyle.Ok);
+			SetStatusByExternalThread(statusText, StatusStyle.Standard);
 		}
 
 		public virtual void SetStatusByExternalThread(string statusText, StatusStyle statusStyle)

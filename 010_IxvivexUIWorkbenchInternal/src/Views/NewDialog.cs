@@ -118,7 +118,7 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
 
 
             m_ListView.MultiSelect = false;
-            m_ListView.View = View.LargeIcon;
+            m_ListView.View = System.Windows.Forms.View.LargeIcon;
             // Every item shares this one image list, reached through item.ImageList once the item
             // has been added to the list view.
             m_ListView.LargeImageList = new ImageList();

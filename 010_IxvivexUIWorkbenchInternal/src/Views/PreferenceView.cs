@@ -19,7 +19,7 @@ namespace Ixvivex.UI.Workbench.Internal.Views
     /// and the <see cref="PropertyEditor"/> as a viewer for the settings data 
     /// corresponding to the selected preference page.
     /// </summary>
-    internal class PreferenceView : UserControl, IView, IDialogAware
+    internal partial class PreferenceView : UserControl, IView, IDialogAware
     {
         #region Fields
         private readonly IPreferenceService m_PreferenceService;
@@ -113,7 +113,7 @@ namespace Ixvivex.UI.Workbench.Internal.Views
             }
             // Runs outside the try, after layout resumes, so an exception above leaves the right
             // panel empty.
-            m_SplitContainer.Panel2.Controls.Add(PropertyEditor.Widget);
+            m_SplitContainer.Panel2.Controls.Add((Control)PropertyEditor);
         }
 
         private void AddPreferencePages(INavigator navigator)

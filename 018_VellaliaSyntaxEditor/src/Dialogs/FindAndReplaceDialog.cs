@@ -17,7 +17,7 @@ namespace Vellalia.SyntaxEditor.Dialogs
 		private FindNextHandler m_HandleFindNext;
 		private ReplaceHandler m_HandleReplace;
 
-		public FindAndReplaceDialog(Vellalia.SyntaxEditor.FindReplace findOrReplace, IList<string> lastText2Find, IList<string> lastTextForReplacement, SearchOptions lastSearchOptions, FindNextHandler handleFindNext, ReplaceHandler handleReplace)
+		public FindAndReplaceDialog(FindReplace findOrReplace, IList<string> lastText2Find, IList<string> lastTextForReplacement, SearchOptions lastSearchOptions, FindNextHandler handleFindNext, ReplaceHandler handleReplace)
 		{
 			InitializeComponent();
 

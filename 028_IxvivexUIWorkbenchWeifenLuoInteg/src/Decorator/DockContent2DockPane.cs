@@ -56,7 +56,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.DockContent2DockPane;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.DockContent2DockPane;
       }
     }
 

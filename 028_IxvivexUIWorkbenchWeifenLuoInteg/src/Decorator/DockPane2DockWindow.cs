@@ -55,7 +55,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.DockPane2DockWindow;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.DockPane2DockWindow;
       }
     }
 

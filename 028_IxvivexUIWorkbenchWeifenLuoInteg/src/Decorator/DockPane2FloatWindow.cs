@@ -53,7 +53,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.DockPane2FloatWindow;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.DockPane2FloatWindow;
       }
     }
 

@@ -44,7 +44,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
 
     String IIdentifiable<String>.Id
     {
-      get { return Constants.Decorators.Hierarchy.DockToolStrip2ToolStripPanelRow; }
+      get { return WeifenLuoIntegration.Constants.Decorators.Hierarchy.DockToolStrip2ToolStripPanelRow; }
     }
 
     #endregion IRuntimePart Members

@@ -55,7 +55,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.DockWindow2DockPanel;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.DockWindow2DockPanel;
       }
     }
     #endregion

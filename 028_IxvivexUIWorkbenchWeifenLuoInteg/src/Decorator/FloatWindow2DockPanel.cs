@@ -54,7 +54,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.FloatWindow2DockPanel;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.FloatWindow2DockPanel;
       }
     }
     #endregion

@@ -87,7 +87,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.HiddenContents2DockPanelPage;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.HiddenContents2DockPanelPage;
       }
     }
   }

@@ -34,7 +34,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     {
       get
       {
-        return Constants.Decorators.Hierarchy.ToolStripItem2DockToolStrip;
+        return WeifenLuoIntegration.Constants.Decorators.Hierarchy.ToolStripItem2DockToolStrip;
       }
     }
   }

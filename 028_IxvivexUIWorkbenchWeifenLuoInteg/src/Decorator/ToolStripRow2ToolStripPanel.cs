@@ -43,7 +43,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
 
     String IIdentifiable<String>.Id
     {
-      get { return Constants.Decorators.Hierarchy.ToolStripRow2ToolStripPanel; }
+      get { return WeifenLuoIntegration.Constants.Decorators.Hierarchy.ToolStripRow2ToolStripPanel; }
     }
 
     #endregion IRuntimePart Members

@@ -187,9 +187,11 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                             containerPanel.Join(toolbar, xOffset, toolbar.Top);
                         }
                     }
+                    // The row's size is that of its largest toolbar (Mono builds a panel's rows
+                    // only once it shows).
                     int processedRowSize;
-                    if (isHorizontal) processedRowSize = containerPanel.Rows[r].Bounds.Height;
-                    else processedRowSize = containerPanel.Rows[r].Bounds.Width;
+                    if (isHorizontal) processedRowSize = rowToolbars[r].Select(t => t.Height).DefaultIfEmpty(0).Max();
+                    else processedRowSize = rowToolbars[r].Select(t => t.Width).DefaultIfEmpty(0).Max();
                     // Both offsets advance, but only the one across the rows is used for the
                     // tray's orientation.
                     xOffset += processedRowSize;
@@ -375,7 +377,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                                 if (paneArea.IsAutoHide) realDockState = paneArea.DockState;
                                 else realDockState = dockState;
 
-                                targetDockPane = CurrentPage.DockSpace.DockPaneFactory.CreateDockPane(dc, realDockState, false);
+                                targetDockPane = CurrentPage.DockSpace.Theme.Extender.DockPaneFactory.CreateDockPane(dc, realDockState, false);
                                 targetDockPane.Tag = paneArea;
                                 // The PaneArea becomes the key for later layout and active-tab
                                 // lookups. Adding the same PaneArea twice throws.
@@ -433,7 +435,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                 // top-level panes are docked into it.
                 if (floatWindow == null)
                 {
-                    floatWindow = CurrentPage.DockSpace.FloatWindowFactory.CreateFloatWindow(CurrentPage.DockSpace, pane, floatWindowArea.Bounds);
+                    floatWindow = CurrentPage.DockSpace.Theme.Extender.FloatWindowFactory.CreateFloatWindow(CurrentPage.DockSpace, pane, floatWindowArea.Bounds);
                 }
                 AssignPaneToWindow(floatWindow, paneArea, floatWindow.NestedPanes.GetDefaultPreviousPane(pane));
             }

@@ -135,7 +135,7 @@ namespace Vellalia.Umberto.LCAPlus.UI.Internal.Commands
             // adds a failure.
             if (insertPhaseFrameCommand.Enabled)
             {
-                var insertPhaseFrameCommandStatus = insertPhaseFrameCommand.Execute(CommandExecutionArguments.CreateEmptyArguments());
+                var insertPhaseFrameCommandStatus = insertPhaseFrameCommand.Execute(CommandExecutionArguments.CreateEmptyArguments(null));
                 // The composite keeps both the open result and the insert status, so a failed
                 // insert still shows in the overall result.
                 result = ExecutionResult.CreateComposite(

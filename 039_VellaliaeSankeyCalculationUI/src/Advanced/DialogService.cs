@@ -1,16 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WPF
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
+#endif
 using Vellalia.Core;
 using Vellalia.Core.Application;
 using Form = System.Windows.Forms.Form;
 using DialogResult = System.Windows.Forms.DialogResult;
 using NativeWindow = System.Windows.Forms.NativeWindow;
+#if WPF
 using IWin32Window = System.Windows.Interop.IWin32Window;
 using MessageBox = System.Windows.MessageBox;
+#endif
 
 namespace Vellalia.eSankey.Calculation.UI.Advanced
 {
@@ -42,6 +46,7 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 			m_Enabled = true;
 		}
 
+#if WPF
 		public bool? ShowDialog<T>(Func<T> viewFactory) where T : Window
 		{
 			if (!m_Enabled)
@@ -99,6 +104,7 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 			}
 			return window.GetType().Name;
 		}
+#endif
 
 		public DialogResult ShowWinFormsDialog<T>(Func<T> viewFactory) where T : Form
 		{
@@ -156,7 +162,11 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 				return;
 			}
 
+#if WPF
 			MessageBox.Show(GetOwnerForMessageBox(), message, caption, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+#else
+			System.Windows.Forms.MessageBox.Show(GetOwnerForMessageBox(), message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Asterisk);
+#endif
 		}
 
 		public void ShowError(string message, string caption = "")
@@ -166,7 +176,11 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 				return;
 			}
 
+#if WPF
 			MessageBox.Show(GetOwnerForMessageBox(), message, caption, MessageBoxButton.OK, MessageBoxImage.Hand);
+#else
+			System.Windows.Forms.MessageBox.Show(GetOwnerForMessageBox(), message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+#endif
 		}
 
 		public void ShowWarning(string message, string caption = "")
@@ -176,7 +190,11 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 				return;
 			}
 
+#if WPF
 			MessageBox.Show(GetOwnerForMessageBox(), message, caption, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+#else
+			System.Windows.Forms.MessageBox.Show(GetOwnerForMessageBox(), message, caption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation);
+#endif
 		}
 
 		public bool AskYesNo(string message, string caption = "")
@@ -187,10 +205,16 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 			}
 
 			// No is the default button.
+#if WPF
 			return MessageBox.Show(GetOwnerForMessageBox(), message, caption, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.No) ==
 			       MessageBoxResult.Yes;
+#else
+			return System.Windows.Forms.MessageBox.Show(GetOwnerForMessageBox(), message, caption, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button2) ==
+			       DialogResult.Yes;
+#endif
 		}
 
+#if WPF
 		/// <summary>
 		/// A WPF MessageBox takes a Window as owner. When the owner is the application handle or a
 		/// Forms dialog, a new Window is linked to that handle through WindowInteropHelper and
@@ -239,6 +263,17 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 				}
 			}
 		}
+#else
+		/// <summary>
+		/// A Forms MessageBox is owned by the topmost open dialog, or by the application window.
+		/// </summary>
+		private System.Windows.Forms.IWin32Window GetOwnerForMessageBox()
+		{
+			var window = new NativeWindow();
+			window.AssignHandle(GetWinFormsDialogOwnerHandle());
+			return window;
+		}
+#endif
 
 		/// <summary>
 		/// A WPF window on top of the stack must implement IWin32Window to own a Forms dialog,
@@ -257,10 +292,12 @@ namespace Vellalia.eSankey.Calculation.UI.Advanced
 				return formsWindow.Handle;
 			}
 
+#if WPF
 			if (osWindow is IWin32Window win32Window)
 			{
 				return win32Window.Handle;
 			}
+#endif
 
 			throw new InvalidOperationException(
 				$"To allow wpf dialogs as parent for winforms dialogs you have to implement System.Windows.Interop.IWin32Window in {osWindow.GetType()}." +

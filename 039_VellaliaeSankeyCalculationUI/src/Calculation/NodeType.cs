@@ -7,6 +7,8 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
   {
     Other,
     Connection,
-    Place
+    Place,
+    Node = Other,
+    Stock
   }
 }

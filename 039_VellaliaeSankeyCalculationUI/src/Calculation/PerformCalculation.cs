@@ -22,6 +22,9 @@ using Vellalia.eSankey.Calculation.DomainModel.Processes;
 
 namespace Vellalia.eSankey.Calculation.UI.Calculation
 {
+    using Options = DomainModel.Options.Options;
+    using TimeFrame = DomainModel.TimeFrames.TimeFrame;
+
     [Core.IoC]
     internal class PerformCalculation : IPerformCalculation
     {

@@ -3,6 +3,7 @@ using System.Text;
 using Vellalia.Core;
 using Vellalia.eSankey.Calculation.Engine;
 using Vellalia.eSankey.Calculation.Engine.Engine;
+using CalculationErrors = Vellalia.eSankey.Calculation.Engine.CalculationErrors;
 
 namespace Vellalia.eSankey.Calculation.UI.Calculation
 {

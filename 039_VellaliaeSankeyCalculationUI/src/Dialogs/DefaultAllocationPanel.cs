@@ -411,7 +411,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 			// the link on every ValueNeeded.
 			if (mode == NodeUpdateModes.LinkUpdated) {
 			} else {
-				if (mode == NodeUpdateModes.Added) {
+				if (mode == NodeUpdateModes.Inserted) {
 					if (allocationItem == null) {
 						if (this.Entries[item.EntryId] != null) {
 							// A new function starts as MassFlow with value -1.0 and is already
@@ -634,7 +634,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 			this.TypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.GUIDColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.NodeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.MaterialColumn = new Vellalia.eSankey.Calculation.UI.MaterialColumn();
+			this.MaterialColumn = new Vellalia.eSankey.Calculation.UI.Dialogs.MaterialColumn();
 			this.SideColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.SolutionColumn = new System.Windows.Forms.DataGridViewComboBoxColumn();
 			this.ReadOnlyColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -645,7 +645,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 			this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.materialColumn1 = new Vellalia.eSankey.Calculation.UI.MaterialColumn();
+			this.materialColumn1 = new Vellalia.eSankey.Calculation.UI.Dialogs.MaterialColumn();
 			this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			((System.ComponentModel.ISupportInitialize)(this.DataGridView)).BeginInit();

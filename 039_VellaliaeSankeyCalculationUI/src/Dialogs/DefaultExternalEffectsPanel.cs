@@ -579,7 +579,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 			this.VariableColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.EffectColumn = new System.Windows.Forms.DataGridViewComboBoxColumn();
 			this.EffectIdxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
-			this.ExternalEffectColumn = new Vellalia.eSankey.Calculation.UI.MaterialColumn();
+			this.ExternalEffectColumn = new Vellalia.eSankey.Calculation.UI.Dialogs.MaterialColumn();
 			this.UnitColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.DescriptionColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.ReadOnlyColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -16,11 +16,6 @@ using System.Windows.Forms;
 namespace Vellalia.eSankey.Calculation.UI.Dialogs
 {
     public delegate void OpenDialogDelegate(object sender, EventArgs e);
-    /// <summary>
-    /// Tells Changed listeners whether an item was added, relinked or removed. LinkUpdated also
-    /// carries the previous arrow id.
-    /// </summary>
-    public enum NodeUpdateModes { Inserted, LinkUpdated, Removed };
     public enum UserTypes { Demo, Reader, Expert };
 
     public class DefaultInOutPanel : UserControl, IUnitConverterSupport, IExcelCellSupport

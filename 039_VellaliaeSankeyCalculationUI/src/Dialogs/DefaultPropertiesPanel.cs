@@ -6,8 +6,8 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 	using System.Drawing;
 	using System.Windows.Forms;
 
-	using Calculation.DomainModel.Entries;
-	using Calculation.DomainModel.Properties;
+	using eSankey.Calculation.DomainModel.Entries;
+	using eSankey.Calculation.DomainModel.Properties;
 	using Plugin.Contract;
 	using UI.ProcessSpecification;
 
@@ -68,7 +68,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 		private void CheckProperties(PropertyCollection allProperties)
 		{
 			foreach (var prop in allProperties.LocalProperties()) {
-				if (this.Properties.FindProperty(((Calculation.DomainModel.AggregateId)prop.Id).Guid) == null) {
+				if (this.Properties.FindProperty(((eSankey.Calculation.DomainModel.AggregateId)prop.Id).Guid) == null) {
 					this.Properties.Add(prop, prop.DefaultValue);
 				}
 			}
@@ -116,7 +116,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 			}
 
 			var prop = this.Properties[e.RowIndex];
-			var pm = prop.ReferenceObject as Calculation.DomainModel.Properties.Property;
+			var pm = prop.ReferenceObject as eSankey.Calculation.DomainModel.Properties.Property;
 			var propvalue = (double)prop.Value;
 
 			if (e.ColumnIndex == this.dgs.IndexOfColumn(this.ItemType)) {

@@ -6,6 +6,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
     /// Kinds of automatic value a property may be filled with. Nothing means none.
     /// </summary>
     NewGuid,
+    NewUUID = NewGuid,
     ParentGuid,
     NewDefaultText,
     UniqueVarName,

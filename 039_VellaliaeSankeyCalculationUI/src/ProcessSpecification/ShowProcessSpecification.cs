@@ -15,6 +15,8 @@ using Vellalia.eSankey.Calculation.Engine.Engine;
 
 namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
 {
+    using TimeFrame = DomainModel.TimeFrames.TimeFrame;
+
     /// <summary>
     /// Resolves dialogs and view models from its factories, so each call works on freshly built
     /// instances for the given model and process.
@@ -24,7 +26,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
     {
         private readonly Func<ModelId, ProcessId, EditProcessSpecificationViewModel> m_ViewModelFactory;
         private readonly IDialogService m_DialogService;
+#if WPF
         private readonly Func<ProcessInfo, ProcessOperationsDialog> m_ProcessOperationsDialogFactory;
+#endif
         private readonly IFlowRepository m_FlowRepository;
         private readonly ITimeFrameRepository m_TimeFrameRepository;
         private readonly IProcessOperationsViewService m_ProcessOperationsViewViewService;
@@ -32,7 +36,11 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
         private readonly IApplicationEventDispatcher m_ApplicationEventDispatcher;
 
         public ShowProcessSpecification(Func<ModelId, ProcessId, EditProcessSpecificationViewModel> viewModelFactory,
-            IDialogService dialogService, Func<ProcessInfo, ProcessOperationsDialog> processOperationsDialogFactory, IFlowRepository flowRepository,
+            IDialogService dialogService,
+#if WPF
+            Func<ProcessInfo, ProcessOperationsDialog> processOperationsDialogFactory,
+#endif
+            IFlowRepository flowRepository,
             ITimeFrameRepository timeFrameRepository, IProcessOperationsViewService processOperationsViewService, IPerformCalculation performCalculation, 
             IApplicationEventDispatcher applicationEventDispatcher)
         {
@@ -44,10 +52,12 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
             {
                 throw new ArgumentNullException("dialogService");
             }
+#if WPF
             if (processOperationsDialogFactory == null)
             {
                 throw new ArgumentNullException("processOperationsDialogFactory");
             }
+#endif
             if (flowRepository == null)
             {
                 throw new ArgumentNullException("flowRepository");
@@ -71,7 +81,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
 
             m_ViewModelFactory = viewModelFactory;
             m_DialogService = dialogService;
+#if WPF
             m_ProcessOperationsDialogFactory = processOperationsDialogFactory;
+#endif
             m_FlowRepository = flowRepository;
             m_TimeFrameRepository = timeFrameRepository;
             m_ProcessOperationsViewViewService = processOperationsViewService;
@@ -120,11 +132,16 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
                 return false;
             }
 
+#if WPF
             var processOperationsDialogShown = m_DialogService.ShowDialog<ProcessOperationsDialog>(() =>
                 m_ProcessOperationsDialogFactory.Invoke(new ProcessInfo(modelId, processId)));
 
             // A null dialog result counts as not updated.
             return processOperationsDialogShown.GetValueOrDefault();
+#else
+            // The process operations dialog is WPF and not in this build: nothing is shown.
+            return false;
+#endif
         }
 
         /// <summary>

@@ -295,7 +295,7 @@ namespace Ixvivex.UI.Internal.Actions
             // command's execution arguments are built further down.
             if (!EnabledFor(argumentsOrNull))
             {
-                return Status.CreateOperationAborted(string.Format(Messages.ExecuteActionAborted, Id));
+                return Status.CreateOperationAborted(string.Format(Messages.ExecuteActionAborted, Group, Id));
             }
 
             if (!m_Command.Defined)

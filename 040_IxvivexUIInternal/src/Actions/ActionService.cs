@@ -270,7 +270,7 @@ namespace Ixvivex.UI.Internal.Actions
 
                 // The lists of every type name the type reports are joined, so an Id declared
                 // under two of those names appears twice.
-                foreach (string targetId in type.GetAllTypeNames())
+                foreach (string targetId in Utils.GetAllTypeNames(type, null))
                 {
                     if (m_ActionsByTargetMap.TryGetValue(targetId, out List<string> targetActionIds))
                     {

@@ -45,7 +45,7 @@ namespace Ixvivex.UI.Internal.Actions
 
             // None checked: the clicked action becomes checked. One checked and it is the clicked
             // one: execution is cancelled so it cannot be unchecked. Another checked: it drops to
-            // Enabled and the clicked one is checked.
+            // Unchecked and the clicked one is checked.
             if (checkedActions.Count == 0)
             {
                 arguments.ExecutingAction.State = State.Checked;
@@ -65,7 +65,7 @@ namespace Ixvivex.UI.Internal.Actions
                 }
                 else
                 {
-                    checkedActions[0].State = State.Enabled;
+                    checkedActions[0].State = State.Unchecked;
                     arguments.ExecutingAction.State = State.Checked;
                 }
             }
@@ -89,7 +89,7 @@ namespace Ixvivex.UI.Internal.Actions
             foreach (var action in ResolveAssignedActions())
             {
                 // Only the first action whose initial state is Checked stays checked; e.g. with
-                // three actions initially Checked, the second and third become Enabled.
+                // three actions initially Checked, the second and third become Unchecked.
                 if (!checkedActionAssigned && action.InitialState == State.Checked)
                 {
                     action.State = State.Checked;
@@ -97,7 +97,7 @@ namespace Ixvivex.UI.Internal.Actions
                 }
                 else
                 {
-                    action.State = State.Enabled;
+                    action.State = State.Unchecked;
                 }
             }
         }
@@ -139,8 +139,8 @@ namespace Ixvivex.UI.Internal.Actions
             foreach (var action in ResolveAssignedActions())
             {
                 // Unlike the radio behavior, several actions may start checked; each keeps a
-                // Checked initial state and all others become Enabled.
-                action.State = action.InitialState == State.Checked ? State.Checked : State.Enabled;
+                // Checked initial state and all others become Unchecked.
+                action.State = action.InitialState == State.Checked ? State.Checked : State.Unchecked;
             }
         }
     }

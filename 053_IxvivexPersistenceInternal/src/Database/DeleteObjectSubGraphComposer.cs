@@ -93,7 +93,7 @@ namespace Ixvivex.Persistence.Internal.Database
         // property value into the sub graph.
         if (StyleInidicatesDeleteCascade(propertyCascadeStyle))
         {
-          object childObject = entityMetadata.GetPropertyValue(parent, propertyName, EntityMode.Poco);
+          object childObject = entityMetadata.GetPropertyValue(parent, propertyName);
           if (childObject != null)
           {
             var set = childObject as ISet;
@@ -120,7 +120,7 @@ namespace Ixvivex.Persistence.Internal.Database
             {
               // Only sets, enumerables and IIdentifiable single references are supported as
               // cascading property values.
-              throw new NotImplementedException(string.Format("Property type {0} is not implemented yet.", entityMetadata.GetPropertyValue(parent, propertyName, EntityMode.Poco).GetType()));
+              throw new NotImplementedException(string.Format("Property type {0} is not implemented yet.", entityMetadata.GetPropertyValue(parent, propertyName).GetType()));
             }
           }
         }

@@ -36,6 +36,15 @@ namespace Ixvivex.Persistence.Internal.Database
       // A freshly inserted instance matches the database row, so it is no longer dirty.
       MarkInstanceClean(@event.Entity);
     }
+
+    /// <summary>
+    /// NHibernate's asynchronous flush calls this instead of OnPostInsert.
+    /// </summary>
+    public System.Threading.Tasks.Task OnPostInsertAsync(PostInsertEvent @event, System.Threading.CancellationToken cancellationToken)
+    {
+      OnPostInsert(@event);
+      return System.Threading.Tasks.Task.CompletedTask;
+    }
     
     protected void SetLoadInitializationCompleted(object entity)
     {

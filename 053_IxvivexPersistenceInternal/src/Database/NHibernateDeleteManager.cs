@@ -635,7 +635,7 @@ namespace Ixvivex.Persistence.Internal.Database
                     // collections are not matched.
                     if (meta.GetPropertyType(prop).ReturnedClass == domainInstanceType)
                     {
-                        result.Add(new DomainObjectReference(meta.GetMappedClass(EntityMode.Poco), prop));
+                        result.Add(new DomainObjectReference(meta.MappedClass, prop));
                     }
                 }
             }
@@ -659,7 +659,7 @@ namespace Ixvivex.Persistence.Internal.Database
                         type = a.hibernateType.IsCollectionType
                                    ? Store.SessionFactory.GetCollectionMetadata(((CollectionType)a.hibernateType).Role).ElementType.ReturnedClass
                                    : a.hibernateType.ReturnedClass
-                    }).Where(a => a.type == childMetadata.GetMappedClass(EntityMode.Poco) &&
+                    }).Where(a => a.type == childMetadata.MappedClass &&
                                   persister.GetCascadeStyle(persister.GetPropertyIndex(a.a.propertyName)) == CascadeStyle.AllDeleteOrphan).Select(a => a.a.propertyName).Any();
             }
 

@@ -73,7 +73,7 @@ namespace Ixvivex.Persistence.Internal.Database
         private IMessageBus m_MessageBus;
         private string m_Name = string.Empty;
         private bool m_NeedToResumeMessageBus;
-        private Configuration m_NHibernateConfiguration;
+        private NHibernate.Cfg.Configuration m_NHibernateConfiguration;
         private IObjectBuilderService m_ObjectBuilderService;
         /// <summary>
         /// Set by BeginConversation and cleared in EndConversation.
@@ -83,11 +83,11 @@ namespace Ixvivex.Persistence.Internal.Database
         private bool m_PersisterEvaluated;
         private readonly IDictionary<string, IDomainRepository> m_RegisteredDomainRepositories = new Dictionary<string, IDomainRepository>();
         private ISessionFactory m_SessionFactory;
-        private DomainModelStoreState m_State = DomainModelStoreState.NotConnected;
+        private DomainModelStoreState m_State = DomainModelStoreState.Closed;
         /// <summary>
         /// Set only when no persister is used. Conversations with a persister leave it null.
         /// </summary>
-        private ITransaction m_Transaction;
+        private NHibernate.ITransaction m_Transaction;
         private IDatabaseInfo m_OriginalDatabaseInfo;
         private IDatabaseInfo m_FrozenDatabaseInfo;
 
@@ -141,7 +141,7 @@ namespace Ixvivex.Persistence.Internal.Database
 
         [ReadOnly(true)]
         [TypeConverter(typeof(ExpandableObjectConverter))]
-        private Configuration NHibernateConfiguration
+        private NHibernate.Cfg.Configuration NHibernateConfiguration
         {
             get
             {
@@ -184,7 +184,7 @@ namespace Ixvivex.Persistence.Internal.Database
                 {
                     // Changing the authentication is refused while the store is open. Assigning
                     // the same value is always accepted.
-                    if (State == DomainModelStoreState.Opened)
+                    if (State == DomainModelStoreState.Open)
                     {
                         throw new InvalidOperationException(Messages.AuthenticationStoreIsOpen);
                     }
@@ -197,10 +197,10 @@ namespace Ixvivex.Persistence.Internal.Database
         {
             get
             {
-                // The session is opened on first use and kept. While the state is Closed the
+                // The session is opened on first use and kept. While the state is IsClosing the
                 // getter returns null instead of reopening. After Close finishes the state is
-                // NotConnected, and the next access opens a new session and session factory.
-                if (m_InternalSession == null && m_State != DomainModelStoreState.Closed)
+                // Closed, and the next access opens a new session and session factory.
+                if (m_InternalSession == null && m_State != DomainModelStoreState.IsClosing)
                 {
                     m_InternalSession = OpenSession();
                 }
@@ -664,7 +664,7 @@ namespace Ixvivex.Persistence.Internal.Database
             command.CommandText = statement;
             // The command is enlisted in m_Transaction whenever one is set. The caller owns and
             // disposes the command.
-            m_Transaction?.Enlist(command);
+            m_Transaction?.Enlist((System.Data.Common.DbCommand)command);
             return command;
         }
 
@@ -941,7 +941,7 @@ namespace Ixvivex.Persistence.Internal.Database
                 // The operation returned here is finished by EndConversation, which raises
                 // EndUpdate with it.
                 m_Operation = this.MessageBus.RaiseBeginUpdate(this, suspendMessages, description);
-                m_Operation.Status = OperationStatus.Running;
+                m_Operation.Status = OperationStatus.Active;
 
                 return GetActiveConversation();
             }
@@ -1313,7 +1313,7 @@ namespace Ixvivex.Persistence.Internal.Database
         /// The transaction returned here is not stored in m_Transaction. Sync, EndConversation and
         /// the SQL helpers therefore neither enlist into it nor end it, and the caller owns it.
         /// </summary>
-        ITransaction INHibernateTransactionAware.BeginTransaction(IsolationLevel isolationLevel)
+        NHibernate.ITransaction INHibernateTransactionAware.BeginTransaction(IsolationLevel isolationLevel)
         {
             InternalSession.FlushMode = FlushMode.Commit;
             return InternalSession.BeginTransaction(isolationLevel);
@@ -1433,7 +1433,7 @@ namespace Ixvivex.Persistence.Internal.Database
                 Log.DebugFormat("Opening store.");
 
                 ISession internalSession = SessionFactory.OpenSession(m_SessionInterceptorBuilder.BuildSessionInterceptor(this));
-                // These steps apply to every new session. The state becomes Opened only after all
+                // These steps apply to every new session. The state becomes Open only after all
                 // of them succeed.
                 ConfigureNHibernateSnapshotHandling(internalSession);
 
@@ -1441,7 +1441,7 @@ namespace Ixvivex.Persistence.Internal.Database
 
                 EnableStandardFilters(internalSession);
 
-                m_State = DomainModelStoreState.Opened;
+                m_State = DomainModelStoreState.Open;
                 Log.DebugFormat("Completed opening store.");
                 return internalSession;
             }
@@ -1490,9 +1490,9 @@ namespace Ixvivex.Persistence.Internal.Database
                     }
                 }
 
-                // Closed is set before InternalSession is touched, because in any other state the
+                // IsClosing is set before InternalSession is touched, because in any other state the
                 // getter would open a new session just to close it.
-                m_State = DomainModelStoreState.Closed;
+                m_State = DomainModelStoreState.IsClosing;
 
                 if (InternalSession != null && InternalSession.IsOpen)
                 {
@@ -1504,7 +1504,7 @@ namespace Ixvivex.Persistence.Internal.Database
                     InternalSession.Close();
                     InternalSession.Dispose();
                     // The field is cleared so that the getter opens a new session once the state
-                    // is back to NotConnected.
+                    // is back to Closed.
                     m_InternalSession = null;
                 }
 
@@ -1520,14 +1520,14 @@ namespace Ixvivex.Persistence.Internal.Database
                 // with them.
                 DisposeRepositories();
 
-                m_State = DomainModelStoreState.NotConnected;
+                m_State = DomainModelStoreState.Closed;
 
                 // The next session opened runs the schema check again.
                 m_DatabaseSchemaVersionHasBeenChecked = false;
 
                 if (MessageBus != null)
                 {
-                    MessageBus.RaiseDomainModelStoreChanged(DomainModelStoreEventType.DomainStoreClosed, this);
+                    MessageBus.RaiseDomainModelStoreChanged(DomainModelStoreEventType.Closed, this);
                 }
 
                 m_SessionFactory = null;
@@ -1654,7 +1654,7 @@ namespace Ixvivex.Persistence.Internal.Database
                     // Any non-early exit of this method ensures a committed (maybe not successful!!! We don't know
                     // here) transaction exists. If we get an early exit the transaction can live another step
                     // and commit in a further call.
-                    m_Operation.Status = OperationStatus.Ending;
+                    m_Operation.Status = OperationStatus.Finishing;
                     
                     // This block runs whether the commit or rollback succeeded or threw. The store
                     // always leaves the conversation state, and m_Transaction is dropped without a
@@ -1677,8 +1677,8 @@ namespace Ixvivex.Persistence.Internal.Database
 
                     operation.FinalState = success
                         ? FinalOperationState.Success
-                        : FinalOperationState.RolledBack;
-                    operation.Status = OperationStatus.Done;
+                        : FinalOperationState.Failure;
+                    operation.Status = OperationStatus.Complete;
 
                     MessageBus.RaiseEndUpdate(operation);
                 }
@@ -1801,7 +1801,7 @@ namespace Ixvivex.Persistence.Internal.Database
 
                 if (m_Transaction != null && m_Transaction.IsActive)
                 {
-                    m_Transaction.Enlist(command);
+                    m_Transaction.Enlist((System.Data.Common.DbCommand)command);
                 }
 
                 return command.ExecuteScalar();
@@ -1838,7 +1838,7 @@ namespace Ixvivex.Persistence.Internal.Database
             // outside any store transaction.
             if (m_Transaction != null && m_Transaction.IsActive)
             {
-                m_Transaction.Enlist(command);
+                m_Transaction.Enlist((System.Data.Common.DbCommand)command);
             }
             return command.ExecuteNonQuery();
         }
@@ -1850,7 +1850,7 @@ namespace Ixvivex.Persistence.Internal.Database
 
             if (m_Transaction != null && m_Transaction.IsActive)
             {
-                m_Transaction.Enlist(command);
+                m_Transaction.Enlist((System.Data.Common.DbCommand)command);
             }
 
             using (IDataReader dataReader = command.ExecuteReader())
@@ -1938,7 +1938,7 @@ namespace Ixvivex.Persistence.Internal.Database
             // finalizer, or when the store is not opened, only the state changes to Disposed.
             if (!m_IsAlreadyDisposed & disposing)
             {
-                if (State == DomainModelStoreState.Opened)
+                if (State == DomainModelStoreState.Open)
                 {
                     Close();
                     m_IsAlreadyDisposed = true;

@@ -41,7 +41,7 @@ namespace Ixvivex.Persistence.Internal.Database
     /// Writes the generated DDL to the file with ";" as delimiter and also runs it against the
     /// database, without echoing to the console.
     /// </summary>
-    protected void CreateSchemaAndDatabaseFile(string filename, Configuration cfg)
+    protected void CreateSchemaAndDatabaseFile(string filename, NHibernate.Cfg.Configuration cfg)
     {
       var export = new SchemaExport(cfg);
 
@@ -54,7 +54,7 @@ namespace Ixvivex.Persistence.Internal.Database
     /// <summary>
     /// Dialect defaults go in first so any key also set in the configuration overrides them.
     /// </summary>
-    private Dictionary<string, string> GetConnectionProperties(Configuration cfg)
+    private Dictionary<string, string> GetConnectionProperties(NHibernate.Cfg.Configuration cfg)
     {
       var properties = new Dictionary<string, string>();
 
@@ -73,7 +73,7 @@ namespace Ixvivex.Persistence.Internal.Database
       return properties;
     }
 
-    protected void ReplaySqlStatementsFromFile(string filename, Configuration cfg)
+    protected void ReplaySqlStatementsFromFile(string filename, NHibernate.Cfg.Configuration cfg)
     {
       ReplaySqlStatementsFromFile(filename, cfg, 30);
     }
@@ -82,7 +82,7 @@ namespace Ixvivex.Persistence.Internal.Database
     /// Every statement runs on one connection outside any transaction, so a failure part way leaves
     /// the earlier statements applied.
     /// </summary>
-    private void ReplaySqlStatementsFromFile(string filename, Configuration cfg, int timeoutInSeconds)
+    private void ReplaySqlStatementsFromFile(string filename, NHibernate.Cfg.Configuration cfg, int timeoutInSeconds)
     {
       var statements = ReadSqlStatementsFromFile(filename);
 
@@ -111,7 +111,7 @@ namespace Ixvivex.Persistence.Internal.Database
         // The provider is disposed only when a connection was obtained.
         if (connection != null)
         {
-          provider.CloseConnection(connection);
+          provider.CloseConnection((System.Data.Common.DbConnection)connection);
           provider.Dispose();
         }
       }

@@ -19,6 +19,9 @@ namespace Vellalia.eSankey.Calculation.SI_Units
         BadValue,
         UnitMismatch,
         ValueTooHigh,
-        ValueTooLow
+        ValueTooLow,
+        // The same values under the names the calculation UI uses.
+        OK = NoError,
+        NoUnitSystem = GenericError
     }
 }

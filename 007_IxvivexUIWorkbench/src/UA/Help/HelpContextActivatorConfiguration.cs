@@ -13,7 +13,7 @@ namespace Ixvivex.UI.Workbench.UA.Help
     /// constant stops existing bundle XML from binding.
     /// </summary>
     [XmlRoot(XmlElementName, Namespace = XmlNamespace, IsNullable = false)]
-    public class HelpContextActivatorConfiguration : IHelpContextActivatorConfiguration
+    public class HelpContextActivatorConfiguration : IHelpContextActivatorConfiguration, IConfigurationElement
     {
         #region Xml Schema
 

@@ -13,7 +13,7 @@ namespace Ixvivex.UI.Workbench.UA.Help
     /// breaks binding of existing XML.
     /// </summary>
     [XmlRoot(XmlElementName, Namespace = XmlNamespace, IsNullable = false)]
-    public class HelpPresenterConfiguration : IHelpPresenterConfiguration
+    public class HelpPresenterConfiguration : IHelpPresenterConfiguration, IConfigurationElement
     {
         #region Xml Schema
 

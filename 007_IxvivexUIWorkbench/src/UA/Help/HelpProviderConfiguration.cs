@@ -13,7 +13,7 @@ namespace Ixvivex.UI.Workbench.UA.Help
     /// declarations.
     /// </summary>
     [XmlRoot(XmlElementName, Namespace = XmlNamespace, IsNullable = false)]
-    public class HelpProviderConfiguration : IHelpProviderConfiguration
+    public class HelpProviderConfiguration : IHelpProviderConfiguration, IConfigurationElement
     {
         #region Xml Schema
 

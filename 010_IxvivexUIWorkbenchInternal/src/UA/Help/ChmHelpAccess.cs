@@ -36,21 +36,21 @@ namespace Ixvivex.UI.Workbench.Internal.UA.Help
 		private static readonly Dictionary<HelpDisplayStyle, HelpNavigator> HelpDisplayStyleToHelpNavigator = InitMapping();
 
 		/// <summary>
-		/// Contents and Toc both map to TableOfContents, and WelcomePage maps to Topic rather than
-		/// TopicId. A style missing from this table makes Display throw KeyNotFoundException.
+		/// Automatic and TableOfContents both map to TableOfContents, and TopicId maps to Topic rather than
+		/// to TopicId. A style missing from this table makes Display throw KeyNotFoundException.
 		/// </summary>
 		private static Dictionary<HelpDisplayStyle, HelpNavigator> InitMapping()
 		{
 			return new Dictionary<HelpDisplayStyle, HelpNavigator>
 			            	{
-			            		{HelpDisplayStyle.AssociatedIndex, HelpNavigator.AssociateIndex},
+			            		{HelpDisplayStyle.AssociateIndex, HelpNavigator.AssociateIndex},
 			            		{HelpDisplayStyle.Index, HelpNavigator.Index},
 			            		{HelpDisplayStyle.KeywordIndex, HelpNavigator.KeywordIndex},
 			            		{HelpDisplayStyle.Search, HelpNavigator.Find},
-			            		{HelpDisplayStyle.Toc, HelpNavigator.TableOfContents},
-			            		{HelpDisplayStyle.WelcomePage, HelpNavigator.Topic},
+			            		{HelpDisplayStyle.TableOfContents, HelpNavigator.TableOfContents},
+			            		{HelpDisplayStyle.TopicId, HelpNavigator.Topic},
 			            		{HelpDisplayStyle.Topic, HelpNavigator.TopicId},
-			            		{HelpDisplayStyle.Contents, HelpNavigator.TableOfContents}
+			            		{HelpDisplayStyle.Automatic, HelpNavigator.TableOfContents}
 			            	};
 		}
 
@@ -62,7 +62,7 @@ namespace Ixvivex.UI.Workbench.Internal.UA.Help
 		public void DisplayHelp(Object parentWidget, String url)
 		{
 			// A parentWidget that is not a Control is passed on as null.
-			Display(parentWidget as Control, url, HelpDisplayStyle.Contents, null);
+			Display(parentWidget as Control, url, HelpDisplayStyle.Automatic, null);
 		}
 
 		/// <summary>
@@ -91,9 +91,9 @@ namespace Ixvivex.UI.Workbench.Internal.UA.Help
 		private void Display(Control parentWidget, String url, HelpDisplayStyle displayStyle, object parameter)
 		{
 			HelpNavigator navigator = HelpDisplayStyleToHelpNavigator[displayStyle];
-			// Contents with a parameter becomes TopicId, so the parameter selects a topic. The two
+			// Automatic with a parameter becomes TopicId, so the parameter selects a topic. The two
 			// shorter overloads pass null and therefore always open the table of contents.
-			if ((displayStyle == HelpDisplayStyle.Contents) && (parameter != null))
+			if ((displayStyle == HelpDisplayStyle.Automatic) && (parameter != null))
 			{
 				navigator = HelpNavigator.TopicId;
 			}

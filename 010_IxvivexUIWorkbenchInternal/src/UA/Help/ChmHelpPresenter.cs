@@ -78,9 +78,9 @@ namespace Ixvivex.UI.Workbench.Internal.UA.Help
 			if (!Parameter.TryFindValueForParameter(data.UserData, "ChmHelpFile", out file))
 				return;
             
-			// Example: id "" gives Toc, while id "42" gives Topic, which maps to TopicId. The id
+			// Example: id "" gives TableOfContents, while id "42" gives Topic, which maps to TopicId. The id
 			// is passed as the parameter in both cases.
-			HelpDisplayStyle style = String.IsNullOrEmpty(id) ? HelpDisplayStyle.Toc : HelpDisplayStyle.Topic;
+			HelpDisplayStyle style = String.IsNullOrEmpty(id) ? HelpDisplayStyle.TableOfContents : HelpDisplayStyle.Topic;
 			m_ChmHelpAccessor.DisplayHelp(MainWidget, file, style, id);
 		}
 

@@ -17,6 +17,18 @@ namespace Ixvivex.Core.Runtime.Xml.Serialization
         [NonSerialized]
         private ILog m_Log;
 
+        [NonSerialized]
+        private bool m_Deserializing;
+
+        /// <summary>
+        /// Gets whether the instance is being read from XML (during <see cref="ReadXml"/>).
+        /// </summary>
+        [XmlIgnore]
+        protected bool Deserializing
+        {
+            get { return m_Deserializing; }
+        }
+
         /// <summary>
         /// Gets the logger of the instance, taken from the log provider of the running platform.
         /// </summary>
@@ -107,19 +119,27 @@ namespace Ixvivex.Core.Runtime.Xml.Serialization
 
         public void ReadXml(XmlReader reader)
         {
-            reader.MoveToContent();
-            ReadXmlAttributes(reader);
-
-            if (reader.IsEmptyElement)
+            m_Deserializing = true;
+            try
             {
-                reader.Read();
-                return;
-            }
+                reader.MoveToContent();
+                ReadXmlAttributes(reader);
 
-            reader.ReadStartElement();
-            reader.MoveToContent();
-            ReadXmlElements(reader);
-            reader.ReadEndElement();
+                if (reader.IsEmptyElement)
+                {
+                    reader.Read();
+                    return;
+                }
+
+                reader.ReadStartElement();
+                reader.MoveToContent();
+                ReadXmlElements(reader);
+                reader.ReadEndElement();
+            }
+            finally
+            {
+                m_Deserializing = false;
+            }
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)

@@ -22,7 +22,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
     IDictionary<ProcessModel, ArrowId> GetArrowByInputProcesses(ProcessInfo configuration);
     IDictionary<ProcessModel, ArrowId> GetArrowByOutputProcesses(ProcessInfo configuration);
 
+#if WPF
     IEnumerable<ProcessOperationTypeModel> GetProcessOperations(ProcessInfo configuration);
+#endif
     /// <summary>
     /// False when the user selects no entry. In that case entry is not meaningful.
     /// </summary>

@@ -5,7 +5,7 @@ using Ixvivex.UI.UA.CheatSheet;
 
 namespace Ixvivex.UI.Internal.UA.CheatSheet
 {
-  [Component(typeof(IRecentFilesService), typeof(RecentFilesService), "Ixvivex.UI.Internal.UA.CheatSheet.recentFileManager", "ixvivex.ui.internal")]
+  [Service(typeof(IRecentFilesService), typeof(RecentFilesService), "Ixvivex.UI.Internal.UA.CheatSheet.recentFileManager", "ixvivex.ui.internal")]
   public class RecentFilesService : Service, IRecentFilesService
   {
     /// <summary>

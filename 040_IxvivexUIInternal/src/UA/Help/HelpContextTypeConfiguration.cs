@@ -247,6 +247,7 @@ namespace Ixvivex.UI.Internal.UA.Help
         {
             // Attributes must be read before ReadStartElement moves past the element.
             reader.MoveToContent();
+            Id = XmlUtils.ReadOptionalAttributeString(reader, "id");
             Type = XmlUtils.ReadRequiredAttributeString(reader, XmlHelpContextTypeName);
             // Convert.ToInt32 throws on a non-numeric priority; this is not wrapped in a
             // configuration exception.

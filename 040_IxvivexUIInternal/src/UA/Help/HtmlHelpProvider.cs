@@ -67,7 +67,7 @@ namespace Ixvivex.UI.Internal.UA.Help
           return;
         }
 
-        parameterValue = new HelpDisplayArgument {ExternalUrl = localData[1], Location = HelpLocation.Internet};
+        parameterValue = new HelpDisplayArgument {ExternalUrl = localData[1], Location = HelpLocation.External};
           helpContextData.UserData.Add(new Parameter("HtmlHelpContent", parameterValue));
         return;
       }

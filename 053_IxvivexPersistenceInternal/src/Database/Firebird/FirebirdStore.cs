@@ -270,13 +270,13 @@ namespace Ixvivex.Persistence.Internal.Database.Firebird
         {
             // An empty or null reader trips this assertion rather than throwing.
             Trace.Assert((reader != null) && !reader.EndOfStream);
-            FbScript script = new FbScript(reader);
+            FbScript script = new FbScript(reader.ReadToEnd());
             script.Parse();
             // Each statement runs in its own connection and transaction, so earlier statements
             // stay committed when a later one fails.
-            foreach (string cmd in script.Results.ToArray())
+            foreach (FbStatement cmd in script.Results)
             {
-                ExecuteDdlCmd(cs, cmd);
+                ExecuteDdlCmd(cs, cmd.Text);
             }
         }
 
@@ -316,10 +316,11 @@ namespace Ixvivex.Persistence.Internal.Database.Firebird
             {
                 throw new ArgumentNullException("stream");
             }
-            FbScript script = new FbScript(new StreamReader(stream));
+            FbScript script = new FbScript(new StreamReader(stream).ReadToEnd());
             script.Parse();
 
-            FbBatchExecution fbBatch = new FbBatchExecution(con, script);
+            FbBatchExecution fbBatch = new FbBatchExecution(con);
+            fbBatch.AppendSqlStatements(script);
             // Unlike the reader overload, the whole script runs as one batch on the caller's
             // connection.
             fbBatch.Execute(true);

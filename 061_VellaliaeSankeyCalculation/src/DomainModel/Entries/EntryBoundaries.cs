@@ -13,6 +13,11 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Entries
         Elementary = 1,
         InternalElementary = 2,
         Costs = 4,
-        Unspecified = 8
+        Unspecified = 8,
+        // The same values under the names the calculation UI uses.
+        AwareInput = Elementary,
+        AwareOutput = InternalElementary,
+        NonElementary = Costs,
+        Mixed = Unspecified
     }
 }

@@ -7,6 +7,11 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Entries
     {
         Neutral,
         Good,
-        Bad
+        Bad,
+        // The same values under the names the calculation UI uses.
+        Material = Good,
+        Energy = Neutral,
+        OutputFunction = Good,
+        InputFunction = Bad
     }
 }

@@ -7,7 +7,9 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Options
     {
         Wegstein,
         DirectSubstitution,
-        Broyden
+        Broyden,
+        // The same values under the names the calculation UI uses.
+        ClassicWegstein = Wegstein
 
     }
 }

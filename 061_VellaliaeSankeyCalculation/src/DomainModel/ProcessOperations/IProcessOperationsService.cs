@@ -48,6 +48,11 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations
     public enum SpecificationDirection
     {
         ToOutput,
-        ToInput
+        ToInput,
+        // The same values under the names the calculation UI uses.
+        Output = ToOutput,
+        Input = ToInput,
+        InputToOutput = ToOutput,
+        OutputToInput = ToInput
     }
 }

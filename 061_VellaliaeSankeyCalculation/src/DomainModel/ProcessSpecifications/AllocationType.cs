@@ -23,6 +23,12 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
         /// <summary>/// System expansion, substitution, displacement/// </summary>
         System_Expansion,
         /// <summary>/// Surplus Method/// </summary>
-        Surplus
+        Surplus,
+        // The same values under the names the calculation UI uses.
+        Partitioning = Allocation_o_Partitioning_c_,
+        MassFlow = Allocation_o_Partitioning_c_,
+        Split = Allocation_o_Partitioning_c_,
+        Transform = Cost_m_Based_Partitioning,
+        AvoidedBurden = Avoided_Burden
     }
 }

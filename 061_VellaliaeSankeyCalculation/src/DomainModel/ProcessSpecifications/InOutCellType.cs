@@ -9,6 +9,9 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
         Manual = 1,
         Expression = 2,
         LiveLink = 3,
-        Tearing = 4
+        Tearing = 4,
+        // The same values under the names the calculation UI uses.
+        Value = Manual,
+        ImplicitFlow = Tearing
     }
 }

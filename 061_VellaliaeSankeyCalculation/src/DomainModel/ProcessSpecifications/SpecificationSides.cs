@@ -7,6 +7,13 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
         /// <summary>
         /// None is 2, not 0. The default value is Input.
         /// </summary>
-        None
+        None,
+        // The same values under the names the calculation UI uses.
+        Inputs = Input,
+        Left = Input,
+        Default = Input,
+        Outputs = Output,
+        Right = Output,
+        OtherSide = Output
     }
 }

@@ -5,6 +5,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
         /// <summary>
         /// This is the only member, with value 0.
         /// </summary>
-        DefaultProcess
+        DefaultProcess,
+        // The same values under the names the calculation UI uses.
+        DefaultProcessSpecification = DefaultProcess
     }
 }

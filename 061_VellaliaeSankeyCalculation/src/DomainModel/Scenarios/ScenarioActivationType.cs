@@ -6,6 +6,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
         /// Activated is 0 and so is the default.
         /// </summary>
         Activated,
-        Deactivated
+        Deactivated,
+        // The same values under the names the calculation UI uses.
+        None = Activated
     }
 }

@@ -8,6 +8,9 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
         Default = 0,
         Optimized = 1,
         Improved = 2,
-        User_Defined = 3
+        User_Defined = 3,
+        // The same values under the names the calculation UI uses.
+        None = Default,
+        Report = Default
     }
 }

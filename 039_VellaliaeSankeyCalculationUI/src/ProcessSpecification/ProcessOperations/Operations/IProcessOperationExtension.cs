@@ -8,7 +8,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
     /// Bundles the three builders for one operation type under its Id.
     /// </summary>
     ProcessOperationId Id { get; }
+#if WPF
     IProcessOperationTypeModelBuilder TypeModelBuilder { get; }
+#endif
     IProcessOperationModelBuilder ModelBuilder { get; }
     IProcessOperationViewBuilder ViewBuilder { get; }
   }

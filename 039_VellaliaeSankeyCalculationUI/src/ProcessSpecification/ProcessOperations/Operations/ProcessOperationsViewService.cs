@@ -68,6 +68,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
             m_ProcessOperations = processOperationExtensions.ToDictionary(k => k.Id);
         }
 
+#if WPF
         public IEnumerable<ProcessOperationTypeModel> GetProcessOperations(ProcessInfo configuration)
         {
             var operationTypeModels = new List<ProcessOperationTypeModel>();
@@ -80,6 +81,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
             operationTypeModels.Sort((x, y) => Comparer<int>.Default.Compare(x.OrderIndex, y.OrderIndex));
             return operationTypeModels;
         }
+#endif
 
         public bool HasAdvancedSpecification(ProcessInfo configuration)
         {

@@ -7,6 +7,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations
         /// </summary>
         OK,
         Warning,
-        Error
+        Error,
+        // The same values under the names the calculation UI uses.
+        Ok = OK
     }
 }

@@ -1,0 +1,4 @@
+namespace Ixvivex.DomainModel.Projects
+{
+    // Imported by DatabaseAccessHelper; holds no types yet.
+}

@@ -1,0 +1,8 @@
+namespace Vellalia.Umberto.Project
+{
+    public enum ActivationType
+    {
+        Projectactivated,
+        Projectdeactivated
+    }
+}

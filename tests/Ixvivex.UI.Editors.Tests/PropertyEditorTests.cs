@@ -1,0 +1,79 @@
+using System.Linq;
+using System.Windows.Forms;
+using Ixvivex.Core.Runtime.Preference;
+using Ixvivex.Core.Runtime.UndoRedo;
+using Ixvivex.UI.PropertyEditor;
+using Ixvivex.UI.Workbench;
+using Xunit;
+
+namespace Ixvivex.UI.Editors.Tests
+{
+    /// <summary>
+    /// Job 2: the property editor.
+    /// </summary>
+    public class PropertyEditorTests
+    {
+        private static PropertyGrid GridOfPropertiesView()
+        {
+            var part = (IViewPart)TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId("ixvivex.ui.propertyEditor.internal.views.propertyEditor").Single();
+            return TestWorkbench.Find<PropertyGrid>(part.Widget);
+        }
+
+        [Fact]
+        public void ThePropertiesViewEditsTheObjectsAndUndoShowsThePreviousOnes()
+        {
+            TestWorkbench.Run(window =>
+            {
+                var service = TestWorkbench.Get<IPropertyEditorService>();
+                var first = new Gadget { Name = "first" };
+                var second = new Gadget { Name = "second" };
+
+                service.EditProperties(first, DisplayMode.View);
+                PropertyGrid grid = GridOfPropertiesView();
+                Assert.Same(first, grid.SelectedObject);
+                Assert.Equal("Basic", grid.Parent.Text);
+
+                // The one properties view takes the next objects, one or several.
+                service.EditProperties(second, DisplayMode.View);
+                Assert.Same(grid, GridOfPropertiesView());
+                Assert.Same(second, grid.SelectedObject);
+                service.EditProperties(new object[] { first, second }, DisplayMode.View);
+                Assert.Equal(new object[] { first, second }, grid.SelectedObjects);
+
+                TestWorkbench.Get<IUndoRedoManager>().Undo();
+                Assert.Same(second, grid.SelectedObject);
+            });
+        }
+
+        [Fact]
+        public void TheDisplayModeOfThePreferenceStoreShowsTheEditorInADialogWithItsTabs()
+        {
+            TestWorkbench.Run(window =>
+            {
+                IPreferenceStore store = TestWorkbench.Get<IPreferenceService>().GetStore("ixvivex.ui.propertyEditor.preferenceStore");
+                ((IPropertyEditorSettings)store.GetInnerPreferences()).DefaultDisplayMode = DisplayMode.Modal;
+
+                var gadget = new Gadget { Name = "gadget" };
+                object shown = null;
+                string[] tabs = null;
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (sender, e) =>
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(form => form.Modal);
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    shown = TestWorkbench.Find<PropertyGrid>(dialog).SelectedObject;
+                    tabs = TestWorkbench.Find<TabControl>(dialog).TabPages.Cast<TabPage>().Select(page => page.Text).ToArray();
+                    dialog.Close();
+                };
+                timer.Start();
+                TestWorkbench.Get<IPropertyEditorService>().EditProperties(gadget, DisplayMode.Default);
+                timer.Dispose();
+
+                Assert.Same(gadget, shown);
+                Assert.Equal(new[] { "Basic", "Advanced" }, tabs);
+            });
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Linq;
+using System.Windows.Forms;
+using Ixvivex.Core.Runtime.UndoRedo;
+using Xunit;
+
+namespace Ixvivex.UI.Workbench.Tests
+{
+    public class CommandTests
+    {
+        /// <summary>Clicks the menu entry "menu > entry" of the main menu.</summary>
+        private static void Click(Form window, string menu, string entry)
+        {
+            ToolStrip mainMenu = StartTests.Find<ToolStrip>(window).First(s => s.Name == "ixvivex.ui.workbench.mainMenu");
+            var top = (ToolStripDropDownItem)mainMenu.Items.Cast<ToolStripItem>().Single(i => i.Text == menu);
+            top.ShowDropDown();
+            top.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == entry).PerformClick();
+            TestWorkbench.Pump();
+        }
+
+        [Fact]
+        public void TheMenuRunsTheWorkbenchCommands()
+        {
+            string value = "old";
+            string[] dialogs = null;
+            bool logShown = false, startPageBack = false, undone = false, redone = false;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  dialogs = new[]
+                                            {
+                                                TestWorkbench.CloseNextForm(() => Click(window, "File", "New...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "File", "Open...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Window", "Show View...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Window", "Perspectives...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Edit", "Preferences...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Help", "About..."))
+                                            };
+
+                                  Click(window, "Window", "Log");
+                                  logShown = pages.IsVisible("ixvivex.ui.workbench.internal.views.log");
+
+                                  pages.ClosePart(pages.Show("ixvivex.ui.workbench.internal.views.startPage"));
+                                  Click(window, "Window", "Reset Perspective");
+                                  startPageBack = pages.IsVisible("ixvivex.ui.workbench.internal.views.startPage");
+
+                                  IUndoRedoManager undoRedo = TestWorkbench.Get<IUndoRedoManager>();
+                                  using (ITransaction transaction = undoRedo.CreateTransaction("change"))
+                                  {
+                                      value = "new";
+                                      undoRedo.AddUndoRedoAction(new UndoRedoPropertyAction<string>("old", "new", v => value = v));
+                                      transaction.Commit();
+                                  }
+                                  Click(window, "Edit", "Undo");
+                                  undone = value == "old";
+                                  Click(window, "Edit", "Redo");
+                                  redone = value == "new";
+                              });
+
+            Assert.All(dialogs, Assert.NotNull);
+            Assert.Equal("ViewSelectionDialog", dialogs[2]);
+            Assert.Equal("AboutBox", dialogs[5]);
+            Assert.True(logShown);
+            Assert.True(startPageBack);
+            Assert.True(undone);
+            Assert.True(redone);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+using Ixvivex.UI.Dialogs;
+using Xunit;
+
+namespace Ixvivex.UI.Workbench.Tests
+{
+    public class DialogTests
+    {
+        [Fact]
+        public void TheWorkbenchDialogsShowAndClose()
+        {
+            string[] ids =
+            {
+                "messageDialog", "detailedMessageDialog", "internetLinkDialog", "messageBoxDialog", "textInputDialog",
+                "listSelectionDialog", "checkedListSelectionDialog", "doubleListDialog", "openFileDialog", "saveFileDialog",
+                "selectDirectoryDialog", "colorDialog", "fontDialog"
+            };
+            var shown = new Dictionary<string, string>();
+            TestWorkbench.Run(window =>
+                              {
+                                  IDialogFactory dialogs = TestWorkbench.Get<IDialogFactory>();
+                                  foreach (string id in ids)
+                                  {
+                                      IDialog dialog = dialogs.CreateDialog<IDialog>("ixvivex.ui.workbench.internal.dialogs." + id, "tests");
+                                      shown[id] = TestWorkbench.CloseNextForm(() => dialog.ShowModal(window));
+                                  }
+                              });
+
+            Assert.All(ids, id => Assert.True(shown[id] != null, id + " did not show."));
+        }
+    }
+}
