@@ -8,11 +8,15 @@ namespace Ixvivex.UI.Workbench {
   using Ixvivex.Core.Runtime.Contexts;
 
   public abstract class ActionToToolStripDataLink : ActionDataLink {
+    private readonly ISelectionService m_SelectionService;
+    private readonly IStatusService m_StatusService;
 
     protected ActionToToolStripDataLink(IActionService actionService, ISelectionService selectionService,
       IDataBindingService dataBindingService, IContextService contextService,
       IStatusService statusService, ILogProvider logProvider)
       : base(actionService, selectionService, dataBindingService, contextService, statusService, logProvider) {
+      m_SelectionService = selectionService;
+      m_StatusService = statusService;
     }
 
     /// <summary>
@@ -38,28 +42,28 @@ namespace Ixvivex.UI.Workbench {
     /// Click handler of linked items: runs the action of this link.
     /// </summary>
     protected void DestinationClicked(object sender, EventArgs e) {
-      RunAction(sender, null);
+      RunAction(sender);
     }
 
     /// <summary>
     /// Click handler of linked toggle items: runs the action of this link.
     /// </summary>
     protected void ButtonClicked(object sender, EventArgs e) {
-      RunAction(sender, null);
+      RunAction(sender);
     }
 
     /// <summary>
     /// Double click handler of linked toggle buttons: runs the action of this link.
     /// </summary>
     protected void ButtonDoubleClicked(object sender, EventArgs e) {
-      RunAction(sender, null);
+      RunAction(sender);
     }
 
     /// <summary>
     /// Click handler of the button part of linked drop-down items: runs the action of this link.
     /// </summary>
     protected void DropDownButtonClick(object sender, EventArgs e) {
-      RunAction(sender, null);
+      RunAction(sender);
     }
 
     /// <summary>
@@ -77,7 +81,7 @@ namespace Ixvivex.UI.Workbench {
           }
         }
       }
-      RunAction(sender, null);
+      RunAction(sender);
     }
 
     /// <summary>
@@ -109,9 +113,9 @@ namespace Ixvivex.UI.Workbench {
     private void RunEntry(ToolStripItem owner, ToolStripItem entry) {
       IAction entryAction = entry.Tag as IAction;
       if (entryAction != null) {
-        RunAction(owner, new Parameter("action", entryAction));
+        RunAction(owner, entryAction, new Parameter("selection", m_SelectionService.CurrentSelection));
       } else {
-        RunAction(owner, ObjectSelection.CreateSelectionParameter(entry.Tag));
+        RunAction(owner, Action, ObjectSelection.CreateSelectionParameter(entry.Tag));
       }
     }
 
@@ -129,14 +133,16 @@ namespace Ixvivex.UI.Workbench {
       return false;
     }
 
+    private void RunAction(object destination) {
+      RunAction(destination, Action, new Parameter("selection", m_SelectionService.CurrentSelection));
+    }
+
     /// <summary>
-    /// Asks the links of the action, over the message bus, to run it (see
-    /// <see cref="ActionDataLink.ReceiveMessage"/>).
+    /// Runs the action in a new context with the given selection and hands its status on.
     /// </summary>
-    private void RunAction(object destination, IParameter parameter) {
+    private void RunAction(object destination, IAction action, IParameter selection) {
       FocusParentItem(destination);
-      IParameter[] parameters = parameter == null ? new IParameter[0] : new[] { parameter };
-      MessageBus.SendMessage(this, new DataChangedEventArgs(destination, parameters, DataChangedType.Execute));
+      m_StatusService.HandleStatus(action.Execute(new ActionExecutionArguments(this, new Context(GetType().Name, ContextService), ContextService.ActiveContexts, new[] { selection })));
     }
   }
 }

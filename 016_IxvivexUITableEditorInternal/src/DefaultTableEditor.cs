@@ -158,7 +158,7 @@ namespace Ixvivex.UI.TableEditor.Internal
 
                 // Transparent cell backgrounds let the row styles painted in OnRowPrePaint show
                 // through, including on selected rows.
-                m_DataGridView.DefaultCellStyle = new DataGridViewCellStyle()
+                m_DataGridView.DefaultCellStyle = new DataGridViewCellStyle(m_DataGridView.DefaultCellStyle)
                 {
                     BackColor = System.Drawing.Color.Transparent,
                     SelectionBackColor = System.Drawing.Color.Transparent

@@ -730,11 +730,11 @@ namespace Ixvivex.Core.Runtime.Internal
 
                 try
                 {
-                    // Instance-backed services are disposed before the container, and the
-                    // container itself is also disposed here.
-                    DisposePredefinedServices();
-
+                    // The services are stopped and the container disposed first, so stopping
+                    // services can still use the instance-backed services disposed after it.
                     DisposeAndUnassignContainer();
+
+                    DisposePredefinedServices();
                 }
                 finally
                 {

@@ -22,7 +22,7 @@ namespace Ixvivex.DomainModel.Default
   [ExperimentalAttribute("Plans exist to make this class obsolete. If you can please use Persistable instead.")]
   [TypeDescriptionProvider(typeof (IndexedDomainTypeDescriptionProvider))]
   [DataContract]
-  public class DomainBase : IDomainBase, IMutableIdentifiable, IPropertyExtendable
+  public class DomainBase : IDomainBase, IMutableIdentifiable, IPropertyExtendable, IMessageBusAware
   {
     private IDictionary<string, object> m_ExtendingPropertyValues;
     private int m_Id;

@@ -106,6 +106,23 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
         }
 
         [Fact]
+        public void ExtendingPropertiesOfATypeReachItsSubtypesAndStartAtTheirDefault()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IExtendingPropertyService service = platform.Resolve<IExtendingPropertyService>();
+                var preferences = new ExtendablePreferences();
+
+                service.AddExtendingPropertiesValues(preferences);
+                Assert.Equal(0, service.GetExtendingPropertyValue<int>(preferences, "Count"));
+                service.GetExtendingProperty<ExtendablePreferences>("Count").SetValue(preferences, 3);
+                Assert.Equal(new[] { 3 }, service.GetExtendingPropertyValues<int>(preferences));
+                IExtendingProperty[] none;
+                Assert.False(service.TryGetExtendingProperties<string>(out none));
+            }
+        }
+
+        [Fact]
         public void CacheServiceReadsBackWhatItCached()
         {
             using (Platform platform = TestPlatform.Start())

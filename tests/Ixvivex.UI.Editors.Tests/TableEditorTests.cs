@@ -50,7 +50,7 @@ namespace Ixvivex.UI.Editors.Tests
                     }
 
                     editor.RemoveGrouping();
-                    Assert.Equal(new[] { "b1", "a1", "a2" }, grid.Rows.Cast<DataGridViewRow>().Select(row => ((Gadget)row.DataBoundItem).Name));
+                    Assert.Equal(new[] { "b1", "a1", "a2" }, grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => ((Gadget)row.DataBoundItem).Name));
                 }
             });
         }

@@ -49,11 +49,16 @@ namespace Ixvivex.UI.Internal.Tests
         }
 
         [Fact]
-        public void OverwritesTakeWhatTheyLeaveOutFromTheActionTheyReferToAndActionsWithoutCommandAreSkipped()
+        public void OverwritesTakeWhatTheyLeaveOutFromTheActionTheyReferToAndActionsOfUndeclaredCommandsDoNotRun()
         {
             using (Platform platform = TestPlatform.Start())
             {
-                IAction overwrite = platform.GetService<IActionService>().CreateActions("ixvivex.ui.internal.tests.overwrites").Single();
+                IActionService actions = platform.GetService<IActionService>();
+                IAction[] created = actions.CreateActions("ixvivex.ui.internal.tests.overwrites").ToArray();
+                IAction undeclared = created.Single(action => action.CommandId == "ixvivex.ui.internal.tests.commands.undeclared");
+                IAction overwrite = created.Single(action => action != undeclared);
+
+                Assert.False(undeclared.Execute(ArgumentsFor(platform, actions, new Version(1, 0))).Succeeded);
 
                 Assert.StartsWith("ixvivex.ui.internal.tests.actions.count.", overwrite.Id);
                 Assert.Equal("Count twice", overwrite.Label);

@@ -7,13 +7,16 @@ namespace Ixvivex.UI.Workbench.Tests
 {
     public class CommandTests
     {
-        /// <summary>Clicks the menu entry "menu > entry" of the main menu.</summary>
+        /// <summary>Clicks the menu entry "menu > entry..." of the main menu (undo and redo name what they undo).</summary>
         private static void Click(Form window, string menu, string entry)
         {
             ToolStrip mainMenu = StartTests.Find<ToolStrip>(window).First(s => s.Name == "ixvivex.ui.workbench.mainMenu");
             var top = (ToolStripDropDownItem)mainMenu.Items.Cast<ToolStripItem>().Single(i => i.Text == menu);
             top.ShowDropDown();
-            top.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == entry).PerformClick();
+            ToolStripItem item = top.DropDownItems.Cast<ToolStripItem>().SingleOrDefault(i => i.Text.StartsWith(entry));
+            Assert.True(item != null, menu + " holds " + string.Join(", ", top.DropDownItems.Cast<ToolStripItem>().Select(i => "'" + i.Text + "'")));
+            System.IO.File.AppendAllText("/tmp/wb/click.txt", menu + ">" + item.Text + " " + item.GetType().Name + " enabled=" + item.Enabled + " tag=" + item.Tag + "\n"); // DEBUG-TEMP
+            item.PerformClick();
             TestWorkbench.Pump();
         }
 

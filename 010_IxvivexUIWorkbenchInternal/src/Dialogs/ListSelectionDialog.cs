@@ -168,6 +168,10 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
         private void InitializeComponent ()
         {
             this.SuspendLayout();
+            // The list is the dialog's content control; its items show by their decorated names.
+            this.m_List = this.m_IsCheckedList ? new CheckedListBox { CheckOnClick = true } : new ListBox();
+            this.m_List.FormattingEnabled = true;
+            this.m_List.Format += this.GetFormat;
             this.Name = "ListWrapControl";
             this.ResumeLayout(false);
         }

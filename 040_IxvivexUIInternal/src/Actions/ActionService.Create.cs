@@ -16,8 +16,7 @@ namespace Ixvivex.UI.Internal.Actions
 
         /// <summary>
         /// An overwrite takes every setting it leaves out from the action it refers to; it fails
-        /// when that action is not configured, and so does an action whose command is not
-        /// declared. The action is remembered under the configuration's Id, so later requests
+        /// when that action is not configured. The action is remembered under the configuration's Id, so later requests
         /// return the same instance.
         /// </summary>
         private bool TryCreateAndRememberAction(ActionConfiguration configuration, out Action action)
@@ -28,17 +27,7 @@ namespace Ixvivex.UI.Internal.Actions
                 return false;
             }
 
-            ICommand command;
-            try
-            {
-                command = m_CommandService.GetCommand(configuration.CommandId);
-            }
-            catch (PlatformConfigurationException exception)
-            {
-                this.Log.Warn(string.Format(CultureInfo.InvariantCulture, "Could not create action '{0}'.", configuration.Id), exception);
-                return false;
-            }
-
+            ICommand command = m_CommandService.GetCommand(configuration.CommandId);
             action = CreateAction(configuration.Id, command, configuration.VisibilityExpression, configuration.EnablementExpression);
             action.OrderIndex = configuration.OrderIndex;
             action.IconId = configuration.IconId;

@@ -1,7 +1,6 @@
 namespace Ixvivex.Core.Runtime.Internal.Commands
 {
 	using System.Collections.Generic;
-	using System.Globalization;
 
 	using Ixvivex.Core.Runtime.Commands;
 	using Ixvivex.Core.Runtime.UndoRedo;
@@ -44,14 +43,15 @@ namespace Ixvivex.Core.Runtime.Internal.Commands
 			Command command;
 			if (!m_CommandsById.TryGetValue(id, out command))
 			{
-				CommandConfiguration configuration;
-				if (!ConfigurationsById.TryGetValue(id, out configuration))
-				{
-					throw new PlatformConfigurationException(string.Format(CultureInfo.InvariantCulture, "No command with id '{0}' is declared.", id));
-				}
+				// A command declared nowhere stays undefined and unhandled: it is never enabled and
+				// refuses to execute.
 				command = new Command(id);
-				command.Configure(configuration);
-				command.Handler = new CommandHandler(id, m_ObjectBuilderService.TryBuildTransient, configuration.DefaultHandler, m_UndoRedoManager);
+				CommandConfiguration configuration;
+				if (ConfigurationsById.TryGetValue(id, out configuration))
+				{
+					command.Configure(configuration);
+					command.Handler = new CommandHandler(id, m_ObjectBuilderService.TryBuildTransient, configuration.DefaultHandler, m_UndoRedoManager);
+				}
 				m_CommandsById.Add(id, command);
 			}
 			return command;

@@ -383,7 +383,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
             // configuration decides it.
             if (m_ConfigureDefaults)
             {
-                repository.Threshold = m_Threshold;
+                repository.Threshold = Threshold;
             }
 
             m_Repositories.Add(name, repository);

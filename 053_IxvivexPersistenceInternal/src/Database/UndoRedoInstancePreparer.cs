@@ -25,6 +25,19 @@ namespace Ixvivex.Persistence.Internal.Database
       return preparedInstance;
     }
 
+    /// <summary>
+    /// A new instance, which the activator announces on the message bus, is set up once all
+    /// preparers are done; an instance created for loading completes once it is loaded.
+    /// </summary>
+    protected override void AfterPreparation(object instance)
+    {
+      var persistable = instance as IPersistable;
+      if (persistable != null && DomainModelStore.Activator.NotifyMessageBus)
+      {
+        persistable.NewInstanceInitializationCompleted();
+      }
+    }
+
     private void SetUndoRedoManager(object instance)
     {
       if (instance is IUndoRedoManagerAware)

@@ -1,13 +1,13 @@
-// TEMPORARY (to be deleted before hand-over): stands in for what 045 lacks, so that 040 joins the new project commands.
+// TEMPORARY (to be deleted once the runtime (045) has its own assembly loader service, which the
+// UI's icon resource service needs): stands in for it, so that the workbench can start in the tests.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Ixvivex.Core.Runtime;
 
-namespace Vellalia.Umberto.Tests
+namespace Ixvivex.GraphMediator.UI.Tests
 {
-    [Service(typeof(IAssemblyLoaderService), typeof(TempAssemblyLoaderService), "vellalia.umberto.tests.temp.assemblyLoaderService", TestBundle.Id)]
+    [Service(typeof(IAssemblyLoaderService), typeof(TempAssemblyLoaderService), "ixvivex.graphMediator.ui.tests.temp.assemblyLoaderService", "ixvivex.graphMediator.ui.tests")]
     public class TempAssemblyLoaderService : Service, IAssemblyLoaderService
     {
         public bool TryGetLoadedAssembly(string assemblyName, out Assembly assembly)

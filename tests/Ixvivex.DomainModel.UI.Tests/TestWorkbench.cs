@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Ixvivex.Core.Runtime;
+using Ixvivex.Core.Runtime.Internal;
+using Ixvivex.Persistence;
+using Ixvivex.Persistence.Internal.Database.Sqlite;
+using Ixvivex.UI.Workbench;
+using Ixvivex.UI.Workbench.Internal;
+
+// Each workbench start takes the product's data folders; tests start one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Ixvivex.DomainModel.UI.Tests
+{
+    /// <summary>
+    /// Starts the workbench the way the start program does (PlatformLauncher with the workbench's
+    /// product provider) on an STA thread, with the bundles of the runtime, the UI, the workbench,
+    /// the domain model, persistence and this test bundle.
+    /// </summary>
+    internal static class TestWorkbench
+    {
+        public const string InternalName = "Ixvivex.DomainModel.UI.Tests";
+
+        /// <summary>The folder the test assembly was built to.</summary>
+        public static readonly string BinPath = Path.GetDirectoryName(new Uri(typeof(TestWorkbench).Assembly.CodeBase).LocalPath);
+
+        private static DefaultWorkbenchProductProvider CreateProvider()
+        {
+            var provider = new DefaultWorkbenchProductProvider
+                               {
+                                   OverrideName = "Domain Model UI Tests",
+                                   OverrideInternalName = InternalName,
+                                   OverrideCompanyName = "Vellalia Hamburg GmbH",
+                                   OverrideVersion = new ProductVersion(1, 0, 0, 0),
+                                   OverrideShowSplashScreen = false
+                               };
+            provider.ProductProperties[Core.Runtime.Constants.ProductPropertyNames.UndoRedoEnabled] = true;
+            provider.PlatformConfiguration.BundlePathUsage = BundlePathUsage.Replace;
+            provider.PlatformConfiguration.AddBundlePath(new BundlePathConfiguration(BinPath));
+            provider.PlatformConfiguration.AssemblyFilter.PositiveIncludeByDefault = false;
+            provider.PlatformConfiguration.ExtensionFilter.Exclude("ixvivex.ui.navigator.internal.actions"); provider.PlatformConfiguration.ExtensionFilter.Exclude("ixvivex.ui.propertyEditor.internal.actions"); // TEMP-DEBUG
+            foreach (string assembly in new[] { "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.UI", "Ixvivex.UI.Internal",
+                                                "Ixvivex.UI.WinForms", "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
+                                                "Ixvivex.UI.Workbench.WeifenLuoIntegration", "Ixvivex.Rules", "Ixvivex.Rules.Internal",
+                                                "Ixvivex.UI.Navigator", "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor",
+                                                "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.DomainModel", "Ixvivex.DomainModel.Internal",
+                                                "Ixvivex.Persistence", "Ixvivex.Persistence.Internal", "Ixvivex.DomainModel.UI",
+                                                "Ixvivex.DomainModel.UI.Internal", InternalName })
+            {
+                provider.PlatformConfiguration.AssemblyFilter.Include(assembly + ".dll");
+            }
+            return provider;
+        }
+
+        /// <summary>
+        /// Runs the steps on the workbench's UI thread once its window shows, then closes the window.
+        /// </summary>
+        public static void Run(Action steps)
+        {
+            Exception failure = null;
+            var thread = new Thread(() =>
+                                    {
+                                        EventHandler idle = null;
+                                        idle = (sender, e) =>
+                                               {
+                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                   if (window == null)
+                                                   {
+                                                       return;
+                                                   }
+                                                   Application.Idle -= idle;
+                                                   try
+                                                   {
+                                                       steps();
+                                                   }
+                                                   catch (Exception x)
+                                                   {
+                                                       failure = x;
+                                                   }
+                                                   CloseStores();
+                                                   window.Close();
+                                               };
+                                        Application.Idle += idle;
+                                        try
+                                        {
+                                            PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
+                                        }
+                                        catch (Exception x)
+                                        {
+                                            failure = failure ?? x;
+                                        }
+                                    });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            new Thread(() => { Thread.Sleep(15000); try { Console.WriteLine("TEMP-DEBUG forms: " + string.Join(" | ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible + ":" + string.Join(",", Texts(f))))); } catch (Exception x) { Console.WriteLine("TEMP-DEBUG " + x.Message); } }) { IsBackground = true }.Start(); // TEMP-DEBUG
+            Xunit.Assert.True(thread.Join(TimeSpan.FromSeconds(40)), "The workbench did not close.");
+            if (failure != null)
+            {
+                throw new Exception("The workbench failed.", failure);
+            }
+        }
+
+        public static T Get<T>()
+        {
+            return ServiceRegistry.Instance.GetService<T>();
+        }
+
+        /// <summary>
+        /// Closes the open stores, so that the next start does not open them again.
+        /// </summary>
+        private static void CloseStores()
+        {
+            IPersistenceService service = Get<IPersistenceService>();
+            foreach (INHibernateStore open in service.Stores.ToList())
+            {
+                service.RemoveStore(open);
+            }
+        }
+
+        /// <summary>
+        /// Closes the stores earlier runs left open, then adds a store for a new project database file
+        /// in a temporary folder, as the new database command does.
+        /// </summary>
+        public static INHibernateStore CreateStore()
+        {
+            CloseStores();
+            IPersistenceService service = Get<IPersistenceService>();
+            string folder = Path.Combine(Path.GetTempPath(), InternalName, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "parts.db");
+            var configuration = new NHibernateStoreConfiguration(Guid.NewGuid().ToString("N"))
+                                    {
+                                        StoreProvider = "ixvivex.persistence.database.sqliteStore",
+                                        ConnectionString = SqliteStore.GetConnectionString(file),
+                                        Tag = "default",
+                                        Name = "parts"
+                                    };
+            INHibernateStore store;
+            string message;
+            Xunit.Assert.True(service.TryAddStore(configuration, out store, out message), message);
+            return store;
+        }
+
+        /// <summary>The texts of a control and all controls within it.</summary>
+        public static IEnumerable<string> Texts(Control control)
+        {
+            return new[] { control.Text }.Concat(control.Controls.Cast<Control>().SelectMany(Texts));
+        }
+    }
+}
