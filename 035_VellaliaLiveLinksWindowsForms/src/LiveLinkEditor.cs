@@ -47,7 +47,7 @@ namespace Vellalia.LiveLinks.Windows.Forms
         }
 
         /// <summary>
-        /// Returns true only when the dialog reports Yes; Cancel, closing the window and any other
+        /// Returns true only when the dialog reports OK; Cancel, closing the window and any other
         /// result all count as false.
         /// </summary>
         public bool Edit(IEnumerable<ILiveLink> links, LiveLinksOperationConfiguration configuration)
@@ -64,7 +64,7 @@ namespace Vellalia.LiveLinks.Windows.Forms
                     customizableDialog.Title = Properties.Resources.EditLiveLinksCaption;
 
                     view.Configure(m_Log, m_Service, links, configuration);
-                    result = customizableDialog.ShowModal(Application.OpenForms[0]) == Ixvivex.Core.Runtime.DecisionRequestResult.Yes;
+                    result = customizableDialog.ShowModal(Application.OpenForms[0]) == Ixvivex.Core.Runtime.DecisionRequestResult.OK;
                 }
             }
 

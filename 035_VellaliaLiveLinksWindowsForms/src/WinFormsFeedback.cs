@@ -245,7 +245,7 @@ namespace Vellalia.LiveLinks.Windows.Forms
 
                         view.Configure(targets);
 
-                        if (Ixvivex.Core.Runtime.DecisionRequestResult.Yes == customDialog.ShowModal(Application.OpenForms[0]) && view.SelectedTarget != null)
+                        if (Ixvivex.Core.Runtime.DecisionRequestResult.OK == customDialog.ShowModal(Application.OpenForms[0]) && view.SelectedTarget != null)
                         {
                             selected = view.SelectedTarget;
                             return true;
