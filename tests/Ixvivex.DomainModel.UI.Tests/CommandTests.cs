@@ -44,7 +44,7 @@ namespace Ixvivex.DomainModel.UI.Tests
                               {
                                   IDomainModelStore store = TestWorkbench.CreateStore();
                                   IPageService pages = TestWorkbench.Get<IPageService>();
-                                  pages.SelectedPart = pages.Show("ixvivex.domainModel.ui.internal.views.domainNavigator");
+                                  pages.SelectedPart = pages.Show("ixvivex.ui.workbench.internal.views.startPage");
                                   IPart created = null;
                                   store.MessageBus.ItemCreated += (sender, e) => created = e.Item as IPart ?? created;
                                   IDomainTypeConfiguration partType = store.Activator.DomainTypes.Single(t => t.Id == TestBundle.PartTypeId);

@@ -27,7 +27,7 @@ namespace Ixvivex.DomainModel.UI.Tests
                                   roots = navigator.RootElements.ToArray();
                                   navigator.ExpandAllNodes();
                                   Application.DoEvents();
-                                  texts = TestWorkbench.Texts(view.Widget).Concat(view.Widget.Controls.Cast<Control>().SelectMany(TreeTexts)).ToArray();
+                                  texts = TreeTexts(view.Widget).ToArray();
                               });
 
             Assert.Same(store, Assert.Single(roots));

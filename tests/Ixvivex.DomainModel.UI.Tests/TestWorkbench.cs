@@ -42,7 +42,6 @@ namespace Ixvivex.DomainModel.UI.Tests
             provider.PlatformConfiguration.BundlePathUsage = BundlePathUsage.Replace;
             provider.PlatformConfiguration.AddBundlePath(new BundlePathConfiguration(BinPath));
             provider.PlatformConfiguration.AssemblyFilter.PositiveIncludeByDefault = false;
-            provider.PlatformConfiguration.ExtensionFilter.Exclude("ixvivex.ui.navigator.internal.actions"); provider.PlatformConfiguration.ExtensionFilter.Exclude("ixvivex.ui.propertyEditor.internal.actions"); // TEMP-DEBUG
             foreach (string assembly in new[] { "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.UI", "Ixvivex.UI.Internal",
                                                 "Ixvivex.UI.WinForms", "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
                                                 "Ixvivex.UI.Workbench.WeifenLuoIntegration", "Ixvivex.Rules", "Ixvivex.Rules.Internal",
@@ -56,33 +55,54 @@ namespace Ixvivex.DomainModel.UI.Tests
             return provider;
         }
 
+        private static Form s_Window;
+        private static Exception s_LaunchFailure;
+
         /// <summary>
-        /// Runs the steps on the workbench's UI thread once its window shows, then closes the window.
+        /// Runs the steps on the workbench's UI thread. The workbench starts with the first steps and
+        /// stays up for the others, since Mono's WinForms starts it once a process; its stores are
+        /// closed after each steps.
         /// </summary>
         public static void Run(Action steps)
         {
+            if (s_Window == null)
+            {
+                Launch();
+            }
+
             Exception failure = null;
+            s_Window.Invoke(new MethodInvoker(() =>
+                                              {
+                                                  try
+                                                  {
+                                                      steps();
+                                                  }
+                                                  catch (Exception x)
+                                                  {
+                                                      failure = x;
+                                                  }
+                                                  CloseStores();
+                                              }));
+            if (failure != null)
+            {
+                throw new Exception("The steps failed in the workbench.", failure);
+            }
+        }
+
+        private static void Launch()
+        {
+            var shown = new ManualResetEvent(false);
             var thread = new Thread(() =>
                                     {
                                         EventHandler idle = null;
                                         idle = (sender, e) =>
                                                {
-                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                   if (window == null)
+                                                   s_Window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                   if (s_Window != null)
                                                    {
-                                                       return;
+                                                       Application.Idle -= idle;
+                                                       shown.Set();
                                                    }
-                                                   Application.Idle -= idle;
-                                                   try
-                                                   {
-                                                       steps();
-                                                   }
-                                                   catch (Exception x)
-                                                   {
-                                                       failure = x;
-                                                   }
-                                                   CloseStores();
-                                                   window.Close();
                                                };
                                         Application.Idle += idle;
                                         try
@@ -91,16 +111,16 @@ namespace Ixvivex.DomainModel.UI.Tests
                                         }
                                         catch (Exception x)
                                         {
-                                            failure = failure ?? x;
+                                            s_LaunchFailure = x;
+                                            shown.Set();
                                         }
-                                    });
+                                    }) { IsBackground = true };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            new Thread(() => { Thread.Sleep(15000); try { Console.WriteLine("TEMP-DEBUG forms: " + string.Join(" | ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + f.Visible + ":" + string.Join(",", Texts(f))))); } catch (Exception x) { Console.WriteLine("TEMP-DEBUG " + x.Message); } }) { IsBackground = true }.Start(); // TEMP-DEBUG
-            Xunit.Assert.True(thread.Join(TimeSpan.FromSeconds(40)), "The workbench did not close.");
-            if (failure != null)
+            Xunit.Assert.True(shown.WaitOne(TimeSpan.FromMinutes(2)), "The workbench did not show.");
+            if (s_LaunchFailure != null)
             {
-                throw new Exception("The workbench failed.", failure);
+                throw new Exception("The workbench failed.", s_LaunchFailure);
             }
         }
 
@@ -110,7 +130,7 @@ namespace Ixvivex.DomainModel.UI.Tests
         }
 
         /// <summary>
-        /// Closes the open stores, so that the next start does not open them again.
+        /// Closes the open stores (and so takes them out of the preferences the next start reopens).
         /// </summary>
         private static void CloseStores()
         {
@@ -122,8 +142,8 @@ namespace Ixvivex.DomainModel.UI.Tests
         }
 
         /// <summary>
-        /// Closes the stores earlier runs left open, then adds a store for a new project database file
-        /// in a temporary folder, as the new database command does.
+        /// Closes the stores the start reopened, then adds a store for a new project database file in
+        /// a temporary folder, as the new database command does.
         /// </summary>
         public static INHibernateStore CreateStore()
         {

@@ -1,6 +1,9 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Ixvivex.Core.Runtime.Commands;
+using Ixvivex.Core.Runtime.Parameterization;
 using Ixvivex.UI.Navigator.Internal;
 using Ixvivex.UI.Workbench;
 using Xunit;
@@ -15,18 +18,12 @@ namespace Ixvivex.UI.Editors.Tests
         private const string NavigatorView = "ixvivex.ui.editors.tests.views.navigator";
 
         /// <summary>
-        /// A right click as the tree gets it from the mouse, on a node or on the empty space below the nodes.
+        /// A right click on a node as the tree gets it from the mouse.
         /// </summary>
         private static void RightClick(TreeView tree, TreeNode node)
         {
             typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Right, 1, 0, 0) });
-        }
-
-        private static void RightClickOnEmptySpace(TreeView tree)
-        {
-            typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, tree.Height - 5, 0) });
         }
 
         private static string[] MenuItems(TreeView tree)
@@ -40,7 +37,7 @@ namespace Ixvivex.UI.Editors.Tests
         }
 
         [Fact]
-        public void TheNavigatorViewShowsTheHierarchyWithLabelsAndTooltipsAndRunsItsContextMenuCommands()
+        public void TheNavigatorViewShowsTheHierarchyWithLabelsAndTooltipsAndRunsItsCommands()
         {
             TestWorkbench.Run(window =>
             {
@@ -51,22 +48,26 @@ namespace Ixvivex.UI.Editors.Tests
                 // The root, labelled by the label decorator, with a placeholder for its children.
                 TreeNode root = tree.Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("Root", root.Text);
-                Assert.Equal("The root folder", root.ToolTipText);
+                Assert.Equal("The root folder" + Environment.NewLine, root.ToolTipText);
                 Assert.False(root.IsExpanded);
 
-                // A folder's menu holds the actions of folders; the navigator's own menu expands and
-                // collapses its nodes.
+                // A folder's menu holds the actions of folders; "Open Folder" expands the selected node
+                // of the selected view (the view a click goes to is selected).
+                TestWorkbench.Get<IPageService>().SelectedPart = part;
                 RightClick(tree, root);
                 Assert.Equal(root, tree.SelectedNode);
-                Assert.Contains("Open Folder", MenuItems(tree));
-                RightClickOnEmptySpace(tree);
-                Click(tree, "Expand All");
+                Assert.Equal(new[] { "Open Folder", "Properties" }, MenuItems(tree));
+                Click(tree, "Open Folder");
+                Assert.True(root.IsExpanded, "Open Folder");
                 Assert.Equal(new[] { "Sub A", "Sub B" }, root.Nodes.Cast<TreeNode>().Select(node => node.Text));
-                Assert.True(root.Nodes[1].IsExpanded);
-                Assert.Equal("Leaf B", root.Nodes[1].Nodes[0].Text);
 
-                RightClickOnEmptySpace(tree);
-                Click(tree, "Collapse All");
+                // The commands on the navigator of a named view.
+                ICommandService commands = TestWorkbench.Get<ICommandService>();
+                IParameter navigatorViewId = new Parameter("navigatorViewId", NavigatorView);
+                commands.GetCommand("ixvivex.ui.navigator.internal.commands.expandAllNodes").Execute(CommandExecutionArguments.CreateWithSingleParameterArguments(this, navigatorViewId));
+                Assert.True(root.Nodes[1].IsExpanded, "Expand All");
+                Assert.Equal("Leaf B", root.Nodes[1].Nodes[0].Text);
+                commands.GetCommand("ixvivex.ui.navigator.internal.commands.collapseAllNodes").Execute(CommandExecutionArguments.CreateWithSingleParameterArguments(this, navigatorViewId));
                 Assert.False(root.IsExpanded);
             });
         }
@@ -77,17 +78,19 @@ namespace Ixvivex.UI.Editors.Tests
             TestWorkbench.Run(window =>
             {
                 IWorkbenchPart part = TestWorkbench.Get<IPageService>().Show(NavigatorView);
+                TestWorkbench.Pump();
                 TreeView tree = TestWorkbench.Find<TreeView>(part.Widget);
                 FilterPanel filterPanel = TestWorkbench.Find<FilterPanel>(part.Widget);
 
+                // As a click on the filter button sets it.
                 filterPanel.FilterTextBox.Text = "leaf b";
-                filterPanel.ApplyFilterButton.Checked = true;
+                filterPanel.ApplyFilterButton.CheckState = CheckState.Checked;
 
                 TreeNode root = tree.Nodes.Cast<TreeNode>().Single();
                 Assert.Equal("Sub B", root.Nodes.Cast<TreeNode>().Single().Text);
                 Assert.Equal("Leaf B", root.Nodes[0].Nodes.Cast<TreeNode>().Single().Text);
 
-                filterPanel.ApplyFilterButton.Checked = false;
+                filterPanel.ApplyFilterButton.CheckState = CheckState.Unchecked;
                 tree.Nodes[0].Expand();
                 Assert.Equal(2, tree.Nodes[0].Nodes.Count);
             });

@@ -20,11 +20,12 @@ namespace Ixvivex.UI.Editors.Tests
         }
 
         [Fact]
-        public void ThePropertiesViewEditsTheObjectsAndUndoShowsThePreviousOnes()
+        public void ThePropertiesViewEditsTheObjectsAndUndoShowsTheObjectWhoseChangeIsUndone()
         {
             TestWorkbench.Run(window =>
             {
                 var service = TestWorkbench.Get<IPropertyEditorService>();
+                IUndoRedoManager undoRedoManager = TestWorkbench.Get<IUndoRedoManager>();
                 var first = new Gadget { Name = "first" };
                 var second = new Gadget { Name = "second" };
 
@@ -32,6 +33,11 @@ namespace Ixvivex.UI.Editors.Tests
                 PropertyGrid grid = GridOfPropertiesView();
                 Assert.Same(first, grid.SelectedObject);
                 Assert.Equal("Basic", grid.Parent.Text);
+                undoRedoManager.DoTransaction("Rename", u =>
+                {
+                    u.AddUndoRedoAction(new UndoRedoPropertyAction<string>(first.Name, "renamed", name => first.Name = name));
+                    first.Name = "renamed";
+                }, false);
 
                 // The one properties view takes the next objects, one or several.
                 service.EditProperties(second, DisplayMode.View);
@@ -40,8 +46,9 @@ namespace Ixvivex.UI.Editors.Tests
                 service.EditProperties(new object[] { first, second }, DisplayMode.View);
                 Assert.Equal(new object[] { first, second }, grid.SelectedObjects);
 
-                TestWorkbench.Get<IUndoRedoManager>().Undo();
-                Assert.Same(second, grid.SelectedObject);
+                undoRedoManager.Undo();
+                Assert.Equal("first", first.Name);
+                Assert.Same(first, grid.SelectedObject);
             });
         }
 

@@ -15,7 +15,6 @@ namespace Ixvivex.UI.Workbench.Tests
             top.ShowDropDown();
             ToolStripItem item = top.DropDownItems.Cast<ToolStripItem>().SingleOrDefault(i => i.Text.StartsWith(entry));
             Assert.True(item != null, menu + " holds " + string.Join(", ", top.DropDownItems.Cast<ToolStripItem>().Select(i => "'" + i.Text + "'")));
-            System.IO.File.AppendAllText("/tmp/wb/click.txt", menu + ">" + item.Text + " " + item.GetType().Name + " enabled=" + item.Enabled + " tag=" + item.Tag + "\n"); // DEBUG-TEMP
             item.PerformClick();
             TestWorkbench.Pump();
         }

@@ -38,7 +38,7 @@ namespace Ixvivex.UI.Workbench.Tests
             provider.PlatformConfiguration.AddBundlePath(new BundlePathConfiguration(BinPath));
             provider.PlatformConfiguration.AssemblyFilter.PositiveIncludeByDefault = false;
             foreach (string assembly in new[] { "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.UI", "Ixvivex.UI.Internal",
-                                                "Ixvivex.UI.WinForms", "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
+                                                "Ixvivex.UI.WinForms", "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
                                                 "Ixvivex.UI.Workbench.WeifenLuoIntegration", "Ixvivex.UI.Workbench.Tests" })
             {
                 provider.PlatformConfiguration.AssemblyFilter.Include(assembly + ".dll");
@@ -54,7 +54,6 @@ namespace Ixvivex.UI.Workbench.Tests
         {
             int exitCode = -1;
             Exception failure = null;
-            System.AppDomain.CurrentDomain.FirstChanceException += (s, e) => System.IO.File.AppendAllText(System.IO.Path.Combine(BinPath, "fce.txt"), "=== " + e.Exception + "\n"); // DEBUG-TEMP
             var thread = new Thread(() =>
                                     {
                                         EventHandler idle = null;
@@ -80,9 +79,6 @@ namespace Ixvivex.UI.Workbench.Tests
                                                    }
                                                };
                                         Application.Idle += idle;
-                                        var debugTimer = new System.Windows.Forms.Timer { Interval = 3000 }; // DEBUG-TEMP
-                                        debugTimer.Tick += (a, b) => System.IO.File.AppendAllText(System.IO.Path.Combine(BinPath, "forms.txt"), string.Join(" | ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + ":" + f.Text + ":" + ((f as Ixvivex.UI.Dialogs.IMessageBoxDialog) != null ? ((Ixvivex.UI.Dialogs.IMessageBoxDialog)f).MessageText : "") + ":" + f.Visible + ":" + string.Join(",", f.Controls.Cast<Control>().Select(c => c.GetType().Name + "=" + c.Text)))) + "\n"); // DEBUG-TEMP
-                                        debugTimer.Start(); // DEBUG-TEMP
                                         try
                                         {
                                             exitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
