@@ -13,9 +13,11 @@ namespace Ixvivex.UI.Editors.Tests
     /// </summary>
     public class PropertyEditorTests
     {
+        private const string PropertiesView = "ixvivex.ui.propertyEditor.internal.views.propertyEditor";
+
         private static PropertyGrid GridOfPropertiesView()
         {
-            var part = (IViewPart)TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId("ixvivex.ui.propertyEditor.internal.views.propertyEditor").Single();
+            var part = (IViewPart)TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId(PropertiesView).Single();
             return TestWorkbench.Find<PropertyGrid>(part.Widget);
         }
 
@@ -57,8 +59,14 @@ namespace Ixvivex.UI.Editors.Tests
         {
             TestWorkbench.Run(window =>
             {
+                // An open properties view would take the object instead.
+                foreach (IWorkbenchPart part in TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId(PropertiesView))
+                {
+                    TestWorkbench.Get<IPageService>().ClosePart(part);
+                }
                 IPreferenceStore store = TestWorkbench.Get<IPreferenceService>().GetStore("ixvivex.ui.propertyEditor.preferenceStore");
-                ((IPropertyEditorSettings)store.GetInnerPreferences()).DefaultDisplayMode = DisplayMode.Modal;
+                var settings = (IPropertyEditorSettings)store.GetInnerPreferences();
+                settings.DefaultDisplayMode = DisplayMode.Modal;
 
                 var gadget = new Gadget { Name = "gadget" };
                 object shown = null;
@@ -75,8 +83,15 @@ namespace Ixvivex.UI.Editors.Tests
                     dialog.Close();
                 };
                 timer.Start();
-                TestWorkbench.Get<IPropertyEditorService>().EditProperties(gadget, DisplayMode.Default);
-                timer.Dispose();
+                try
+                {
+                    TestWorkbench.Get<IPropertyEditorService>().EditProperties(gadget, DisplayMode.Default);
+                }
+                finally
+                {
+                    timer.Dispose();
+                    settings.DefaultDisplayMode = DisplayMode.View;
+                }
 
                 Assert.Same(gadget, shown);
                 Assert.Equal(new[] { "Basic", "Advanced" }, tabs);

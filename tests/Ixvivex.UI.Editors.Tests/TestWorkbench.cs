@@ -15,7 +15,7 @@ namespace Ixvivex.UI.Editors.Tests
 {
     /// <summary>
     /// Starts the workbench the way the start program does (PlatformLauncher with the workbench's
-    /// product provider) on an STA thread, with the bundles of the runtime, the UI, the workbench, the
+    /// product provider) on an STA thread, once for all tests, with the bundles of the runtime, the UI, the workbench, the
     /// navigator, the property editor, the table editor and this test bundle.
     /// </summary>
     internal static class TestWorkbench
@@ -55,53 +55,79 @@ namespace Ixvivex.UI.Editors.Tests
             return provider;
         }
 
+        private static readonly object s_StartLock = new object();
+        private static Form s_Window;
+        private static Exception s_StartFailure;
+
         /// <summary>
-        /// Runs the steps on the workbench's UI thread once its window shows, then closes the window
-        /// and rethrows what the steps or the workbench threw.
+        /// Runs the steps on the workbench's UI thread. The workbench is started once, on the first
+        /// call, and stays open for the tests that follow (the test process ends it).
         /// </summary>
         public static void Run(Action<Form> steps)
         {
+            Form window = Start();
             Exception failure = null;
-            var thread = new Thread(() =>
-                                    {
-                                        EventHandler idle = null;
-                                        idle = (sender, e) =>
-                                               {
-                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                   if (window == null)
-                                                   {
-                                                       return;
-                                                   }
-                                                   Application.Idle -= idle;
-                                                   try
-                                                   {
-                                                       steps(window);
-                                                   }
-                                                   catch (Exception x)
-                                                   {
-                                                       failure = x;
-                                                   }
-                                                   if (!window.IsDisposed)
-                                                   {
-                                                       window.Close();
-                                                   }
-                                               };
-                                        Application.Idle += idle;
-                                        try
-                                        {
-                                            PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
-                                        }
-                                        catch (Exception x)
-                                        {
-                                            failure = failure ?? x;
-                                        }
-                                    });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Xunit.Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "The workbench did not close.");
+            window.Invoke((Action)(() =>
+                                   {
+                                       try
+                                       {
+                                           steps(window);
+                                       }
+                                       catch (Exception x)
+                                       {
+                                           failure = x;
+                                       }
+                                   }));
             if (failure != null)
             {
                 throw new Exception("The workbench failed.", failure);
+            }
+        }
+
+        private static Form Start()
+        {
+            lock (s_StartLock)
+            {
+                if (s_Window == null && s_StartFailure == null)
+                {
+                    var shown = new ManualResetEvent(false);
+                    var thread = new Thread(() =>
+                                            {
+                                                EventHandler idle = null;
+                                                idle = (sender, e) =>
+                                                       {
+                                                           Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                           if (window == null)
+                                                           {
+                                                               return;
+                                                           }
+                                                           Application.Idle -= idle;
+                                                           s_Window = window;
+                                                           shown.Set();
+                                                       };
+                                                Application.Idle += idle;
+                                                try
+                                                {
+                                                    PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
+                                                }
+                                                catch (Exception x)
+                                                {
+                                                    s_StartFailure = x;
+                                                }
+                                                shown.Set();
+                                            })
+                                     {
+                                         IsBackground = true
+                                     };
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                    Xunit.Assert.True(shown.WaitOne(TimeSpan.FromMinutes(3)), "The workbench did not open.");
+                }
+                if (s_Window == null)
+                {
+                    throw new Exception("The workbench failed.", s_StartFailure);
+                }
+                return s_Window;
             }
         }
 

@@ -56,29 +56,29 @@ namespace Ixvivex.UI.Workbench.Tests
             Exception failure = null;
             var thread = new Thread(() =>
                                     {
-                                        EventHandler idle = null;
-                                        idle = (sender, e) =>
-                                               {
-                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                   if (window == null)
-                                                   {
-                                                       return;
-                                                   }
-                                                   Application.Idle -= idle;
-                                                   try
-                                                   {
-                                                       steps(window);
-                                                   }
-                                                   catch (Exception x)
-                                                   {
-                                                       failure = x;
-                                                   }
-                                                   if (!window.IsDisposed)
-                                                   {
-                                                       window.Close();
-                                                   }
-                                               };
-                                        Application.Idle += idle;
+                                        var poll = new System.Windows.Forms.Timer { Interval = 200 };
+                                        poll.Tick += (sender, e) =>
+                                                     {
+                                                         Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                         if (window == null)
+                                                         {
+                                                             return;
+                                                         }
+                                                         poll.Stop();
+                                                         try
+                                                         {
+                                                             steps(window);
+                                                         }
+                                                         catch (Exception x)
+                                                         {
+                                                             failure = x;
+                                                         }
+                                                         if (!window.IsDisposed)
+                                                         {
+                                                             window.Close();
+                                                         }
+                                                     };
+                                        poll.Start();
                                         try
                                         {
                                             exitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
@@ -89,8 +89,9 @@ namespace Ixvivex.UI.Workbench.Tests
                                         }
                                     });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
-            Xunit.Assert.True(thread.Join(TimeSpan.FromMinutes(3)), "The workbench did not close.");
+            Xunit.Assert.True(thread.Join(TimeSpan.FromMinutes(1)), "The workbench did not close.");
             if (failure != null)
             {
                 throw new Exception("The workbench failed.", failure);

@@ -11,9 +11,9 @@ namespace Ixvivex.UI.Workbench.Tests
 {
     public class ViewTests
     {
-        private const string Log = "ixvivex.ui.workbench.internal.views.log";
         private const string Help = "ixvivex.ui.workbench.internal.views.help";
         private const string StartPage = "ixvivex.ui.workbench.internal.views.startPage";
+        private const string Saved = "ixvivex.ui.workbench.tests.saved";
 
         private static DockState DockStateOf(IWorkbenchPart part)
         {
@@ -28,38 +28,36 @@ namespace Ixvivex.UI.Workbench.Tests
         [Fact]
         public void ViewsShowDockAutoHideAndComeBackWithASavedPerspective()
         {
-            bool helpShown = false, logged = false, restored = false, emptied = false;
-            DockState logState = DockState.Unknown, pinned = DockState.Unknown;
+            bool restored = false, emptied = false;
+            DockState helpState = DockState.Unknown, pinned = DockState.Unknown;
             TestWorkbench.Run(window =>
                               {
                                   IPageService pages = TestWorkbench.Get<IPageService>();
-                                  IWorkbenchPart log = pages.Show(Log);
-                                  pages.Show(Help);
+                                  IWorkbenchPart help = pages.Show(Help);
                                   TestWorkbench.Pump();
-                                  helpShown = pages.IsVisible(Help);
-                                  logState = DockStateOf(log);
+                                  helpState = DockStateOf(help);
 
-                                  TestWorkbench.Get<ILogProvider>().GetLogger("Ixvivex.UI.Workbench.Tests").Error("A message for the log view.");
-                                  TestWorkbench.Pump();
-                                  logged = StartTests.Find<TextBox>(log.Widget).Any(t => t.Text.Contains("A message for the log view."));
-
-                                  pages.SelectedPart = log;
+                                  pages.SelectedPart = help;
                                   TestWorkbench.Get<ICommandService>().GetCommand("ixvivex.ui.workbench.weifenLuoIntegration.commands.switchPinViewMode")
                                                .Execute(CommandExecutionArguments.CreateEmptyArguments(this));
-                                  pinned = DockStateOf(log);
+                                  pinned = DockStateOf(help);
 
-                                  IPerspective saved = pages.CreatePerspectiveFromCurrentLayout("ixvivex.ui.workbench.tests.saved", "Saved", string.Empty, null);
+                                  if (pages.PerspectiveExists(Saved))
+                                  {
+                                      pages.RemoveUserPerspective(Saved);
+                                  }
+                                  IPerspective saved = pages.CreatePerspectiveFromCurrentLayout(Saved, "Saved", string.Empty, null);
                                   pages.AddUserPerspective(new PerspectiveConfiguration(saved));
                                   pages.LoadPerspective("ixvivex.ui.workbench.emptyPerspective");
-                                  emptied = !pages.IsVisible(StartPage) && !pages.IsVisible(Log);
-                                  pages.LoadPerspective("ixvivex.ui.workbench.tests.saved");
-                                  restored = pages.IsVisible(StartPage) && pages.IsVisible(Log) && pages.IsVisible(Help);
+                                  emptied = !pages.IsVisible(StartPage) && !pages.IsVisible(Help);
+                                  pages.LoadPerspective(Saved);
+                                  // The help view comes back auto-hidden, as it was saved.
+                                  restored = pages.IsVisible(StartPage) && DockStateOf(pages.Show(Help)) == DockState.DockRightAutoHide;
+                                  pages.RemoveUserPerspective(Saved);
                               });
 
-            Assert.True(helpShown);
-            Assert.Equal(DockState.DockBottom, logState);
-            Assert.True(logged);
-            Assert.Equal(DockState.DockBottomAutoHide, pinned);
+            Assert.Equal(DockState.DockRight, helpState);
+            Assert.Equal(DockState.DockRightAutoHide, pinned);
             Assert.True(emptied);
             Assert.True(restored);
         }

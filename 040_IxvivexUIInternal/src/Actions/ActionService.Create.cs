@@ -32,7 +32,7 @@ namespace Ixvivex.UI.Internal.Actions
             action.OrderIndex = configuration.OrderIndex;
             action.IconId = configuration.IconId;
             action.Label = configuration.Label;
-            action.ParentId = configuration.Parent;
+            action.ParentId = configuration.Parent ?? string.Empty;
             action.Tooltip = configuration.Tooltip;
             action.Style = configuration.Style.GetValueOrDefault();
             action.InitialState = configuration.InitialState.GetValueOrDefault();
