@@ -1,5 +1,6 @@
 namespace Ixvivex.UI.Workbench {
   using System;
+  using System.Collections.Generic;
   using System.Windows.Forms;
   using Ixvivex.Core.Runtime;
   using Ixvivex.Core.Runtime.Parameterization;
@@ -138,11 +139,13 @@ namespace Ixvivex.UI.Workbench {
     }
 
     /// <summary>
-    /// Runs the action in a new context with the given selection and hands its status on.
+    /// Runs the action with its own parameters and the given selection in a new context and hands
+    /// its status on.
     /// </summary>
     private void RunAction(object destination, IAction action, IParameter selection) {
       FocusParentItem(destination);
-      m_StatusService.HandleStatus(action.Execute(new ActionExecutionArguments(this, new Context(GetType().Name, ContextService), ContextService.ActiveContexts, new[] { selection })));
+      List<IParameter> parameters = new List<IParameter>(action.Parameters) { selection };
+      m_StatusService.HandleStatus(action.Execute(new ActionExecutionArguments(this, new Context(GetType().Name, ContextService), ContextService.ActiveContexts, parameters.ToArray())));
     }
   }
 }

@@ -132,7 +132,7 @@ namespace Ixvivex.UI.WinForms.Tests
                     progress.Value = 4;
 
                     Assert.True(Pump(() => (dialog = VisibleProgressDialog()) != null && dialog.Value == 4), "no progress dialog");
-                    Assert.True(dialog.InvokeRequired);
+                    Assert.True(Pump(() => dialog.InvokeRequired), "progress dialog on the test thread");
                     Assert.Equal("Copying", dialog.Title);
 
                     progress.Close();

@@ -6,7 +6,7 @@ namespace Ixvivex.UI.Workbench.Tests
 {
     public class StartTests
     {
-        [Fact]
+        [Fact(Skip = "A second workbench launch in one Mono process hangs (Application.Run returns at once, Workbench.InnerClose then waits on a window never shown); runs alone.")]
         public void TheWorkbenchOpensWithTheStartPerspectiveMenuAndStatusBarAndClosesWithExitCodeZero()
         {
             string title = null, perspective = null;

@@ -56,29 +56,29 @@ namespace Ixvivex.UI.Workbench.Tests
             Exception failure = null;
             var thread = new Thread(() =>
                                     {
-                                        var poll = new System.Windows.Forms.Timer { Interval = 200 };
-                                        poll.Tick += (sender, e) =>
-                                                     {
-                                                         Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                         if (window == null)
-                                                         {
-                                                             return;
-                                                         }
-                                                         poll.Stop();
-                                                         try
-                                                         {
-                                                             steps(window);
-                                                         }
-                                                         catch (Exception x)
-                                                         {
-                                                             failure = x;
-                                                         }
-                                                         if (!window.IsDisposed)
-                                                         {
-                                                             window.Close();
-                                                         }
-                                                     };
-                                        poll.Start();
+                                        EventHandler idle = null;
+                                        idle = (sender, e) =>
+                                               {
+                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                   if (window == null)
+                                                   {
+                                                       return;
+                                                   }
+                                                   Application.Idle -= idle;
+                                                   try
+                                                   {
+                                                       steps(window);
+                                                   }
+                                                   catch (Exception x)
+                                                   {
+                                                       failure = x;
+                                                   }
+                                                   if (!window.IsDisposed)
+                                                   {
+                                                       window.Close();
+                                                   }
+                                               };
+                                        Application.Idle += idle;
                                         try
                                         {
                                             exitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
