@@ -256,7 +256,7 @@ namespace Ixvivex.UI.Workbench.Internal
 			var dialog = m_DialogFactory.CreateDialog<UI.Dialogs.IMessageDialog>("ixvivex.ui.workbench.internal.dialogs.messageDialog", GetType().Name);
 			dialog.Style = MessageDialogStyle.Question;
 			dialog.Title = "Close " + GetWorkbenchWindowTitle();
-			dialog.MessageText = string.Format(Messages.GetUserConfirmsCloseMessageText, Application.ProductName);
+			dialog.MessageText = string.Format(Messages.GetUserConfirmsCloseMessageText, Environment.UserName, Environment.NewLine, Application.ProductName);
 			dialog.Buttons = new[]
 			{
 				ButtonType.No, ButtonType.Yes

@@ -1,10 +1,15 @@
 using System.Linq;
 using System.Windows.Forms;
+using Ixvivex.Core.Runtime;
+using Ixvivex.Core.Runtime.Commands;
+using Ixvivex.Core.Runtime.Parameterization;
 using Ixvivex.Core.Runtime.UndoRedo;
+using Ixvivex.UI.WinForms;
 using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class CommandTests
     {
         /// <summary>Clicks the menu entry "menu > entry..." of the main menu (undo and redo name what they undo).</summary>
@@ -21,12 +26,12 @@ namespace Ixvivex.UI.Workbench.Tests
             TestWorkbench.Pump();
         }
 
-        [Fact(Skip = "A second workbench launch in one Mono process hangs (Application.Run returns at once, Workbench.InnerClose then waits on a window never shown); runs alone.")]
+        [Fact]
         public void TheMenuRunsTheWorkbenchCommands()
         {
             string value = "old";
             string[] dialogs = null;
-            bool logShown = false, startPageBack = false, undone = false, redone = false;
+            bool logShown = false, startPageBack = false, undone = false, redone = false, messagesRestored = false;
             TestWorkbench.Run(window =>
                               {
                                   IPageService pages = TestWorkbench.Get<IPageService>();
@@ -37,7 +42,8 @@ namespace Ixvivex.UI.Workbench.Tests
                                                 TestWorkbench.CloseNextForm(() => Click(window, "Window", "Show View...")),
                                                 TestWorkbench.CloseNextForm(() => Click(window, "Window", "Perspectives...")),
                                                 TestWorkbench.CloseNextForm(() => Click(window, "Edit", "Preferences...")),
-                                                TestWorkbench.CloseNextForm(() => Click(window, "Help", "About..."))
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Help", "About...")),
+                                                TestWorkbench.CloseNextForm(() => Click(window, "Window", "Page Info"))
                                             };
 
                                   Click(window, "Window", "Log");
@@ -46,6 +52,10 @@ namespace Ixvivex.UI.Workbench.Tests
                                   pages.ClosePart(pages.Show("ixvivex.ui.workbench.internal.views.startPage"));
                                   Click(window, "Window", "Reset Perspective");
                                   startPageBack = pages.IsVisible("ixvivex.ui.workbench.internal.views.startPage");
+
+                                  DoNotShowAgainSettingsAccessor.SetDoNotShowAgainForContext("tests", true);
+                                  Click(window, "Window", "Restore Messages");
+                                  messagesRestored = !DoNotShowAgainSettingsAccessor.GetDoNotShowAgainForContext("tests");
 
                                   IUndoRedoManager undoRedo = TestWorkbench.Get<IUndoRedoManager>();
                                   using (ITransaction transaction = undoRedo.CreateTransaction("change"))
@@ -67,6 +77,17 @@ namespace Ixvivex.UI.Workbench.Tests
             Assert.True(startPageBack);
             Assert.True(undone);
             Assert.True(redone);
+            Assert.True(messagesRestored);
+        }
+
+        [Fact]
+        public void ShowWebOpensOnlyWebAddresses()
+        {
+            IStatus status = null;
+            TestWorkbench.Run(window => status = TestWorkbench.Get<ICommandService>().GetCommand("ixvivex.ui.workbench.internal.commands.showWeb")
+                                                              .Execute(CommandExecutionArguments.CreateWithSingleParameterArguments(this, new Parameter("url", "file:///etc/hosts"))));
+
+            Assert.False(status.Succeeded);
         }
     }
 }

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class DialogTests
     {
         [Fact]

@@ -4,28 +4,30 @@ using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class StartTests
     {
-        [Fact(Skip = "A second workbench launch in one Mono process hangs (Application.Run returns at once, Workbench.InnerClose then waits on a window never shown); runs alone.")]
-        public void TheWorkbenchOpensWithTheStartPerspectiveMenuAndStatusBarAndClosesWithExitCodeZero()
+        [Fact]
+        public void TheWorkbenchOpensWithTheStartPerspectiveMenuAndStatusBar()
         {
-            string title = null, perspective = null;
+            string title = null, perspective = null, welcome = null;
             bool statusBar = false;
             string[] menus = null;
-            int exitCode = TestWorkbench.Run(window =>
-                                             {
-                                                 title = window.Text;
-                                                 perspective = TestWorkbench.Get<IPageService>().CurrentPerspective.Id;
-                                                 statusBar = window.Controls.OfType<StatusStrip>().Single().Visible;
-                                                 ToolStrip menu = Find<ToolStrip>(window).First(s => s.Name == "ixvivex.ui.workbench.mainMenu");
-                                                 menus = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
-                                             });
+            TestWorkbench.Run(window =>
+                              {
+                                  title = window.Text;
+                                  perspective = TestWorkbench.Get<IPageService>().CurrentPerspective.Id;
+                                  statusBar = window.Controls.OfType<StatusStrip>().Single().Visible;
+                                  ToolStrip menu = Find<ToolStrip>(window).First(s => s.Name == "ixvivex.ui.workbench.mainMenu");
+                                  menus = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+                                  welcome = Find<Label>((Control)TestWorkbench.Get<IPageService>().Show("ixvivex.ui.workbench.internal.views.startPage").Widget).First().Text;
+                              });
 
-            Assert.Equal(0, exitCode);
             Assert.Equal("Workbench Tests", title);
             Assert.Equal("ixvivex.ui.workbench.startPerspective", perspective);
             Assert.Equal(new[] { "File", "Edit", "Window", "Help" }, menus);
             Assert.True(statusBar);
+            Assert.Equal("Welcome to " + Application.ProductName, welcome);
         }
 
         internal static System.Collections.Generic.IEnumerable<T> Find<T>(Control parent) where T : Control

@@ -5,9 +5,10 @@ using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class StatusTests
     {
-        [Fact(Skip = "A second workbench launch in one Mono process hangs (Application.Run returns at once, Workbench.InnerClose then waits on a window never shown); runs alone.")]
+        [Fact]
         public void ErrorsShowInADialogAndOtherStatusesInTheStatusBar()
         {
             string errorDialog = null, statusBar = null;

@@ -14,7 +14,7 @@ namespace Ixvivex.UI.Workbench.Tests
 {
     /// <summary>
     /// Starts the workbench the way the start program does (PlatformLauncher with the workbench's
-    /// product provider) on an STA thread, with the bundles of the runtime, the UI and the workbench.
+    /// product provider) on an STA thread, once for all tests, with the bundles of the runtime, the UI and the workbench.
     /// </summary>
     internal static class TestWorkbench
     {
@@ -38,7 +38,7 @@ namespace Ixvivex.UI.Workbench.Tests
             provider.PlatformConfiguration.AddBundlePath(new BundlePathConfiguration(BinPath));
             provider.PlatformConfiguration.AssemblyFilter.PositiveIncludeByDefault = false;
             foreach (string assembly in new[] { "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.UI", "Ixvivex.UI.Internal",
-                                                "Ixvivex.UI.WinForms", "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
+                                                "Ixvivex.UI.WinForms", "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator", "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.UI.Workbench", "Ixvivex.UI.Workbench.Internal",
                                                 "Ixvivex.UI.Workbench.WeifenLuoIntegration", "Ixvivex.UI.Workbench.Tests" })
             {
                 provider.PlatformConfiguration.AssemblyFilter.Include(assembly + ".dll");
@@ -46,57 +46,98 @@ namespace Ixvivex.UI.Workbench.Tests
             return provider;
         }
 
+        private static readonly object s_StartLock = new object();
+        private static Thread s_Thread;
+        private static Form s_Window;
+        private static Exception s_Failure;
+        private static int s_ExitCode = -1;
+
         /// <summary>
-        /// Runs the steps on the workbench's UI thread once its window shows, then closes the window
-        /// (unless the steps did) and returns the program's exit code.
+        /// Runs the steps on the workbench's UI thread. The workbench starts once, on the first
+        /// call, and stays open for the tests that follow; <see cref="Close"/> ends it.
         /// </summary>
-        public static int Run(Action<Form> steps)
+        public static void Run(Action<Form> steps)
         {
-            int exitCode = -1;
+            Form window = Start();
             Exception failure = null;
-            var thread = new Thread(() =>
-                                    {
-                                        EventHandler idle = null;
-                                        idle = (sender, e) =>
-                                               {
-                                                   Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                   if (window == null)
-                                                   {
-                                                       return;
-                                                   }
-                                                   Application.Idle -= idle;
-                                                   try
-                                                   {
-                                                       steps(window);
-                                                   }
-                                                   catch (Exception x)
-                                                   {
-                                                       failure = x;
-                                                   }
-                                                   if (!window.IsDisposed)
-                                                   {
-                                                       window.Close();
-                                                   }
-                                               };
-                                        Application.Idle += idle;
-                                        try
-                                        {
-                                            exitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
-                                        }
-                                        catch (Exception x)
-                                        {
-                                            failure = failure ?? x;
-                                        }
-                                    });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Xunit.Assert.True(thread.Join(TimeSpan.FromMinutes(1)), "The workbench did not close.");
+            window.Invoke((Action)(() =>
+                                   {
+                                       try
+                                       {
+                                           steps(window);
+                                       }
+                                       catch (Exception x)
+                                       {
+                                           failure = x;
+                                       }
+                                   }));
             if (failure != null)
             {
                 throw new Exception("The workbench failed.", failure);
             }
-            return exitCode;
+        }
+
+        private static Form Start()
+        {
+            lock (s_StartLock)
+            {
+                if (s_Thread == null)
+                {
+                    var shown = new ManualResetEvent(false);
+                    s_Thread = new Thread(() =>
+                                          {
+                                              EventHandler idle = null;
+                                              idle = (sender, e) =>
+                                                     {
+                                                         Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                         if (window == null)
+                                                         {
+                                                             return;
+                                                         }
+                                                         Application.Idle -= idle;
+                                                         s_Window = window;
+                                                         shown.Set();
+                                                     };
+                                              Application.Idle += idle;
+                                              try
+                                              {
+                                                  s_ExitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
+                                              }
+                                              catch (Exception x)
+                                              {
+                                                  s_Failure = x;
+                                              }
+                                              shown.Set();
+                                          })
+                                   {
+                                       IsBackground = true
+                                   };
+                    s_Thread.SetApartmentState(ApartmentState.STA);
+                    s_Thread.Start();
+                    Xunit.Assert.True(shown.WaitOne(TimeSpan.FromMinutes(3)), "The workbench did not open.");
+                }
+                if (s_Window == null)
+                {
+                    throw new Exception("The workbench failed.", s_Failure);
+                }
+                return s_Window;
+            }
+        }
+
+        /// <summary>
+        /// Closes the workbench window, answers the confirmation that shows with the given
+        /// result, and returns the confirmation's type name (or null) and the program's exit code.
+        /// </summary>
+        public static Tuple<string, int> Close(DialogResult answer)
+        {
+            string confirmation = null;
+            Run(window => confirmation = CloseNextForm(window.Close, answer));
+            Xunit.Assert.True(s_Thread.Join(TimeSpan.FromMinutes(1)), "The workbench did not close.");
+            if (s_Failure != null)
+            {
+                throw new Exception("The workbench failed.", s_Failure);
+            }
+            return Tuple.Create(confirmation, s_ExitCode);
         }
 
         public static T Get<T>()

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class ViewTests
     {
         private const string Help = "ixvivex.ui.workbench.internal.views.help";
@@ -25,7 +26,7 @@ namespace Ixvivex.UI.Workbench.Tests
             return ((IDockContent)control).DockHandler.DockState;
         }
 
-        [Fact(Skip = "A second workbench launch in one Mono process hangs (Application.Run returns at once, Workbench.InnerClose then waits on a window never shown); runs alone.")]
+        [Fact]
         public void ViewsShowDockAutoHideAndComeBackWithASavedPerspective()
         {
             bool restored = false, emptied = false;
@@ -54,12 +55,49 @@ namespace Ixvivex.UI.Workbench.Tests
                                   // The help view comes back auto-hidden, as it was saved.
                                   restored = pages.IsVisible(StartPage) && DockStateOf(pages.Show(Help)) == DockState.DockRightAutoHide;
                                   pages.RemoveUserPerspective(Saved);
+                                  pages.LoadPerspective("ixvivex.ui.workbench.startPerspective");
                               });
 
             Assert.Equal(DockState.DockRight, helpState);
             Assert.Equal(DockState.DockRightAutoHide, pinned);
             Assert.True(emptied);
             Assert.True(restored);
+        }
+
+        [Fact]
+        public void TheLayoutNavigatorShowsTheDockingPartsOfThePage()
+        {
+            string[] nodes = null;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  IWorkbenchPart navigator = pages.Show("ixvivex.ui.workbench.weifenLuoIntegration.views.workbenchLayoutNavigator");
+                                  TestWorkbench.Pump();
+                                  TreeView tree = StartTests.Find<TreeView>((Control)navigator.Widget).First();
+                                  nodes = Expand(tree.Nodes, 5).Select(n => n.Text).ToArray();
+                                  pages.ClosePart(navigator);
+                              });
+
+            // Page > dock panel > dock window > pane > view.
+            Assert.Equal("IPage: DockPanelPage", nodes[0]);
+            Assert.Contains("DockWindow (Document)", nodes);
+            Assert.Contains("View: StartPageView", nodes);
+        }
+
+        /// <summary>The nodes down to the given depth, expanded on the way (the navigator fills a node as it expands).</summary>
+        private static System.Collections.Generic.List<TreeNode> Expand(TreeNodeCollection nodes, int depth)
+        {
+            var found = new System.Collections.Generic.List<TreeNode>();
+            foreach (TreeNode node in nodes)
+            {
+                found.Add(node);
+                if (depth > 1)
+                {
+                    node.Expand();
+                    found.AddRange(Expand(node.Nodes, depth - 1));
+                }
+            }
+            return found;
         }
 
         private sealed class TestFloatToolStrip : FloatToolStrip
@@ -73,22 +111,26 @@ namespace Ixvivex.UI.Workbench.Tests
         [Fact]
         public void AToolbarTornOffAtItsGripFloatsInItsOwnWindow()
         {
-            using (var form = new Form())
-            {
-                var strip = new TestFloatToolStrip { GripStyle = ToolStripGripStyle.Visible };
-                strip.Items.Add("Item");
-                form.Controls.Add(strip);
-                form.Show();
-                bool undocked = false;
-                strip.Undocked += (sender, e) => undocked = true;
+            bool undocked = false, floats = false;
+            TestWorkbench.Run(window =>
+                              {
+                                  using (var form = new Form())
+                                  {
+                                      var strip = new TestFloatToolStrip { GripStyle = ToolStripGripStyle.Visible };
+                                      strip.Items.Add("Item");
+                                      form.Controls.Add(strip);
+                                      form.Show();
+                                      strip.Undocked += (sender, e) => undocked = true;
 
-                strip.PressGrip();
+                                      strip.PressGrip();
 
-                Assert.True(undocked);
-                Assert.Same(strip.FloatForm, strip.FindForm());
-                Assert.True(strip.FloatForm.Visible);
-                strip.FloatForm.Close();
-            }
+                                      floats = ReferenceEquals(strip.FloatForm, strip.FindForm()) && strip.FloatForm.Visible;
+                                      strip.FloatForm.Close();
+                                  }
+                              });
+
+            Assert.True(undocked);
+            Assert.True(floats);
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Ixvivex.UI.Workbench.Internal.Views
         private void InitializeVisualComponents()
         {
             header = new Label();
-            header.Text = Properties.Resources.StartPageViewHeaderText;
+            header.Text = string.Format(Properties.Resources.StartPageViewHeaderText, Application.ProductName);
             header.Dock = DockStyle.Top;
 
             Controls.Add(header);
