@@ -123,6 +123,17 @@ namespace Ixvivex.UI.Workbench.Internal
 			base.OnClosing(e);
 		}
 
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            // The status bar of a window that was hidden when it was enabled is built once the
+            // window shows, so it reads "Ready" from the start.
+            if (StatusBarEnabled && !m_StatusBarInitialized)
+            {
+                InitializeStatusBarIfAlreadyVisible();
+            }
+        }
+
         protected override void OnClosed(EventArgs e)
         {
             // Unwiring on close stops the service from calling into the closed form.
@@ -167,8 +178,8 @@ namespace Ixvivex.UI.Workbench.Internal
                 if (m_StatusBarEnabled)
                 {
                     WireStatusbarServiceEvents();
-                    // If the window is hidden, labels are built on the first status change after
-                    // it becomes visible.
+                    // If the window is hidden, labels are built when it shows or on the first
+                    // status change after it becomes visible.
                     InitializeStatusBarIfAlreadyVisible();
                 }
                 else
@@ -181,7 +192,7 @@ namespace Ixvivex.UI.Workbench.Internal
 	    private void InitializeStatusBarIfAlreadyVisible()
 	    {
             // NOTE: if not visible, we'll bail ... and we'll initialize
-            // the status bar the next time the status changes.
+            // the status bar when the window shows or the status changes.
             if (Visible)
             {
                 // Null user and name are fine here: HandleSegmentsChanged ignores args and

@@ -16,11 +16,11 @@ namespace Ixvivex.Core.Runtime.Internal
         private const string Environment = "environment";
         private const string Quit = "quit";
         private const string Debug = "debug";
-        private const string CleanCache = "cleanCache";
-        private const string CleanPreferences = "cleanPreferences";
-        private const string CleanAll = "cleanAll";
+        private const string CleanCache = "cleancache";
+        private const string CleanPreferences = "cleanpreferences";
+        private const string CleanAll = "cleanall";
         private const string Splash = "splash";
-        private const string NoSplash = "noSplash";
+        private const string NoSplash = "nosplash";
 
         private readonly CommandLineArgumentParser m_Parser = new CommandLineArgumentParser();
         private readonly CommandLineParseResult m_Result;

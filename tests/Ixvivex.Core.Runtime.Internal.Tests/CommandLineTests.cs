@@ -29,8 +29,8 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
         }
 
         [Theory]
-        [InlineData("--help", 0, "--cleanPreferences")]
-        [InlineData("--bogus", 1, "--help")]
+        [InlineData("--help", 0, "--cleanpreferences")]
+        [InlineData("--bogus", 1, "Unknown argument 'bogus' at position 0")]
         [InlineData("-v -q", 0, "Vellalia Hamburg GmbH")]
         [InlineData("--environment --quit", 0, "ARCH:")]
         public void OptionsPrintAndExit(string arguments, int exitCode, string expectedOutput)
@@ -52,7 +52,7 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
             File.WriteAllText(preferences, "<stale/>");
 
             string output;
-            Assert.Equal(0, Run("--cleanAll --quit", out output));
+            Assert.Equal(0, Run("--cleanall --quit", out output));
             Assert.False(File.Exists(cached));
             Assert.False(File.Exists(preferences));
         }

@@ -27,6 +27,8 @@ namespace Ixvivex.UI.Workbench.Tests
             Assert.Equal("ixvivex.ui.workbench.startPerspective", perspective);
             Assert.Equal(new[] { "File", "Edit", "Window", "Help" }, menus);
             Assert.True(statusBar);
+            // The status bar is built when the window shows; the perspective's load is its first status.
+            Assert.Equal("Loaded perspective: Start", TestWorkbench.StartStatus);
             Assert.Equal("Welcome to " + Application.ProductName, welcome);
         }
 

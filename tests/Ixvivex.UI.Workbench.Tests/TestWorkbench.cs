@@ -46,6 +46,9 @@ namespace Ixvivex.UI.Workbench.Tests
             return provider;
         }
 
+        /// <summary>The status bar's text when the window first showed.</summary>
+        public static string StartStatus { get; private set; }
+
         private static readonly object s_StartLock = new object();
         private static Thread s_Thread;
         private static Form s_Window;
@@ -95,6 +98,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                                              return;
                                                          }
                                                          Application.Idle -= idle;
+                                                         StartStatus = string.Join("|", window.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().Select(i => i.Text));
                                                          s_Window = window;
                                                          shown.Set();
                                                      };

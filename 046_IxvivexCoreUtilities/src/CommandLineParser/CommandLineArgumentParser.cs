@@ -225,14 +225,14 @@ namespace Ixvivex.Core.Utilities.CommandLineParser
                 // position of the kept occurrence, and it is not added.
                 if (avail.OnlyOnce && result.HasArgument(avail.Id))
                     result.ParseErrors.Add(string.Format(Resources.AddParsedValueToResultIgnoreArgumentFMT,
-                                                         parsed.Value, parsed.Position,
+                                                         parsed.Key ?? parsed.Value, parsed.Position,
                                                          result.GetArgument(avail.Id).Position));
                 else
                     result.AddArgument(CommandLineArgument.CreateFromInstance(avail, parsed.Value, parsed.Position));
             }
             else
                 result.ParseErrors.Add(string.Format(Resources.AddParsedValueToResultUnknownArgumentFMT,
-                                                     parsed.Value, parsed.Position));
+                                                     parsed.Key ?? parsed.Value, parsed.Position));
         }
 
         /// <summary>
