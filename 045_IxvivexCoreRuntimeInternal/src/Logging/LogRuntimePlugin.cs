@@ -387,6 +387,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
             }
 
             m_Repositories.Add(name, repository);
+            m_Listeners.Apply(l => Log4NetFacade.AddAppender(Log4NetFacade.GetRepository(name), l));
             return repository;
         }
 
@@ -438,9 +439,11 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
                 throw new ArgumentException("Listener was already added.", "listener");
             }
 
-            // The appender is only recorded in m_Listeners; nothing here attaches it to a log4net
-            // repository.
-            m_Listeners.Add(new LogListenerAppender(listener));
+            // The appender is attached to every repository known now; AddNewRepository attaches it
+            // to those created later.
+            var appender = new LogListenerAppender(listener);
+            m_Listeners.Add(appender);
+            Repositories.Apply(r => Log4NetFacade.AddAppender(Log4NetFacade.GetRepository(r.Name), appender));
         }
 
         public bool RemoveLogListener(ILogListener listener)
@@ -454,6 +457,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
             if (appender != null)
             {
                 m_Listeners.Remove(appender);
+                Repositories.Apply(r => Log4NetFacade.RemoveAppender(Log4NetFacade.GetRepository(r.Name), appender));
             }
 
             // Returns false when the listener was never added, instead of throwing.

@@ -1,0 +1,32 @@
+using System;
+using Ixvivex.Core.Runtime.Commands;
+using Ixvivex.Core.Runtime.Contexts;
+
+namespace Ixvivex.Core.Runtime.Internal
+{
+    /// <summary>
+    /// Hands a URI to the handler of its schema. "command" is the one schema with a handler
+    /// (<see cref="UriCommandSchemaHandler"/>); a URI of any other schema fails.
+    /// </summary>
+    [Service(typeof(IUriService), typeof(UriService), "ixvivex.core.runtime.uriService", "ixvivex.core.runtime.internal", Name = OriginalName)]
+    internal sealed class UriService : Service, IUriService
+    {
+        private const string OriginalName = "URI Service";
+        private readonly IUriSchemaHandler m_CommandSchemaHandler;
+
+        public UriService(ICommandService commandService, IContextService contextService)
+        {
+            m_CommandSchemaHandler = new UriCommandSchemaHandler(commandService, contextService);
+        }
+
+        public IStatus Handle(Uri uri)
+        {
+            if (uri.Scheme != "command")
+            {
+                return Status.CreateOperationFailed(string.Format("There is no handler for the schema of '{0}'.", uri));
+            }
+
+            return m_CommandSchemaHandler.Handle(uri);
+        }
+    }
+}

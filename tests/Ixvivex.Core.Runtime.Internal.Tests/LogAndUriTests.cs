@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using Ixvivex.Core.Runtime.Logging;
+using Xunit;
+
+namespace Ixvivex.Core.Runtime.Internal.Tests
+{
+    /// <summary>
+    /// Log listeners of the log manager, and the URI service.
+    /// </summary>
+    public class LogAndUriTests
+    {
+        private class RecordingListener : ILogListener
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public void OnMessageLogged(object sender, LogEventArgs args)
+            {
+                Messages.Add(args.Message);
+            }
+        }
+
+        [Fact]
+        public void ALogListenerReceivesTheMessagesLoggedWhileItIsAdded()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                ILogManager logManager = platform.Resolve<ILogManager>();
+                ILog log = platform.Resolve<ILogProvider>().GetLogger("LogAndUriTests");
+                var listener = new RecordingListener();
+
+                logManager.AddLogListener(listener);
+                log.Warn("while added");
+                Assert.True(logManager.RemoveLogListener(listener));
+                log.Warn("after removal");
+
+                Assert.Equal(new[] { "while added" }, listener.Messages);
+            }
+        }
+
+        [Fact]
+        public void TheUriServiceRunsTheCommandOfACommandUriAndFailsOnOtherSchemas()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IUriService uriService = platform.Resolve<IServiceRegistry>().GetService<IUriService>();
+
+                Assert.True(uriService.Handle(new Uri("command:ixvivex.core.runtime.internal.tests.commands.record?text=hello")).Succeeded);
+                Assert.Equal("hello", RecordingExecutable.Text);
+                Assert.False(uriService.Handle(new Uri("mailto:nobody@localhost")).Succeeded);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The executable of the test command: keeps its "text" parameter.
+    /// </summary>
+    public class RecordingExecutable : IExecutable
+    {
+        public static string Text;
+
+        public IExecutionResult Execute(IExecutionArguments arguments)
+        {
+            Text = (string)arguments.GetParameter("text").Value;
+            return ExecutionResult.CreateSuccess();
+        }
+    }
+}

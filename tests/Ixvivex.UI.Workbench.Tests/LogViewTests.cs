@@ -1,0 +1,29 @@
+using System.Linq;
+using System.Windows.Forms;
+using Ixvivex.Core.Runtime;
+using Xunit;
+
+namespace Ixvivex.UI.Workbench.Tests
+{
+    [Collection(WorkbenchCollection.Name)]
+    public class LogViewTests
+    {
+        [Fact]
+        public void AMessageLoggedWhileTheLogViewShowsAppearsInIt()
+        {
+            string text = null;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  IWorkbenchPart log = pages.Show("ixvivex.ui.workbench.internal.views.log");
+                                  TestWorkbench.Pump();
+                                  TestWorkbench.Get<ILogProvider>().GetLogger("LogViewTests").Warn("shown in the log view");
+                                  TestWorkbench.Pump();
+                                  text = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
+                                  pages.ClosePart(log);
+                              });
+
+            Assert.Contains("shown in the log view", text);
+        }
+    }
+}
