@@ -364,7 +364,11 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         /// </summary>
         private static ToolStrip CreateToolStrip()
         {
-            return new ToolStrip(); 
+            ToolStrip toolStrip = new ToolStrip();
+            // Mono keeps copied-out items in this strip and lays it out again, which puts them in
+            // its overflow (a context menu then fails).
+            toolStrip.SuspendLayout();
+            return toolStrip; 
         }
 
         #endregion /* IToolbarFactory Members */
