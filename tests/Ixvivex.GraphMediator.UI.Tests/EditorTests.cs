@@ -21,7 +21,7 @@ namespace Ixvivex.GraphMediator.UI.Tests
             IStatus result = null, refused = null;
             bool visible = false, found = false;
             IGraphNet net = null, controllerNet = null;
-            TestWorkbench.Run(() =>
+            TestWorkbench.Run(window =>
                               {
                                   net = TestWorkbench.Get<IExtensionRegistry>().GetExtension(TestBundle.NetId).BuildTransient<IGraphNet>();
                                   net.Configure(managedNet);

@@ -15,7 +15,7 @@ using log4net;
 using log4net.Appender;
 using log4net.Layout;
 using Xunit;
-using static Ixvivex.UI.WinForms.Tests.WinFormsTest;
+using static WinFormsTest;
 
 namespace Ixvivex.UI.WinForms.Tests
 {

@@ -12,7 +12,7 @@ using Ixvivex.UI.DragDrop;
 using Ixvivex.UI.WinForms.Internal.DragDrop;
 using Ixvivex.UI.WinForms.Internal.Progress;
 using Xunit;
-using static Ixvivex.UI.WinForms.Tests.WinFormsTest;
+using static WinFormsTest;
 
 namespace Ixvivex.UI.WinForms.Tests
 {
@@ -147,7 +147,7 @@ namespace Ixvivex.UI.WinForms.Tests
             // A domain of its own reads the application configuration with the HideProgress setting.
             string config = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".config");
             File.WriteAllText(config, "<?xml version=\"1.0\"?><configuration><appSettings><add key=\"HideProgress\" value=\"true\" /></appSettings></configuration>");
-            AppDomain domain = AppDomain.CreateDomain("HideProgress", null, new AppDomainSetup { ApplicationBase = BinPath, ConfigurationFile = config });
+            AppDomain domain = AppDomain.CreateDomain("HideProgress", null, new AppDomainSetup { ApplicationBase = TestPlatform.BinPath, ConfigurationFile = config });
             try
             {
                 domain.DoCallBack(ShowProgressForASecond);

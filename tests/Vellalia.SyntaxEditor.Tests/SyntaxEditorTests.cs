@@ -11,7 +11,7 @@ using QWhale.Syntax.Schemes;
 using Vellalia.SyntaxEditor.Dialogs;
 using Vellalia.SyntaxEditor.Settings;
 using Xunit;
-using static Vellalia.SyntaxEditor.Tests.WinFormsTest;
+using static WinFormsTest;
 
 namespace Vellalia.SyntaxEditor.Tests
 {

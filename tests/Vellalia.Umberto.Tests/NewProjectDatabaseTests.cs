@@ -27,7 +27,7 @@ namespace Vellalia.Umberto.Tests
             OpenModelCommand.OpenedModels.Clear();
             InsertPhaseFrameCommand.Runs = 0;
             // The commands take the selection service and the dialogs of the UI's services.
-            using (Platform platform = TestPlatform.Start("Ixvivex.UI.Internal.dll"))
+            using (Platform platform = TestPlatform.Start("Ixvivex.UI.Internal"))
             {
                 IStatus status = platform.Resolve<ICommandService>().GetCommand(commandId).Execute(
                     CommandExecutionArguments.CreateWithMultipleParameterArguments(null, new IParameter[]
