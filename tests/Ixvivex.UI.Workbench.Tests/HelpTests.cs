@@ -26,8 +26,8 @@ namespace Ixvivex.UI.Workbench.Tests
                                   IProduct product = TestWorkbench.Get<IProduct>();
                                   help = Path.Combine(product.PlatformConfiguration.StartupPath, "help");
                                   Directory.CreateDirectory(help);
-                                  File.Copy(Path.Combine(TestWorkbench.BinPath, "help", "StartPage.html"), Path.Combine(help, "StartPage.html"), true);
-                                  File.Copy(Path.Combine(TestWorkbench.BinPath, "help", "Vellalia.Workbench.id"), Path.Combine(help, product.InternalName + ".id"), true);
+                                  File.Copy(Path.Combine(TestPlatform.BinPath, "help", "StartPage.html"), Path.Combine(help, "StartPage.html"), true);
+                                  File.Copy(Path.Combine(TestPlatform.BinPath, "help", "Vellalia.Workbench.id"), Path.Combine(help, product.InternalName + ".id"), true);
 
                                   IPageService pages = TestWorkbench.Get<IPageService>();
                                   // A help view that an earlier test left hidden would take the help without showing.

@@ -15,8 +15,13 @@ using Ixvivex.UI.Workbench.Internal;
 internal static partial class TestWorkbench
 {
     private static readonly object s_StartLock = new object();
+    private static Thread s_Thread;
     private static Form s_Window;
     private static Exception s_StartFailure;
+    private static int s_ExitCode = -1;
+
+    /// <summary>The status bar's text when the window first showed.</summary>
+    public static string StartStatus { get; private set; }
 
     /// <summary>
     /// The workbench's product with the bundles of the runtime, the UI, the workbench, this test
@@ -35,7 +40,7 @@ internal static partial class TestWorkbench
 
     /// <summary>
     /// Runs the steps on the workbench's UI thread. The workbench is started once, on the first
-    /// call, and stays open for the tests that follow (the test process ends it).
+    /// call, and stays open for the tests that follow (the test process, or a test's close, ends it).
     /// </summary>
     public static void Run(Action<Form> steps)
     {
@@ -65,36 +70,37 @@ internal static partial class TestWorkbench
             if (s_Window == null && s_StartFailure == null)
             {
                 var shown = new ManualResetEvent(false);
-                var thread = new Thread(() =>
-                                        {
-                                            EventHandler idle = null;
-                                            idle = (sender, e) =>
-                                                   {
-                                                       Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
-                                                       if (window == null)
-                                                       {
-                                                           return;
-                                                       }
-                                                       Application.Idle -= idle;
-                                                       s_Window = window;
-                                                       shown.Set();
-                                                   };
-                                            Application.Idle += idle;
-                                            try
-                                            {
-                                                PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
-                                            }
-                                            catch (Exception x)
-                                            {
-                                                s_StartFailure = x;
-                                            }
-                                            shown.Set();
-                                        })
-                                 {
-                                     IsBackground = true
-                                 };
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.Start();
+                s_Thread = new Thread(() =>
+                                      {
+                                          EventHandler idle = null;
+                                          idle = (sender, e) =>
+                                                 {
+                                                     Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
+                                                     if (window == null)
+                                                     {
+                                                         return;
+                                                     }
+                                                     Application.Idle -= idle;
+                                                     StartStatus = string.Join("|", window.Controls.OfType<StatusStrip>().Single().Items.Cast<ToolStripItem>().Select(i => i.Text));
+                                                     s_Window = window;
+                                                     shown.Set();
+                                                 };
+                                          Application.Idle += idle;
+                                          try
+                                          {
+                                              s_ExitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
+                                          }
+                                          catch (Exception x)
+                                          {
+                                              s_StartFailure = x;
+                                          }
+                                          shown.Set();
+                                      })
+                               {
+                                   IsBackground = true
+                               };
+                s_Thread.SetApartmentState(ApartmentState.STA);
+                s_Thread.Start();
                 Xunit.Assert.True(shown.WaitOne(TimeSpan.FromMinutes(3)), "The workbench did not open.");
             }
             if (s_Window == null)
