@@ -15,6 +15,7 @@ using Vellalia.LiveLinks.Advanced;
 using Vellalia.LiveLinks.Windows.Forms.Views;
 using Vellalia.LiveLinks.Xls;
 using Xunit;
+using static SharedUiThread;
 
 namespace Vellalia.LiveLinks.Windows.Forms.Tests
 {
@@ -37,43 +38,6 @@ namespace Vellalia.LiveLinks.Windows.Forms.Tests
         }
 
         #region Helpers
-
-        /// <summary>
-        /// Mono's WinForms posts every completion to the first thread that used WinForms, so all
-        /// tests share one STA UI thread with a message loop, as a WinForms program has.
-        /// </summary>
-        private static readonly Control s_UiControl = StartUiThread();
-
-        private static Control StartUiThread()
-        {
-            Control control = null;
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                control = new Control();
-                control.CreateControl();
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            ready.WaitOne();
-            return control;
-        }
-
-        private static void RunOnUiThread(Action action)
-        {
-            Exception failure = null;
-            var call = s_UiControl.BeginInvoke((Action)(() =>
-            {
-                try { action(); }
-                catch (Exception ex) { failure = ex; }
-            }));
-            Assert.True(call.AsyncWaitHandle.WaitOne(60000), "UI thread hung");
-            if (failure != null)
-                throw new Exception("Failed on the UI thread", failure);
-        }
 
         /// <summary>
         /// Runs the action on the first visible form of type TForm with the caption once it is open

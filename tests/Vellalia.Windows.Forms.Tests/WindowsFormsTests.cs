@@ -10,6 +10,7 @@ using Vellalia.Windows.Forms.Dialogs;
 using Vellalia.Windows.Forms.Wizard;
 using Vellalia.Windows.Forms.Wizard.Settings;
 using Xunit;
+using static SharedUiThread;
 
 namespace Vellalia.Windows.Forms.Tests
 {
@@ -23,45 +24,11 @@ namespace Vellalia.Windows.Forms.Tests
         }
 
         /// <summary>
-        /// Mono's WinForms posts every worker completion to the first thread that used WinForms, so all
-        /// tests share one STA UI thread with a message loop, as a WinForms program has.
+        /// The shared UI thread starts before any test runs, so it is the first thread to use WinForms.
         /// </summary>
-        private static readonly Control s_UiControl;
-
         static WindowsFormsTests()
         {
-            s_UiControl = StartUiThread();
-        }
-
-        private static Control StartUiThread()
-        {
-            Control control = null;
-            var ready = new ManualResetEvent(false);
-            var ui = new Thread(() =>
-            {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                control = new Control();
-                control.CreateControl();
-                ready.Set();
-                Application.Run();
-            }) { IsBackground = true };
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
-            ready.WaitOne();
-            return control;
-        }
-
-        private static void RunOnUiThread(Action action)
-        {
-            Exception failure = null;
-            var call = s_UiControl.BeginInvoke((Action)(() =>
-            {
-                try { action(); }
-                catch (Exception ex) { failure = ex; }
-            }));
-            Assert.True(call.AsyncWaitHandle.WaitOne(60000), "UI thread hung");
-            if (failure != null)
-                throw new Exception("Failed on the UI thread", failure);
+            RunOnUiThread(() => { });
         }
 
         /// <summary>
