@@ -126,7 +126,7 @@ namespace Ixvivex.Core.Runtime {
                 }
                 else {
                     if ( Log.IsDebugEnabled ) {
-                        Log.DebugFormat( CultureInfo.InvariantCulture, Messages.AddingService, configuration.Id );
+                        Log.DebugFormat( CultureInfo.InvariantCulture, Messages.AddingService, configuration.Id, implementation, serviceInterface );
                     }
                     m_Container.Add( configuration.Id, implementation, serviceInterface, ComponentLifestyle.Singleton );
                     if ( Log.IsDebugEnabled ) {

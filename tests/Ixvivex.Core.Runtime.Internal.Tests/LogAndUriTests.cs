@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Ixvivex.Core.Runtime.Logging;
 using Xunit;
 
@@ -36,6 +37,26 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
 
                 Assert.Equal(new[] { "while added" }, listener.Messages);
             }
+        }
+
+        [Fact]
+        public void WithDebugThePlatformLogKeepsEveryLevelFromTheThresholdUpAndNamesEachServiceType()
+        {
+            string marker = Guid.NewGuid().ToString("N");
+            using (Platform platform = new Platform(TestPlatform.CreateProvider(), new CommandLineArguments(new[] { "-d" })))
+            {
+                IApplicationLaunchable launchable;
+                Assert.Equal(0, platform.Launch(out launchable));
+                ILog log = platform.Resolve<ILogProvider>().GetLogger("LogAndUriTests");
+                log.Debug("debug " + marker);
+                log.Warn("warning " + marker);
+            }
+
+            string logs = Product.GetVersionLocalApplicationDataPath(TestPlatform.CompanyName, TestPlatform.InternalName, new ProductVersion(1, 0, 0, 0).VersionString);
+            string text = File.ReadAllText(Path.Combine(logs, "Logs", "Platform.log"));
+            Assert.Contains("debug " + marker, text);
+            Assert.Contains("warning " + marker, text);
+            Assert.Contains("Registering service ixvivex.core.runtime.statusService of type Ixvivex.Core.Runtime.Internal.", text);
         }
 
         [Fact]

@@ -42,6 +42,9 @@ namespace Vellalia.SyntaxEditor.Tests
             return path;
         }
 
+        /// <summary>The file types that the last answered file dialog offered.</summary>
+        private static string s_OfferedFilter;
+
         /// <summary>
         /// Shows an editor in a form, runs the test on it and closes the form.
         /// </summary>
@@ -103,6 +106,7 @@ namespace Vellalia.SyntaxEditor.Tests
             WhenOpen(form => form.GetType().Name == "DialogForm" && Field<CommonDialog>(form, "owner") is FileDialog, form =>
             {
                 var fileDialog = Field<FileDialog>(form, "owner");
+                s_OfferedFilter = fileDialog.Filter;
                 Field<ComboBox>(fileDialog, "fileNameComboBox").Text = path;
                 Field<Button>(fileDialog, "openSaveButton").PerformClick();
             });
@@ -130,7 +134,7 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
-        public void OpenLoadsTheChosenFile()
+        public void OpenOffersTheSettingsFileTypesAndLoadsTheChosenFile()
         {
             string path = NewFile("open.cs", Sample);
             WithEditor(editor =>
@@ -138,6 +142,7 @@ namespace Vellalia.SyntaxEditor.Tests
                 AnswerFileDialog(path);
                 Click(editor, "openToolStripButton");
 
+                Assert.Equal("All Files|*.*|C# Files|*.cs|C++ Files|*.cpp|C Files|*.c|C Files|*.h|Text Files|*.txt", s_OfferedFilter);
                 Assert.Equal(Sample, editor.Text);
                 Assert.Equal(path, editor.CurrentFileName);
                 Assert.Equal(4, editor.LinesCount);

@@ -284,8 +284,8 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 		}
 
 		/// <summary>
-		/// Each file appender accepts exactly one level, because the filter minimum and maximum are
-		/// both the threshold. For Info the file gets the name Info-FileAppender.
+		/// Each file appender accepts the threshold and every level above it. For Info the appender
+		/// gets the name Info-FileAppender.
 		/// </summary>
 		public static IAppender CreateDefaultFileAppender(string repository, Level threshold, string path)
 		{
@@ -306,7 +306,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 			var layout = new PatternLayout("%d [%t] %-5p %c [%x] - %m%n");
 			appender.Layout = layout;
 
-			appender.AddFilter(new LevelRangeFilter { LevelMax = threshold, LevelMin = threshold });
+			appender.AddFilter(new LevelRangeFilter { LevelMin = threshold });
 			// Options must be activated after all settings, or the appender does not open its
 			// file.
 			appender.ActivateOptions();

@@ -1,0 +1,28 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Splash = Ixvivex.UI.Workbench.Internal.SplashScreen.SplashScreen;
+
+namespace Ixvivex.UI.Workbench.Tests
+{
+    public class SplashTests
+    {
+        [Fact]
+        public void TheStartProgramsSplashImageHoldsEveryTextTheSplashLaysOnIt()
+        {
+            // The splash takes the size of its image (Fill), so a text laid outside the image is not seen.
+            Image image = new DefaultWorkbenchProductProvider().SplashScreenConfiguration.Image.Resource;
+            var layout = new ComponentResourceManager(typeof(Splash));
+            using (var splash = new Splash())
+            {
+                foreach (Label label in splash.Controls.OfType<Label>())
+                {
+                    var bounds = new Rectangle((Point)layout.GetObject(label.Name + ".Location"), (Size)layout.GetObject(label.Name + ".Size"));
+                    Assert.True(new Rectangle(Point.Empty, image.Size).Contains(bounds), label.Name);
+                }
+            }
+        }
+    }
+}
