@@ -15,6 +15,7 @@ namespace Ixvivex.UI.Workbench.Internal
 	/// of <see cref="IView"/>.
 	/// </summary>
 	[Serializable]
+	[LabelDecorator("ixvivex.ui.workbench.internal.labelDecorators.viewConfigurationLabeler", "Name", "Description")]
 	[XmlRoot("view", DataType = "ViewConfiguration",
 		Namespace = "http://www.ixvivex.org/release/0.3/schemas/Bundle.xsd", IsNullable = false)]
 	public sealed class ViewConfiguration : ConfigurationElement

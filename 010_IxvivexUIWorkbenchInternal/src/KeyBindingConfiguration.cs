@@ -155,7 +155,9 @@ namespace Ixvivex.UI.Workbench.Internal
             m_KeyBindingId = XmlUtils.ReadRequiredAttributeString(reader, "id");
             m_Sequence = XmlUtils.ReadOptionalAttributeString(reader, "sequence");
             m_ActionId = XmlUtils.ReadRequiredAttributeString(reader, "actionId");
-            m_PartTypeId = XmlUtils.ReadOptionalAttributeString(reader, "partTypeId");
+            // A missing part type is the empty one of the bindings for every part, which WriteXml
+            // leaves out.
+            m_PartTypeId = XmlUtils.ReadOptionalAttributeString(reader, "partTypeId") ?? string.Empty;
             m_IgnoreModifiers = XmlUtils.ReadOptionalAttributeBoolean(reader, "ignoreModifiers");
 
             if (reader.IsEmptyElement)

@@ -430,7 +430,7 @@ namespace Ixvivex.UI.Workbench.Internal
                     "A perspective with id '{0}' already exists (created by the user) Use IPageService.PerspectiveExists to check if a perspective with the given id is present.", perspectiveCfg.Id));
 
             UserPerspectives.Add(perspectiveCfg.Id, perspectiveCfg);
-            // Adding a perspective saves the store at once. Removal does not save here.
+            // Adding or removing a perspective saves the store at once.
             m_PreferenceStore.Save();
         }
 
@@ -441,6 +441,7 @@ namespace Ixvivex.UI.Workbench.Internal
                     "A user defined perspective with id '{0}' does not exist. Use IPageService.IsUserPerspective to check if a perspective with the given id is present.", perspectiveId));
 
             UserPerspectives.Remove(perspectiveId);
+            m_PreferenceStore.Save();
         }
 
         public bool PerspectiveExists(string perspectiveId)

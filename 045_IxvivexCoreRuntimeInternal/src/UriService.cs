@@ -14,9 +14,15 @@ namespace Ixvivex.Core.Runtime.Internal
         private const string OriginalName = "URI Service";
         private readonly IUriSchemaHandler m_CommandSchemaHandler;
 
-        public UriService(ICommandService commandService, IContextService contextService)
+        public UriService(ICommandService commandService, IContextService contextService, IStatusService statusService, ILogProvider logProvider)
         {
             m_CommandSchemaHandler = new UriCommandSchemaHandler(commandService, contextService);
+            // Only this parser keeps the command id of "command://id?key=value" in the path, as
+            // written; the process knows one parser a schema.
+            if (!UriParser.IsKnownScheme("command"))
+            {
+                UriParser.Register(new UriSchemaParser(GenericUriParserOptions.Default, statusService, logProvider.GetLogger(typeof(UriSchemaParser))), "command", -1);
+            }
         }
 
         public IStatus Handle(Uri uri)

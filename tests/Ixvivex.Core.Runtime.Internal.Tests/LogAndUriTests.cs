@@ -45,7 +45,7 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
             {
                 IUriService uriService = platform.Resolve<IServiceRegistry>().GetService<IUriService>();
 
-                Assert.True(uriService.Handle(new Uri("command:ixvivex.core.runtime.internal.tests.commands.record?text=hello")).Succeeded);
+                Assert.True(uriService.Handle(new Uri("command://ixvivex.core.runtime.internal.tests.commands.record?text=hello")).Succeeded);
                 Assert.Equal("hello", RecordingExecutable.Text);
                 Assert.False(uriService.Handle(new Uri("mailto:nobody@localhost")).Succeeded);
             }

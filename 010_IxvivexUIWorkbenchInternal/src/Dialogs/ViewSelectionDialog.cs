@@ -1,3 +1,5 @@
+using System.Drawing;
+
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Globalization;
 using Ixvivex.UI.Dialogs;
@@ -21,6 +23,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
             : base(labelDecoratorService, globalizationService, statusService, logProvider, iconResourceService)
         {
             m_PartRegistry = (PartRegistry)partRegistry;
+            // The list would keep the list box's default size, too small to read the view names.
+            ContentSize = new Size(320, 280);
         }
 
         /// <summary>
