@@ -11,8 +11,9 @@ namespace CalculationHostExample
     /// <summary>
     /// Opens a window on a small document (a supply that delivers 100 kg of water to a mixer, which
     /// passes flows on to a customer), loads the calculation plug-in, lists its actions and runs
-    /// the one picked for the document and the picked process. The window shows the flows and the
-    /// process errors after each action. Edit the mixer's specification, then calculate.
+    /// the one picked for the document and the picked process; an action the host hides is listed
+    /// as not in the menu. The window shows the flows and the process errors after each action.
+    /// Edit the mixer's specification, then calculate.
     /// </summary>
     internal static class Program
     {
@@ -48,11 +49,12 @@ namespace CalculationHostExample
                 form.HandleCreated += (sender, args) =>
                 {
                     plugin.Initialize(host);
-                    foreach (var element in plugin.GetManager<IActionManager>().GetActionElements()
+                    var manager = plugin.GetManager<IActionManager>();
+                    foreach (var element in manager.GetActionElements()
                                  .SelectMany(e => new[] { e }.Concat(e.Children ?? new ActionElement[0]))
                                  .Where(e => e.Action != null))
                     {
-                        actions.Items.Add(new ActionItem(element));
+                        actions.Items.Add(new ActionItem(element, element.VisibilityHandlerId != null && !manager.GetVisibilityHandler(element.VisibilityHandlerId).Visible));
                     }
                     actions.SelectedIndex = 0;
                     output.Text = Describe(document);
@@ -85,16 +87,20 @@ namespace CalculationHostExample
 
         private class ActionItem
         {
-            public ActionItem(ActionElement element)
+            public ActionItem(ActionElement element, bool hidden)
             {
                 Element = element;
+                Hidden = hidden;
             }
 
             public ActionElement Element { get; }
 
+            public bool Hidden { get; }
+
             public override string ToString()
             {
-                return Element.Type == ActionElementType.DoubleClick ? "Double click: " + Element.Action.Description : Element.Text;
+                return (Hidden ? "Not in the menu: " : string.Empty) +
+                       (Element.Type == ActionElementType.DoubleClick ? "Double click: " + Element.Action.Description : Element.Text);
             }
         }
     }

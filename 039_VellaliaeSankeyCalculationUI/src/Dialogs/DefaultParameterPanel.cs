@@ -154,7 +154,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                         item.Id = id;
                         Items.Add(item.Id, item);
                     }
-                    cell.Value = item.Id;
+                    SetWithoutChange(cell, item.Id);
                     break;
                 case "NameColumn":
                     item.Name = text;
@@ -164,7 +164,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     {
                         item.Value = value;
                     }
-                    cell.Value = item.Value.ToString(CultureInfo.CurrentCulture);
+                    SetWithoutChange(cell, item.Value.ToString(CultureInfo.CurrentCulture));
                     break;
                 case "UnitColumn":
                     item.Unit = text;
@@ -174,6 +174,17 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     break;
             }
             Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Shows the value the item kept; set inside the grid's own CellValueChanged, which would
+        /// raise it again (under Mono until the stack overflows).
+        /// </summary>
+        private void SetWithoutChange(DataGridViewCell cell, object value)
+        {
+            m_Grid.CellValueChanged -= Grid_CellValueChanged;
+            cell.Value = value;
+            m_Grid.CellValueChanged += Grid_CellValueChanged;
         }
 
         private void Insert()

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Vellalia.Core;
 using Vellalia.eSankey.Calculation.DomainModel.Processes;
 using Vellalia.eSankey.Calculation.UI.Calculation;
@@ -11,14 +12,16 @@ namespace Vellalia.eSankey.Calculation.UI.Integration
 {
     /// <summary>
     /// The plug-in's actions as the host shows them: a "Calculation" menu (calculate, reset the
-    /// calculation, clear the error messages, advanced calculation), the process context menu
-    /// (edit the specification, reset the process) and the double click on a process, which edits
-    /// its specification.
+    /// calculation, clear the error messages), the process context menu (edit the specification,
+    /// reset the process) and the double click on a process, which edits its specification. The
+    /// advanced calculation is internal: its menu item is never visible, but the host can run it.
     /// </summary>
     [IoC]
     internal class CalculationActionManager : IActionManager
     {
+        private static readonly VisibilityHandlerId s_Internal = new VisibilityHandlerId("vellalia.esankey.calculation.internal");
         private readonly ActionElement[] m_Elements;
+        private readonly IVisibilityHandler[] m_VisibilityHandlers = { new HiddenHandler() };
 
         public CalculationActionManager(IPerformCalculation performCalculation, IResetCalculation resetCalculation,
             IClearErrorMessages clearErrorMessages, IToggleAdvancedCalculation toggleAdvancedCalculation,
@@ -53,8 +56,8 @@ namespace Vellalia.eSankey.Calculation.UI.Integration
                     ActionElement.CreateActionSubMenu("Calculate", 0, calculate, document, shortcut: "F9"),
                     ActionElement.CreateActionSubMenu("Reset Calculation", 1, reset, document),
                     ActionElement.CreateActionSubMenu("Clear Error Messages", 2, clear, document),
-                    ActionElement.CreateMenuSeparator(3),
-                    ActionElement.CreateActionSubMenu("Advanced Calculation...", 4, advanced, ActionParameterResolverIds.None)
+                    ActionElement.CreateMenuSeparator(3, s_Internal),
+                    ActionElement.CreateActionSubMenu("Advanced Calculation...", 4, advanced, ActionParameterResolverIds.None, visibilityHandlerId: s_Internal)
                 }),
                 ActionElement.CreateActionContextMenu("Edit Process Specification...", 0, ContextMenuType.Node, specify, process),
                 ActionElement.CreateActionContextMenu("Reset Process", 1, ContextMenuType.Node, resetProcess, process),
@@ -79,12 +82,33 @@ namespace Vellalia.eSankey.Calculation.UI.Integration
 
         public IVisibilityHandler[] GetVisibilityHandlers()
         {
-            return new IVisibilityHandler[0];
+            return m_VisibilityHandlers;
         }
 
         public IVisibilityHandler GetVisibilityHandler(VisibilityHandlerId id)
         {
-            return null;
+            return m_VisibilityHandlers.FirstOrDefault(h => h.Id == id);
+        }
+
+        /// <summary>
+        /// Hides the internal actions from the user.
+        /// </summary>
+        private class HiddenHandler : IVisibilityHandler
+        {
+            public event EventHandler<EventArgs> VisibilityChanged
+            {
+                add { }
+                remove { }
+            }
+
+            public VisibilityHandlerId Id => s_Internal;
+
+            public bool Visible => false;
+
+            public bool VisibleFor(ActionParameterContainer parameters)
+            {
+                return false;
+            }
         }
     }
 }

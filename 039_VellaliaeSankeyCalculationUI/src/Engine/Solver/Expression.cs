@@ -56,12 +56,13 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
         }
 
         /// <summary>
-        /// Parses text; resolve maps each identifier to its variable key and returns null for an
-        /// unknown identifier.
+        /// Parses text, after the "=" the formula bar puts in front of it; resolve maps each
+        /// identifier to its variable key and returns null for an unknown identifier.
         /// </summary>
         public static Expression Parse(string text, Func<string, string> resolve)
         {
-            var parser = new Parser(text ?? string.Empty, resolve);
+            var trimmed = (text ?? string.Empty).TrimStart();
+            var parser = new Parser(trimmed.StartsWith("=") ? trimmed.Substring(1) : trimmed, resolve);
             var expression = parser.ParseExpression();
             parser.ExpectEnd();
             return expression;

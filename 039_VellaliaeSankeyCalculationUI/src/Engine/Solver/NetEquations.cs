@@ -20,7 +20,8 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
     ///   entry on one arrow is that flow, an item on "All Nodes" is the sum of that entry over the
     ///   side's arrows, and an item with one of the generic "all flows" entries is the sum of all
     ///   entries. Flows named by another item of the process are left out of such sums.
-    /// - an expression item equals its expression; a manual item its value. A generic item with an
+    /// - an expression item equals its expression; a manual item with a value typed in equals that
+    ///   value (without one it is only bound to its flows, like a link item). A generic item with an
     ///   expression on one arrow carries every entry of the side it names, each by the expression
     ///   taken for that entry alone (this is how split and merge pass entries on).
     /// - a linear process makes every item its coefficient times the process's throughput.
@@ -391,7 +392,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                             equations.Add(Tuple.Create(Expression.Variable(item.Key), expression, description));
                         }
                     }
-                    else if (item.Item.CellType == InOutCellType.Manual || item.Item.CellType == InOutCellType.LiveLink)
+                    else if ((item.Item.CellType == InOutCellType.Manual && !string.IsNullOrEmpty(item.Item.CellExpression)) || item.Item.CellType == InOutCellType.LiveLink)
                     {
                         equations.Add(Tuple.Create(Expression.Variable(item.Key), Expression.Constant(item.Item.Value), description));
                     }

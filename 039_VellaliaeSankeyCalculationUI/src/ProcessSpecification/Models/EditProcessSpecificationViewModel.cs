@@ -45,6 +45,18 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
             Specification = new ProcessSpecificationModel(specification);
             Entries = new EntryCollectionWithMru(modelId, entryRepository, mruEntryService);
             Properties = DefaultPropertyCollection.Create();
+
+            var flows = m_ResultService.GetResults(modelId).Flows[0, 0, 0] ?? new Dictionary<ArrowEntry, CalculatedFlow>();
+            foreach (var item in Specification.DataSet.Inputs.Values.Concat(Specification.DataSet.Outputs.Values))
+            {
+                var side = (Specification.DataSet.Inputs.ContainsKey(item.Id) ? IncomingArrows : OutgoingArrows).Select(a => a.Id).ToList();
+                var quantities = flows.Where(f => f.Key.EntryId == item.EntryId && (f.Key.ArrowId == item.LinkGroupId ||
+                    (item.LinkGroupId == Specification.Interface.AllArrows && side.Contains(f.Key.ArrowId)))).Select(f => f.Value.Quantity).ToList();
+                if (quantities.Count > 0)
+                {
+                    ExcelValues[ProcessItemId.New(processId, item.Id)] = quantities.Sum();
+                }
+            }
         }
 
         public ProcessModel Node { get; }
@@ -60,7 +72,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
         public PropertyCollection Properties { get; }
 
         /// <summary>
-        /// Values of specification items taken from linked cells; none are linked here.
+        /// The value of each input and output item after the last calculation, by process and item:
+        /// its entry's calculated flow on its arrow, summed over its side's arrows for an item on
+        /// all of them. Items without a calculated flow have none.
         /// </summary>
         public Dictionary<ProcessItemId, double> ExcelValues { get; } = new Dictionary<ProcessItemId, double>();
 

@@ -8,10 +8,12 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Entries
         Neutral,
         Good,
         Bad,
+        // A function entry, which takes an allocation rule where it is an input. No entry of the
+        // model is one, so an ordinary input takes none.
+        OutputFunction,
         // The same values under the names the calculation UI uses.
         Material = Good,
         Energy = Neutral,
-        OutputFunction = Good,
         InputFunction = Bad
     }
 }
