@@ -7,6 +7,9 @@ namespace Ixvivex.Core.Runtime
     {
         MostConcrete,
         MostAbstract,
-        PreferNew
+        /// <summary>
+        /// The descriptor declared last down the type hierarchy, i.e. the most concrete one.
+        /// </summary>
+        PreferNew = MostConcrete
     }
 }

@@ -7,6 +7,7 @@ namespace Vellalia.Umberto.Material
     /// <summary>
     /// A material of a project, filed in one material group.
     /// </summary>
+    [LabelDecorator(BundleConstants.DomainTypes.Material + ".labeler", "Name", "Name", IconId = "defaulticons.page_white_text.png")]
     public interface IMaterial : IDomainBase
     {
         string Name { get; set; }

@@ -1,4 +1,5 @@
 using System;
+using Ixvivex.Core.Runtime;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.Project;
 
@@ -7,6 +8,7 @@ namespace Vellalia.Umberto.Material
     /// <summary>
     /// A node of a project's material or cost type group tree.
     /// </summary>
+    [LabelDecorator(BundleConstants.DomainTypes.MaterialGroup + ".labeler", "Name", "Description", IconId = "defaulticons.page_white_text.png")]
     public interface IMaterialGroup : IDomainBase
     {
         Guid Guid { get; }

@@ -5,8 +5,8 @@ using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.Material, BundleConstants.Bundles.Material, typeof(IMaterial), typeof(Material))]
-    public class Material : DomainBase, IMaterial
+    [DomainType(BundleConstants.DomainTypes.Material, BundleConstants.Bundles.Material, typeof(IMaterial), typeof(Material), Name = "Material")]
+    public class Material : UndoableDomainBase, IMaterial
     {
         private string m_Name;
         private IMaterialGroup m_Group;

@@ -5,8 +5,8 @@ using Vellalia.Umberto.Project;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.MaterialGroup, BundleConstants.Bundles.Material, typeof(IMaterialGroup), typeof(MaterialGroup))]
-    public class MaterialGroup : DomainBase, IMaterialGroup
+    [DomainType(BundleConstants.DomainTypes.MaterialGroup, BundleConstants.Bundles.Material, typeof(IMaterialGroup), typeof(MaterialGroup), Name = "Material Group")]
+    public class MaterialGroup : UndoableDomainBase, IMaterialGroup
     {
         private Guid m_Guid;
         private string m_Name;

@@ -4,8 +4,8 @@ using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.MaterialProperty, BundleConstants.Bundles.Material, typeof(IMaterialProperty), typeof(MaterialProperty))]
-    public class MaterialProperty : DomainBase, IMaterialProperty
+    [DomainType(BundleConstants.DomainTypes.MaterialProperty, BundleConstants.Bundles.Material, typeof(IMaterialProperty), typeof(MaterialProperty), Name = "Material Property")]
+    public class MaterialProperty : UndoableDomainBase, IMaterialProperty
     {
         private IMaterial m_Material;
         private Guid m_SpecificationGuid;

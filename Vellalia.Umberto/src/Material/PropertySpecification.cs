@@ -4,8 +4,8 @@ using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.PropertySpecification, BundleConstants.Bundles.Material, typeof(IPropertySpecification), typeof(PropertySpecification))]
-    public class PropertySpecification : DomainBase, IPropertySpecification
+    [DomainType(BundleConstants.DomainTypes.PropertySpecification, BundleConstants.Bundles.Material, typeof(IPropertySpecification), typeof(PropertySpecification), Name = "Property Specification")]
+    public class PropertySpecification : UndoableDomainBase, IPropertySpecification
     {
         private Guid m_Guid;
         private string m_Name;

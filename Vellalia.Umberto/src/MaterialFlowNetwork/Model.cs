@@ -4,8 +4,8 @@ using Vellalia.Umberto.Project;
 
 namespace Vellalia.Umberto.MaterialFlowNetwork
 {
-    [DomainType(BundleConstants.DomainTypes.Model, BundleConstants.Bundles.MaterialFlowNetwork, typeof(IModel), typeof(Model))]
-    public class Model : DomainBase, IModel
+    [DomainType(BundleConstants.DomainTypes.Model, BundleConstants.Bundles.MaterialFlowNetwork, typeof(IModel), typeof(Model), Name = "Model")]
+    public class Model : UndoableDomainBase, IModel
     {
         private string m_Name;
         private IProject m_Project;

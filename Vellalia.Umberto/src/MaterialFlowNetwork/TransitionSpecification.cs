@@ -4,8 +4,8 @@ using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.MaterialFlowNetwork
 {
-    [DomainType(BundleConstants.DomainTypes.TransitionSpecification, BundleConstants.Bundles.MaterialFlowNetwork, typeof(ITransitionSpecification), typeof(TransitionSpecification))]
-    public class TransitionSpecification : DomainBase, ITransitionSpecification
+    [DomainType(BundleConstants.DomainTypes.TransitionSpecification, BundleConstants.Bundles.MaterialFlowNetwork, typeof(ITransitionSpecification), typeof(TransitionSpecification), Name = "Transition Specification")]
+    public class TransitionSpecification : UndoableDomainBase, ITransitionSpecification
     {
         private IList<ITransitionStandardVariable> m_Variables = new List<ITransitionStandardVariable>();
 

@@ -4,8 +4,8 @@ using Vellalia.Umberto.Material;
 
 namespace Vellalia.Umberto.MaterialFlowNetwork
 {
-    [DomainType(BundleConstants.DomainTypes.TransitionStandardVariable, BundleConstants.Bundles.MaterialFlowNetwork, typeof(ITransitionStandardVariable), typeof(TransitionStandardVariable))]
-    public class TransitionStandardVariable : DomainBase, ITransitionStandardVariable
+    [DomainType(BundleConstants.DomainTypes.TransitionStandardVariable, BundleConstants.Bundles.MaterialFlowNetwork, typeof(ITransitionStandardVariable), typeof(TransitionStandardVariable), Name = "Transition Standard Variable")]
+    public class TransitionStandardVariable : UndoableDomainBase, ITransitionStandardVariable
     {
         private ITransitionSpecification m_Specification;
         private IMaterial m_Material;

@@ -5,8 +5,8 @@ using Vellalia.Umberto.MaterialFlowNetwork;
 
 namespace Vellalia.Umberto.Project
 {
-    [DomainType(BundleConstants.DomainTypes.Project, BundleConstants.Bundles.Project, typeof(IProject), typeof(Project))]
-    public class Project : DomainBase, IProject
+    [DomainType(BundleConstants.DomainTypes.Project, BundleConstants.Bundles.Project, typeof(IProject), typeof(Project), Name = "Project")]
+    public class Project : UndoableDomainBase, IProject
     {
         private string m_Name;
         private string m_Description;
