@@ -57,9 +57,13 @@ namespace Vellalia.Umberto.Tests
                 });
         }
 
+        /// <summary>
+        /// Renames the project as the property editor's basic tab does, with the properties it asks for.
+        /// </summary>
         private static void Rename(IProject project, string name)
         {
-            TypeDescriptor.GetProperties(project, new Attribute[] { BrowsableAttribute.Yes })["Name"].SetValue(project, name);
+            var basicTab = new Attribute[] { BrowsableAttribute.Yes, new EditorBrowsableAttribute(EditorBrowsableState.Always) };
+            TypeDescriptor.GetProperties(project, basicTab)["Name"].SetValue(project, name);
         }
 
         /// <summary>

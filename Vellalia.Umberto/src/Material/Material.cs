@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Ixvivex.Core.Runtime;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
@@ -14,6 +15,7 @@ namespace Vellalia.Umberto.Material
         private MaterialContext m_Context;
         private IList<IMaterialProperty> m_Properties = new List<IMaterialProperty>();
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.Project;
@@ -22,6 +23,7 @@ namespace Vellalia.Umberto.Material
             internal set { m_Guid = value; }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }
@@ -34,6 +36,7 @@ namespace Vellalia.Umberto.Material
             }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Description
         {
             get { return m_Description; }

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 
@@ -17,6 +18,7 @@ namespace Vellalia.Umberto.Material
             internal set { m_Guid = value; }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.Project;
@@ -10,6 +11,7 @@ namespace Vellalia.Umberto.MaterialFlowNetwork
         private string m_Name;
         private IProject m_Project;
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }

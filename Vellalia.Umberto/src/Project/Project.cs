@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.MaterialFlowNetwork;
@@ -12,6 +13,7 @@ namespace Vellalia.Umberto.Project
         private string m_Description;
         private IList<IModel> m_Models = new List<IModel>();
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }
@@ -24,6 +26,7 @@ namespace Vellalia.Umberto.Project
             }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Description
         {
             get { return m_Description; }
