@@ -1,12 +1,13 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Ixvivex.Core.Runtime;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.Material, BundleConstants.Bundles.Material, typeof(IMaterial), typeof(Material))]
-    public class Material : DomainBase, IMaterial
+    [DomainType(BundleConstants.DomainTypes.Material, BundleConstants.Bundles.Material, typeof(IMaterial), typeof(Material), Name = "Material")]
+    public class Material : UndoableDomainBase, IMaterial
     {
         private string m_Name;
         private IMaterialGroup m_Group;
@@ -14,6 +15,7 @@ namespace Vellalia.Umberto.Material
         private MaterialContext m_Context;
         private IList<IMaterialProperty> m_Properties = new List<IMaterialProperty>();
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }

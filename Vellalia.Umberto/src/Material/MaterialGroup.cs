@@ -1,12 +1,13 @@
 using System;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.Project;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.MaterialGroup, BundleConstants.Bundles.Material, typeof(IMaterialGroup), typeof(MaterialGroup))]
-    public class MaterialGroup : DomainBase, IMaterialGroup
+    [DomainType(BundleConstants.DomainTypes.MaterialGroup, BundleConstants.Bundles.Material, typeof(IMaterialGroup), typeof(MaterialGroup), Name = "Material Group")]
+    public class MaterialGroup : UndoableDomainBase, IMaterialGroup
     {
         private Guid m_Guid;
         private string m_Name;
@@ -22,6 +23,7 @@ namespace Vellalia.Umberto.Material
             internal set { m_Guid = value; }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }
@@ -34,6 +36,7 @@ namespace Vellalia.Umberto.Material
             }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Description
         {
             get { return m_Description; }

@@ -1,11 +1,12 @@
 using System;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 
 namespace Vellalia.Umberto.Material
 {
-    [DomainType(BundleConstants.DomainTypes.PropertySpecification, BundleConstants.Bundles.Material, typeof(IPropertySpecification), typeof(PropertySpecification))]
-    public class PropertySpecification : DomainBase, IPropertySpecification
+    [DomainType(BundleConstants.DomainTypes.PropertySpecification, BundleConstants.Bundles.Material, typeof(IPropertySpecification), typeof(PropertySpecification), Name = "Property Specification")]
+    public class PropertySpecification : UndoableDomainBase, IPropertySpecification
     {
         private Guid m_Guid;
         private string m_Name;
@@ -17,6 +18,7 @@ namespace Vellalia.Umberto.Material
             internal set { m_Guid = value; }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }

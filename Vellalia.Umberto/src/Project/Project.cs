@@ -1,17 +1,19 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Ixvivex.DomainModel;
 using Ixvivex.DomainModel.Default;
 using Vellalia.Umberto.MaterialFlowNetwork;
 
 namespace Vellalia.Umberto.Project
 {
-    [DomainType(BundleConstants.DomainTypes.Project, BundleConstants.Bundles.Project, typeof(IProject), typeof(Project))]
-    public class Project : DomainBase, IProject
+    [DomainType(BundleConstants.DomainTypes.Project, BundleConstants.Bundles.Project, typeof(IProject), typeof(Project), Name = "Project")]
+    public class Project : UndoableDomainBase, IProject
     {
         private string m_Name;
         private string m_Description;
         private IList<IModel> m_Models = new List<IModel>();
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Name
         {
             get { return m_Name; }
@@ -24,6 +26,7 @@ namespace Vellalia.Umberto.Project
             }
         }
 
+        [EditorBrowsable(EditorBrowsableState.Always)]
         public string Description
         {
             get { return m_Description; }
