@@ -34,6 +34,9 @@ namespace Ixvivex.Persistence.Tests
     {
         public readonly List<string> Messages = new List<string>();
 
+        /// <summary>The file name a file dialog answers with.</summary>
+        public string FileName;
+
         public IDialogFactory DialogFactory
         {
             get { return new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IDialogFactory>(this); }
@@ -54,6 +57,10 @@ namespace Ixvivex.Persistence.Tests
             else if (name == "set_MessageText")
             {
                 Messages.Add((string)invocation.Arguments[0]);
+            }
+            else if (name == "get_FileName")
+            {
+                invocation.ReturnValue = FileName;
             }
             else if (name == "ShowModal")
             {

@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixvivex.Core.Runtime.Internal;
 using Ixvivex.Persistence;
 
@@ -7,18 +8,25 @@ using Ixvivex.Persistence;
 /// </summary>
 internal static partial class TestPlatform
 {
-    public static Platform Start()
+    /// <summary>
+    /// The named assemblies join the platform too, e.g. the UI's services.
+    /// </summary>
+    public static Platform Start(params string[] moreAssemblies)
     {
-        return Start(CreateProvider("Persistence Tests", true, "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.DomainModel",
-                                    "Ixvivex.DomainModel.Internal", "Ixvivex.Persistence", "Ixvivex.Persistence.Internal", "Ixvivex.Persistence.UI", InternalName));
+        string[] assemblies =
+        {
+            "Ixvivex.Core.Runtime", "Ixvivex.Core.Runtime.Internal", "Ixvivex.DomainModel", "Ixvivex.DomainModel.Internal", "Ixvivex.Persistence",
+            "Ixvivex.Persistence.Internal", "Ixvivex.Persistence.UI", InternalName
+        };
+        return Start(CreateProvider("Persistence Tests", true, assemblies.Concat(moreAssemblies).ToArray()));
     }
 
     /// <summary>
     /// Starts the platform and closes the stores that earlier tests left open.
     /// </summary>
-    public static Platform StartWithoutStores()
+    public static Platform StartWithoutStores(params string[] moreAssemblies)
     {
-        Platform platform = Start();
+        Platform platform = Start(moreAssemblies);
         CloseStores(platform.Resolve<IPersistenceService>());
         return platform;
     }

@@ -395,14 +395,13 @@ namespace Ixvivex.Persistence.UI.Commands
 		{
 			// The GetStoreLocation call fills Settings; its return value is not used.
 			// CreateOrOpenStore depends on Settings already holding the SQLite entry.
+			GetStoreLocation();
 			if (Parameter.TryFindValueForParameter(arguments.Parameters, "databaseFileName", out filename))
 			{
-				GetStoreLocation();
 				deleteDb = false;
 				return true;
 			}
 
-			// The dialog path never fills Settings itself.
 			return TryGetFileName(out filename, out deleteDb);
 		}
 

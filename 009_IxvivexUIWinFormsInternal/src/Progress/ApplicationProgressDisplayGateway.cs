@@ -386,7 +386,31 @@ namespace Ixvivex.UI.WinForms.Internal.Progress
         {
             // Shown only when the HideProgress setting is off, no modal dialog or suppressor is
             // active, and at least one operation is running.
-            return !m_HideProgress && m_MainApplicationThreadModalCounter == 0 && m_Operations.Count > 0;
+            return !m_HideProgress && m_MainApplicationThreadModalCounter == 0 && !IsModalFormOpen() && m_Operations.Count > 0;
+        }
+
+        private bool IsModalFormOpen()
+        {
+            // Mono raises neither EnterThreadModal nor LeaveThreadModal, so an open modal form
+            // (Mono's common dialogs are forms too) hides the window as well. The end of its
+            // handle asks for the window again, as leaving the modal state does.
+            foreach (Form openForm in Application.OpenForms)
+            {
+                if (openForm.Modal && !(openForm is ProgressDialog))
+                {
+                    openForm.HandleDestroyed -= ModalFormHandleDestroyed;
+                    openForm.HandleDestroyed += ModalFormHandleDestroyed;
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private void ModalFormHandleDestroyed(object sender, EventArgs e)
+        {
+            ((Form) sender).HandleDestroyed -= ModalFormHandleDestroyed;
+            ShowDisplayIfRequired();
         }
 
         private Form ResolveMainForm()
