@@ -51,23 +51,31 @@ namespace Ixvivex.Persistence.Tests
         }
 
         [Fact]
-        public void OpenRunsTheCommandOfTheDatabaseSuffixWithTheChosenFile()
+        public void OpenRunsTheCommandOfTheDatabaseSuffixWithTheChosenFileAndClosesTheOpenDatabase()
         {
-            string file = Path.Combine(TestPlatform.CreateTempFolder(), "plant.fdb");
+            string folder = TestPlatform.CreateTempFolder();
+            string[] files = { Path.Combine(folder, "a.fdb"), Path.Combine(folder, "b.fdb") };
             using (Platform platform = TestPlatform.StartWithoutStores("Ixvivex.UI", "Ixvivex.UI.Internal"))
             {
                 IPersistenceService service = platform.Resolve<IPersistenceService>();
-                service.RemoveStore(TestPlatform.CreateStore(platform, file));
+                foreach (string file in files)
+                {
+                    service.RemoveStore(TestPlatform.CreateStore(platform, file));
+                }
 
-                // As File > Open... runs it: the command of the file's suffix, given the file as "fileName".
+                // As File > Open... runs it: the command of the file's suffix, given the file as "fileName"
+                // (and the answer to the close question for the database opened first).
                 FileSuffixConfiguration suffix = new ConfigurationSupplier<FileSuffixConfiguration>(platform.Resolve<IExtensionRegistry>())
                     .Fetch("ixvivex.ui.workbench.fileSuffixes").Values.Single(configuration => configuration.Suffix == "fdb");
-                IStatus status = platform.Resolve<ICommandService>().GetCommand(suffix.OpenCommandId).Execute(
-                    CommandExecutionArguments.CreateWithMultipleParameterArguments(null, new IParameter[] { new Parameter("fileName", file) }));
+                foreach (string file in files)
+                {
+                    IStatus status = platform.Resolve<ICommandService>().GetCommand(suffix.OpenCommandId).Execute(
+                        CommandExecutionArguments.CreateWithMultipleParameterArguments(null, new IParameter[] { new Parameter("fileName", file), new Parameter("forceCloseDatabase", true) }));
+                    Assert.True(status.Succeeded, status.Message);
+                }
 
-                Assert.True(status.Succeeded, status.Message);
                 INHibernateStore store = Assert.Single(service.Stores);
-                Assert.Equal(file, store.FileName);
+                Assert.Equal(files[1], store.FileName);
                 service.RemoveStore(store);
             }
         }

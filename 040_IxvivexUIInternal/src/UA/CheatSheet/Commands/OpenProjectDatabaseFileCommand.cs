@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Commands;
 using Ixvivex.Core.Runtime.Parameterization;
@@ -33,7 +34,8 @@ namespace Ixvivex.UI.Internal.UA.CheatSheet.Commands
 
     protected override IEnumerable<IDomainModelStore> GetDatabasesToBeClosedFirst()
     {
-      return PersistenceService.Stores;
+      // A copy, since closing a store takes it out of the service's list.
+      return PersistenceService.Stores.ToList();
     }
   }
 }
