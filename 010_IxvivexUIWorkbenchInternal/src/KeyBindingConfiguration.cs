@@ -151,11 +151,11 @@ namespace Ixvivex.UI.Workbench.Internal
             reader.MoveToContent();
 
             // The attributes id and actionId are required. The attributes sequence, partTypeId and
-            // ignoreModifiers are optional.
+            // ignoreModifiers are optional; without partTypeId the binding is global (the empty id).
             m_KeyBindingId = XmlUtils.ReadRequiredAttributeString(reader, "id");
             m_Sequence = XmlUtils.ReadOptionalAttributeString(reader, "sequence");
             m_ActionId = XmlUtils.ReadRequiredAttributeString(reader, "actionId");
-            m_PartTypeId = XmlUtils.ReadOptionalAttributeString(reader, "partTypeId");
+            m_PartTypeId = XmlUtils.ReadOptionalAttributeString(reader, "partTypeId") ?? string.Empty;
             m_IgnoreModifiers = XmlUtils.ReadOptionalAttributeBoolean(reader, "ignoreModifiers");
 
             if (reader.IsEmptyElement)

@@ -196,14 +196,14 @@ namespace Ixvivex.UI.Workbench.Internal
 			{
 				foreach (KeyBinding settingsCfg in m_Settings.KeyBindings)
 				{
-					bool isUniqueId = false;
+					// A stored entry is kept if it is user defined or matches a default id; entries
+					// whose defaults no longer exist are dropped.
+					bool isUniqueId = settingsCfg.Status == SourceStatus.UserDefined;
 					foreach (KeyBinding defaultCfg in DefaultConfigList)
 					{
 						if (defaultCfg.Status != SourceStatus.SystemDummy)
 						{
-							// A stored entry is kept if it matches a default id or is user
-							// defined; entries whose defaults no longer exist are dropped.
-							if (defaultCfg.Config.KeyBindingId == settingsCfg.Config.KeyBindingId || settingsCfg.Status == SourceStatus.UserDefined)
+							if (defaultCfg.Config.KeyBindingId == settingsCfg.Config.KeyBindingId)
 							{
 								isUniqueId = true;
 								break;
@@ -566,6 +566,7 @@ namespace Ixvivex.UI.Workbench.Internal
 	}
 
 	[XmlRoot("keyBindingSettings", Namespace = "http://bundles.example/release/0.3/schemas/Bundle.xsd", IsNullable = false)]
+	[PreferenceDescriptionProvider(typeof(KeyBindingSettings))]
 	internal sealed class KeyBindingSettings :
 		INotifyPropertyChanged,
 		ITypedXmlSerializable,

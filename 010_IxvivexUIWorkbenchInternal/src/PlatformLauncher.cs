@@ -207,7 +207,9 @@ namespace Ixvivex.UI.Workbench.Internal
 
         // The splash runs on its own STA background thread because it needs a message loop, and
         // the main thread is busy starting the platform. Being a background thread, it cannot keep
-        // the process alive.
+        // the process alive. Mono's WinForms posts the quit message of a loop without a main form
+        // (the workbench's) to the thread that used WinForms first, so this thread uses it first.
+        Application.DoEvents();
         m_SplashThread = new Thread(SplashThreadStartDelegate)
         {
           IsBackground = true,

@@ -4,14 +4,17 @@ using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 
 /// <summary>
-/// The workbench with the navigator and the property editor, and its close as a user closes it.
+/// The workbench with the navigator and the property editor, started with the splash as the
+/// program starts (its thread uses WinForms too), and its close as a user closes it.
 /// </summary>
 internal static partial class TestWorkbench
 {
     private static ProductProvider CreateProvider()
     {
-        return CreateProvider("Workbench Tests", true, "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator", "Ixvivex.UI.Navigator.Internal",
-                              "Ixvivex.UI.PropertyEditor.Internal");
+        ProductProvider provider = CreateProvider("Workbench Tests", true, "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator", "Ixvivex.UI.Navigator.Internal",
+                                                  "Ixvivex.UI.PropertyEditor.Internal");
+        provider.OverrideShowSplashScreen = true;
+        return provider;
     }
 
     /// <summary>
@@ -32,12 +35,14 @@ internal static partial class TestWorkbench
 
     /// <summary>
     /// Runs the action and closes the first form it opens besides the given ones (e.g. a modal
-    /// dialog) as soon as it shows; returns that form's type name, or null.
+    /// dialog) as soon as it shows, after the given steps on it (unless they closed it); returns
+    /// that form's type name, or null.
     /// </summary>
-    public static string CloseNextForm(Action action, DialogResult result = DialogResult.Cancel)
+    public static string CloseNextForm(Action action, DialogResult result = DialogResult.Cancel, Action<Form> steps = null)
     {
         Form[] before = Application.OpenForms.Cast<Form>().ToArray();
         string shown = null;
+        Exception failure = null;
         var timer = new System.Windows.Forms.Timer { Interval = 100 };
         timer.Tick += (sender, e) =>
                       {
@@ -46,8 +51,19 @@ internal static partial class TestWorkbench
                           {
                               timer.Stop();
                               shown = form.GetType().Name;
-                              form.DialogResult = result;
-                              form.Close();
+                              try
+                              {
+                                  steps?.Invoke(form);
+                              }
+                              catch (Exception x)
+                              {
+                                  failure = x;
+                              }
+                              if (!form.IsDisposed && form.Visible)
+                              {
+                                  form.DialogResult = result;
+                                  form.Close();
+                              }
                           }
                       };
         timer.Start();
@@ -59,6 +75,10 @@ internal static partial class TestWorkbench
         {
             timer.Stop();
             timer.Dispose();
+        }
+        if (failure != null)
+        {
+            throw new Exception("The steps on the form failed.", failure);
         }
         return shown;
     }

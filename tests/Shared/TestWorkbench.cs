@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Internal;
+using Ixvivex.UI.SplashScreen;
 using Ixvivex.UI.Workbench;
 using Ixvivex.UI.Workbench.Internal;
 
@@ -75,6 +76,11 @@ internal static partial class TestWorkbench
                                           EventHandler idle = null;
                                           idle = (sender, e) =>
                                                  {
+                                                     // Idle is raised on every thread with a message loop, the splash's too.
+                                                     if (Thread.CurrentThread != s_Thread)
+                                                     {
+                                                         return;
+                                                     }
                                                      Form window = Application.OpenForms.OfType<WorkbenchWindow>().FirstOrDefault(f => f.Visible);
                                                      if (window == null)
                                                      {
@@ -85,10 +91,15 @@ internal static partial class TestWorkbench
                                                      s_Window = window;
                                                      shown.Set();
                                                  };
-                                          Application.Idle += idle;
                                           try
                                           {
-                                              s_ExitCode = PlatformLauncher.Launch(CreateProvider(), new CommandLineArguments(new string[0]));
+                                              using (var launcher = new PlatformLauncher(CreateProvider(), new CommandLineArguments(new string[0])))
+                                              {
+                                                  // Subscribed once the workbench is up: an earlier WinForms call on this thread
+                                                  // would come before the splash thread's, unlike in the program.
+                                                  launcher.Launching += (sender, e) => e.Launchable.Initialized += (s, a) => Application.Idle += idle;
+                                                  s_ExitCode = launcher.Launch();
+                                              }
                                           }
                                           catch (Exception x)
                                           {
@@ -102,6 +113,15 @@ internal static partial class TestWorkbench
                 s_Thread.SetApartmentState(ApartmentState.STA);
                 s_Thread.Start();
                 Xunit.Assert.True(shown.WaitOne(TimeSpan.FromMinutes(3)), "The workbench did not open.");
+                // A splash fades out on its own thread once the window shows; Mono's WinForms
+                // deadlocks when two threads draw at once, so the tests start after it has closed.
+                Xunit.Assert.True(SpinWait.SpinUntil(() =>
+                                                     {
+                                                         lock (Application.OpenForms)
+                                                         {
+                                                             return !Application.OpenForms.OfType<ISplashScreen>().Any();
+                                                         }
+                                                     }, TimeSpan.FromMinutes(1)), "The splash did not close.");
             }
             if (s_Window == null)
             {

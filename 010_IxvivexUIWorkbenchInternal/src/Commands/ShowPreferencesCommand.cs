@@ -18,17 +18,20 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
       private readonly IObjectBuilderService m_ObjectBuilderService;
       private readonly IDialogFactory        m_DialogFactory;
       private readonly IGlobalizationService m_GlobalizationService;
+      private readonly IPartRegistry         m_PartRegistry;
 
       private const String PreferencesDialogTitleId = "preferencesDialog.title";
 
       #region C'tor
 
       public ShowPreferencesCommand (IObjectBuilderService objectBuilderService,
-                                     IDialogFactory dialogFactory, IGlobalizationService globalizationService)
+                                     IDialogFactory dialogFactory, IGlobalizationService globalizationService,
+                                     IPartRegistry partRegistry)
       {
          m_ObjectBuilderService   = objectBuilderService;
          m_DialogFactory          = dialogFactory;
          m_GlobalizationService   = globalizationService;
+         m_PartRegistry           = partRegistry;
       }
 
       #endregion
@@ -44,6 +47,9 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
          dialog.Buttons = new[] { ButtonType.OK, ButtonType.Cancel };
 
          PreferenceView preferenceView = m_ObjectBuilderService.BuildTransient<PreferenceView>(typeof(PreferenceView));
+         // The view's part (the registry's adapter part for the control) names the property
+         // editor's context when a page is clicked.
+         preferenceView.Configure(m_PartRegistry.Get<IViewPart>(preferenceView));
          dialog.Content = preferenceView;
 
          // The result is not checked; the preference view handles OK and Cancel itself.

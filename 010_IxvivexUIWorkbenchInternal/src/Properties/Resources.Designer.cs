@@ -48,7 +48,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Alt.
+        ///   Looks up a localized string similar to Alt+.
         /// </summary>
         internal static string Alt {
             get {
@@ -57,7 +57,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to AltShift.
+        ///   Looks up a localized string similar to Alt+Shift+.
         /// </summary>
         internal static string AltShift {
             get {
@@ -66,7 +66,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Control.
+        ///   Looks up a localized string similar to Control+.
         /// </summary>
         internal static string Control {
             get {
@@ -75,7 +75,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ControlAlt.
+        ///   Looks up a localized string similar to Control+Alt+.
         /// </summary>
         internal static string ControlAlt {
             get {
@@ -84,7 +84,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ControlAltShift.
+        ///   Looks up a localized string similar to Control+Alt+Shift+.
         /// </summary>
         internal static string ControlAltShift {
             get {
@@ -93,7 +93,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to ControlShift.
+        ///   Looks up a localized string similar to Control+Shift+.
         /// </summary>
         internal static string ControlShift {
             get {
@@ -183,7 +183,7 @@ namespace Ixvivex.UI.Workbench.Internal.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Shift.
+        ///   Looks up a localized string similar to Shift+.
         /// </summary>
         internal static string Shift {
             get {

@@ -26,7 +26,7 @@ namespace Ixvivex.UI.Workbench.Internal.Views
         public const string NavigatorId = "ixvivex.preference.ui.internal.preferenceViewNavigator";
         private readonly INavigatorFactory m_NavigatorFactory;
         private readonly IExtensionRegistry m_ExtensionRegistry;
-        private readonly IObjectBuilderService m_ObjectBuilder;
+        private readonly IPropertyEditorService m_PropertyEditorService;
         private IPropertyEditor m_PropertyEditor;
         private IDialog m_OwningDialog;
         #endregion Fields
@@ -47,16 +47,16 @@ namespace Ixvivex.UI.Workbench.Internal.Views
         /// All services are inserted from the outside using constructor injection.
         /// </summary>
         /// <param name="extensionRegistry">The extension registry.</param>
-        /// <param name="objectBuilder">The object builder service</param>
+        /// <param name="propertyEditorService">The property editor service, whose resolver the property editor takes.</param>
         /// <param name="navigatorFactory">The navigator factory.</param>
         /// <param name="preferenceService">The preference service.</param>
         public PreferenceView(IExtensionRegistry extensionRegistry,
-            IObjectBuilderService objectBuilder,
+            IPropertyEditorService propertyEditorService,
             INavigatorFactory navigatorFactory,
             IPreferenceService preferenceService)
         {
             m_ExtensionRegistry = extensionRegistry;
-            m_ObjectBuilder = objectBuilder;
+            m_PropertyEditorService = propertyEditorService;
             m_NavigatorFactory = navigatorFactory;
             m_PreferenceService = preferenceService;
             Initialize();
@@ -75,7 +75,8 @@ namespace Ixvivex.UI.Workbench.Internal.Views
                 if (m_PropertyEditor == null)//will be created only on demand.
                 {
                     IExtension propertyEditorExtension = m_ExtensionRegistry.GetExtension("ixvivex.ui.propertyEditor.propertyEditor");
-                    m_PropertyEditor = m_ObjectBuilder.BuildTransient<IPropertyEditor>(propertyEditorExtension.Implementation);
+                    m_PropertyEditor = propertyEditorExtension.BuildTransient<IPropertyEditor>();
+                    m_PropertyEditor.Configure(m_PropertyEditorService.Resolver);
                     // A failed Trace.Assert reports but does not throw, so construction continues.
                     Trace.Assert(m_PropertyEditor.DefaultEditor != null, "PropertyEditor.DefaultEditor is null.");
                     m_PropertyEditor.InfoVisible = false;

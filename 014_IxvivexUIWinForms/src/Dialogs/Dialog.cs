@@ -1181,15 +1181,17 @@ namespace Ixvivex.UI.WinForms.Dialogs
                 {
                     components.Dispose();
                 }
-
-                // The dialog owns its content and disposes it along with itself when the content
-                // is IDisposable.
-                if (Content != null && Content is IDisposable )
-                {
-                    ((IDisposable) Content).Dispose();
-                }
             }
+            // The form's disposal first detaches and disposes its controls: disposing the content
+            // while still placed removes it from its container, which under Mono throws when the
+            // content's controls await validation (e.g. after a click on Cancel).
             base.Dispose(disposing);
+            // The dialog owns its content and disposes it along with itself when the content
+            // is IDisposable.
+            if (disposing && Content != null && Content is IDisposable )
+            {
+                ((IDisposable) Content).Dispose();
+            }
         }
 
         private void InitializeComponent()
