@@ -151,7 +151,7 @@ namespace Ixvivex.UI.Workbench.Internal
             reader.MoveToContent();
 
             // The attributes id and actionId are required. The attributes sequence, partTypeId and
-            // ignoreModifiers are optional.
+            // ignoreModifiers are optional; without partTypeId the binding is global (the empty id).
             m_KeyBindingId = XmlUtils.ReadRequiredAttributeString(reader, "id");
             m_Sequence = XmlUtils.ReadOptionalAttributeString(reader, "sequence");
             m_ActionId = XmlUtils.ReadRequiredAttributeString(reader, "actionId");
