@@ -34,9 +34,11 @@ namespace Ixvivex.UI.Workbench.Tests
                                   pages.ClosePart(pages.Show(HelpView));
                                   IWorkbenchPart startPage = pages.Show("ixvivex.ui.workbench.internal.views.startPage");
                                   pages.SelectedPart = startPage;
-                                  // Help > Help runs this command; the focused widget is passed, since finding it asks Windows (user32).
+                                  // Help > Help and F1 run this command, which finds the focused widget itself.
+                                  window.Activate();
+                                  ((System.Windows.Forms.Control)startPage.Widget).Focus();
                                   TestWorkbench.Get<ICommandService>().GetCommand("ixvivex.ui.workbench.internal.commands.requestF1Help")
-                                               .Execute(CommandExecutionArguments.CreateWithSingleParameterArguments(this, new Parameter("HelpFocusedWidget", startPage.Widget)));
+                                               .Execute(CommandExecutionArguments.CreateEmptyArguments(this));
                                   TestWorkbench.Pump();
 
                                   shown = pages.IsVisible(HelpView);

@@ -42,13 +42,27 @@ namespace Ixvivex.UI.WinForms.UA.Help
             //e.g. ContextMenu Help where the selected widget should be the focused widget instead of the ContextMenu window.
             if (!Parameter.TryFindValueForParameter(parameters, "HelpFocusedWidget", out focusedComponent))
             {
-                // next find the focused widget for the given Handle...
-                m_CurrentHandle = GetFocus();
+                // next find the focused widget for the given Handle (Mono has no user32: there the
+                // open forms are asked)...
+                m_CurrentHandle = Type.GetType("Mono.Runtime") == null ? GetFocus() : GetFocusedHandle(Application.OpenForms.Cast<Control>());
                 // Also maps a child window's handle to its owning control. A zero handle gives
                 // null, so the method returns false.
                 focusedComponent = Control.FromChildHandle(m_CurrentHandle.GetValueOrDefault());
             }
             return focusedComponent != null;
+        }
+
+        private static IntPtr GetFocusedHandle(IEnumerable<Control> controls)
+        {
+            foreach (Control control in controls)
+            {
+                IntPtr handle = control.Focused ? control.Handle : GetFocusedHandle(control.Controls.Cast<Control>());
+                if (handle != IntPtr.Zero)
+                {
+                    return handle;
+                }
+            }
+            return IntPtr.Zero;
         }
 
         /// <summary>
