@@ -47,6 +47,11 @@ namespace Vellalia.SyntaxEditor
 				{
 					return base.ConvertFrom(context, culture, value);
 				}
+				// Mono saves a setting left at its default as a blank value: null takes the default again.
+				if (text.Trim().Length == 0)
+				{
+					return null;
+				}
 				var filters = new FileExtensionFilterCollection();
 				foreach (string entry in text.Split(new[] { ";;" }, StringSplitOptions.RemoveEmptyEntries))
 				{
