@@ -7,6 +7,7 @@ using Splash = Ixvivex.UI.Workbench.Internal.SplashScreen.SplashScreen;
 
 namespace Ixvivex.UI.Workbench.Tests
 {
+    [Collection(WorkbenchCollection.Name)]
     public class SplashTests
     {
         [Fact]
@@ -15,14 +16,19 @@ namespace Ixvivex.UI.Workbench.Tests
             // The splash takes the size of its image (Fill), so a text laid outside the image is not seen.
             Image image = new DefaultWorkbenchProductProvider().SplashScreenConfiguration.Image.Resource;
             var layout = new ComponentResourceManager(typeof(Splash));
-            using (var splash = new Splash())
-            {
-                foreach (Label label in splash.Controls.OfType<Label>())
-                {
-                    var bounds = new Rectangle((Point)layout.GetObject(label.Name + ".Location"), (Size)layout.GetObject(label.Name + ".Size"));
-                    Assert.True(new Rectangle(Point.Empty, image.Size).Contains(bounds), label.Name);
-                }
-            }
+            // Built on the workbench's thread: under Mono the first thread to use WinForms gets the
+            // workbench's quit message.
+            TestWorkbench.Run(window =>
+                              {
+                                  using (var splash = new Splash())
+                                  {
+                                      foreach (Label label in splash.Controls.OfType<Label>())
+                                      {
+                                          var bounds = new Rectangle((Point)layout.GetObject(label.Name + ".Location"), (Size)layout.GetObject(label.Name + ".Size"));
+                                          Assert.True(new Rectangle(Point.Empty, image.Size).Contains(bounds), label.Name);
+                                      }
+                                  }
+                              });
         }
     }
 }
