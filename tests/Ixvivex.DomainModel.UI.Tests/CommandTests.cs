@@ -40,7 +40,7 @@ namespace Ixvivex.DomainModel.UI.Tests
             string[] names = null;
             string title = null;
             string[] invalid = null;
-            TestWorkbench.Run(() =>
+            TestWorkbench.RunClosingStores(window =>
                               {
                                   IDomainModelStore store = TestWorkbench.CreateStore();
                                   IPageService pages = TestWorkbench.Get<IPageService>();
@@ -105,7 +105,7 @@ namespace Ixvivex.DomainModel.UI.Tests
         {
             IStatus result = null;
             string[] names = null;
-            TestWorkbench.Run(() =>
+            TestWorkbench.RunClosingStores(window =>
                               {
                                   IDomainModelStore store = TestWorkbench.CreateStore();
                                   result = Execute("buildDomainInstance", new Parameter(BuildDomainInstanceCommandBase<IDomainInstanceBuilder>.BuilderIdParameter, TestBundle.PartBuilderId));
@@ -121,7 +121,7 @@ namespace Ixvivex.DomainModel.UI.Tests
         {
             IStatus result = null;
             string[] texts = null;
-            TestWorkbench.Run(() =>
+            TestWorkbench.RunClosingStores(window =>
                               {
                                   IDomainModelStore store = TestWorkbench.CreateStore();
                                   Form[] before = Application.OpenForms.Cast<Form>().ToArray();

@@ -17,7 +17,7 @@ namespace Ixvivex.DomainModel.UI.Tests
             string[] texts = null;
             object[] roots = null;
             IDomainModelStore store = null;
-            TestWorkbench.Run(() =>
+            TestWorkbench.RunClosingStores(window =>
                               {
                                   store = TestWorkbench.CreateStore();
                                   store.ExecuteInNewConversation(c => c.SaveInstance(c.Activator.CreateAndSetupInstance<IPart>(part => part.Name = "gear")), "create");

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,24 +17,6 @@ internal static partial class TestWorkbench
                               "Ixvivex.UI.Navigator.Internal", "Ixvivex.UI.PropertyEditor", "Ixvivex.UI.PropertyEditor.Internal", "Ixvivex.DomainModel",
                               "Ixvivex.DomainModel.Internal", "Ixvivex.Persistence", "Ixvivex.Persistence.Internal", "Ixvivex.DomainModel.UI",
                               "Ixvivex.DomainModel.UI.Internal");
-    }
-
-    /// <summary>
-    /// Runs the steps on the workbench's UI thread and closes its stores after them.
-    /// </summary>
-    public static void Run(Action steps)
-    {
-        Run(window =>
-            {
-                try
-                {
-                    steps();
-                }
-                finally
-                {
-                    TestPlatform.CloseStores(Get<IPersistenceService>());
-                }
-            });
     }
 
     /// <summary>

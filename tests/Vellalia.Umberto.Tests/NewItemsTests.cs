@@ -23,7 +23,7 @@ namespace Vellalia.Umberto.Tests
         {
             string file = Path.Combine(TestPlatform.CreateTempFolder(), "plant.fdb");
             string[] items = null;
-            TestWorkbench.RunClosingDatabases(window =>
+            TestWorkbench.RunClosingStores(window =>
                 {
                     var timer = new Timer { Interval = 100 };
                     timer.Tick += (sender, e) =>

@@ -26,7 +26,7 @@ namespace Vellalia.Umberto.Tests
         public void CreatesTheDatabaseBuildsTheProjectWithItsMfcaGroupsAndOpensItsFirstModel(string commandId, string projectName, bool noPhaseFrame)
         {
             string file = Path.Combine(TestPlatform.CreateTempFolder(), "plant.fdb");
-            TestWorkbench.RunClosingDatabases(window =>
+            TestWorkbench.RunClosingStores(window =>
                 {
                     IStatus status = TestWorkbench.Get<ICommandService>().GetCommand(commandId).Execute(
                         CommandExecutionArguments.CreateWithMultipleParameterArguments(null, new IParameter[]

@@ -1,8 +1,6 @@
-using System;
 using System.Linq;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
-using Ixvivex.Persistence;
 
 /// <summary>
 /// The workbench with the navigator, Umberto's project model, the edition plug-ins and the
@@ -17,25 +15,6 @@ internal static partial class TestWorkbench
             {
                 "Ixvivex.UI.WinForms.Internal", "Ixvivex.UI.Navigator", "Ixvivex.UI.Navigator.Internal", "Vellalia.Umberto.NetEditor"
             }).ToArray());
-    }
-
-    /// <summary>
-    /// Runs the steps and then closes the databases they left open, so that a failed test doesn't
-    /// leave the next one asking whether to close them.
-    /// </summary>
-    public static void RunClosingDatabases(Action<Form> steps)
-    {
-        Run(window =>
-            {
-                try
-                {
-                    steps(window);
-                }
-                finally
-                {
-                    TestPlatform.CloseStores(Get<IPersistenceService>());
-                }
-            });
     }
 
     public static T Find<T>(Control control) where T : Control
