@@ -253,12 +253,18 @@ namespace DockPanelSuiteTheme
             {
             }
 
+            /// <summary>The left and right strips, whose tabs stand on end.</summary>
+            private static bool IsVertical(DockState state)
+            {
+                return state == DockState.DockLeftAutoHide || state == DockState.DockRightAutoHide;
+            }
+
             private IEnumerable<KeyValuePair<Tab, Rectangle>> TabBounds()
             {
                 foreach (DockState state in States)
                 {
                     Rectangle strip = GetTabStripRectangle(state);
-                    bool vertical = state == DockState.DockLeftAutoHide || state == DockState.DockRightAutoHide;
+                    bool vertical = IsVertical(state);
                     int offset = 0;
                     foreach (Pane pane in GetPanes(state))
                     {
@@ -304,9 +310,8 @@ namespace DockPanelSuiteTheme
                 e.Graphics.FillRectangle(SystemBrushes.Control, ClientRectangle);
                 foreach (KeyValuePair<Tab, Rectangle> tab in TabBounds())
                 {
-                    DockState state = tab.Key.Content.DockHandler.DockState;
                     DrawTab(e.Graphics, this, tab.Value, tab.Key.Content.DockHandler.TabText, tab.Key.Content == DockPanel.ActiveAutoHideContent,
-                            state == DockState.DockLeftAutoHide || state == DockState.DockRightAutoHide);
+                            IsVertical(tab.Key.Content.DockHandler.DockState));
                 }
             }
         }

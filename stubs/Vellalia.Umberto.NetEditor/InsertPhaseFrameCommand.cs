@@ -10,6 +10,7 @@ namespace Vellalia.Umberto.Category.UI.Internal
 {
     public sealed class InsertPhaseFrameCommand : ExecutableDependingOnState
     {
+        private const string NoModelView = "A model view must be the selected part.";
         private readonly IPageService m_PageService;
 
         public InsertPhaseFrameCommand(IPageService pageService)
@@ -24,15 +25,16 @@ namespace Vellalia.Umberto.Category.UI.Internal
 
         public override bool ExecutableFor(IExecutionArguments arguments, bool updateExecutableState, out string message)
         {
-            message = IsExecutable() ? string.Empty : "A model view must be the selected part.";
-            return IsExecutable();
+            bool executable = IsExecutable();
+            message = executable ? string.Empty : NoModelView;
+            return executable;
         }
 
         public override IExecutionResult Execute(IExecutionArguments arguments)
         {
             ModelView view = SelectedModelView;
             if (view == null)
-                return ExecutionResult.CreateFailure("A model view must be the selected part.");
+                return ExecutionResult.CreateFailure(NoModelView);
             view.HasPhaseFrame = true;
             return ExecutionResult.CreateSuccess("Phase frame inserted.");
         }

@@ -47,9 +47,11 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
             Properties = DefaultPropertyCollection.Create();
 
             var flows = m_ResultService.GetResults(modelId).Flows[0, 0, 0] ?? new Dictionary<ArrowEntry, CalculatedFlow>();
+            var incoming = IncomingArrows.Select(a => a.Id).ToList();
+            var outgoing = OutgoingArrows.Select(a => a.Id).ToList();
             foreach (var item in Specification.DataSet.Inputs.Values.Concat(Specification.DataSet.Outputs.Values))
             {
-                var side = (Specification.DataSet.Inputs.ContainsKey(item.Id) ? IncomingArrows : OutgoingArrows).Select(a => a.Id).ToList();
+                var side = Specification.DataSet.Inputs.ContainsKey(item.Id) ? incoming : outgoing;
                 var quantities = flows.Where(f => f.Key.EntryId == item.EntryId && (f.Key.ArrowId == item.LinkGroupId ||
                     (item.LinkGroupId == Specification.Interface.AllArrows && side.Contains(f.Key.ArrowId)))).Select(f => f.Value.Quantity).ToList();
                 if (quantities.Count > 0)
