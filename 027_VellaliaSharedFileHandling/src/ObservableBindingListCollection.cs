@@ -9,9 +9,10 @@ namespace Vellalia.Shared.FileHandling
 {
     /// <summary>
     /// ObservableCollection that also raises IBindingList events for Windows Forms binding,
-    /// marshalled to the given context.
+    /// marshalled to the given context. Bound views take the columns from T (Mono would take them
+    /// from the first item's runtime type), so rows of different types share them.
     /// </summary>
-    public sealed class ObservableBindingListCollection<T> : ObservableCollection<T>, IBindingList, IRaiseItemChangedEvents where T : class
+    public sealed class ObservableBindingListCollection<T> : ObservableCollection<T>, IBindingList, IRaiseItemChangedEvents, ITypedList where T : class
     {
         public bool SupportsChangeNotification { get; } = true;
         public bool SupportsSorting { get; } = true;
@@ -67,6 +68,10 @@ namespace Vellalia.Shared.FileHandling
         void IBindingList.RemoveIndex(PropertyDescriptor property)
         {
         }
+
+        public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors) => TypeDescriptor.GetProperties(typeof(T));
+
+        public string GetListName(PropertyDescriptor[] listAccessors) => typeof(T).Name;
 
         public void RemoveSort()
         {

@@ -44,6 +44,8 @@ namespace Vellalia.Shared.FileHandling.Tests
             RunOnUiThread(async () =>
             {
                 string[] rootItems = null, subItems = null, subItemsAllFiles = null;
+                object[] subSizes = null;
+                string chosenName = null;
                 using (var dialog = new TestFileDialog(DialogType.Open))
                 {
                     dialog.Filter = TextFilter;
@@ -53,6 +55,10 @@ namespace Vellalia.Shared.FileHandling.Tests
                         rootItems = ItemNames(viewModel);
                         await viewModel.ExecuteDirectoryItemCommand.ExecuteAsync(viewModel.FilteredDirectoryItemModels.Single(item => item.Name == "sub"));
                         subItems = ItemNames(viewModel);
+                        var grid = (DataGridView)dialog.DialogView.Controls.Find("dataGridViewCurrentFolder", true).Single();
+                        subSizes = grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[2].Value).ToArray();
+                        grid.Rows[0].Selected = true;
+                        chosenName = viewModel.FileName;
                         viewModel.FilterIndex = 1;
                         subItemsAllFiles = ItemNames(viewModel);
                         await viewModel.ExecuteDirectoryItemCommand.ExecuteAsync(viewModel.FilteredDirectoryItemModels.Single(item => item.Name == "a.txt"));
@@ -61,6 +67,8 @@ namespace Vellalia.Shared.FileHandling.Tests
                     Assert.True(opened);
                     Assert.Equal(new[] { "sub", "c.txt" }, rootItems);
                     Assert.Equal(new[] { "a.txt" }, subItems);
+                    Assert.Equal(new object[] { 1L }, subSizes);
+                    Assert.Equal("a.txt", chosenName);
                     Assert.Equal(new[] { "a.txt", "b.csv" }, subItemsAllFiles.OrderBy(name => name));
                     Assert.Equal(Path.Combine(m_Sub, "a.txt"), (await dialog.GetUniversalFileAsync()).FullPath);
                 }

@@ -4,9 +4,7 @@ using System.Drawing;
 namespace Vellalia.Shared.FileHandling.Storages.LocalDrive
 {
   /// <summary>
-  /// Common part of the local folder and file entries. The listed properties are declared here
-  /// once, so the property accessors of one entry type also read the other (bound lists take the
-  /// accessors of the first item under Mono).
+  /// Common part of the local folder and file entries.
   /// </summary>
   internal abstract class DirectoryItemLocalModel : IDirectoryItemModel
   {

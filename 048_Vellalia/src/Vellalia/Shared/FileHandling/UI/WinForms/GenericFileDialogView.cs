@@ -1085,12 +1085,12 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         }
 
         /// <summary>
-        /// Activated fires on every activation, but only the first one does anything here. Until
-        /// then SelectionChanged is ignored, so the grid's default selection when it is first shown
-        /// cannot replace the item the view model already holds. If the view model holds none, the
+        /// Only the first Shown does anything here (Mono raises no Activated without a window
+        /// manager). Until then SelectionChanged is ignored, so the grid's default selection when
+        /// it is first shown cannot replace the item the view model already holds. If the view model holds none, the
         /// grid's default selection is cleared to match.
         /// </summary>
-        private void GenericFileDialogView_Activated(object sender, EventArgs e)
+        private void GenericFileDialogView_Shown(object sender, EventArgs e)
         {
             if (!m_FirstInitialisationCompleted)
             {
@@ -1498,7 +1498,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             this.MinimizeBox = false;
             this.Name = "GenericFileDialogView";
             this.ShowIcon = false;
-            this.Activated += new System.EventHandler(this.GenericFileDialogView_Activated);
+            this.Shown += new System.EventHandler(this.GenericFileDialogView_Shown);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.GenericFileDialogView_FormClosing);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.GenericFileDialogView_FormClosed);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GenericFileDialogView_KeyDown);
