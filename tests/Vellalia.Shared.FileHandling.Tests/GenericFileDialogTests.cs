@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -135,6 +137,29 @@ namespace Vellalia.Shared.FileHandling.Tests
                     await Assert.ThrowsAsync<ProvideStorageConfigurationException>(() =>
                         viewModel.StorageProviders.Single(provider => provider.StorageType == StorageType.Dropbox).ProvideStoragesAsync("access-token"));
 #pragma warning restore CS0612
+                }
+            });
+        }
+
+        /// <summary>
+        /// No browser exists here, so the cloud tiles' sign-ins end as a failed sign-in the view
+        /// shows, and the redirect port is free again.
+        /// </summary>
+        [Fact]
+        public void CloudSignIn_WithoutBrowser_FailsAndFreesThePort()
+        {
+            RunOnUiThread(async () =>
+            {
+                using (var dialog = new TestFileDialog(DialogType.Open))
+                {
+                    var viewModel = dialog.Model;
+                    foreach (var provider in viewModel.StorageProviders.Where(provider => provider.StorageType != StorageType.Local))
+                    {
+                        await Assert.ThrowsAsync<AuthenticationFailedException>(() => viewModel.AddStoragesCommand.ExecuteAsync(provider));
+                        var port = new TcpListener(IPAddress.Loopback, 65111);
+                        port.Start();
+                        port.Stop();
+                    }
                 }
             });
         }

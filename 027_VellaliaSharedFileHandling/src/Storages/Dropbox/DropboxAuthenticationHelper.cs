@@ -150,7 +150,7 @@ namespace Vellalia.Shared.FileHandling.Storages.Dropbox
             var authorizeUri = DropboxOAuth2Helper.GetAuthorizeUri(OAuthResponseType.Code, Configuration.Instance.DropboxAppKey, m_RedirectionHost.RedirectUri, m_Oauth2State);
             // Waits until the browser reaches the local redirect URI; the state value must match
             // the one sent in the authorize URI for the code exchange to accept it.
-            var context = await m_RedirectionHost.HandleOAuth2RedirectAsync(authorizeUri.ToString());
+            var context = await m_RedirectionHost.HandleOAuth2RedirectAsync(authorizeUri.ToString(), StorageType.Dropbox);
             var code = m_RedirectionHost.GetRedirectUri(context);
             OAuth2Response accessToken;
             try

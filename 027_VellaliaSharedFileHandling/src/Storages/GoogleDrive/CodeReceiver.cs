@@ -44,7 +44,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
     public async Task<AuthorizationCodeResponseUrl> ReceiveCodeAsync(AuthorizationCodeRequestUrl url, CancellationToken taskCancellationToken)
     {
       // call general redirection handler 
-      var context = await m_RedirectionHost.HandleOAuth2RedirectAsync(url.Build().AbsoluteUri);
+      var context = await m_RedirectionHost.HandleOAuth2RedirectAsync(url.Build().AbsoluteUri, StorageType.GoogleDrive);
 
       // analyzce context and return the pertinent result
       var uri = m_RedirectionHost.GetRedirectUri(context);

@@ -45,7 +45,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
           new ClientSecrets
           {
             ClientId = Configuration.Instance.GoogleClientId,
-            ClientSecret = Configuration.Instance.GoogleClientSecret.Value
+            ClientSecret = Configuration.Instance.GoogleClientSecret?.Value
           },
             scopes,
             userEmail,

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Net;
 using System.Text;
@@ -31,9 +32,10 @@ namespace Vellalia.Shared.FileHandling.Storages.Redirection
 
         /// <summary>
         /// Opens the url in the system browser and waits for the browser to come back to
-        /// RedirectUri; a TimeoutException after five minutes.
+        /// RedirectUri; a TimeoutException after five minutes, an AuthenticationFailedException
+        /// when no browser can be opened.
         /// </summary>
-        public async Task<HttpListenerContext> HandleOAuth2RedirectAsync(string url)
+        public async Task<HttpListenerContext> HandleOAuth2RedirectAsync(string url, StorageType storageType)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add(RedirectUri);
@@ -45,7 +47,15 @@ namespace Vellalia.Shared.FileHandling.Storages.Redirection
             listener.Start();
 
             m_Log.Value.Info("Opening the sign-in page in the browser");
-            Process.Start(url);
+            try
+            {
+                Process.Start(url);
+            }
+            catch (Win32Exception e)
+            {
+                listener.Close();
+                throw new AuthenticationFailedException(storageType, $"The sign-in page cannot be opened in a browser ({e.Message}).");
+            }
 
             var contextTask = listener.GetContextAsync();
             if (await Task.WhenAny(contextTask, Task.Delay(SignInTimeout)) != contextTask)
