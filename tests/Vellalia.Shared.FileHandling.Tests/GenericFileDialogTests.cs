@@ -45,7 +45,8 @@ namespace Vellalia.Shared.FileHandling.Tests
             {
                 string[] rootItems = null, subItems = null, subItemsAllFiles = null;
                 object[] subSizes = null;
-                string chosenName = null;
+                string chosenName = null, shownName = null;
+                bool parentEnabled = false;
                 using (var dialog = new TestFileDialog(DialogType.Open))
                 {
                     dialog.Filter = TextFilter;
@@ -59,6 +60,8 @@ namespace Vellalia.Shared.FileHandling.Tests
                         subSizes = grid.Rows.Cast<DataGridViewRow>().Select(row => row.Cells[2].Value).ToArray();
                         grid.Rows[0].Selected = true;
                         chosenName = viewModel.FileName;
+                        shownName = dialog.DialogView.Controls.Find("textBoxFileName", true).Single().Text;
+                        parentEnabled = dialog.DialogView.Controls.Find("buttonToParent", true).Single().Enabled;
                         viewModel.FilterIndex = 1;
                         subItemsAllFiles = ItemNames(viewModel);
                         await viewModel.ExecuteDirectoryItemCommand.ExecuteAsync(viewModel.FilteredDirectoryItemModels.Single(item => item.Name == "a.txt"));
@@ -69,6 +72,8 @@ namespace Vellalia.Shared.FileHandling.Tests
                     Assert.Equal(new[] { "a.txt" }, subItems);
                     Assert.Equal(new object[] { 1L }, subSizes);
                     Assert.Equal("a.txt", chosenName);
+                    Assert.Equal("a.txt", shownName);
+                    Assert.True(parentEnabled);
                     Assert.Equal(new[] { "a.txt", "b.csv" }, subItemsAllFiles.OrderBy(name => name));
                     Assert.Equal(Path.Combine(m_Sub, "a.txt"), (await dialog.GetUniversalFileAsync()).FullPath);
                 }

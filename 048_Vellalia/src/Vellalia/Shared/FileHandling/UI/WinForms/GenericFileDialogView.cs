@@ -698,6 +698,14 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var viewModel = (FileHandlingViewModel)sender;
+            // Mono's Binding doesn't follow INotifyPropertyChanged of a plain object: read the changed property's bindings back.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                foreach (var binding in BindingContext[viewModel].Bindings.Cast<Binding>().Where(b => b.BindingMemberInfo.BindingField == e.PropertyName))
+                {
+                    binding.ReadValue();
+                }
+            }
 
             switch (e.PropertyName)
             {
