@@ -78,6 +78,19 @@ namespace Vellalia.LiveLinks.Tests
         }
 
         [Fact]
+        public void LinkStatesPrintTheirOwnNames()
+        {
+            string workbook = WriteWorkbook("Prices.xlsx", 12.5, 3);
+            using (LiveLinkService service = CreateService())
+            {
+                ILiveLink[] links = new[] { new XlsSource(workbook, "Data", "B2"), new XlsSource(workbook, "Data", "") }
+                    .Select(x => service.CreateFromSource(x, LiveLinkUpdateMethod.Automatic, null)).ToArray();
+                Update(service, new LiveLinksOperationConfiguration(), links);
+                Assert.Equal(new[] { "Valid", "Error" }, links.Select(x => x.State.ToString()));
+            }
+        }
+
+        [Fact]
         public void UpdateReadsChangedValues()
         {
             string workbook = WriteWorkbook("Prices.xlsx", 12.5, 3);
