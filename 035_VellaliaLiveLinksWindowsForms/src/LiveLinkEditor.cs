@@ -57,15 +57,15 @@ namespace Vellalia.LiveLinks.Windows.Forms
             {
                 customizableDialog.Buttons = new[] { ButtonType.OK, ButtonType.Cancel };
 
-                using (var view = new EditLiveLinksView())
-                {
-                    ((IDialogInitialize)customizableDialog).Icon = System.Drawing.Icon.FromHandle(LiveLinkImages.ManageLiveLinks.GetHicon());
-                    customizableDialog.Content = view;
-                    customizableDialog.Title = Properties.Resources.EditLiveLinksCaption;
+                // The dialog disposes the view along with itself. Disposed on its own first, while
+                // still placed in the dialog, the view throws under Mono after a click on Cancel.
+                var view = new EditLiveLinksView();
+                ((IDialogInitialize)customizableDialog).Icon = System.Drawing.Icon.FromHandle(LiveLinkImages.ManageLiveLinks.GetHicon());
+                customizableDialog.Content = view;
+                customizableDialog.Title = Properties.Resources.EditLiveLinksCaption;
 
-                    view.Configure(m_Log, m_Service, links, configuration);
-                    result = customizableDialog.ShowModal(Application.OpenForms[0]) == Ixvivex.Core.Runtime.DecisionRequestResult.OK;
-                }
+                view.Configure(m_Log, m_Service, links, configuration);
+                result = customizableDialog.ShowModal(Application.OpenForms[0]) == Ixvivex.Core.Runtime.DecisionRequestResult.OK;
             }
 
             return result;

@@ -144,6 +144,41 @@ namespace Vellalia.LiveLinks.Windows.Forms.Tests
             return dialog;
         }
 
+        /// <summary>
+        /// Reads a link to B2, changes the workbook, and opens Manage Live Links through the
+        /// service over a host window, as the host does; there Update and then the given dialog
+        /// button are clicked, each focused first as a click would. Gives the dialog's result and
+        /// the value the link is left with.
+        /// </summary>
+        private (bool, object) UpdateInManageLiveLinks(string dialogButton)
+        {
+            string workbook = WriteWorkbook(12.5, 3);
+            using (LiveLinkService service = CreateService())
+            {
+                ILiveLink[] links = { CreateLink(service, new XlsSource(workbook, "Data", "B2"), LiveLinkUpdateMethod.Automatic, "Price of steel") };
+                service.CreateUpdater().Update(links, Silent());
+                WriteWorkbook(14, 5);
+                bool result = false;
+                RunOnUiThread(() =>
+                {
+                    using (var host = new Form())
+                    {
+                        host.Show();
+                        WhenOpen<Dialog>("Manage Live Links", dialog =>
+                        {
+                            foreach (Button button in new[] { Field<Button>(dialog.Content, "btnUpdate"), Field<Button>(dialog, dialogButton) })
+                            {
+                                button.Select();
+                                button.PerformClick();
+                            }
+                        });
+                        result = service.Edit(links, Silent());
+                    }
+                });
+                return (result, links[0].Value);
+            }
+        }
+
         #endregion
 
         [Fact]
@@ -179,6 +214,18 @@ namespace Vellalia.LiveLinks.Windows.Forms.Tests
                     }
                 });
             }
+        }
+
+        [Fact]
+        public void ManageLiveLinksKeepsTheUpdatedValueOnOk()
+        {
+            Assert.Equal((true, (object)14.0), UpdateInManageLiveLinks("okButton"));
+        }
+
+        [Fact]
+        public void ManageLiveLinksRevertsTheUpdatedValueOnCancel()
+        {
+            Assert.Equal((false, (object)12.5), UpdateInManageLiveLinks("cancelButton"));
         }
 
         [Fact]

@@ -543,9 +543,9 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
 
         private void DialogClosing(object sender, DialogClosingEventArgs e)
         {
-            // Pending changes are reverted when the dialog closes with any result other than
-            // Cancel, and only when the view is not read-only.
-            if ((!ReadOnly) && (e.DecisionRequestResult != DecisionRequestResult.Cancel))
+            // Pending changes are reverted when the dialog closes with Cancel, and only when the
+            // view is not read-only.
+            if ((!ReadOnly) && (e.DecisionRequestResult == DecisionRequestResult.Cancel))
             {
                 // Auto validation and the source selection handler are switched off first, and the
                 // grid list is cleared. Reverting then triggers no validation or refresh on a view
