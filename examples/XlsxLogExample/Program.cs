@@ -35,8 +35,9 @@ internal static class Program
         using (var package = new ExcelPackage(new FileInfo(file)))
         {
             ExcelWorksheet sheet = package.Workbook.Worksheets["Import log"];
-            XmlNodeList filterValues = sheet.Tables["table"].TableXml.GetElementsByTagName("filter");
-            Console.WriteLine("Table " + sheet.Tables["table"].Address.Address + ", filter values: " + string.Join(", ", filterValues.Cast<XmlElement>().Select(x => x.GetAttribute("val"))));
+            var table = sheet.Tables["table"];
+            XmlNodeList filterValues = table.TableXml.GetElementsByTagName("filter");
+            Console.WriteLine("Table " + table.Address.Address + ", filter values: " + string.Join(", ", filterValues.Cast<XmlElement>().Select(x => x.GetAttribute("val"))));
             for (int row = 1; row <= sheet.Dimension.End.Row; row++)
             {
                 string cells = string.Join(" | ", Enumerable.Range(1, 4).Select(c => sheet.Cells[row, c].Value));
