@@ -100,7 +100,7 @@ namespace Ixvivex.DomainModel.Default
     /// </summary>
     public virtual string Info
     {
-      get { return String.Format("{0}{1}", "Resources.IdSignHint", Id); }
+      get { return String.Format("{0}{1}", Resources.IdSignHint, Id); }
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ namespace Ixvivex.DomainModel.Default
     /// </summary>
     public virtual string TypedInfo
     {
-      get { return String.Format("{0} {1}{2}", GetType().Name, "Resources.IdSignHint", Id); }
+      get { return String.Format("{0} {1}{2}", GetType().Name, Resources.IdSignHint, Id); }
     }
 
     public bool RaiseEvents

@@ -24,6 +24,9 @@ namespace Vellalia.Umberto.Tests
             Run((platform, store, project) =>
                 {
                     Assert.Equal("plant (EfficiencyPlus)", platform.Resolve<ILabelDecoratorService>().GetName(project));
+                    // The property editor's info rows: the id behind its sign.
+                    Assert.Equal("#1", ((Project.Project)project).Info);
+                    Assert.Equal("Project #1", ((Project.Project)project).TypedInfo);
                     // The navigator's collection of a domain type takes the name of its configuration.
                     Assert.Equal("Project", store.Activator.DomainTypes.Single(type => type.Id == "vellalia.umberto.project.project").ToString());
                 });
