@@ -104,7 +104,7 @@ namespace Ixvivex.UI.Workbench.Internal
 			// The translated footer is appended directly, with no separator.
 			dialog.MessageText = status.ToString() + I18N.GetTranslatedString(UiStatusMessageFooter, m_GlobalizationService);
 
-			if (dialog.ShowModal() == DecisionRequestResult.OK)
+			if (dialog.ShowModal() == DecisionRequestResult.No)
 			{
 				// No.
 				// Signal closing and wait for the closed signal after the runtime container has stopped.

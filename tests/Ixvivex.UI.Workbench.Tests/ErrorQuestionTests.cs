@@ -13,6 +13,7 @@ namespace Ixvivex.UI.Workbench.Tests
         public void TheErrorDialogEndsWithItsQuestion()
         {
             string text = null;
+            bool open = false;
             TestWorkbench.Run(window =>
                               {
                                   var timer = new Timer { Interval = 100 };
@@ -23,16 +24,19 @@ namespace Ixvivex.UI.Workbench.Tests
                                                     {
                                                         timer.Stop();
                                                         text = dialog.MessageText;
-                                                        dialog.DialogResult = DialogResult.Yes;
+                                                        ((Button)dialog.Controls.Find("yesButton", true).Single()).PerformClick();
                                                     }
                                                 };
                                   timer.Start();
                                   TestWorkbench.Get<IStatusService>().HandleStatus(Status.CreateOperationFailed("It failed."));
                                   timer.Dispose();
+                                  // Yes keeps working.
+                                  open = window.Visible;
                               });
 
             Assert.Contains("It failed.", text);
             Assert.EndsWith("Do you want to continue working?", text);
+            Assert.True(open);
         }
     }
 }

@@ -25,12 +25,18 @@ internal static partial class TestWorkbench
     {
         string confirmation = null;
         Run(window => confirmation = CloseNextForm(window.Close, answer));
+        return Tuple.Create(confirmation, Ended());
+    }
+
+    /// <summary>Waits for the workbench to end and returns the program's exit code.</summary>
+    public static int Ended()
+    {
         Xunit.Assert.True(s_Thread.Join(TimeSpan.FromMinutes(1)), "The workbench did not close.");
         if (s_StartFailure != null)
         {
             throw new Exception("The workbench failed.", s_StartFailure);
         }
-        return Tuple.Create(confirmation, s_ExitCode);
+        return s_ExitCode;
     }
 
     /// <summary>
