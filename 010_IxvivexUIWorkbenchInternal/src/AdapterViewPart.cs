@@ -69,8 +69,10 @@ namespace Ixvivex.UI.Workbench.Internal
             if (control != null)
             {
                 // Every call makes a new wrapper, so adapting a second control drops the first
-                // one. The part is marked as activated right away.
+                // one. The wrapper is the part's view, so Widget answers the control. The part is
+                // marked as activated right away.
                 m_Controller = new ViewBase(control);
+                View = m_Controller;
                 State = WorkbenchPartState.Activated;
                 return;
             }

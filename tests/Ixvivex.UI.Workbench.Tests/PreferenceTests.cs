@@ -23,6 +23,7 @@ namespace Ixvivex.UI.Workbench.Tests
     {
         private const string KeyBindingStore = "ixvivex.ui.workbench.internal.keyBindingPreferenceStore";
         private const string NewAction = "ixvivex.ui.workbench.actions.new";
+        private const string PropertiesView = "ixvivex.ui.propertyEditor.internal.views.propertyEditor";
 
         private static void Click(TreeView tree, TreeNode node)
         {
@@ -56,6 +57,31 @@ namespace Ixvivex.UI.Workbench.Tests
             Assert.Equal(new[] { "Workbench", "Key Bindings", "Docking" }, names);
             // Each page shows its own settings.
             Assert.Equal(names, shown.Select(page => ((IPreferencePage)page).Name));
+        }
+
+        [Theory]
+        [InlineData(DialogResult.OK)]
+        [InlineData(DialogResult.Cancel)]
+        public void WindowPropertiesOpensThePropertiesViewAfterThePreferences(DialogResult answer)
+        {
+            bool shown = false;
+            int before = 0, after = 0;
+            TestWorkbench.Run(window =>
+                              {
+                                  ICommandService commands = TestWorkbench.Get<ICommandService>();
+                                  before = TestWorkbench.Get<IPartRegistry>().Parts.Length;
+                                  TestWorkbench.CloseNextForm(() => commands.GetCommand("ixvivex.ui.workbench.internal.commands.showPreferences")
+                                                                            .Execute(CommandExecutionArguments.CreateEmptyArguments(this)), answer);
+                                  after = TestWorkbench.Get<IPartRegistry>().Parts.Length;
+                                  commands.GetCommand("ixvivex.ui.propertyEditor.commands.editAndShowProperties").Execute(CommandExecutionArguments.CreateEmptyArguments(this));
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  shown = pages.IsVisible(PropertiesView);
+                                  pages.ClosePart(TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId(PropertiesView).Single());
+                              });
+
+            // The preferences' part is gone with its dialog.
+            Assert.Equal(before, after);
+            Assert.True(shown);
         }
 
         [Fact]

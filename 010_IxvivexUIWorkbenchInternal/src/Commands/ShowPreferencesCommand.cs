@@ -49,12 +49,15 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
          PreferenceView preferenceView = m_ObjectBuilderService.BuildTransient<PreferenceView>(typeof(PreferenceView));
          // The view's part (the registry's adapter part for the control) names the property
          // editor's context when a page is clicked.
-         preferenceView.Configure(m_PartRegistry.Get<IViewPart>(preferenceView));
+         IViewPart part = m_PartRegistry.Get<IViewPart>(preferenceView);
+         preferenceView.Configure(part);
          dialog.Content = preferenceView;
 
          // The result is not checked; the preference view handles OK and Cancel itself.
          dialog.ShowModal();
          ((IDisposable)dialog).Dispose();
+         // The part is no longer registered once the dialog has closed.
+         part.Dispose();
          return ExecutionResult.CreateSuccess();
       }
 
