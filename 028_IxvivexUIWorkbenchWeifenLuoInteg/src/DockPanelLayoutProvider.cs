@@ -16,7 +16,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
     [Extension("ixvivex.ui.workbench.dockPanelSuiteIntegration.dockPanelLayoutProvider",
         "ixvivex.ui.workbench.weifenLuoIntegration", "ixvivex.ui.workbench.pageLayoutProvider", typeof(DockPanelLayoutProvider),
         Name = OriginalName, Description = "Provides a GUI implementation based on DockPanel Suite by Weifen Luo.")]
-    sealed class DockPanelLayoutProvider : IPageLayoutProvider
+    sealed class DockPanelLayoutProvider : IPageLayoutProvider, IMessageFilter
     {
         #region Constants
         /// <summary>
@@ -630,6 +630,10 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             ApplySkin();
 
             m_Page.DockSpace.ActiveContentChanged += ActiveContentChanged;
+            // DockPanelSuite tracks the active content through a Windows hook, which it leaves out
+            // under Mono; there PreFilterMessage selects the view of a pane the user clicks.
+            if (Win32Helper.IsRunningOnMono)
+                Application.AddMessageFilter(this);
 
             // Focus returns to the page whenever a content is removed.
             m_Page.DockSpace.ContentRemoved += (sender, eventArgs) =>
@@ -652,6 +656,32 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             IViewPart part = ((ViewDockContent)dockPanel.ActiveContent).ViewPart;
 
             SelectedPart = part;
+        }
+        #endregion
+
+        #region bool PreFilterMessage(ref Message m)
+        /// <summary>
+        /// A mouse button pressed over a pane (its caption, tabs or content) selects the view the
+        /// pane shows once the press is handled, so a press on a tab selects that tab's view. The
+        /// message goes on to its control.
+        /// </summary>
+        public bool PreFilterMessage(ref Message m)
+        {
+            // WM_LBUTTONDOWN, WM_RBUTTONDOWN, WM_MBUTTONDOWN
+            if (m.Msg == 0x201 || m.Msg == 0x204 || m.Msg == 0x207)
+            {
+                Control control = Control.FromChildHandle(m.HWnd);
+                while (control != null && !(control is DockPane))
+                    control = control.Parent;
+                var pane = control as DockPane;
+                if (pane != null)
+                    m_Page.BeginInvoke((Action)(() =>
+                    {
+                        if (pane.ActiveContent is ViewDockContent)
+                            SelectedPart = ((ViewDockContent)pane.ActiveContent).ViewPart;
+                    }));
+            }
+            return false;
         }
         #endregion
 

@@ -1,10 +1,13 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Commands;
 using Ixvivex.Core.Runtime.Parameterization;
 using Ixvivex.Core.Runtime.UndoRedo;
 using Ixvivex.UI.WinForms;
+using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Ixvivex.UI.Workbench.Tests
@@ -78,6 +81,58 @@ namespace Ixvivex.UI.Workbench.Tests
             Assert.True(undone);
             Assert.True(redone);
             Assert.True(messagesRestored);
+        }
+
+        /// <summary>
+        /// Clicks the control's centre as the X server reports a click to Mono's WinForms: a press and
+        /// a release posted to the window's message queue, which the message loop filters and dispatches.
+        /// </summary>
+        private static void ClickInto(Control control)
+        {
+            Type msg = typeof(Control).Assembly.GetType("System.Windows.Forms.Msg");
+            MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI")
+                                             .GetMethod("PostMessage", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(IntPtr), msg, typeof(IntPtr), typeof(IntPtr) }, null);
+            var centre = (IntPtr)((control.Height / 2 << 16) | (control.Width / 2));
+            post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, 0x201), (IntPtr)1, centre });
+            post.Invoke(null, new object[] { control.Handle, Enum.ToObject(msg, 0x202), IntPtr.Zero, centre });
+            TestWorkbench.Pump();
+        }
+
+        [Fact]
+        public void AutoHideCollapsesTheClickedViewAndDocksItBack()
+        {
+            DockState docked = DockState.Unknown, hidden = DockState.Unknown, back = DockState.Unknown;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  IWorkbenchPart startPage = pages.Show("ixvivex.ui.workbench.internal.views.startPage");
+                                  IWorkbenchPart log = pages.Show("ixvivex.ui.workbench.internal.views.log");
+                                  // Nothing is selected until a view is clicked.
+                                  pages.SelectedPart = null;
+                                  TestWorkbench.Pump();
+                                  DockContentHandler content = ((IDockContent)((Control)log.Widget).Parent).DockHandler;
+                                  docked = content.DockState;
+
+                                  ClickInto((Control)log.Widget);
+                                  Click(window, "Window", "Auto Hide");
+                                  hidden = content.DockState;
+                                  if (!DockHelper.IsDockStateAutoHide(hidden))
+                                  {
+                                      return;
+                                  }
+
+                                  // Another view is clicked; then the log slides out, as a click on its tab on the
+                                  // strip makes it do, and is clicked into again.
+                                  ClickInto((Control)startPage.Widget);
+                                  content.DockPanel.ActiveAutoHideContent = content.Content;
+                                  ClickInto((Control)log.Widget);
+                                  Click(window, "Window", "Auto Hide");
+                                  back = content.DockState;
+                                  pages.ClosePart(log);
+                              });
+
+            Assert.True(DockHelper.IsDockStateAutoHide(hidden), "Auto Hide left the clicked view " + hidden + ".");
+            Assert.Equal(docked, back);
         }
 
         [Fact]
