@@ -661,9 +661,9 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
 
         #region bool PreFilterMessage(ref Message m)
         /// <summary>
-        /// A mouse button pressed over a pane (its caption, tabs or content) selects the view the
-        /// pane shows once the press is handled, so a press on a tab selects that tab's view. The
-        /// message goes on to its control.
+        /// A mouse button pressed over a pane of this page (its caption, tabs or content) selects
+        /// the view the pane shows once the press is handled, so a press on a tab selects that
+        /// tab's view. The message goes on to its control.
         /// </summary>
         public bool PreFilterMessage(ref Message m)
         {
@@ -674,7 +674,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
                 while (control != null && !(control is DockPane))
                     control = control.Parent;
                 var pane = control as DockPane;
-                if (pane != null)
+                if (pane != null && pane.DockPanel == m_Page.DockSpace)
                     m_Page.BeginInvoke((Action)(() =>
                     {
                         if (pane.ActiveContent is ViewDockContent)
