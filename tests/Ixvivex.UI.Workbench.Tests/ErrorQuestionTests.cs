@@ -16,20 +16,13 @@ namespace Ixvivex.UI.Workbench.Tests
             bool open = false;
             TestWorkbench.Run(window =>
                               {
-                                  var timer = new Timer { Interval = 100 };
-                                  timer.Tick += (sender, e) =>
-                                                {
-                                                    MessageDialog dialog = Application.OpenForms.OfType<MessageDialog>().FirstOrDefault(f => f.Visible);
-                                                    if (dialog != null)
-                                                    {
-                                                        timer.Stop();
-                                                        text = dialog.MessageText;
-                                                        ((Button)dialog.Controls.Find("yesButton", true).Single()).PerformClick();
-                                                    }
-                                                };
-                                  timer.Start();
-                                  TestWorkbench.Get<IStatusService>().HandleStatus(Status.CreateOperationFailed("It failed."));
-                                  timer.Dispose();
+                                  TestWorkbench.CloseNextForm(() => TestWorkbench.Get<IStatusService>().HandleStatus(Status.CreateOperationFailed("It failed.")),
+                                                              DialogResult.Cancel,
+                                                              dialog =>
+                                                              {
+                                                                  text = ((MessageDialog)dialog).MessageText;
+                                                                  ((Button)dialog.Controls.Find("yesButton", true).Single()).PerformClick();
+                                                              });
                                   // Yes keeps working.
                                   open = window.Visible;
                               });
