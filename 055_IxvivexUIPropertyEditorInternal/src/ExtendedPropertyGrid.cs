@@ -55,6 +55,10 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             // PropertySort...
             this.PropertySort = PropertySort.NoSort;
 
+            // Mono's grid drops a first BrowsableAttributes set that comes before the attributes
+            // were ever read, which would leave the basic tab listing every property.
+            this.BrowsableAttributes = this.BrowsableAttributes;
+
             // ShowDescriptionPanel (aka HelpVisible)
             if(Utils.ReadAppSetting("ExtendedPropertyGridShowDescriptionPanel", true) == false)
             {

@@ -1080,8 +1080,9 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 				// Operator precedence groups this as (not requested AND not this container's own
 				// id) OR (multi-value mode AND editor lacks multi-value support). So in multiple
 				// mode an editor that cannot take several values is removed even when the resolver
-				// still requests it.
-				if (!editors.Contains(e.Extension.Id) && (Extension.Id != e.Extension.Id) || (multipleDataMode && !e.SupportsMultipleValues))
+				// still requests it. The container's own grid stays as well, so its default editor
+				// is never the grid that the resolver caches for the other containers.
+				if (!editors.Contains(e.Extension.Id) && (Extension.Id != e.Extension.Id) && e != m_PropertyGrid || (multipleDataMode && !e.SupportsMultipleValues))
 					editorsToRemove.Add(e);
 			}
 			// This container's own extension id is skipped so it never tries to add itself as one

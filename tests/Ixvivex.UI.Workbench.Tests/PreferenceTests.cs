@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
@@ -82,6 +83,61 @@ namespace Ixvivex.UI.Workbench.Tests
             // The preferences' part is gone with its dialog.
             Assert.Equal(before, after);
             Assert.True(shown);
+        }
+
+        /// <summary>An object as the Properties view edits it: two basic properties and an advanced one.</summary>
+        public class Item
+        {
+            [EditorBrowsable(EditorBrowsableState.Always)]
+            public string Name { get; set; } = "item";
+
+            [EditorBrowsable(EditorBrowsableState.Always)]
+            public string Description { get; set; }
+
+            [EditorBrowsable(EditorBrowsableState.Advanced)]
+            public int Id { get; set; }
+        }
+
+        [Theory]
+        [InlineData(DialogResult.OK)]
+        [InlineData(DialogResult.Cancel)]
+        public void APreferencePageLeavesThePropertiesViewWithWhatItShows(DialogResult answer)
+        {
+            var item = new Item();
+            object during = null, after = null, again = null;
+            string[] basic = null;
+            TestWorkbench.Run(window =>
+                              {
+                                  ICommandService commands = TestWorkbench.Get<ICommandService>();
+                                  // The object's context menu > Properties.
+                                  Action properties = () => commands.GetCommand("ixvivex.ui.propertyEditor.commands.editProperties")
+                                                                    .Execute(CommandExecutionArguments.CreateWithSingleParameterArguments(this, ObjectSelection.CreateSelectionParameter(item)));
+                                  commands.GetCommand("ixvivex.ui.propertyEditor.commands.editAndShowProperties").Execute(CommandExecutionArguments.CreateEmptyArguments(this));
+                                  properties();
+                                  IWorkbenchPart view = TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId(PropertiesView).Single();
+                                  Func<PropertyGrid> grid = () => StartTests.Find<PropertyGrid>(((IViewPart)view).Widget).Single(g => g.Visible);
+                                  TestWorkbench.CloseNextForm(() => commands.GetCommand("ixvivex.ui.workbench.internal.commands.showPreferences")
+                                                                            .Execute(CommandExecutionArguments.CreateEmptyArguments(this)),
+                                                              answer,
+                                                              dialog =>
+                                                              {
+                                                                  TreeView pages = StartTests.Find<TreeView>(dialog).Single();
+                                                                  Click(pages, pages.Nodes.Cast<TreeNode>().Single(n => n.Text == "Workbench"));
+                                                                  during = grid().SelectedObject;
+                                                              });
+                                  after = grid().SelectedObject;
+                                  properties();
+                                  again = grid().SelectedObject;
+                                  // The rows of the Basic tab.
+                                  basic = TypeDescriptor.GetProperties(item, grid().BrowsableAttributes.Cast<Attribute>().ToArray())
+                                                        .Cast<PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n).ToArray();
+                                  TestWorkbench.Get<IPageService>().ClosePart(view);
+                              });
+
+            Assert.Same(item, during);
+            Assert.Same(item, after);
+            Assert.Same(item, again);
+            Assert.Equal(new[] { "Description", "Name" }, basic);
         }
 
         [Fact]
