@@ -496,7 +496,7 @@ namespace Vellalia.LiveLinks
 
         /// <summary>
         /// Adds a weak reference for the link under its source and returns the first surviving
-        /// earlier link for that source, or null. When all earlier references were dead, tracking
+        /// earlier non-manual link for that source, or null. When all earlier references were dead, tracking
         /// of the source is stopped. The list stays in the dictionary and receives the new entry.
         /// </summary>
         private void AddWeakLinkToCacheWithCleanup(ILiveLink link, out ILiveLink firstCachedLinkForSameSourceOrNull)
@@ -511,9 +511,10 @@ namespace Vellalia.LiveLinks
                 }
                 else
                 {
-                    // This can still be null if the target is collected between pruning and this
-                    // read.
-                    firstCachedLinkForSameSourceOrNull = weakReferences[0].Target as ILiveLink;
+                    // This is null when every surviving link is Manual, or if a target is collected
+                    // between pruning and this read.
+                    firstCachedLinkForSameSourceOrNull = weakReferences.Select(x => x.Target as ILiveLink)
+                        .FirstOrDefault(x => x != null && x.UpdateMethod != LiveLinkUpdateMethod.Manual);
                 }
             }
             else
