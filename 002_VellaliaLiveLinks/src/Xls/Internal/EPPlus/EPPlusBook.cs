@@ -177,12 +177,12 @@ namespace Vellalia.LiveLinks.Xls.Internal.EPPlus
             var scopedNamedCellReference
                 = new ExcelNamedRange(name, desiredScopeSheet, desiredSheet, referencedCell, 0);
 
-            m_Book.Names.Add(name, scopedNamedCellReference);
+            desiredScopeSheet.Names.Add(name, scopedNamedCellReference);
         }
 
         /// <summary>
         /// Matches names case-insensitively and returns the first match. With no scope, any name
-        /// that has a worksheet counts; with a scope, the name's worksheet must match it. Names
+        /// that has a worksheet counts; with a scope, only names local to that sheet count. Names
         /// without a worksheet are skipped.
         /// </summary>
         public bool TryResolveNamedReference(string name, string scope,
@@ -191,29 +191,25 @@ namespace Vellalia.LiveLinks.Xls.Internal.EPPlus
             referencedSheet = null;
             referencedCell = null;
 
+            var names = m_Book.Names;
+            if (!string.IsNullOrEmpty(scope))
+            {
+                var scopeSheet = m_Book.Worksheets.FirstOrDefault(x => x.Name.Equals(scope, StringComparison.InvariantCultureIgnoreCase));
+                if (scopeSheet == null)
+                    return false;
+                names = scopeSheet.Names;
+            }
+
             var found = false;
-            foreach (var namedReference in m_Book.Names)
+            foreach (var namedReference in names)
             {
                 if (string.Compare(namedReference.Name, name, StringComparison.OrdinalIgnoreCase) != 0)
                     continue;
                 if (!GetReferencedTarget(namedReference, out referencedSheet, out referencedCell))
                     continue;
 
-                if (string.IsNullOrEmpty(scope))
-                {
-                    found = true;
-                    break;
-                }
-
-                var sheet = namedReference.Worksheet;
-                if (sheet != null)
-                {
-                    if (string.Compare(sheet.Name, scope, StringComparison.OrdinalIgnoreCase) == 0)
-                    {
-                        found = true;
-                        break;
-                    }
-                }
+                found = true;
+                break;
             }
 
             return found;
@@ -249,7 +245,10 @@ namespace Vellalia.LiveLinks.Xls.Internal.EPPlus
         /// </summary>
         private void OnSheetRenamed(string oldValue, EPPlusSheet sheet)
         {
-            m_SheetByName.Remove(oldValue);
+            foreach (var key in m_SheetByName.Keys.Where(k => k.Equals(oldValue, StringComparison.InvariantCultureIgnoreCase)).ToList())
+            {
+                m_SheetByName.Remove(key);
+            }
             m_SheetByName.Add(sheet.Name, sheet);
         }
     }
