@@ -106,6 +106,29 @@ namespace Vellalia.LiveLinks.Tests
         }
 
         [Fact]
+        public void LinkIsValidAgainWhenItsCellReturnsFromAnErrorToTheLinkedValue()
+        {
+            string workbook = WriteWorkbook("Prices.xlsx", 12.5, 3);
+            using (LiveLinkService service = CreateService())
+            {
+                ILiveLink link = service.CreateFromSource(new XlsSource(workbook, "Data", "B2"), LiveLinkUpdateMethod.Manual, 12.5);
+                using (var package = new ExcelPackage(new FileInfo(workbook)))
+                {
+                    package.Workbook.Worksheets["Data"].Cells["B2"].Formula = "1/0";
+                    package.Workbook.Calculate();
+                    package.Save();
+                }
+                Update(service, new LiveLinksOperationConfiguration(), link);
+                Assert.Equal(LiveLinkState.InvalidValue, link.State);
+
+                WriteWorkbook("Prices.xlsx", 12.5, 3);
+                Update(service, new LiveLinksOperationConfiguration(), link);
+
+                Assert.Equal(LiveLinkState.ValidNotLive, link.State);
+            }
+        }
+
+        [Fact]
         public void UpdateRelocatesMissingFileThroughSearchPaths()
         {
             string workbook = WriteWorkbook("Prices.xlsx", 12.5, 3);

@@ -31,9 +31,9 @@ namespace Vellalia.LiveLinks.Xls.Internal
             var result = DetectChanges(change);
             if (change.StateChanged)
             {
-                // A link already in InvalidValue keeps that state unless the cell now holds a
-                // different value, so repeated reads of the same error text do not flip it.
-                if (m_Link.State != LiveLinkState.InvalidValue || StateIsInvalidButWillBeUpdatedByValueChanged(change, m_Link))
+                // A link already in InvalidValue keeps that state unless the read succeeded or the
+                // cell now holds a different value, so repeated reads of the same error text do not flip it.
+                if (result.Succeeded || m_Link.State != LiveLinkState.InvalidValue || StateIsInvalidButWillBeUpdatedByValueChanged(change, m_Link))
                     m_Link.State = change.ChangedState;
             }
 
