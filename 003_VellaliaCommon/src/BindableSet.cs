@@ -38,9 +38,8 @@ namespace Vellalia.Common
         }
 
         /// <summary>
-        /// Built once from the set's current contents and then kept. Changes made through Add or
-        /// Remove touch only the set, and changes made by index touch only this list, so the two
-        /// drift apart after the first access.
+        /// Built from the set's current contents and kept until the next change made through this
+        /// class; changes made straight on InnerSet are not seen.
         /// </summary>
         public List<T> ListAdapter
         {
@@ -168,6 +167,8 @@ namespace Vellalia.Common
             finally
             {
                 m_IsInModificationOperation = false;
+                m_ListAdapter = null;
+                m_ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
             }
         }
 
@@ -187,6 +188,8 @@ namespace Vellalia.Common
             finally
             {
                 m_IsInModificationOperation = false;
+                m_ListAdapter = null;
+                m_ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
             }
         }
 
@@ -210,7 +213,7 @@ namespace Vellalia.Common
 
         /// <summary>
         /// Returns the item's existing ListIndex, which this class never sets. Adding an item the
-        /// set already holds still calls the add callback, and no ListChanged event is raised.
+        /// set already holds still calls the add callback.
         /// </summary>
         protected int AddCore(T item)
         {
@@ -263,39 +266,41 @@ namespace Vellalia.Common
         }
 
         /// <summary>
-        /// Changes only ListAdapter; the item stays in InnerSet and in Count.
+        /// Removes the item found at the index from InnerSet.
         /// </summary>
         private void RemoveAtCore(int index)
         {
             SafeAccess(ListAdapter[index],
                 t =>
                 {
-                    ListAdapter.RemoveAt(index);
+                    InnerSet.Remove(t);
                     return true;
                 },
                 CallRemoveItemDelegate);
         }
 
         /// <summary>
-        /// Changes only ListAdapter, but the add callback still runs.
+        /// Adds the item to InnerSet; the set has no order, so the index is not kept.
         /// </summary>
         private void InsertCore(int index, object value)
         {
             SafeAccess((T)value,
                 t =>
                 {
-                    ListAdapter.Insert(index, t);
+                    InnerSet.Add(t);
                     return true;
                 },
                 CallAddItemDelegate);
         }
 
         /// <summary>
-        /// The item is only created; it is never added to the set and no callback runs.
+        /// The item is created and added to the set.
         /// </summary>
         private object AddNewCore()
         {
-            return new T();
+            T item = new T();
+            AddCore(item);
+            return item;
         }
 
         private void CancelNewCore(int itemIndex)
@@ -364,7 +369,7 @@ namespace Vellalia.Common
         }
 
         /// <summary>
-        /// Replaces the entry in ListAdapter only; both items are read before the guard, so a bad
+        /// Replaces the old item with the new one in InnerSet; both items are read before the guard, so a bad
         /// index throws before any callback.
         /// </summary>
         private void SetIndexedCore(int index, object value)
@@ -374,7 +379,8 @@ namespace Vellalia.Common
             SafeAccess(delegate
                         {
                             CallRemoveItemDelegate(oldItem);
-                            ListAdapter[index] = newItem;
+                            InnerSet.Remove(oldItem);
+                            InnerSet.Add(newItem);
                             CallAddItemDelegate(newItem);
                         });
         }

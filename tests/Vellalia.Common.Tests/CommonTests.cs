@@ -87,6 +87,28 @@ namespace Vellalia.Common.Tests
         }
 
         [Fact]
+        public void BindableSetChangesMadeByIndexReachTheSetAndAreAnnounced()
+        {
+            var set = new BindableSet<Item>(null, null);
+            var inner = new HashedSet();
+            ((IWrapper)set).Value = inner;
+            int changes = 0;
+            ((IBindingList)set).ListChanged += (sender, e) => changes++;
+            IList<Item> list = set;
+            var a = new Item();
+            var b = new Item();
+
+            list.Insert(0, a);
+            Assert.Equal(0, list.IndexOf(a));
+            set.Add(b);
+            list.RemoveAt(list.IndexOf(a));
+
+            Assert.Equal(new object[] { b }, inner.Cast<object>());
+            Assert.Equal(0, list.IndexOf(b));
+            Assert.Equal(3, changes);
+        }
+
+        [Fact]
         public void SortableMementoListReplaysRecordedChangesAndRestoresMemento()
         {
             var source = new SortableMementoList<Item>();
