@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO; 
+using System.Security;
 using Microsoft.Win32;
 
 namespace Vellalia.Common 
@@ -167,8 +168,8 @@ namespace Vellalia.Common
 				if ((KeyHandler == null) & (CanCreate))
 				{
 					// CreateSubKey creates any missing intermediate keys. Writing under
-					// LocalMachine usually needs elevated rights, and any failure is silently
-					// ignored.
+					// LocalMachine usually needs elevated rights; access failures reach the
+					// caller and other failures are silently ignored.
 					KeyHandler = OptionsRegistry.CreateSubKey(Key);
 				}
 
@@ -178,6 +179,14 @@ namespace Vellalia.Common
 					// stored as a string ("True"/"False").
 					KeyHandler.SetValue(ValueName, Value);
 				}
+			}
+			catch (UnauthorizedAccessException)
+			{
+				throw;
+			}
+			catch (SecurityException)
+			{
+				throw;
 			}
 			catch
 			{
