@@ -28,11 +28,12 @@ namespace Vellalia.Common
                 return;
 
             // Each child element name becomes a key. A repeated name makes Add throw, and the
-            // closing wrapper tag is left unconsumed.
+            // closing wrapper tag is consumed after the last entry.
             while (reader.NodeType != XmlNodeType.EndElement)
             {
                 base.Add(reader.Name, reader.ReadElementString());
             }
+            reader.ReadEndElement();
         }
 
         void IXmlSerializable.WriteXml(XmlWriter writer)

@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Xml.Serialization;
 using Iesi.Collections;
 using Microsoft.Win32;
 using Vellalia.Common;
@@ -173,6 +175,24 @@ namespace Vellalia.Common.Tests
             {
                 Registry.LocalMachine.DeleteSubKeyTree(RegistryHelper.GetApplicationRegistryKey(false), false);
             }
+        }
+
+        public class Holder
+        {
+            public SerializableStringDictionary Values;
+            public string After;
+        }
+
+        [Fact]
+        public void SerializableStringDictionaryLeavesTheFollowingMembersToTheOuterReader()
+        {
+            var serializer = new XmlSerializer(typeof(Holder));
+            var text = new StringWriter();
+            serializer.Serialize(text, new Holder { Values = new SerializableStringDictionary { { "a", "1" } }, After = "next" });
+
+            var read = (Holder)serializer.Deserialize(new StringReader(text.ToString()));
+            Assert.Equal("1", read.Values["a"]);
+            Assert.Equal("next", read.After);
         }
 
         [Fact]
