@@ -106,6 +106,13 @@ namespace Vellalia.Common
         {
             if ((m_RecordedChanges != null) && m_RecordChanges)
             {
+                // A Reset is recorded only when it emptied the list, as Clear does; the Reset of a
+                // sort keeps the items, so replaying it as Clear would lose them.
+                if ((e.ListChangedType == ListChangedType.Reset) && (Count > 0))
+                {
+                    return;
+                }
+
                 T tag = default(T);
                 // For added, moved or changed items the entry keeps the element now at NewIndex.
                 // Deletions record no item because it is already gone.
@@ -123,9 +130,9 @@ namespace Vellalia.Common
         /// </summary>
         public ReadOnlyCollection<ListChangedRecordEntry<T>> GetRecordedChanges()
         {
-            // This throws NullReferenceException if recording has never been enabled, because the
-            // list is still null.
-            return m_RecordedChanges.AsReadOnly();
+            // This returns null if recording has never been enabled, because the list is still
+            // null.
+            return m_RecordedChanges != null ? m_RecordedChanges.AsReadOnly() : null;
         }
 
         /// <summary>
@@ -163,6 +170,9 @@ namespace Vellalia.Common
                                 // Move takes its arguments as (new, old), so this moves the
                                 // element from OldIndex to NewIndex.
                                 this.Move(change.ListChangedEventArgs.NewIndex, change.ListChangedEventArgs.OldIndex);
+                                break;
+                            case ListChangedType.Reset:
+                                this.Clear();
                                 break;
                             default:
                                 break;

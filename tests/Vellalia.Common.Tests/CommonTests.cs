@@ -130,6 +130,19 @@ namespace Vellalia.Common.Tests
         }
 
         [Fact]
+        public void SortableMementoListReplaysAMementoRestoreWithoutDuplicatingItems()
+        {
+            var source = new SortableMementoList<Item> { new Item { Name = "a" } };
+            var target = new SortableMementoList<Item> { new Item { Name = "a" } };
+            source.RecordChanges = true;
+            source.Memento = source.Memento;
+            source.Sort(ListSortDirection.Ascending);
+
+            target.ApplyRecordedChanges(source);
+            Assert.Equal(new[] { "a" }, target.Select(i => i.Name));
+        }
+
+        [Fact]
         public void NumberHelperRoundsByOptionsAndFormatsEpnNumbers()
         {
             INumberFormatOptions saved = NumberHelper.NumberFormatOptions;
