@@ -307,6 +307,12 @@ namespace Vellalia.Common
         private static double RoundTo(double value, int roundToRange)
         {
         	// Math.Round rounds to even by default (MidpointRounding.ToEven), so 2.5 becomes 2.
+        	// A negative range rounds to tens, hundreds and so on through a power of ten.
+        	if (roundToRange < 0)
+        	{
+        		double factor = Math.Pow(10, -roundToRange);
+        		return Math.Round(value / factor) * factor;
+        	}
         	return Math.Round(value,roundToRange);
         }
 
@@ -333,14 +339,14 @@ namespace Vellalia.Common
                     }
                     else
                     {
-                    	// The range is floor(log10|v|) - Digits + 1. For 12345.678 with Digits 2
-                    	// that is 4 - 2 + 1 = 3, and Math.Round(v, 3) gives 12345.678.
-                    	int roundToRange = Convert.ToInt32(Math.Floor(Math.Log10(Math.Abs(value)) - Convert.ToDouble(NumberFormatOptions.Digits) + 1));
-                        // Math.Round only accepts 0..15 decimals. A negative range occurs when the
-                        // magnitude exceeds the digit count, for example 12345 with Digits 2 gives
-                        // 3, while 123456 with Digits 7 gives -1. In that case the value is
-                        // returned unrounded instead of throwing.
-                        if (roundToRange >= 0 && roundToRange <= 15)
+                    	// The range is Digits - 1 - floor(log10|v|). For 0.012345 with Digits 2
+                    	// that is 2 - 1 + 2 = 3, and Math.Round(v, 3) gives 0.012.
+                    	int roundToRange = Convert.ToInt32(Convert.ToDouble(NumberFormatOptions.Digits) - 1 - Math.Floor(Math.Log10(Math.Abs(value))));
+                        // A negative range occurs when the magnitude exceeds the digit count, for
+                        // example 12345 with Digits 2 gives -3 and rounds to 12000. Math.Round only
+                        // accepts up to 15 decimals, so above that the value is returned unrounded
+                        // instead of throwing.
+                        if (roundToRange <= 15)
                         {
                             return RoundTo(value, roundToRange);
                         }

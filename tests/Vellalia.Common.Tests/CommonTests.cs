@@ -150,8 +150,8 @@ namespace Vellalia.Common.Tests
             {
                 NumberHelper.NumberFormatOptions = new NumberFormatOptions { NumberFormat = TNumberFormat.nfStandard, Digits = 2 };
                 Assert.Equal(12345.6789, NumberHelper.RoundValue(12345.6789));
-                Assert.Equal(12345.679, NumberHelper.RoundValue(12345.6789, true));
-                Assert.Equal("12345.679", NumberHelper.RoundedEpnFloatToString(12345.6789));
+                Assert.Equal(12000, NumberHelper.RoundValue(12345.6789, true));
+                Assert.Equal("12000", NumberHelper.RoundedEpnFloatToString(12345.6789));
 
                 NumberHelper.NumberFormatOptions = new NumberFormatOptions { NumberFormat = TNumberFormat.nfFixedDigits, Digits = 2, RoundToSignificantDigits = true };
                 Assert.Equal(12345.6789, NumberHelper.RoundValue(12345.6789));
