@@ -422,9 +422,10 @@ namespace Ixvivex.UI
 				Dictionary<string, PropertyChangedEventArgs> distinctEvents = new Dictionary<string, PropertyChangedEventArgs>();
 				foreach (PropertyChangedEventArgs updateEvent in m_UpdateEvents)
 				{
-					if (!distinctEvents.ContainsKey(updateEvent.PropertyName))
+					string propertyKey = updateEvent.PropertyName ?? String.Empty;
+					if (!distinctEvents.ContainsKey(propertyKey))
 					{
-						distinctEvents[updateEvent.PropertyName] = updateEvent;
+						distinctEvents[propertyKey] = updateEvent;
 					}
 				}
 
