@@ -73,7 +73,7 @@ namespace Ixvivex.UI.UA.CheatSheet
          bool isEmpty = reader.IsEmptyElement;
 
          reader.ReadStartElement(XmlElementName);
-         if (!reader.IsEmptyElement)
+         if (!isEmpty)
          {
             Content = reader.ReadString();
             // The end tag is read only when the element had a body; for a self-closing element
