@@ -137,7 +137,7 @@ namespace Ixvivex.UI.UA.Help
             }
             else
             {
-                tmpParameters = new List<IParameter>();
+                tmpParameters = new List<IParameter>(initialParameter);
             }
             
             var ctxtData = new HelpContextData();
