@@ -62,6 +62,10 @@ namespace Ixvivex.UI.Viewers
 			{
 				// A viewer without multiple-value support keeps only the latest element's
 				// bindings.
+				foreach (ICustomTypeDescriptor oldBinding in ContentBindings)
+				{
+					RemoveWidgetForContentBinding(oldBinding);
+				}
 				ContentBindings.Clear();
 			}
 
