@@ -147,7 +147,8 @@ namespace Ixvivex.UI.Viewers
             // each binding in the list only once.
             foreach (ICustomTypeDescriptor o in ContentBindings)
             {
-                if (filter.CanFilter(o.GetType()) && filter.MeetsCriteria(o) && !FilteredContent.Contains(o))
+                if (filter.CanFilter(o.GetType()) && filter.MeetsCriteria(o) && !FilteredContent.Contains(o)
+                    && Filters.All(f => !f.CanFilter(o.GetType()) || f.MeetsCriteria(o)))
                 {
                     FilteredContent.Add(o);
                 }
