@@ -31,15 +31,15 @@ namespace Ixvivex.DomainModel.UI.Internal.Commands {
 
             IConversation conv;
             Exception ex = null;
-            // When a conversation is already active, this joins it; a false return is treated as a
-            // failure.
+            // When a conversation is already active, this joins it; a false return without a
+            // conversation is treated as a failure.
             if (store.IsConversationActive) {
                 try {
                     // force joining of conversation
                     if (store.BeginOrReuseConversation(out conv)) {
                         // The probe writes nothing, so the conversation is always rolled back.
                         conv.Rollback();
-                    } else {
+                    } else if (conv == null) {
                         throw new InvalidOperationException(Messages.CheckDomainModelStoreFailed);
                     }
                 } catch (Exception e) {
