@@ -25,6 +25,8 @@ namespace Ixvivex.DomainModel.UI.Internal.Commands {
         object m_Entity;
         ICustomizableDialog m_Dialog;
         IDomainRepository m_DomainRepository;
+        IDomainTypeConfiguration m_DomainTypeConfiguration;
+        IPropertyEditor m_PropertyEditor;
 
         ILog m_Log;
 
@@ -68,10 +70,12 @@ namespace Ixvivex.DomainModel.UI.Internal.Commands {
             m_DomainRepository = TryResolveDomainRepository(domainTypeConfiguration);
             if (m_DomainRepository != null) {
                 m_Store = m_DomainRepository.Store;
+                m_DomainTypeConfiguration = domainTypeConfiguration;
                 // The new entity is created before the dialog exists and is only saved when OK is
                 // clicked.
                 m_Entity = m_Store.Activator.CreateInstance(domainTypeConfiguration.Id);
                 IPropertyEditor propertyEditor = (IPropertyEditor)m_PropertyEditorService.Resolver.ResolveEditor("ixvivex.ui.propertyEditor.propertyEditor");
+                m_PropertyEditor = propertyEditor;
                 ((Control)propertyEditor).ClientSize = new Size(400, 400);
                 propertyEditor.UserEditingMode = UserEditMode.Basic;
                 propertyEditor.InfoVisible = false;
@@ -174,6 +178,9 @@ namespace Ixvivex.DomainModel.UI.Internal.Commands {
                 // When KeepCreateDialogOpen is set, the dialog stays open after a successful save.
                 if (okayResult && !Settings.Default.KeepCreateDialogOpen) {
                     m_Dialog.Close();
+                } else if (okayResult) {
+                    m_Entity = m_Store.Activator.CreateInstance(m_DomainTypeConfiguration.Id);
+                    m_PropertyEditor.Edit(m_Entity, "ixvivex.ui.workbench.context");
                 }
             }
 
