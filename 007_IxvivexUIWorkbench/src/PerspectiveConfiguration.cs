@@ -140,7 +140,11 @@ namespace Ixvivex.UI.Workbench {
       m_IconId = reader.GetAttribute("iconId");
       // The attribute name providerId is the same one WriteXml uses.
       m_PageLayoutProviderId = reader.GetAttribute("providerId");
+      bool isEmptyElement = reader.IsEmptyElement;
       reader.ReadStartElement(ElementName);
+      if (isEmptyElement) {
+        return;
+      }
       if (reader.IsStartElement("pageConfiguration")) {
         reader.ReadStartElement("pageConfiguration");
         if (reader.IsStartElement("pageLayout")) {
