@@ -100,6 +100,7 @@ namespace Ixvivex.UI.Workbench.UA.Help
 
 			// A self-closing element has no end tag. Calling ReadEndElement on one would throw, so
 			// the end tag is only consumed for non-empty elements.
+			reader.ReadStartElement();
 			if (!isEmpty)
 			{
                 reader.ReadEndElement();
