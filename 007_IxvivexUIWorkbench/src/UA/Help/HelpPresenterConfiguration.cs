@@ -41,6 +41,10 @@ namespace Ixvivex.UI.Workbench.UA.Help
 			Id = XmlUtils.ReadRequiredAttributeString(reader, "id");
 			ClassType = XmlUtils.ReadRequiredAttributeString(reader, "implementation");
 			Description = XmlUtils.ReadOptionalAttributeString(reader, "description");
+
+			// Consumes the element so the reader continues with the following node.
+			reader.MoveToElement();
+			reader.Skip();
 		}
 
 		/// <summary>
