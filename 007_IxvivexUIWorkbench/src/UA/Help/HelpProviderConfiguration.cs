@@ -48,6 +48,8 @@ namespace Ixvivex.UI.Workbench.UA.Help
 			// optional.
 			ClassType = XmlUtils.ReadRequiredAttributeString(reader, "implementation");
 
+			reader.Read();
+
 			// Self-closing elements have no end tag, and ReadEndElement would throw on them.
 			if (!isEmpty)
 			{
