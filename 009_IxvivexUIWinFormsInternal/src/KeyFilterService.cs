@@ -146,7 +146,7 @@ namespace Ixvivex.UI.WinForms.Internal
         foreach(var condition in keyFilterEntry.Value)
         {
           if (Match(condition, m))
-            swallowEvent = swallowEvent || keyFilter.PreFilterKeyMessage(condition);
+            swallowEvent = keyFilter.PreFilterKeyMessage(condition) || swallowEvent;
         }
       }
 
