@@ -66,6 +66,7 @@ namespace Ixvivex.UI.WinForms.Internal.UA.Help
           // manager's event.
           throw new ArgumentOutOfRangeException(nameof(e), e.ChangedType, "Unexpected BindingManagerChangedType.");
       }
+      UpdateActivation();
     }
 
 
@@ -101,6 +102,8 @@ namespace Ixvivex.UI.WinForms.Internal.UA.Help
         m_BindingManager.Changed += BindingManagerChanged;
         m_ContextualHelpBinding = m_BindingManager.TryGetBinding(ContextualHelpBindingId, out var contextualHelpBinding) ? contextualHelpBinding : null;
       }
+      else
+        m_ContextualHelpBinding = null;
 
       // The filter is installed only when the trigger is enabled and the binding is present and
       // active; otherwise it is removed.
