@@ -226,6 +226,10 @@ namespace Ixvivex.UI.Workbench.Internal
 				{
 					var itemToCheck = (ToolStripMenuItem)item.Items[i];
 					var sourceOfData = (ToolStripMenuItem)sourceItem.SelectedItem;
+					if (sourceOfData == null)
+					{
+						break;
+					}
 
 					// If the data of both items is of type IAction, we compare the IAction.Id. This is necessary because
 					// IActions typically don't implement the Equals method.
