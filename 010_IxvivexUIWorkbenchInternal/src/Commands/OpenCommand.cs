@@ -85,14 +85,14 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
       #endregion
 
       /// <summary>
-      /// Returns the first configuration whose suffix matches exactly; the comparison is ordinal
-      /// and case-sensitive, so "TXT" does not match "txt".
+      /// Returns the first configuration whose suffix matches; the comparison is ordinal
+      /// and case-insensitive, so "TXT" matches "txt".
       /// </summary>
       private Boolean TryResolveCommandId (String suffix, out String commandId)
       {
         foreach (FileSuffixConfiguration configuration in SuffixConfigurationsById.Values)
          {
-            if (configuration.Suffix.Equals(suffix))
+            if (configuration.Suffix.Equals(suffix, StringComparison.OrdinalIgnoreCase))
             {
                commandId = configuration.OpenCommandId;
                return true;
