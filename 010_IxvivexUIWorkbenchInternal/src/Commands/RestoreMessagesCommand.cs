@@ -29,9 +29,9 @@ namespace Ixvivex.UI.Workbench.Internal.Commands
          {
             WinFormsSettings.Default.DoNotDisplayAgain.Settings.Clear();
          }
-         // Saves this assembly's Settings; the WinForms settings changed above are not saved by
-         // this call.
+         // Saves this assembly's Settings and the WinForms settings changed above.
          Settings.Default.Save();
+         WinFormsSettings.Default.Save();
          return ExecutionResult.CreateSuccess();
       }
 
