@@ -65,8 +65,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
             set
             {
                 this.m_LinkAddress = value;
-                // Either property can be set first; the label is only rebuilt as a link once both
-                // a link address and a non-empty text are present.
+                // Either property can be set first; the label is only rebuilt as a link once a link
+                // address is present, showing the address itself when no text is set.
                 UpdateLinkLabel();
             }
         }
@@ -134,17 +134,17 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 
             // If no valid LinkAddress is specified, hide the Label
             // and return.
-            if ((this.LinkAddress == null)
-             || (string.IsNullOrEmpty(this.LinkText)))
+            if (this.LinkAddress == null)
             {
-                // If the address is missing or the text is empty, the label stays empty and no
+                // If the address is missing, the label stays empty and no
                 // handler is attached, which leaves no clickable link.
                 return;
             }
 
-            this.linkLabel.Text = this.LinkText;
+            string text = string.IsNullOrEmpty(this.LinkText) ? this.LinkAddress.ToString() : this.LinkText;
+            this.linkLabel.Text = text;
             // The whole text, from position 0 to its length, is a single link region.
-            this.linkLabel.Links.Add(0, this.LinkText.Length);
+            this.linkLabel.Links.Add(0, text.Length);
             this.linkLabel.LinkClicked += this.LinkClicked;
         }
 
