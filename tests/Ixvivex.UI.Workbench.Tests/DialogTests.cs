@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Ixvivex.Core.Runtime;
 using Ixvivex.UI.Dialogs;
 using Xunit;
 
@@ -28,6 +31,20 @@ namespace Ixvivex.UI.Workbench.Tests
                               });
 
             Assert.All(ids, id => Assert.True(shown[id] != null, id + " did not show."));
+        }
+
+        [Fact]
+        public void OkEndsTheMessageBoxWithOk()
+        {
+            DecisionRequestResult result = DecisionRequestResult.Cancel;
+            TestWorkbench.Run(window =>
+                              {
+                                  IMessageBoxDialog dialog = TestWorkbench.Get<IDialogFactory>().CreateDialog<IMessageBoxDialog>("ixvivex.ui.workbench.internal.dialogs.messageBoxDialog", "tests");
+                                  TestWorkbench.CloseNextForm(() => result = dialog.ShowModal(window), DialogResult.Cancel,
+                                                              form => ((Button)form.Controls.Find("okButton", true).Single()).PerformClick());
+                              });
+
+            Assert.Equal(DecisionRequestResult.Ok, result);
         }
     }
 }

@@ -361,7 +361,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 			// okButton
 			// 
 			resources.ApplyResources(okButton, "okButton");
-			okButton.DialogResult = DialogResult.Retry;
+			okButton.DialogResult = DialogResult.OK;
 			okButton.MaximumSize = new System.Drawing.Size(75, 23);
 			okButton.MinimumSize = new System.Drawing.Size(75, 23);
 			okButton.Name = "okButton";
