@@ -97,7 +97,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs {
         void m_ListBoxPerspectives_SelectedIndexChanged(object sender, EventArgs e) {
             // test if the perspective selected is a user created one
             // if so enable the remove button
-            if (m_PageService.IsUserPerspective((m_ListBoxPerspectives.SelectedItem as PerspectiveConfiguration).Id)) {
+            PerspectiveConfiguration config = m_ListBoxPerspectives.SelectedItem as PerspectiveConfiguration;
+            if (config != null && m_PageService.IsUserPerspective(config.Id)) {
                 // user perspective
                 m_ButtonRemove.Enabled = true;
                 m_ButtonOverride.Enabled = true;
