@@ -13,6 +13,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 	{
 		private readonly SaveFileDialog m_FileDialog;
 		private string m_Title;
+		private readonly string m_Id = Guid.NewGuid().ToString();
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="SaveFileDialogAdapter"/> class.
@@ -217,8 +218,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 		{
 			get
 			{
-				// Each read yields a new GUID, so two reads of the id never match.
-				return Guid.NewGuid().ToString();
+				// The GUID is created once per instance, so every read of the id matches.
+				return m_Id;
 			}
 		}
 
