@@ -407,7 +407,12 @@ namespace Ixvivex.UI.Workbench.Internal
 				{
 					if (selection is StructuredSelection)
 					{
-						Select(new object[] { ((IStructuredSelection)selection).SelectedElements });
+						var elements = new List<object>();
+						foreach (object element in ((IStructuredSelection)selection).SelectedElements)
+						{
+							elements.Add(element);
+						}
+						Select(elements.ToArray());
 					}
 					else
 					{
