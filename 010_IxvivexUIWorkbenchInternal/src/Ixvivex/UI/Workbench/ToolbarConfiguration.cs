@@ -204,6 +204,10 @@ namespace Ixvivex.UI.Workbench
 		{
 			base.WriteXmlAttributes(writer);
 			
+			if (!string.IsNullOrEmpty(m_RefId))
+			{
+				writer.WriteAttributeString("ref", m_RefId);
+			}
 			writer.WriteAttributeString("name", m_Name);
 			writer.WriteAttributeString("description", m_Description);
 			writer.WriteAttributeString("type", m_ToolbarType.ToString());
@@ -212,6 +216,12 @@ namespace Ixvivex.UI.Workbench
 		protected override void WriteXmlElements(XmlWriter writer)
 		{
 			base.WriteXmlElements(writer);
+
+			// The layout is stored as raw XML and must come before actions.
+			if (!string.IsNullOrEmpty(m_DefaultLayout))
+			{
+				writer.WriteRaw(m_DefaultLayout);
+			}
 
 			// No actions element is written for an empty list; reading accepts its absence.
 			if (m_ActionConfigs.Count > 0)
