@@ -97,9 +97,12 @@ namespace Ixvivex.UI.Workbench.Internal
         public void WriteXml(XmlWriter writer)
         {
             writer.WriteAttributeString("status", this.Status.ToString());
-            writer.WriteStartElement("keyBinding", XmlSchemaNamespace);
-            ((IXmlSerializable) this.Config).WriteXml(writer);
-            writer.WriteFullEndElement();
+            if (this.Config != null)
+            {
+                writer.WriteStartElement("keyBinding", XmlSchemaNamespace);
+                ((IXmlSerializable) this.Config).WriteXml(writer);
+                writer.WriteFullEndElement();
+            }
         }
 
         #region ITypedXmlSerializable Members
