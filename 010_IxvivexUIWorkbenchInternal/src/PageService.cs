@@ -537,6 +537,7 @@ namespace Ixvivex.UI.Workbench.Internal
             UserPerspectives = null;
             m_ContributedPerspectives = null;
             m_PageLayoutProvider = null;
+            m_CurrentPage = null;
             m_CurrentPerspective = null;
         }
 
