@@ -44,6 +44,16 @@ namespace Ixvivex.UI.Workbench.Internal
     private ISplashScreen m_Splash;
 
     /// <summary>
+    /// Guards the splash field and the stop request between the launching and splash threads.
+    /// </summary>
+    private readonly object m_SplashLock = new object();
+
+    /// <summary>
+    /// Whether the splash screen has been asked to stop for the current launch.
+    /// </summary>
+    private bool m_SplashStopped;
+
+    /// <summary>
     /// The Ixvivex Platform.
     /// </summary>
     private readonly IPlatform m_Platform;
@@ -210,6 +220,11 @@ namespace Ixvivex.UI.Workbench.Internal
         // the process alive. Mono's WinForms posts the quit message of a loop without a main form
         // (the workbench's) to the thread that used WinForms first, so this thread uses it first.
         Application.DoEvents();
+        lock (m_SplashLock)
+        {
+          m_SplashStopped = false;
+        }
+
         m_SplashThread = new Thread(SplashThreadStartDelegate)
         {
           IsBackground = true,
@@ -228,19 +243,24 @@ namespace Ixvivex.UI.Workbench.Internal
       Application.UseWaitCursor = false;
 
       // A splash that was never created, or was already closed, is skipped, so calling this method
-      // twice is harmless.
-      if (m_ShowSplash && m_Splash != null)
+      // twice is harmless. A splash not yet created is not shown afterwards.
+      lock (m_SplashLock)
       {
-        if (Log.IsDebugEnabled)
-        {
-          Log.Debug("Splash Screen disappears.");
-        }
+        m_SplashStopped = true;
 
-        // The splash is owned by another thread, so it must be closed through its cross-thread
-        // method rather than disposed here.
-        m_Splash.CloseSplashScreenByExternalThread();
-        m_Splash = null;
-        m_SplashThread = null;
+        if (m_ShowSplash && m_Splash != null)
+        {
+          if (Log.IsDebugEnabled)
+          {
+            Log.Debug("Splash Screen disappears.");
+          }
+
+          // The splash is owned by another thread, so it must be closed through its cross-thread
+          // method rather than disposed here.
+          m_Splash.CloseSplashScreenByExternalThread();
+          m_Splash = null;
+          m_SplashThread = null;
+        }
       }
     }
 
@@ -250,33 +270,44 @@ namespace Ixvivex.UI.Workbench.Internal
     private void SplashThreadStartDelegate()
     {
       // Without a splash configuration from the product provider, the plain splash screen is used.
+      ISplashScreen splash;
       var splashConfigurationProvider = m_ProductProvider as ISplashScreenConfigurationProvider;
       if (splashConfigurationProvider != null)
       {
         // A configured widget takes precedence over transparent image mode.
         if (splashConfigurationProvider.SplashScreenConfiguration.Widget != null)
         {
-          m_Splash = new ControlHostSplashScreen(Log, m_Platform.Product);
+          splash = new ControlHostSplashScreen(Log, m_Platform.Product);
         }
         else if (splashConfigurationProvider.SplashScreenConfiguration.Image.TransparentMode)
         {
-          m_Splash = new ImageSplashScreen(Log, m_Platform.Product);
+          splash = new ImageSplashScreen(Log, m_Platform.Product);
         }
         else
         {
-          m_Splash = new SplashScreen.SplashScreen(Log, m_Platform.Product);
+          splash = new SplashScreen.SplashScreen(Log, m_Platform.Product);
         }
 
-        m_Splash.Configure(splashConfigurationProvider.SplashScreenConfiguration);
+        splash.Configure(splashConfigurationProvider.SplashScreenConfiguration);
       }
       else
       {
-        m_Splash = new SplashScreen.SplashScreen(Log, m_Platform.Product);
+        splash = new SplashScreen.SplashScreen(Log, m_Platform.Product);
+      }
+
+      lock (m_SplashLock)
+      {
+        if (m_SplashStopped)
+        {
+          return;
+        }
+
+        m_Splash = splash;
       }
 
       // This call runs on the splash thread, and the splash field is set before it, so status
       // updates may arrive only after the splash object exists.
-      m_Splash.ShowSplashScreen();
+      splash.ShowSplashScreen();
     }
 
     /// <summary>
