@@ -36,7 +36,9 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
             // The Tick handler is attached only in ShowSplashScreen; until then the timer does
             // nothing.
             m_Timer = new Timer();
+            m_StatusLabel = new Label();
             InitializeComponent();
+            Controls.Add(m_StatusLabel);
         }
 
         #endregion Constructors and Destructors
