@@ -214,8 +214,14 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
 
 		protected override void OnPaintBackground(System.Windows.Forms.PaintEventArgs e)
 		{
-			// Stretches the picture over the whole form, so Image must be set before the first
-			// paint.
+			// Stretches the picture over the whole form; without a picture the back color is
+			// painted instead.
+			if (Image == null || Image.Resource == null)
+			{
+				base.OnPaintBackground(e);
+				return;
+			}
+
 			e.Graphics.DrawImage(Image.Resource, new System.Drawing.Rectangle(0, 0, this.Width, this.Height));
 		}
 
