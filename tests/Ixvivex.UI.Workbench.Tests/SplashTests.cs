@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using Ixvivex.UI.SplashScreen;
 using Xunit;
 using Splash = Ixvivex.UI.Workbench.Internal.SplashScreen.SplashScreen;
 
@@ -29,6 +30,23 @@ namespace Ixvivex.UI.Workbench.Tests
                                       }
                                   }
                               });
+        }
+
+        [Fact]
+        public void AnImageElementWithoutAPictureConfiguresTheSplash()
+        {
+            var configuration = new SplashScreenConfiguration { Image = new SplashScreenImageElement { Fill = true, Visible = true }, Size = new Size(300, 200) };
+            Size size = Size.Empty;
+            TestWorkbench.Run(window =>
+                              {
+                                  using (var splash = new Splash())
+                                  {
+                                      splash.Configure(configuration);
+                                      size = splash.Size;
+                                  }
+                              });
+
+            Assert.Equal(new Size(300, 200), size);
         }
     }
 }

@@ -272,7 +272,10 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
 				}
 
 				m_PictureBox.Visible = cfg.Image.Visible;
-				Image.Fill = cfg.Image.Fill;
+				if (Image != null)
+				{
+					Image.Fill = cfg.Image.Fill;
+				}
 			}
 
 			// Runs after the per-element Visible settings so it overrides them. The status label
@@ -376,14 +379,14 @@ namespace Ixvivex.UI.Workbench.Internal.SplashScreen
 
 			// With Fill set, the picture becomes the form background and the form takes its size,
 			// replacing any configured size.
-			if (Image.Fill)
+			if (Image != null && Image.Fill)
 			{
 				BackgroundImage = Image.Resource;
 				Size = Image.Resource.Size;
 			}
 			else
 			{
-				m_PictureBox.Image = Image.Resource;
+				m_PictureBox.Image = Image?.Resource;
 				m_PictureBox.SizeMode = PictureBoxSizeMode.Zoom;
 			}
 
