@@ -133,6 +133,10 @@ namespace Ixvivex.UI.Workbench.Internal
         // Items are matched by their Tag. A target item with no tag-equal source would make the
         // source null here.
         ToolStripItem source = destinations.Find(a => object.Equals(a.Tag, destination.Tag));
+        if (source == null)
+        {
+          continue;
+        }
         SetChecked(currentDestination, IsChecked(source));
         currentDestination.Image = source.Image;
       }
