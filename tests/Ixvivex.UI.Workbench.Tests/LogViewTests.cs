@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Xunit;
@@ -24,6 +26,28 @@ namespace Ixvivex.UI.Workbench.Tests
                               });
 
             Assert.Contains("shown in the log view", text);
+        }
+
+        [Fact]
+        public void AnUnfinishedFilterExpressionShowsNoMessages()
+        {
+            string text = null;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  IWorkbenchPart log = pages.Show("ixvivex.ui.workbench.internal.views.log");
+                                  TestWorkbench.Pump();
+                                  TestWorkbench.Get<ILogProvider>().GetLogger("LogViewTests").Warn("hidden by the filter");
+                                  TestWorkbench.Pump();
+                                  // The filter applies when the box is left, here while "(" is still being typed.
+                                  TextBox filter = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_FilterTextBox");
+                                  filter.Text = "(";
+                                  typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter, new object[] { EventArgs.Empty });
+                                  text = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
+                                  pages.ClosePart(log);
+                              });
+
+            Assert.Equal(string.Empty, text);
         }
     }
 }

@@ -20,7 +20,9 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
         /// </summary>
         public void OnMessageLogged(Object sender, LogEventArgs args) {
             // Add this event the the internal collection of log event messages
-            m_AllLogMessages.Add(args);
+            lock (m_AllLogMessages) {
+                m_AllLogMessages.Add(args);
+            }
             // And refresh controlls to dipslay the [new] current status
             if (LogMessageReceived != null) {
                 // Raised on the thread that logged the message; the view ignores calls that are
@@ -40,7 +42,9 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
         /// Clear removes all log-messages.
         /// </summary>
         public void Clear() {
-            m_AllLogMessages.Clear();
+            lock (m_AllLogMessages) {
+                m_AllLogMessages.Clear();
+            }
         }
 
         /// <summary>
@@ -56,8 +60,10 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
                     return String.Empty; // No logger name given!
                 }
                 StringBuilder sb = new StringBuilder();
-                foreach (LogEventArgs args in m_AllLogMessages) {
-                    sb.Append(ComposeDisplayText(args));
+                lock (m_AllLogMessages) {
+                    foreach (LogEventArgs args in m_AllLogMessages) {
+                        sb.Append(ComposeDisplayText(args));
+                    }
                 }
                 if (sb.Length > 0) {
                     return sb.ToString();
@@ -107,7 +113,11 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
                 return true;
             }
             // Produce filter match
-            return Regex.IsMatch(loggingEvent.Message, FilterRegex);
+            try {
+                return Regex.IsMatch(loggingEvent.Message, FilterRegex);
+            } catch (ArgumentException) {
+                return false;
+            }
         }
 
         private String RenderMessage(LogEventArgs logEvent) {
