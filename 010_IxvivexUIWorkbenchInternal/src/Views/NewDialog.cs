@@ -97,9 +97,9 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
 			m_Split2.Orientation = Orientation.Horizontal;
 			m_Split2.Dock = DockStyle.Fill;
 			m_Split2.BorderStyle = BorderStyle.FixedSingle;
-			// Set before the container has its final size; SplitContainer can reject a distance
+			// Applied once the container is large enough; SplitContainer rejects a distance
 			// that does not fit its current size.
-			m_Split2.SplitterDistance = 180;
+			m_Split2.SizeChanged += Split2SizeChanged;
 
 			Controls.Add(m_Split2);
             m_Split2.Panel1.Controls.Add(m_Split1);
@@ -124,6 +124,13 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
             m_ListView.LargeImageList = new ImageList();
             m_ListView.Click += ListBoxClick;
             m_ListView.DoubleClick += ListBoxDoubleClick;
+		}
+
+		private void Split2SizeChanged(object sender, EventArgs e) {
+			if (m_Split2.ClientSize.Height - m_Split2.Panel2MinSize - m_Split2.SplitterWidth >= 180) {
+				m_Split2.SizeChanged -= Split2SizeChanged;
+				m_Split2.SplitterDistance = 180;
+			}
 		}
 
 		private void InitializeNavigator() {
@@ -192,10 +199,10 @@ namespace Ixvivex.UI.Workbench.Internal.Views {
         private void OnNodeClicked(object sender, NavigatorNodeClickEventArgs e) {
             // Clear all previous list item entries of the list widget
             m_ListView.Items.Clear();
-            // A clicked node whose tag is not a NewItemCategory throws InvalidCastException here.
-            NewItemCategory newItemCategory = (NewItemCategory)e.Tag;
+            // A clicked node whose tag is not a NewItemCategory shows no items.
+            NewItemCategory newItemCategory = e.Tag as NewItemCategory;
             List<NewItemConfiguration> configurationList;
-            if (ConfigurationsByCategory.TryGetValue(newItemCategory.Name, out configurationList)) {
+            if (newItemCategory != null && ConfigurationsByCategory.TryGetValue(newItemCategory.Name, out configurationList)) {
                 foreach (NewItemConfiguration config in configurationList) {
                     ListViewItem item = new ListViewItem();
                     // The item is added to the list view before its icon is set, because
