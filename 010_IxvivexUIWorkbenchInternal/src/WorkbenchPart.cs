@@ -91,7 +91,7 @@ namespace Ixvivex.UI.Workbench.Internal
 
             protected set
             {
-                if (m_TypeId != null)
+                if (!String.IsNullOrEmpty(m_TypeId))
                 {
                     throw new WriteOnceViolatedException("TypeId");
                 }
