@@ -242,9 +242,10 @@ namespace Vellalia.Updater
                 byte[] responseByteArray = client.DownloadData(GetUri(versionInfo, LatestVersionEndPoint, null));
                 var response = Encoding.ASCII.GetString(responseByteArray);
                 Log.InfoFormat("Updateserver-Response: {0}", response);
-                if (response != "OK")
+                Version parsedVersion;
+                if (response != "OK" && Version.TryParse(response, out parsedVersion))
                 {
-                    result = new Version(response);
+                    result = parsedVersion;
                 }
             }
             catch (WebException ex)
