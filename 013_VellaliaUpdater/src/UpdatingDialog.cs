@@ -21,6 +21,7 @@ namespace Vellalia.Updater
 
             linklblStatus.Text = string.Empty;
             VersionInfo = versionInfo;
+            FormClosed += (s, e) => UpdateStatusHelper.CheckedForUpdates -= UpdateStatusHelper_CheckedForUpdates;
         }
 
         public IVersionInfo VersionInfo { get; set; }
@@ -47,8 +48,8 @@ namespace Vellalia.Updater
 
         private void btnClose_Click(object sender, System.EventArgs e)
         {
-            // The static event keeps this form reachable until the handler is removed, and this is
-            // the only place it is removed.
+            // The static event keeps this form reachable until the handler is removed; it is also
+            // removed whenever the form closes.
             UpdateStatusHelper.CheckedForUpdates -= UpdateStatusHelper_CheckedForUpdates;
             Close();
         }
