@@ -32,6 +32,7 @@ namespace Vellalia.Updater
 
 		private static readonly ILog Log = LogManager.GetLogger("VellaliaNewsServiceClient");
 		private List<NewsVersion> m_NewsVersions;
+		private readonly List<VersionInfo> m_AdjustedVersionInfos = new List<VersionInfo>();
 
 		private static bool m_IsCheckingForUpdates;
 		public static event EventHandler NewsUpdated;
@@ -67,9 +68,10 @@ namespace Vellalia.Updater
 
 		private VersionInfo UpdateVersionInfo(VersionInfo versionInfo)
 		{
-			if (m_AddVersionToProductCode)
+			if (m_AddVersionToProductCode && !m_AdjustedVersionInfos.Exists(v => ReferenceEquals(v, versionInfo)))
 			{
 				versionInfo.Code = string.Format("{0}{1}{2}", versionInfo.Code, versionInfo.VersionNumber.Major, versionInfo.VersionNumber.Minor);
+				m_AdjustedVersionInfos.Add(versionInfo);
 			}
 			return versionInfo;
 		}

@@ -8,8 +8,10 @@ namespace Vellalia.Updater.Tests
 {
     public class NewsServiceClientTests
     {
-        [Fact]
-        public void NewerNewsAreDownloadedAndUnpacked()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void NewerNewsAreDownloadedAndUnpacked(bool addVersionToProductCode)
         {
             string data = UpdateServerData.Create("Umberto=11.0.0.0", "news=3");
             Directory.CreateDirectory(Path.Combine(data, "news", "en"));
@@ -19,7 +21,7 @@ namespace Vellalia.Updater.Tests
                 server.Start(0);
                 Properties.Settings.Default["NewsServiceUri"] = server.NewsServiceUri;
                 Properties.Settings.Default.NewsVersions = null;
-                var client = new VellaliaNewsServiceClient("news-" + Guid.NewGuid(), "fallback.html", CultureInfo.GetCultureInfo("en"), false);
+                var client = new VellaliaNewsServiceClient("news-" + Guid.NewGuid(), "fallback.html", CultureInfo.GetCultureInfo("en"), addVersionToProductCode);
                 var versionInfo = new VersionInfo("Umberto", "11.0.0.0", "Licensee", false, "1234", false) { Code = "U" };
                 var updated = new ManualResetEventSlim();
                 EventHandler onUpdated = (sender, e) => updated.Set();
