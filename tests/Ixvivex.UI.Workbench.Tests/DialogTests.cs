@@ -46,5 +46,22 @@ namespace Ixvivex.UI.Workbench.Tests
 
             Assert.Equal(DecisionRequestResult.Ok, result);
         }
+
+        [Fact]
+        public void ADialogShownAgainReportsAButtonClickOnce()
+        {
+            int clicks = 0;
+            TestWorkbench.Run(window =>
+                              {
+                                  var dialog = TestWorkbench.Get<IDialogFactory>().CreateDialog<IConfigurableDialog>("ixvivex.ui.workbench.internal.dialogs.dialog", "tests");
+                                  dialog.Buttons = new[] { ButtonType.OK };
+                                  dialog.ButtonClicked += (sender, e) => clicks++;
+                                  TestWorkbench.CloseNextForm(() => dialog.ShowModal(window));
+                                  TestWorkbench.CloseNextForm(() => dialog.ShowModal(window), DialogResult.Cancel,
+                                                              form => form.Controls.Find("okButton", true).OfType<Button>().Single().PerformClick());
+                              });
+
+            Assert.Equal(1, clicks);
+        }
     }
 }

@@ -660,6 +660,8 @@ namespace Ixvivex.UI.WinForms.Dialogs
                 var button = item as Button;
                 if (button != null)
                 {
+                    button.Click -= OnButtonClicked;
+                    button.Click -= CloseWithButtonClick;
                     button.Click += OnButtonClicked;
                     DecisionRequestResult dialogResult;
                     // Buttons whose result is None, such as the help button, only raise
