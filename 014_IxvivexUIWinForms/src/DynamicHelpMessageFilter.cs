@@ -95,7 +95,11 @@ namespace Ixvivex.UI.WinForms
         {
             if (m.Msg == WmKeyDown || m.Msg == WmLeftMouseDown)
             {
-                HelpManager.Activate("ixvivex.ui.workbench.dynamicHelpContextType", new IParameter[0]);
+                IHelpManager helpManager = HelpManager;
+                if (helpManager != null)
+                {
+                    helpManager.Activate("ixvivex.ui.workbench.dynamicHelpContextType", new IParameter[0]);
+                }
             }
             // Returning false lets the message go on to its target control, so the filter only
             // observes input.
