@@ -154,7 +154,7 @@ namespace Ixvivex.UI.WinForms.UA.Help
             else
             {
                 // External pages are only loaded when the browser is not already on that URL.
-                if (!m_Browser.Url.Equals(helpDisplayArgument.ExternalUrl))
+                if (m_Browser.Url == null || !m_Browser.Url.Equals(helpDisplayArgument.ExternalUrl))
                 {
                     m_Browser.Navigate(helpDisplayArgument.ExternalUrl);
                 }
