@@ -188,8 +188,8 @@ namespace Ixvivex.UI.TableEditor.Internal.Grouping.CustomButton
         }
 
         /// <summary>
-        /// Returns false when there is no tooltip text. Otherwise it creates a new ToolTip and
-        /// Timer on each call.
+        /// Returns false when there is no tooltip text. Otherwise it creates the ToolTip and
+        /// Timer on first use and reuses them afterwards.
         /// </summary>
         bool TryEnableToolTip()
         {
@@ -198,12 +198,15 @@ namespace Ixvivex.UI.TableEditor.Internal.Grouping.CustomButton
                 return false;
             }
 
-            m_ToolTip = new ToolTip();
-            m_Timer = new Timer(x =>
+            if (m_ToolTip == null)
             {
-                m_IsToolTipCurrentlyDisplayed = false;
+                m_ToolTip = new ToolTip();
+                m_Timer = new Timer(x =>
+                {
+                    m_IsToolTipCurrentlyDisplayed = false;
+                }
+                    );
             }
-                );
             return true;
         }
 
@@ -263,8 +266,11 @@ namespace Ixvivex.UI.TableEditor.Internal.Grouping.CustomButton
             {
                 State = PushButtonState.Disabled;
             }
-            ButtonRenderer.DrawButton(m_GridView.CreateGraphics(), Bounds, Text,
-                Control.DefaultFont, false, State);
+            using (var graphics = m_GridView.CreateGraphics())
+            {
+                ButtonRenderer.DrawButton(graphics, Bounds, Text,
+                    Control.DefaultFont, false, State);
+            }
         }
 
         void InvokeButtonClick(GroupButtonClickEventArgs e)
@@ -303,6 +309,8 @@ namespace Ixvivex.UI.TableEditor.Internal.Grouping.CustomButton
             m_GridView.MouseMove -= OnMouseMove;
             m_GridView.MouseClick -= OnMouseClick;
             m_GridView.MouseUp -= OnMouseUp;
+            m_ToolTip?.Dispose();
+            m_Timer?.Dispose();
         }
     }
 }
