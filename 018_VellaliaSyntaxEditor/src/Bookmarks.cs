@@ -31,9 +31,8 @@ namespace Vellalia.SyntaxEditor
 		}
 
 		/// <summary>
-		/// Only insertions shift bookmarks: a bookmark below the inserted line moves down by one,
-		/// e.g. line 7 becomes 8 after an insert at line 5. Deletions leave the stored line numbers
-		/// unchanged.
+		/// A bookmark below the inserted line moves down by one, e.g. line 7 becomes 8 after an
+		/// insert at line 5. A bookmark below a deleted line moves up by one.
 		/// </summary>
 		private void syntaxEditor_LinesCountChanged(object sender, LinesCountChangedEventArgs e)
 		{
@@ -42,6 +41,10 @@ namespace Vellalia.SyntaxEditor
 				if (e.LinesCountChangedType == Vellalia.SyntaxEditor.LinesCountChangedType.NewLine && bm.LineNumber > e.LineNumber)
 				{
 					((Bookmark)bm).LineNumber++;
+				}
+				else if (e.LinesCountChangedType == Vellalia.SyntaxEditor.LinesCountChangedType.RemovedLine && bm.LineNumber > e.LineNumber)
+				{
+					((Bookmark)bm).LineNumber--;
 				}				
 			}
 		}

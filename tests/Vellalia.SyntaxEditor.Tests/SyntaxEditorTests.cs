@@ -381,6 +381,21 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
+        public void ABookmarkBelowADeletedLineMovesUpWithItsLine()
+        {
+            WithEditor(editor =>
+            {
+                editor.Text = Sample;
+                editor.Bookmarks.SetBookmark(3);
+                editor.TextFunctions.SelectText(new Point(0, 0), new Point(0, 1));
+                Click(editor, "cutToolStripButton");
+
+                Assert.True(editor.Bookmarks.ClearBookmarkByLine(2));
+                Assert.Empty(editor.Bookmarks.Items);
+            });
+        }
+
+        [Fact]
         public void RefreshReloadsTheFileOnceTheLossOfChangesIsConfirmed()
         {
             string path = NewFile("refresh.txt", Sample);
