@@ -287,6 +287,29 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
+        public void ReplaceWithARegularExpressionReplacesTheSelectedMatch()
+        {
+            WithEditor(editor =>
+            {
+                editor.Text = "a1 b2";
+                editor.TextFunctions.MoveTo(0, 0);
+                Click(editor, "replaceToolStripButton");
+                var dialog = Application.OpenForms.OfType<FindAndReplaceDialog>().Single();
+                Field<ComboBox>(dialog, "cboFind").Text = @"\d";
+                Field<ComboBox>(dialog, "cboReplaceWith").Text = "#";
+                Field<CheckBox>(dialog, "chkUseRegularExpressions").Checked = true;
+                Button replace = Field<Button>(dialog, "btnReplace");
+
+                // The first click selects the first match, the second replaces it.
+                replace.PerformClick();
+                replace.PerformClick();
+                dialog.Close();
+
+                Assert.Equal("a# b2", editor.Text);
+            });
+        }
+
+        [Fact]
         public void GotoLineMovesTheCaretToTheStartOfTheEnteredLine()
         {
             WithEditor(editor =>

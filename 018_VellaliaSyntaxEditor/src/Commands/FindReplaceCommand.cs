@@ -148,7 +148,7 @@ namespace Vellalia.SyntaxEditor.Commands
                 return Replace(e, text2Find, selectedText);
             }
 
-            return ReplaceUsingRegularExpression(e, text2Find, selectedText);
+            return ReplaceUsingRegularExpression(e, e.Text2Find, selectedText);
         }
 
         private bool ReplaceUsingRegularExpression(ReplaceArgs e, string text2Find,
