@@ -95,11 +95,10 @@ namespace Vellalia.SyntaxEditor
                 Rectangle selectionRect = m_QWhaleEditor.Selection.SelectionRect;
                 QWhale.Editor.SearchOptions qsearchOptions;
                 ConvertSearchOptions2QWhaleSearchOptions(searchOptions, out qsearchOptions);
-                // This rebuilt Regex carries only IgnoreCase; any other options on the caller's
-                // Regex are dropped.
+                // This rebuilt Regex adds IgnoreCase and keeps the caller's other options.
                 if ((searchOptions & SearchOptions.CaseSensitive) != SearchOptions.CaseSensitive && (regex.Options & RegexOptions.IgnoreCase) != RegexOptions.IgnoreCase)
                 {
-                    regex = new Regex(pattern, RegexOptions.IgnoreCase);
+                    regex = new Regex(pattern, regex.Options | RegexOptions.IgnoreCase);
                 }
                 bool isSucceeded = m_QWhaleEditor.Replace(pattern, newText, qsearchOptions, regex);
                 m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
@@ -146,7 +145,7 @@ namespace Vellalia.SyntaxEditor
                 }
                 if ((searchOptions & SearchOptions.CaseSensitive) != SearchOptions.CaseSensitive && (regex.Options & RegexOptions.IgnoreCase) != RegexOptions.IgnoreCase)
                 {
-                    regex = new Regex(pattern, RegexOptions.IgnoreCase);
+                    regex = new Regex(pattern, regex.Options | RegexOptions.IgnoreCase);
                 }
                 bool isSucceeded = (m_QWhaleEditor.ReplaceAll(pattern, newText, qsearchOptions, regex) > 0);
                 m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
@@ -426,9 +425,8 @@ namespace Vellalia.SyntaxEditor
                     for(int i = 0 ; i < result.Length ; i++)
                     {
                         m_QWhaleEditor.Source.Insert(result[i]);
-                        // A line break follows every piece but the last; the extra test compares
-                        // the first CRLF position with the piece count minus four.
-                        if (i != result.Length - 1 || (i == result.Length - 1 && text.IndexOf("\r\n") == result.Length - 4))
+                        // A line break follows every piece but the last.
+                        if (i != result.Length - 1)
                         {
                             NewLine();
                         }

@@ -419,6 +419,17 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
+        public void InsertedLinesEndWithoutALineBreak()
+        {
+            WithEditor(editor =>
+            {
+                editor.TextFunctions.Insert("a\r\nb\r\nc\r\nd\r\ne");
+
+                Assert.Equal("a\r\nb\r\nc\r\nd\r\ne", editor.Text);
+            });
+        }
+
+        [Fact]
         public void RefreshReloadsTheFileOnceTheLossOfChangesIsConfirmed()
         {
             string path = NewFile("refresh.txt", Sample);
