@@ -43,16 +43,14 @@ namespace Ixvivex.UI.WinForms.DataBinding.Generic
         }
 
         /// <summary>
-        /// Subscribes to the wrapped collection's ListChanged, so that collection holds a reference
-        /// to this wrapper for as long as the subscription lasts.
+        /// Subscribes to the wrapped collection's ListChanged only while this wrapper's ListChanged
+        /// has handlers, so that collection holds a reference to this wrapper only for that time.
         /// </summary>
         public TypedDomainCollection(ICustomTypeDescriptor typeDescriptor, string name, IDomainCollection<T> domainCollection)
         {
             m_TypeDescriptor = typeDescriptor;
             m_Name = name;
             m_DomainCollection = domainCollection;
-
-            m_DomainCollection.ListChanged += DomainCollection_ListChanged;
         }
 
         public PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
@@ -169,7 +167,25 @@ namespace Ixvivex.UI.WinForms.DataBinding.Generic
             get { return m_DomainCollection.IsSorted; }
         }
 
-        public event ListChangedEventHandler ListChanged;    
+        private ListChangedEventHandler m_ListChanged;
+        public event ListChangedEventHandler ListChanged
+        {
+            add
+            {
+                bool wasEmpty = m_ListChanged == null;
+                m_ListChanged += value;
+                if (wasEmpty && m_ListChanged != null)
+                    m_DomainCollection.ListChanged += DomainCollection_ListChanged;
+            }
+            remove
+            {
+                if (m_ListChanged == null)
+                    return;
+                m_ListChanged -= value;
+                if (m_ListChanged == null)
+                    m_DomainCollection.ListChanged -= DomainCollection_ListChanged;
+            }
+        }
 
         public void RemoveIndex(PropertyDescriptor property)
         {
@@ -356,8 +372,9 @@ namespace Ixvivex.UI.WinForms.DataBinding.Generic
         /// </summary>
         private void DomainCollection_ListChanged(object sender, ListChangedEventArgs e)
         {
-            if (ListChanged != null)
-                ListChanged(this, e);
+            ListChangedEventHandler handler = m_ListChanged;
+            if (handler != null)
+                handler(this, e);
         }
 
         #region obsolete
