@@ -765,8 +765,11 @@ namespace Ixvivex.UI.Navigator.Internal
         private void ContextMenuClosed(object sender, ToolStripDropDownClosedEventArgs e)
         {
             // Items are cleared when the menu closes, so the next opening starts from an empty
-            // menu; the items are disposed before the next rebuild.
+            // menu; the removed items are disposed once the current message (including any item
+            // click) has been handled.
+            var closedItems = m_ContextMenu.Items.Cast<ToolStripItem>().ToArray();
             m_ContextMenu.Items.Clear();
+            BeginInvoke((MethodInvoker)(() => { foreach (var item in closedItems) item.Dispose(); }));
         }
 
         protected virtual void UpdateTree()
