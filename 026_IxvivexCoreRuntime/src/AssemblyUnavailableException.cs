@@ -65,6 +65,7 @@ namespace Ixvivex.Core.Runtime
         AssemblyUnavailableException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
+            m_Name = info.GetString("Name");
         }
 
         /// <summary>
