@@ -138,7 +138,7 @@ namespace Ixvivex.Core.Runtime.DataBinding
             {
                 // A destination matches when any one of its parameters has the same Id and an
                 // equal Value.
-                var p = Array.Find(kvp.Value, e => e.Id == parameter.Id && e.Value.Equals(parameter.Value));
+                var p = Array.Find(kvp.Value, e => e.Id == parameter.Id && e.Value != null && e.Value.Equals(parameter.Value));
 
                 if (p != null)
                     l.Add(kvp.Key);
