@@ -21,7 +21,7 @@ namespace Ixvivex.Core.Runtime.Expressions
         private const string UndefinedValue = "Undefined";
 
         /// <summary>
-        /// Shared singletons; Not relies on reference identity with these instances.
+        /// Shared singletons returned by the static properties.
         /// </summary>
         private static readonly EvaluationResult m_True =
             new EvaluationResult(EvaluationResultValue.True);
@@ -70,10 +70,9 @@ namespace Ixvivex.Core.Runtime.Expressions
         /// </param>
         public static IEvaluationResult Not(IEvaluationResult result)
         {
-            // Compares by reference, so a separately built result holding True or False maps to
-            // Undefined.
-            if (result == True) return False;
-            else if (result == False) return True;
+            // Compares by value, so a separately built result holding True or False is reversed too.
+            if (result != null && result.Value == EvaluationResultValue.True) return False;
+            else if (result != null && result.Value == EvaluationResultValue.False) return True;
             else return Undefined;
         }
 
