@@ -62,9 +62,9 @@ namespace Ixvivex.Core.Runtime.Expressions
         /// </returns>
         public bool Handles(string nspace, string property)
         {
-            // Properties is a single string, so Contains tests for a substring; for example,
-            // "size" matches inside "filesize,name". A null nspace or Properties throws.
-            return nspace.Equals(Namespace) && Properties.Contains(property);
+            // Properties is a comma-separated string; each entry is compared whole, so
+            // "size" does not match "filesize,name". A null nspace or Properties throws.
+            return nspace.Equals(Namespace) && System.Array.Exists(Properties.Split(','), p => p == property);
         }
     }
 }
