@@ -16,7 +16,7 @@ namespace Ixvivex.Core.Runtime {
 
 		/// <summary>
 		/// Created on first use and shared by every descriptor this provider returns. Entries are
-		/// never removed, so a type's properties are computed once per provider.
+		/// never removed, so a type's unfiltered properties are computed once per provider.
 		/// </summary>
 		private Dictionary<Type, PropertyDescriptorCollection> m_PropertyDescriptorCache;
 		private readonly IPropertyDescriptorMergeStrategy m_MergeStrategy;

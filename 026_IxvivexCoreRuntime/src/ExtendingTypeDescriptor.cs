@@ -84,17 +84,29 @@ namespace Ixvivex.Core.Runtime {
 		#region Base Overrides
 
 		public override PropertyDescriptorCollection GetProperties() {
-			// An empty filter, so this result shares the cache entry with filtered calls.
+			// An empty filter, so this result is the one held in the cache.
 			return GetProperties(new Attribute[] { });
 		}
 
 		public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) {
 			
-			// The cache is keyed by type only. Whichever attribute filter came first is what later
-			// callers get, whatever filter they pass.
+			// The cache is keyed by type only, so it holds the unfiltered set. Filtered calls are
+			// computed each time and leave the cache entry as it was.
+			if (attributes != null && attributes.Length > 0) {
+				PropertyDescriptorCollection cached;
+				var hadCached = Cache.TryGetValue(ObjectType, out cached);
+				var filtered = DoGetProperties(attributes);
+				if (hadCached) {
+					Cache[ObjectType] = cached;
+				} else {
+					Cache.Remove(ObjectType);
+				}
+				return filtered;
+			}
 			if (!Cache.ContainsKey(ObjectType)) {
 				return DoGetProperties(attributes);
 			}
+			AttemptToAddExtendingPropertiesForInstance(ObjectInstance);
 			return Cache[ObjectType];
 		}	
 
