@@ -173,9 +173,9 @@ namespace Ixvivex.Core.Runtime.Filters
         /// <returns>True if the object passes the criteria tests, False otherwise.</returns>
         public bool MeetsCriteria(string obj)
         {
-            // Start from the default so that with no includes the default decides; a false default
-            // means only matching includes let a value in.
-            var returnValue = PositiveIncludeByDefault;
+            // With no includes the default decides; otherwise only matching includes let a value
+            // in.
+            var returnValue = (m_Includes == null || m_Includes.Count == 0) && PositiveIncludeByDefault;
 
             // Any single matching include is enough to admit the value.
             foreach (var includeFilter in Includes)
