@@ -82,7 +82,7 @@ namespace Ixvivex.Core.Runtime.IO
         {
           if (m_FileStream == null)
           {
-            throw new InvalidOperationException("Can't dispose internal file stream.");
+            return;
           }
 
           m_FileStream.Close();
