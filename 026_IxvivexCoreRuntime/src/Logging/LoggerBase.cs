@@ -51,6 +51,8 @@ namespace Ixvivex.Core.Runtime.Logging
 
                 switch (m_Threshold)
                 {
+                    case LogLevel.Debug:
+                        break;
                     case LogLevel.Info:
                         m_IsDebugEnabled = false;
                         break;
@@ -76,8 +78,7 @@ namespace Ixvivex.Core.Runtime.Logging
                         m_IsInfoEnabled = false;
                         m_IsWarnEnabled = false;
                         break;
-                    // Any value not listed, Debug included, throws, so Debug cannot be assigned
-                    // and a logger can never enable the Debug level through this setter.
+                    // Any value not listed throws.
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
