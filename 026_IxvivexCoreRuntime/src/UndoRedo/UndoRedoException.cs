@@ -56,9 +56,9 @@ namespace Ixvivex.Core.Runtime.UndoRedo
 		{
             var message = string.IsNullOrEmpty(Message) ? string.Empty : string.Format("{0}", Message);
             var innerExceptionMessage = InnerException == null ? string.Empty : string.Format("{0}{0}{1}", Environment.NewLine, InnerException);
-            // Appends Environment.StackTrace, which is the stack of the caller of ToString, not
-            // the stack where the exception was thrown.
-            return string.Format("{0} (Transaction Id: {1}): {2}{3}{4}{4}{5}", GetType().Name, m_Transaction.TransactionInfo.Id, message, innerExceptionMessage, Environment.NewLine, Environment.StackTrace);
+            // Appends the exception's own StackTrace, which is the stack where the exception
+            // was thrown.
+            return string.Format("{0} (Transaction Id: {1}): {2}{3}{4}{4}{5}", GetType().Name, m_Transaction.TransactionInfo.Id, message, innerExceptionMessage, Environment.NewLine, StackTrace);
 		}
 	}
 }
