@@ -164,9 +164,10 @@ namespace Ixvivex.Core.Runtime.UndoRedo
                 // nothing on the undo stack.
                 propertySetter(newValue);
 
-                if (undoRedoManagerAware.UndoRedoManager != null)
+                if (undoRedoManagerAware.UndoRedoManager != null && undoRedoManagerAware.UndoRedoManager.Enabled
+                    && (!undoRedoManagerAware.UndoRedoManager.UndoRedoInProgress))
                 {
-                    // Unlike TryAddUndoRedoAction, this records even while the manager is disabled
+                    // Like TryAddUndoRedoAction, nothing is recorded while the manager is disabled
                     // or undo redo is in progress.
                     undoRedoManagerAware.UndoRedoManager.AddUndoRedoAction(new UndoRedoPropertyAction<T>(oldValue,
                                                                                                          newValue,
