@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Ixvivex.Core.Runtime.Logging;
 using Ixvivex.Core.Runtime.UndoRedo;
@@ -92,6 +93,17 @@ namespace Ixvivex.Core.Runtime.Tests
             Assert.DoesNotContain(stacks[0].UndoRedoStack, stack);
         }
 
+        [Fact]
+        public void UndoingTheAddOfAnItemAlreadyInTheListRemovesTheAddedOne()
+        {
+            var list = new UndoableList<string>(m_UndoRedoManager, new List<string> { "a", "b" });
+            list.Add("a");
+
+            m_UndoRedoManager.Actions.Single().Undo();
+
+            Assert.Equal(new[] { "a", "b" }, list);
+        }
+
         private sealed class RecordingTransaction : Transaction, IUndoRedoTransaction
         {
             private readonly UndoRedoStack m_Stack;
@@ -132,7 +144,8 @@ namespace Ixvivex.Core.Runtime.Tests
             public bool CanRedo { get { return false; } }
             public IUndoRedoStrategy UndoRedoStrategy { get { return null; } }
             public ITransaction CreateTransaction(string description) { throw new NotSupportedException(); }
-            public void AddUndoRedoAction(IUndoRedoAction action) { throw new NotSupportedException(); }
+            public readonly List<IUndoRedoAction> Actions = new List<IUndoRedoAction>();
+            public void AddUndoRedoAction(IUndoRedoAction action) { Actions.Add(action); }
             public void Undo() { }
             public void Redo() { }
             public void Clear() { }

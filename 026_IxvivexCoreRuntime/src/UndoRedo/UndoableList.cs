@@ -37,9 +37,9 @@ namespace Ixvivex.Core.Runtime.UndoRedo
 
 			if (CanAddUndoRedoAction)
 			{
-				// The index is looked up after adding. With duplicates, IndexOf returns the first
-				// match, which is not necessarily the item just appended.
-				var itemIndex = m_List.IndexOf(item);
+				// The index is looked up after adding. Add appends, so the item just added is
+				// at the last position.
+				var itemIndex = m_List.Count - 1;
 				var listInsertUndoableAction = new ListInsertItemUndoRedoAction<T>(this, itemIndex, item);
 				m_UndoRedoManager.AddUndoRedoAction(listInsertUndoableAction);
 			}
