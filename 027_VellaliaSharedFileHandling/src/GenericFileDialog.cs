@@ -246,10 +246,8 @@ namespace Vellalia.Shared.FileHandling
             try
             {
                 var task = Task.Run(()=> InitializeStoragesAsync(storageConfigurations));
-                // Unlike the other overloads, the view model's result is ignored; true only means
-                // no exception was thrown.
-                task.Wait();
-                return true;
+                // Like the other overloads, the view model's result is returned.
+                return task.GetAwaiter().GetResult();
             }
             catch
             {
