@@ -70,8 +70,8 @@ namespace Vellalia.Shared.FileHandling
                 // names get the default image.
                 if (posOfPoint > 0)
                 {
-                    // The key is taken without the dot, e.g. "report.docx" looks up "docx".
-                    string extension = filename.Substring(posOfPoint + 1);
+                    // The key is taken with the dot, e.g. "report.docx" looks up ".docx".
+                    string extension = filename.Substring(posOfPoint);
                     var dictionary = hidden ? m_ExtensionIconsHidden : m_ExtensionIcons;
                     if (dictionary.TryGetValue(extension, out var image))
                     {
