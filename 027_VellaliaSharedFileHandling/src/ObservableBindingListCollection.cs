@@ -92,7 +92,7 @@ namespace Vellalia.Shared.FileHandling
                     OnListChanged(new ListChangedEventArgs(ListChangedType.ItemAdded, e.NewStartingIndex, e.OldStartingIndex));
                     break;
                 case NotifyCollectionChangedAction.Remove:
-                    OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, e.NewStartingIndex, e.OldStartingIndex));
+                    OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, e.OldStartingIndex));
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, e.NewStartingIndex, e.OldStartingIndex));
@@ -104,6 +104,17 @@ namespace Vellalia.Shared.FileHandling
                     OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, e.NewStartingIndex, e.OldStartingIndex));
                     break;
             }
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (var item in Items)
+            {
+                if (item is INotifyPropertyChanged notifyPropertyChanged)
+                    notifyPropertyChanged.PropertyChanged -= ItemPropertyChanged;
+            }
+
+            base.ClearItems();
         }
 
         /// <summary>
