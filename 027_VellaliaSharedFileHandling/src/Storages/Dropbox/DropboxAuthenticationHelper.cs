@@ -140,12 +140,13 @@ namespace Vellalia.Shared.FileHandling.Storages.Dropbox
 
         private async Task<OAuth2Response> GetAccountAuthenticationAsync(string userEmail)
         {
-            // A null email would throw here, because dictionary keys cannot be null.
-            if (!m_OpenAuthenticationSessions.ContainsKey(userEmail))
+            // A null email is keyed as an empty string, because dictionary keys cannot be null.
+            var sessionKey = userEmail ?? string.Empty;
+            if (!m_OpenAuthenticationSessions.ContainsKey(sessionKey))
             {
-                m_OpenAuthenticationSessions.Add(userEmail, Guid.NewGuid().ToString("N"));
+                m_OpenAuthenticationSessions.Add(sessionKey, Guid.NewGuid().ToString("N"));
             }
-            m_Oauth2State = m_OpenAuthenticationSessions[userEmail];
+            m_Oauth2State = m_OpenAuthenticationSessions[sessionKey];
 
             var authorizeUri = DropboxOAuth2Helper.GetAuthorizeUri(OAuthResponseType.Code, Configuration.Instance.DropboxAppKey, m_RedirectionHost.RedirectUri, m_Oauth2State);
             // Waits until the browser reaches the local redirect URI; the state value must match
