@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Vellalia.Shared.FileHandling.Exceptions;
 using Vellalia.Shared.FileHandling.UniversalFiles;
 using log4net;
+using Dropbox.Api;
 using Dropbox.Api.Files;
 
 namespace Vellalia.Shared.FileHandling.Storages.Dropbox
@@ -44,6 +45,11 @@ namespace Vellalia.Shared.FileHandling.Storages.Dropbox
             {
                 return false;
             }
+            catch (Exception ex) when (ex is DropboxException || ex is NullReferenceException)
+            {
+                m_Log.Value.Warn("Navigating to the folder of the file failed", ex);
+                return false;
+            }
             return true;
         }
         public override async Task<bool> TryNavigateToFolderUsingPathAsync(string path)
@@ -54,6 +60,11 @@ namespace Vellalia.Shared.FileHandling.Storages.Dropbox
             }
             catch (UniversalFileNotFoundException)
             {
+                return false;
+            }
+            catch (Exception ex) when (ex is DropboxException || ex is NullReferenceException)
+            {
+                m_Log.Value.Warn("Navigating to the folder failed", ex);
                 return false;
             }
             return true;
