@@ -114,6 +114,8 @@ namespace Google.Apis.Drive.v3
         public class ListRequest : DriveRequest<Data.FileList>
         {
             public virtual string Q { get; set; }
+
+            public virtual string PageToken { get; set; }
         }
 
         public class CreateRequest : DriveRequest<Data.File>
@@ -166,6 +168,8 @@ namespace Google.Apis.Drive.v3.Data
     public class FileList
     {
         public virtual IList<File> Files { get; set; }
+
+        public virtual string NextPageToken { get; set; }
     }
 
     public class About

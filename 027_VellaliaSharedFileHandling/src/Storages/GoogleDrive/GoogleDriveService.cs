@@ -8,6 +8,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
 
     using Google;
     using Google.Apis.Auth.OAuth2;
+    using Google.Apis.Download;
     using Google.Apis.Drive.v3;
     using Google.Apis.Upload;
 
@@ -91,12 +92,16 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                 if (string.IsNullOrEmpty(pathElements[index]) == false &&
                     index != (pathElements.Count() - 1))
                 {
-                    // If no folder of that name exists, FirstOrDefault yields null and reading Id
-                    // throws a NullReferenceException. Duplicate names resolve to the first match.
+                    // If no folder of that name exists, null is returned. Duplicate names resolve
+                    // to the first match.
                     string fileId = fileList.Files
                         .Where(metaData => metaData.Name == pathElements[index] &&
                             metaData.MimeType == "application/vnd.google-apps.folder")
-                        .FirstOrDefault().Id;
+                        .FirstOrDefault()?.Id;
+                    if (fileId == null)
+                    {
+                        return null;
+                    }
                     fileList = await GetFileListAsync(fileId);
                 }
             }
@@ -126,9 +131,19 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                     // Backslashes and quotes are escaped so the id cannot end the quoted literal
                     // in the Drive query. Trashed items are left out.
                     listRequest.Q = "'" + folderId.Replace("\\", "\\\\").Replace("'", "\\'") + "' in parents and trashed=false";
-                    listRequest.Fields = "files(" + QueryFields + ")";
+                    listRequest.Fields = "nextPageToken, files(" + QueryFields + ")";
 
                     fileList = await listRequest.ExecuteAsync();
+                    while (string.IsNullOrEmpty(fileList.NextPageToken) == false)
+                    {
+                        listRequest.PageToken = fileList.NextPageToken;
+                        FileList page = await listRequest.ExecuteAsync();
+                        foreach (DriveFile pageFile in page.Files ?? new List<DriveFile>())
+                        {
+                            fileList.Files.Add(pageFile);
+                        }
+                        fileList.NextPageToken = page.NextPageToken;
+                    }
                     repeat = false;
                 }
                 catch (GoogleApiException exception)
@@ -177,7 +192,11 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                     // A new stream on each attempt, so bytes from a failed partial download never
                     // mix into the retry.
                     content = new MemoryStream();
-                    await m_DriveService.Files.Get(id).DownloadAsync(content);
+                    IDownloadProgress downloadProgress = await m_DriveService.Files.Get(id).DownloadAsync(content);
+                    if (downloadProgress.Status == DownloadStatus.Failed)
+                    {
+                        throw downloadProgress.Exception ?? new IOException("Download failed.");
+                    }
                     // Rewound so callers read from the start.
                     content.Position = 0;
                     repeat = false;
@@ -208,10 +227,13 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                     FilesResource.CreateMediaUpload request = m_DriveService.Files.Create(file, content, mimeType);
                     request.Fields = QueryFields;
 
-                    await request.UploadAsync();
-                    // UploadAsync reports failures in its result instead of throwing
-                    // GoogleApiException, so a failed upload ends the loop with a null
-                    // ResponseBody instead of being retried.
+                    IUploadProgress uploadProgress = await request.UploadAsync();
+                    // UploadAsync reports failures in its result instead of throwing, so the
+                    // failure is thrown here.
+                    if (uploadProgress.Status == UploadStatus.Failed)
+                    {
+                        throw uploadProgress.Exception ?? new IOException("Upload failed.");
+                    }
                     file = request.ResponseBody;
                     repeat = false;
                 }
@@ -234,7 +256,11 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                     // Metadata is passed as null, so only the content changes. The file argument
                     // supplies just the MIME type.
                     FilesResource.UpdateMediaUpload updateRequest = m_DriveService.Files.Update(null, id, content, file.MimeType);
-                    await updateRequest.UploadAsync();
+                    IUploadProgress updateProgress = await updateRequest.UploadAsync();
+                    if (updateProgress.Status == UploadStatus.Failed)
+                    {
+                        throw updateProgress.Exception ?? new IOException("Upload failed.");
+                    }
                     // Fetched again so the returned metadata shows the new size and modifiedTime.
                     file = await FindMetaDataAsync(id);
                     repeat = false;
