@@ -115,15 +115,15 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                 }
                 Stack<DriveFile> metadataStack = new Stack<DriveFile>();
                 metadataStack.Push(metaData);
-                // For "p/a/b", after b is pushed this leaves "p/a". The loop then pushes a and
-                // stops once only the first segment remains.
-                m_Path = m_Path.Substring(0, m_Path.LastIndexOf(Constants.PathSeparator));
+                // For "p/a/b", after b is pushed this leaves "p/a". The loop then pushes a and p
+                // and stops once the path is empty.
+                m_Path = m_Path.Substring(0, Math.Max(0, m_Path.LastIndexOf(Constants.PathSeparator)));
 
                 while (string.IsNullOrEmpty(m_Path) == false)
                 {
                     metaData = await GoogleDriveService.FindMetaDataAsync(m_Path.Substring((m_Path.LastIndexOf(Constants.PathSeparator) + 1)));
                     metadataStack.Push(metaData);
-                    m_Path = m_Path.Substring(0, m_Path.LastIndexOf(Constants.PathSeparator));
+                    m_Path = m_Path.Substring(0, Math.Max(0, m_Path.LastIndexOf(Constants.PathSeparator)));
                 }
 
                 FolderGoogleDriveModel folderModel = (FolderGoogleDriveModel)RootFolder;
