@@ -124,6 +124,24 @@ namespace Vellalia.Shared.FileHandling.Tests
         }
 
         [Fact]
+        public void LocalStorage_SavedFolderDeleted_OpensTheRoot()
+        {
+            RunOnUiThread(async () =>
+            {
+                using (var dialog = new TestFileDialog(DialogType.Open))
+                {
+                    var configuration = new FileHandlingStoragesConfiguration(new[]
+                    {
+                        new StorageConfiguration(StorageType.Local, StorageSubType.Local, string.Empty, string.Empty, m_Root, Path.Combine(m_Root, "deleted"))
+                    }, 0);
+                    Assert.True(await dialog.InitializeStoragesAsync(configuration));
+                    Assert.Equal(m_Root, dialog.Model.SelectedStorage.StorageModel.CurrentFolder.Path);
+                    Assert.Equal(new[] { "sub", "c.txt" }, ItemNames(dialog.Model));
+                }
+            });
+        }
+
+        [Fact]
         public void CloudStorages_SelectableButNotSignedIn()
         {
             RunOnUiThread(async () =>

@@ -103,6 +103,8 @@ namespace Vellalia.Shared.FileHandling.Storages.LocalDrive
       {
         path = pathStack.Pop();
         DirectoryInfo directoryInfo = new DirectoryInfo(path);
+        if (!directoryInfo.Exists)
+          return null;
         FolderLocalModel folder = new FolderLocalModel(Path.GetFileName(path), path, ImageHandler, Directory.GetLastWriteTime(path), folderParent,
             directoryInfo.Attributes.HasFlag(FileAttributes.Hidden), directoryInfo.Attributes.HasFlag(FileAttributes.System));
 
