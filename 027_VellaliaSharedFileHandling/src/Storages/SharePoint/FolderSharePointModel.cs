@@ -23,9 +23,9 @@ namespace Vellalia.Shared.FileHandling.Storages.SharePoint {
 
       Name = folderData.Name;
       Size = folderData.Size;
-      LastModified = folderData?.LastModifiedDateTime.Value.DateTime.ToLocalTime();
+      LastModified = folderData.LastModifiedDateTime?.DateTime.ToLocalTime();
       m_ImageHandler = imageHandler;
-      Image = m_ImageHandler.FolderImage;
+      Image = m_ImageHandler?.FolderImage;
       m_Items = new List<IDirectoryItemModel>();
       Parent = parent;
       m_Client = client;
