@@ -74,7 +74,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
 
 		/// <summary>
 		/// Tries the path first and falls back to the id only when lookUpById is set. A folder
-		/// found at the path gives NotFound, but its metadata is still passed to UpdateFileInfo.
+		/// found at the path gives NotFound, and its metadata is not passed to UpdateFileInfo.
 		/// </summary>
 		internal override async Task<UniversalItemSearchResult> SynchronizeWithStorageAsync(
 			bool lookUpById = false)
@@ -127,9 +127,9 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
 				}
 			}
 
-			// Runs for any metadata returned, including a folder's, so UpdateFileInfo may throw
+			// Runs for any metadata returned except a folder's, so UpdateFileInfo may throw
 			// for deleted entries.
-			if (metaData != null)
+			if (metaData != null && metaData.AsFolder == null)
 			{
 				this.UpdateFileInfo(metaData);
 			}
@@ -195,9 +195,15 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
 					itemType + " is deleted");
 			}
 
+			if (metaData.AsFolder != null)
+			{
+				throw new Exceptions.UniversalFileNotFoundException(
+					metaData.Name,
+					"Item is a folder");
+			}
+
 			this.FileDetails = metaData;
-			// AsFile is null for folder metadata, so this line throws a NullReferenceException for
-			// a folder.
+			// Folder metadata is rejected above, so AsFile is set here.
 			this.StorageSpecificId = this.FileDetails.AsFile.Id;
 			this.ApiSpecificItemPath = this.FileDetails.PathDisplay;
 			this.FullPath = this.ApiSpecificItemPath.NormalizePath();
