@@ -108,9 +108,9 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
 					try
 					{
 						metaData = await this.GoogleDriveService.FindMetaDataAsync(this.StorageSpecificId);
-						// A null result also passes this check because null differs from the
-						// folder type. A hit by id reports FoundByPath, not FoundById.
-						searchResult = metaData?.MimeType != "application/vnd.google-apps.folder"
+						// A null result or a folder MIME type gives NotFound. A hit by id reports
+						// FoundByPath, not FoundById.
+						searchResult = metaData is not null && metaData.MimeType != "application/vnd.google-apps.folder"
 							? UniversalItemSearchResult.FoundByPath
 							: UniversalItemSearchResult.NotFound;
 
