@@ -183,7 +183,10 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
                 searchResult = UniversalItemSearchResult.FoundByPath;
             }
 
-            UpdateFolderInfo(metaData);
+            if (searchResult != UniversalItemSearchResult.NotFound)
+            {
+                UpdateFolderInfo(metaData);
+            }
             return searchResult;
         }
 
