@@ -93,8 +93,10 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
         public async Task<IUniversalFolder> GetDirectoryAsync()
         {
             var parentPath = GoogleDriveHelper.GetDirectoryName(path: ItemPath);
-            // A new parent is given the child's id path, not one belonging to the parent.
-            var parent = m_ParentFolder ?? await UniversalFolderGoogleDrive.CreateAsync(AccessToken, parentPath, ApiSpecificItemPath);
+            // A file's id path is already its folder's; a folder's id path ends with its own id,
+            // which is dropped to give the parent's.
+            var parentIdPath = this is UniversalFolderGoogleDrive ? GoogleDriveHelper.GetDirectoryName(path: ApiSpecificItemPath) : ApiSpecificItemPath;
+            var parent = m_ParentFolder ?? await UniversalFolderGoogleDrive.CreateAsync(AccessToken, parentPath, parentIdPath);
             await parent.SynchronizeWithStorageAsync(lookUpById: true);
 
             return parent;
