@@ -10,7 +10,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
 
 
   /// <summary>
-  /// Hierarchy decorator that exposes the panes nested inside a DockPane's nested panes container.
+  /// Hierarchy decorator for a DockPane. A pane holds no nested panes of its own, so it lists no
+  /// child panes.
   /// </summary>
   public class DockPane2DockPane : IHierarchyDecorator
   {
@@ -32,19 +33,16 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Decorator
     IEnumerable IHierarchyDecorator.GetChildren(object decorated)
     {
       DockPane dockPane = decorated as DockPane;
-      // Children come from NestedPanesContainer, which is the dock window or float window holding
-      // this pane, so sibling panes of that container are listed here.
-      return dockPane.NestedPanesContainer.NestedPanes;
+      // NestedPanesContainer is the dock window or float window holding this pane; its panes are
+      // this pane and its siblings, so none of them are listed as children here.
+      return new DockPane[0];
     }
 
     bool IHierarchyDecorator.HasChildren(object decorated)
     {
       DockPane dockPane = decorated as DockPane;
-      // Uses the same collection as GetChildren so the expand marker matches the children shown.
-      if (dockPane.NestedPanesContainer.NestedPanes.Count > 0)
-        return true;
-      else
-        return false;
+      // Matches GetChildren so the expand marker matches the children shown.
+      return false;
     }
 
     #endregion
