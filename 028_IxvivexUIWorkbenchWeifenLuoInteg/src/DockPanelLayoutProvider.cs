@@ -811,10 +811,11 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
 
         /// <summary>
         /// The controls are copied before removal for the same reason. The tool strips are
-        /// disposed, so a later ShowToolbar creates new ones.
+        /// disposed and no longer tracked, so a later ShowToolbar creates new ones.
         /// </summary>
         private void DetachToolbars()
         {
+            m_ActiveToolStrips.Clear();
             foreach (ToolStripPanel panel in Page.ToolbarContainers.Values)
             {
                 var copyOfToolStrips = new Control[panel.Controls.Count];
@@ -1000,6 +1001,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             {
                 toolStrip = GetToolbarWidget(toolBar);
                 Page.TopToolStripPanel.Controls.Add(toolStrip);
+                m_ActiveToolStrips[part] = toolStrip;
             }
         }
         #endregion
@@ -1126,17 +1128,17 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
                 return false;
             }
             // The last element is never popped here. A count of one marks the end of the path and
-            // makes the next check succeed.
-            if (layoutMemento.DockPath.Count > 1)
-            {
-                layoutMemento.DockPath.Pop();
-            }
-
+            // makes the check below succeed.
             suitablePane = pane;
             if (layoutMemento.DockPath.Count == 1)
             {
                 SetStatus("Layout path completed.", StatusSeverity.None);
                 return true;
+            }
+
+            if (layoutMemento.DockPath.Count > 1)
+            {
+                layoutMemento.DockPath.Pop();
             }
 
             //the end of the memento path is not reached. try to find a 'resurrection' point of the former used layout tree.

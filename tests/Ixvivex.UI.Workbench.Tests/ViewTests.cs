@@ -15,6 +15,7 @@ namespace Ixvivex.UI.Workbench.Tests
         private const string Help = "ixvivex.ui.workbench.internal.views.help";
         private const string StartPage = "ixvivex.ui.workbench.internal.views.startPage";
         private const string Saved = "ixvivex.ui.workbench.tests.saved";
+        private const string Log = "ixvivex.ui.workbench.internal.views.log";
 
         private static DockState DockStateOf(IWorkbenchPart part)
         {
@@ -131,6 +132,40 @@ namespace Ixvivex.UI.Workbench.Tests
 
             Assert.True(undocked);
             Assert.True(floats);
+        }
+
+        [Fact]
+        public void AViewClosedInANestedPaneComesBackNestedThere()
+        {
+            bool nested = false;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  DockPane helpPane = ContentOf(pages.Show(Help)).DockHandler.Pane;
+                                  ContentOf(pages.Show(Log)).DockHandler.Show(helpPane, DockAlignment.Bottom, 0.5);
+                                  TestWorkbench.Pump();
+                                  pages.ClosePart(pages.Show(Log));
+
+                                  IWorkbenchPart log = pages.Show(Log);
+                                  TestWorkbench.Pump();
+                                  DockPane logPane = ContentOf(log).DockHandler.Pane;
+                                  nested = logPane != helpPane && logPane.NestedDockingStatus.PreviousPane == helpPane
+                                           && logPane.NestedDockingStatus.Alignment == DockAlignment.Bottom;
+                                  pages.ClosePart(log);
+                                  pages.LoadPerspective("ixvivex.ui.workbench.startPerspective");
+                              });
+
+            Assert.True(nested);
+        }
+
+        private static IDockContent ContentOf(IWorkbenchPart part)
+        {
+            Control control = part.Widget;
+            while (!(control is IDockContent))
+            {
+                control = control.Parent;
+            }
+            return (IDockContent)control;
         }
     }
 }
