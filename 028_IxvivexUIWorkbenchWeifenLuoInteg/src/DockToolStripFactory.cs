@@ -190,11 +190,13 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         /// <summary/>
         private IContext ActivateContextForToolbarContext(object toolbarContext)
         {
-            // Keyed by the class name, so every fill shares one context once active; the first
-            // caller's toolbar context stays in effect.
+            // Keyed by the class name, so every fill shares one context once active; it is
+            // activated again with the current caller's toolbar context.
             if (m_ContextService.IsActive(GetType().Name))
             {
-                return m_ContextService.GetActiveContext(GetType().Name);
+                IContext activeContext = m_ContextService.GetActiveContext(GetType().Name);
+                activeContext.Activate(toolbarContext);
+                return activeContext;
             }
             // Undo and redo are off so evaluating toolbar state adds nothing to the history.
             IContext context = new Context(GetType().Name, m_ContextService)
