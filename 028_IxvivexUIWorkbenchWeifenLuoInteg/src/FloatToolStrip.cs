@@ -29,9 +29,10 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
             if(GripRectangle.Contains(args.Location))
             {
                 Point position = this.PointToScreen(Point.Empty);
+                Form previousForm = floatForm;
                 floatForm = new ToolStripFloatForm();
                 floatForm.StartPosition = FormStartPosition.Manual;
-                floatForm.Owner = this.FindForm();
+                floatForm.Owner = previousForm != null ? previousForm.Owner : this.FindForm();
                 Point newLocationForm = position;
                 // Offset 5,5 pixels from the strip's screen origin so the window appears just
                 // below the pointer.
@@ -43,6 +44,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
                 floatForm.ClientSize = Size;
                 floatForm.Controls.Add(this);
                 floatForm.Show();
+                if(previousForm != null)
+                    previousForm.Dispose();
                 // Raised after the window is shown so handlers see the strip already floating.
                 if(Undocked != null)
                     Undocked(this, EventArgs.Empty);

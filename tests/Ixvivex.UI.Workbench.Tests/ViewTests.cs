@@ -135,6 +135,33 @@ namespace Ixvivex.UI.Workbench.Tests
         }
 
         [Fact]
+        public void AFloatingToolbarTornOffAgainLeavesNoEmptyWindowBehind()
+        {
+            bool firstClosed = false, floats = false;
+            TestWorkbench.Run(window =>
+                              {
+                                  using (var form = new Form())
+                                  {
+                                      var strip = new TestFloatToolStrip { GripStyle = ToolStripGripStyle.Visible };
+                                      strip.Items.Add("Item");
+                                      form.Controls.Add(strip);
+                                      form.Show();
+                                      strip.PressGrip();
+                                      Form first = strip.FloatForm;
+
+                                      strip.PressGrip();
+
+                                      firstClosed = first.IsDisposed;
+                                      floats = !strip.IsDisposed && ReferenceEquals(strip.FloatForm, strip.FindForm()) && strip.FloatForm.Visible;
+                                      strip.FloatForm.Close();
+                                  }
+                              });
+
+            Assert.True(firstClosed);
+            Assert.True(floats);
+        }
+
+        [Fact]
         public void AViewClosedInANestedPaneComesBackNestedThere()
         {
             bool nested = false;
