@@ -1,6 +1,8 @@
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Commands;
 using Ixvivex.UI.Workbench.WeifenLuoIntegration;
@@ -183,6 +185,43 @@ namespace Ixvivex.UI.Workbench.Tests
                               });
 
             Assert.True(nested);
+        }
+
+        [Fact]
+        public void APerspectiveWithoutADockPanelLoadsWithThePageShown()
+        {
+            const string ToolbarsOnly = "ixvivex.ui.workbench.tests.toolbarsOnly";
+            bool loaded = false, shown = false;
+            TestWorkbench.Run(window =>
+                              {
+                                  IPageService pages = TestWorkbench.Get<IPageService>();
+                                  if (pages.PerspectiveExists(ToolbarsOnly))
+                                  {
+                                      pages.RemoveUserPerspective(ToolbarsOnly);
+                                  }
+                                  XmlReader reader = XmlReader.Create(new StringReader(
+                                      "<perspective id=\"" + ToolbarsOnly + "\" name=\"Toolbars only\" providerId=\"ixvivex.ui.workbench.dockPanelSuiteIntegration.dockPanelLayoutProvider\">"
+                                      + "<pageConfiguration><pageLayout><area type=\"DockPanelPage\" name=\"Page\">"
+                                      + "<area type=\"ToolStripPanel\" name=\"TopToolStripPanel\" alignment=\"Top\"><area type=\"ToolStripPanelRow\" name=\"Row0\" index=\"0\">"
+                                      + "<content type=\"DockToolStrip\" offset=\"0\" partType=\"ixvivex.ui.workbench.mainMenu\" /></area></area>"
+                                      + "</area></pageLayout></pageConfiguration></perspective>"));
+                                  reader.MoveToContent();
+                                  pages.AddUserPerspective(new PerspectiveConfiguration(reader));
+                                  try
+                                  {
+                                      pages.LoadPerspective(ToolbarsOnly);
+                                      loaded = pages.CurrentPerspective.Id == ToolbarsOnly;
+                                      shown = ((Control)pages.CurrentPage).Visible;
+                                  }
+                                  finally
+                                  {
+                                      pages.LoadPerspective("ixvivex.ui.workbench.startPerspective");
+                                      pages.RemoveUserPerspective(ToolbarsOnly);
+                                  }
+                              });
+
+            Assert.True(loaded);
+            Assert.True(shown);
         }
 
         private static IDockContent ContentOf(IWorkbenchPart part)

@@ -237,7 +237,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
             RaisePanesActiveContents();
 
             // It is important to change z-order after ShowAll()
-            SetDockWindowZOrder(dockPanelPageLayout.DockPanelPageArea.DockPanelArea);
+            if (dockPanelPageLayout.DockPanelPageArea.DockPanelArea != null)
+                SetDockWindowZOrder(dockPanelPageLayout.DockPanelPageArea.DockPanelArea);
 
             CurrentPage.DockSpace.ResumeLayout();
             CurrentPage.ResumeLayout();
@@ -305,6 +306,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                         selectedIndex = j;
                     }
                 }
+                if (selectedIndex < 0)
+                    break;
                 CurrentPage.DockSpace.DockWindows[areas[selectedIndex].DockState].BringToFront();
                 currentIndex = dockWindowAreaIndex;
             }
