@@ -23,7 +23,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 	{
 		/// <summary>
 		/// A new instance holds the field defaults and counts as unloaded; the skin file is read on
-		/// the first property get, not here.
+		/// the first property get or set, not here.
 		/// </summary>
 		public DockPanelSkinSettings()
 		{
@@ -39,7 +39,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 		EditorBrowsable(EditorBrowsableState.Always)]
 		public System.Drawing.Color DocumentActiveTabGradientStartColor
 		{
-			// Every getter follows this pattern. The first get of any property triggers the skin
+			// Every getter follows this pattern. The first get or set of any property triggers the skin
 			// file load, and that load replaces all document and tool-window fields at once, not
 			// only the one being read.
 			get	{
@@ -55,6 +55,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				// components still counts as a change and raises the notice. Every setter uses the
 				// property name as the event text, so a renamed property needs its string changed
 				// too.
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentActiveTabGradientStartColor != value)
 				{
 					m_DocumentActiveTabGradientStartColor = value;
@@ -78,6 +80,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentActiveTabGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentActiveTabGradientEndColor != value)
 				{
 					m_DocumentActiveTabGradientEndColor = value;
@@ -101,6 +105,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentActiveTabGradientTextColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentActiveTabGradientTextColor != value)
 				{
 					m_DocumentActiveTabGradientTextColor = value;
@@ -128,6 +134,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentActiveTabGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentActiveTabGradientMode != value)
 				{
 					m_DocumentActiveTabGradientMode = value;
@@ -151,6 +159,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentInactiveTabGradientStartColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentInactiveTabGradientStartColor != value)
 				{
 					m_DocumentInactiveTabGradientStartColor = value;
@@ -174,6 +184,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentInactiveTabGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentInactiveTabGradientEndColor != value)
 				{
 					m_DocumentInactiveTabGradientEndColor = value;
@@ -197,6 +209,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentInactiveTabGradientTextColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentInactiveTabGradientTextColor != value)
 				{
 					m_DocumentInactiveTabGradientTextColor = value;
@@ -220,6 +234,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentInactiveTabGradientMode;
 			}
 			set	 {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentInactiveTabGradientMode != value)
 				{
 					m_DocumentInactiveTabGradientMode = value;
@@ -243,6 +259,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentDockStripGradientStartColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentDockStripGradientStartColor != value)
 				{
 					m_DocumentDockStripGradientStartColor = value;
@@ -266,6 +284,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_DocumentDockStripGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentDockStripGradientEndColor != value)
 				{
 					m_DocumentDockStripGradientEndColor = value;
@@ -290,6 +310,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 			}
 			set
 			{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_DocumentDockStripGradientMode != value)
 				{
 					m_DocumentDockStripGradientMode = value;
@@ -315,6 +337,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 			}
 
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveCaptionGradientStartColor != value)
 				{
 					m_ToolWindowActiveCaptionGradientStartColor = value;
@@ -338,6 +362,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveCaptionGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveCaptionGradientEndColor != value)
 				{
 					m_ToolWindowActiveCaptionGradientEndColor = value;
@@ -361,6 +387,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveCaptionGradientTextColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveCaptionGradientTextColor != value)
 				{
 					m_ToolWindowActiveCaptionGradientTextColor = value;
@@ -384,6 +412,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveCaptionGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveCaptionGradientMode != value)
 				{
 					m_ToolWindowActiveCaptionGradientMode = value;
@@ -407,6 +437,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveCaptionGradientStartColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveCaptionGradientStartColor != value)
 				{
 					m_ToolWindowInactiveCaptionGradientStartColor = value;
@@ -430,6 +462,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveCaptionGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveCaptionGradientEndColor != value)
 				{
 					m_ToolWindowInactiveCaptionGradientEndColor = value;
@@ -453,6 +487,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveCaptionGradientTextColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveCaptionGradientTextColor != value)
 				{
 					m_ToolWindowInactiveCaptionGradientTextColor = value;
@@ -476,6 +512,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveCaptionGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveCaptionGradientMode != value)
 				{
 					m_ToolWindowInactiveCaptionGradientMode = value;
@@ -499,6 +537,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveTabGradientStartColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveTabGradientStartColor != value)
 				{
 					m_ToolWindowActiveTabGradientStartColor = value;
@@ -522,6 +562,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveTabGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveTabGradientEndColor != value)
 				{
 					m_ToolWindowActiveTabGradientEndColor = value;
@@ -545,6 +587,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveTabGradientTextColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveTabGradientTextColor != value)
 				{
 					m_ToolWindowActiveTabGradientTextColor = value;
@@ -568,6 +612,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowActiveTabGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowActiveTabGradientMode != value)
 				{
 					m_ToolWindowActiveTabGradientMode = value;
@@ -591,6 +637,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveTabGradientStartColor;
 			}
 			set		{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveTabGradientStartColor != value)
 				{
 					m_ToolWindowInactiveTabGradientStartColor = value;
@@ -614,6 +662,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveTabGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveTabGradientEndColor != value)
 				{
 					m_ToolWindowInactiveTabGradientEndColor = value;
@@ -637,6 +687,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveTabGradientTextColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveTabGradientTextColor != value)
 				{
 					m_ToolWindowInactiveTabGradientTextColor = value;
@@ -660,6 +712,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowInactiveTabGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowInactiveTabGradientMode != value)
 				{
 					m_ToolWindowInactiveTabGradientMode = value;
@@ -687,6 +741,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowDockStripGradientStartColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowDockStripGradientStartColor != value)
 				{
 					m_ToolWindowDockStripGradientStartColor = value;
@@ -710,6 +766,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowDockStripGradientEndColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowDockStripGradientEndColor != value)
 				{
 					m_ToolWindowDockStripGradientEndColor = value;
@@ -733,6 +791,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_ToolWindowDockStripGradientMode;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_ToolWindowDockStripGradientMode != value)
 				{
 					m_ToolWindowDockStripGradientMode = value;
@@ -757,6 +817,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_AutohideTabGradientStartColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_AutohideTabGradientStartColor != value)
 				{
 					m_AutohideTabGradientStartColor = value;
@@ -780,6 +842,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_AutohideTabGradientEndColor;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_AutohideTabGradientEndColor != value)
 				{
 					m_AutohideTabGradientEndColor = value;
@@ -803,6 +867,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_AutohideTabGradientTextColor;
 			}
 			set	{
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_AutohideTabGradientTextColor != value)
 				{
 					m_AutohideTabGradientTextColor = value;
@@ -826,6 +892,8 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
 				return m_AutohideTabGradientMode;
 			}
 			set {
+				if (!m_InitializedFromCache)
+					InitializeFromCache();
 				if(m_AutohideTabGradientMode != value)
 				{
 					m_AutohideTabGradientMode = value;
