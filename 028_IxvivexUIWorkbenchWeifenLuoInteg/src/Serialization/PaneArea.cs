@@ -59,6 +59,9 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
             // to get the correct index, we use the dockpanel container of the pane
             DockPanel panel = pane.DockPanel;
 
+            // apply name
+            this.Name = GetVerifiedName(pane);
+
             // save nested float docked panes
             foreach (DockPane floatPane in pane.DockPanel.Panes)
             {
@@ -73,9 +76,6 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
             // The index is the position in the dock panel's pane list, not within the window, so
             // it is only meaningful against the same panel.
             m_Index = panel.Panes.IndexOf(pane);
-
-            // apply name
-            this.Name = GetVerifiedName(pane);
 
             // get active content in this pane
             m_ActiveContentId = String.Empty;
@@ -336,7 +336,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
             reader.ReadStartElement(XmlElementName);
 
             // a pane can hold both nested panes and view contents
-            while (reader.IsStartElement("area") || reader.IsStartElement("content"))
+            while (!isEmpty && (reader.IsStartElement("area") || reader.IsStartElement("content")))
             {
                 if (reader.IsStartElement("area"))
                 {
