@@ -300,6 +300,7 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
             {
                 using (var xlsApp = new XlsApp(log, ROTUsage.None, new Vellalia.LiveLinks.Internal.SilentFeedback(log)))
                 {
+                    xlsApp.QuitOnDispose = true;
                     return xlsApp.InnerApplication != null;
                 }
             }
