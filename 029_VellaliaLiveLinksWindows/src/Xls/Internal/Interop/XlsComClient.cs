@@ -130,12 +130,6 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
                     runningObjectTable.GetObject(rgelt[0], out comObject);
                     CheckAndAddRotValueToResult(result, displayName, comObject);
                 }
-                else
-                {
-                    object comObject;
-                    runningObjectTable.GetObject(rgelt[0], out comObject);
-                    CheckAndAddRotValueToResult(result, displayName, comObject);
-                }
             }
 
             return result;
