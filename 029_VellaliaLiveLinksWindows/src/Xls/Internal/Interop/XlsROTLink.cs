@@ -99,7 +99,7 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
 
 		private void RefreshWorkbook(XlsExternalChange change)
 		{
-			if (m_Book != null && m_Book.GetFullFilenameUNC() == m_Source.Filename)
+			if (m_Book != null && FileHelper.UNCFilenamesMatches(m_Book.GetFullFilenameUNC(), FileHelper.GetUNCPath(m_Source.Filename)))
 			{
 				change.ResourceIsLive = true;
 				return;
