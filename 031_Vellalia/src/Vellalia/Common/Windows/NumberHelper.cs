@@ -45,7 +45,10 @@ namespace Vellalia.Common.Windows
 			return EpnFloatToString(RoundValue(value,true));
 		}
 		private static double RoundTo(double value, int roundToRange){
-			return Math.Round(value,roundToRange);
+			if (roundToRange >= 0 && roundToRange <= 15)
+				return Math.Round(value,roundToRange);
+			double scale = Math.Pow(10, roundToRange);
+			return Math.Round(value * scale) / scale;
 		}
 		public static double RoundValue(double value){
 			return RoundValue(value,false);
@@ -60,12 +63,12 @@ namespace Vellalia.Common.Windows
 				{
 					return 0;
 				}
-				// Example: value 1234.5 with Digits 2 gives log10 about 3.09, minus 2 plus 1 gives
-				// 2.09, and the floor is 2.
-				Double roundToRange = (Math.Log10(Math.Abs(value)) - NumberFormatOptions.Digits + 1);
+				// Example: value 1234.5 with Digits 2 gives log10 about 3.09, floored to 3; 2 minus 1
+				// minus 3 gives -2, so the value is rounded to hundreds.
+				Double roundToRange = (NumberFormatOptions.Digits - 1 - Math.Floor(Math.Log10(Math.Abs(value))));
 				Int32 roundingRange = Convert.ToInt32(Math.Floor(roundToRange));
-				// Math.Round accepts only 0 to 15 digits, so a value outside that range throws
-				// ArgumentOutOfRangeException.
+				// Math.Round accepts only 0 to 15 digits, so RoundTo scales the value for counts
+				// outside that range.
 				if ((roundingRange<=37) && (roundingRange>=-37))
 				{
 					return RoundTo(value, roundingRange);
