@@ -313,7 +313,7 @@ namespace Ixvivex.GraphMediator.UI
       GraphNetChangedEventArgs change;
       // A single ConnectionAdded event is drawn directly; any other result, including no event, is
       // left to every registered connect handler in turn, and their results are combined.
-      if (CheckForExactlyOneSingleEvent(GraphNetChangedEventType.ConnectionAdded, false, out change))
+      if (CheckForExactlyOneSingleEvent(GraphNetChangedEventType.ConnectionAdded, true, out change))
       {
         var graphicalObject = GraphNetEditor.GraphicalFactory.CreateGraphicalObjectFor(change.Element);
         ConnectArrow(graphicalObject, args.Source, args.Destiation);
