@@ -44,6 +44,10 @@ namespace Ixvivex.Persistence
 			}
 
 			string originalFilenameNoExtension = Path.GetFileNameWithoutExtension( originalFilename );
+			if ( string.IsNullOrEmpty( backupFileExtension ) )
+			{
+				backupFileExtension = Path.GetExtension( originalFilename );
+			}
 			// The extension is appended as given, dot included. E.g. C:\data\plant.fdb with "_bak"
 			// and ".fdb" gives plant_bak.fdb, then plant_bak-2.fdb, then plant_bak-3.fdb.
 			string backupFilename = Path.Combine( originalFilenameDirectory, originalFilenameNoExtension + filenameSuffix + backupFileExtension );
