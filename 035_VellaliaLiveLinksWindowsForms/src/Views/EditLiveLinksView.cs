@@ -54,7 +54,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
         {
             if (disposing && (components != null))
             {
-                foreach (var renderedLink in m_RenderedLinks)
+                foreach (var renderedLink in m_RenderedLinks ?? Enumerable.Empty<RenderedLink>())
                 {
                     renderedLink.Dispose();
                 }
@@ -206,12 +206,12 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
         {
             // On release, the suppression state is not simply cleared. It is taken from the
             // "validate after edit" checkbox, so each rendered link's SupressAutoValidation ends
-            // up equal to the checkbox state.
+            // up as the opposite of the checkbox state.
             return new EventSuspender(GetType().FullName + ".SuspendAutoValidation", suspend =>
             {
                 if (!suspend)
                 { // If enable events we should also enable auto validation dependent on checkbox configuration
-                    suspend = checkBoxValidateAfterEdit.Checked;
+                    suspend = !checkBoxValidateAfterEdit.Checked;
                 }
                 SuspendAutoValidation(suspend);
             });
