@@ -28,9 +28,9 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
       public string Source
       {
          get { return txtBoxLink.Text; }
-         // Null or whitespace becomes empty. The assignment raises TextChanged, which marks empty
-         // text as an invalid link.
-         set { txtBoxLink.Text = string.IsNullOrWhiteSpace(value)?string.Empty: value; }
+         // Null or whitespace becomes empty. The text is then checked as on TextChanged, which marks
+         // empty text as an invalid link.
+         set { txtBoxLink.Text = string.IsNullOrWhiteSpace(value)?string.Empty: value; txtBoxLink_TextChanged(txtBoxLink, EventArgs.Empty); }
       }
       public bool LocalFileInstead { get; private set; }
 
