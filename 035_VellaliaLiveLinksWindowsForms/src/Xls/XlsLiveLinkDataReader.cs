@@ -102,10 +102,8 @@ namespace Vellalia.LiveLinks.Windows.Forms.Xls
         {
             //Null separated sections
             string fieldData = String.Empty;
-            // Reads up to the next '\0'. At the end of the stream Peek returns -1, so the loop
-            // would then call Convert.ToChar(-1), which throws ArgumentOutOfRangeException; Read
-            // catches that exception.
-            while (reader.Peek() != 0)
+            // Reads up to the next '\0' or the end of the stream.
+            while (reader.Peek() > 0)
             {
                 fieldData += Convert.ToChar(reader.Read());
             }
