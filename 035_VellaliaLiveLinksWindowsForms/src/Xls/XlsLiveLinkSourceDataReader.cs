@@ -108,9 +108,8 @@ namespace Vellalia.LiveLinks.Windows.Forms.Xls
         private string ReadDataBlock(StreamReader reader)
         {
             var fieldData = string.Empty;
-            // Reads up to the first '\0' or the end of the stream. At the end, Convert.ToChar(-1)
-            // throws ArgumentOutOfRangeException, which Read does not catch.
-            while (reader.Peek() != 0)
+            // Reads up to the first '\0' or the end of the stream.
+            while (reader.Peek() > 0)
             {
                 fieldData += Convert.ToChar(reader.Read());
             }
