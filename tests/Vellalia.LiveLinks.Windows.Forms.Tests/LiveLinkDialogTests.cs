@@ -336,6 +336,29 @@ namespace Vellalia.LiveLinks.Windows.Forms.Tests
         }
 
         [Fact]
+        public void ChangeSourceOfARelativeFileNameOpensTheFileDialog()
+        {
+            using (LiveLinkService service = CreateService())
+            {
+                var original = new XlsSource("Prices.xlsx", "Data", "B2");
+                string title = Messages.ChangeResourceOperation();
+                bool shown = false;
+                bool edited = true;
+                RunOnUiThread(() =>
+                {
+                    WhenOpen<Form>(title, fileDialog =>
+                    {
+                        shown = true;
+                        fileDialog.DialogResult = DialogResult.Cancel;
+                    });
+                    edited = service.EditResource(title, Silent(), original, out _);
+                });
+                Assert.True(shown);
+                Assert.False(edited);
+            }
+        }
+
+        [Fact]
         public void FeedbackAsksHowToGoOnAfterAFailedLinkAndThenShowsTheError()
         {
             string workbook = WriteWorkbook(12.5, 3);

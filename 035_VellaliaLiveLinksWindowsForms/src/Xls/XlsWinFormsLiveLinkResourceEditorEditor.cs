@@ -40,7 +40,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Xls
                 // suggested file name.
                 if (!string.IsNullOrWhiteSpace(original.ResourceUrl))
                 {
-                    if (Uri.TryCreate(original.ResourceUrl, UriKind.RelativeOrAbsolute, out Uri uri) && uri.IsFile)
+                    if (Uri.TryCreate(original.ResourceUrl, UriKind.RelativeOrAbsolute, out Uri uri) && (!uri.IsAbsoluteUri || uri.IsFile))
                     {
                         TrySetFileName(original, dlg);
                         TrySetInitialDirectory(original, dlg);
@@ -77,7 +77,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Xls
                 return false;
             }
 
-            if (!Uri.TryCreate(original.ResourceUrl, UriKind.RelativeOrAbsolute, out Uri uri) || uri.IsFile)
+            if (!Uri.TryCreate(original.ResourceUrl, UriKind.RelativeOrAbsolute, out Uri uri) || !uri.IsAbsoluteUri || uri.IsFile)
             {
                 changed = null;
                 edited = false;
