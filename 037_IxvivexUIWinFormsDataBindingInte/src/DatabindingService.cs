@@ -128,6 +128,11 @@ namespace Ixvivex.UI.WinForms.DataBinding.Internal
 				m_ConfigurationsLoaded = true;
 			}
 
+			TypeDescriptionProvider registeredProvider;
+			if (m_Providers.TryGetValue(id, out registeredProvider)) {
+				return registeredProvider;
+			}
+
 			// An unknown id is an error, not a fallback to the unfiltered provider.
 			if (!FilterConfigurations.ContainsKey(id)) {
 				if (Log.IsErrorEnabled) {

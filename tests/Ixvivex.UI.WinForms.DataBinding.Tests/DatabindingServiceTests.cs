@@ -98,6 +98,20 @@ namespace Ixvivex.UI.WinForms.DataBinding.Tests
         }
 
         [Fact]
+        public void TypedBindingListTakesThePropertiesOfARegisteredProvider()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IDatabindingService service = platform.Resolve<IDatabindingService>();
+                const string registeredId = "ixvivex.ui.winForms.dataBinding.tests.registered";
+                service.RegisterTypeDescriptionProvider(registeredId, TypeDescriptor.GetProvider(typeof(Part)));
+                ITypedList list = (ITypedList)service.GetTypedBindingList<Part>(new List<Part> { new Part() }, registeredId);
+
+                Assert.NotNull(list.GetItemProperties(null)["Cost"]);
+            }
+        }
+
+        [Fact]
         public void ARenamedPropertyIsChangedInAnUndoTransaction()
         {
             using (Platform platform = TestPlatform.Start())
