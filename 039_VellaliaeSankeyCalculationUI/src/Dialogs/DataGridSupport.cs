@@ -94,15 +94,21 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
             dataGridView.ContextMenu = CreateMenu(allowDelete);
 
             // Attach Event Handler
+            dataGridView.DefaultValuesNeeded -= new DataGridViewRowEventHandler(dataGridView_DefaultValuesNeeded);
             dataGridView.DefaultValuesNeeded += new DataGridViewRowEventHandler(dataGridView_DefaultValuesNeeded);
+            dataGridView.CellEndEdit -= new DataGridViewCellEventHandler(dataGridView_CellEndEdit);
             dataGridView.CellEndEdit += new DataGridViewCellEventHandler(dataGridView_CellEndEdit);
+            dataGridView.UserDeletingRow -= new DataGridViewRowCancelEventHandler(dataGridView_UserDeletingRow);
             dataGridView.UserDeletingRow += new DataGridViewRowCancelEventHandler(dataGridView_UserDeletingRow);
+            dataGridView.DataError -= new DataGridViewDataErrorEventHandler(DataGridView_DataError);
             dataGridView.DataError += new DataGridViewDataErrorEventHandler(DataGridView_DataError);
+            dataGridView.MouseDown -= new MouseEventHandler(DataGridView_MouseDown);
             dataGridView.MouseDown += new MouseEventHandler(DataGridView_MouseDown);
             // The parent's DataSource must already be a BindingSource here; one assigned later is
             // never hooked.
             if (parentDataGridView != null && parentDataGridView.DataSource != null && parentDataGridView.DataSource is BindingSource)
             {
+                (parentDataGridView.DataSource as BindingSource).PositionChanged -= new EventHandler(DataGridView_PositionChanged);
                 (parentDataGridView.DataSource as BindingSource).PositionChanged += new EventHandler(DataGridView_PositionChanged);
             }
         }
