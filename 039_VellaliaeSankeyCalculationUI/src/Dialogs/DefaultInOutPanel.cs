@@ -1195,6 +1195,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                                 inVal = 0;
                             }
                             outVal = inVal;
+                            anItem.Value = outVal;
 
                             IEntry anEntry = Entries[anItem.EntryId];
                             if (anEntry != null)
@@ -1204,10 +1205,8 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                                 DataGridView.InvalidateCell(anUnitCell);
                             }
                         }
-                        // From here on Value always holds outVal, while the cell shows inVal. On
-                        // the fallback path the two are equal.
-                        anItem.Value = outVal;
-
+                        // A parsed value is stored as typed, together with its unit. On the
+                        // fallback path inVal and outVal are equal.
                         string str = Helpers.DoubleToString(inVal);
                         e.Value = str;
                         // The open editor would otherwise keep the raw typed text instead of the
@@ -2148,14 +2147,30 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     {
                         // A blank variable gets a generated unique id; Escape restores the current
                         // id.
+                        string oldID = anItem.Id;
+                        string newId;
                         if (newVariable.Length < 1)
                         {
-                            anItem.Id = MakeUnique(defaultPrefix, anItem.Id);
+                            newId = MakeUnique(defaultPrefix, anItem.Id);
                         }
                         else
                         {
-                            anItem.Id = newVariable;
+                            newId = newVariable;
                         }
+                        if (items.ContainsKey(oldID) && !specification.DataSet.ExistsID(newId, oldID))
+                        {
+                            anItem.Id = newId;
+                            newId = anItem.Id;
+                            items.Remove(oldID);
+                            items[newId] = anItem;
+                            ArrowId guid;
+                            if (specification.Interface.ItemArrows.TryGetValue(oldID, out guid))
+                            {
+                                specification.Interface.ItemArrows.Remove(oldID);
+                                specification.Interface.ItemArrows[newId] = guid;
+                            }
+                        }
+                        textBoxExcelVariable.Text = anItem.Id;
                     }
                     else
                     {
