@@ -680,10 +680,9 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     {
                         if (e.Value == null || !(e.Value is string))
                         {
-                            // A null or non-string value replaces the id with a fresh generated
-                            // one.
-                            item.Id = MakeUnique(defaultPrefix, item.Id);
-                            return;
+                            // A null or non-string value is treated as empty input, so it gets a
+                            // fresh generated id.
+                            e.Value = string.Empty;
                         }
                         var current = item.Id;
                         string newValue;
