@@ -80,13 +80,13 @@ namespace Vellalia.eSankey.Calculation.UI
         public static bool CheckStockReferences(IEnumerable<ProcessId> availablePlaces, ProcessSpecificationModel specification, ValidationMessageCollection msgs)
         {
             bool ok = true;
-            foreach (var item in specification.Interface.ItemPlaces)
+            foreach (var item in specification.Interface.ItemPlaces.ToList())
             {
                 ProcessId placeId = item.Value;
                 if (availablePlaces.FirstOrDefault(place => place == placeId) == null)
                 {
-                    // Assigning an existing key while enumerating the dictionary can make the
-                    // enumerator throw on the next step.
+                    // The loop runs over a copy, since assigning an existing key while enumerating
+                    // the dictionary itself can make the enumerator throw on the next step.
                     specification.Interface.ItemPlaces[item.Key] = null;
                     ok = false;
                     if (msgs != null)
@@ -491,7 +491,7 @@ namespace Vellalia.eSankey.Calculation.UI
         private static bool CheckStockReferences(List<Engine.DomainModel.ICalcPlace> availablePlaces, ProcessSpecificationModel specification, ValidationMessageCollection msgs)
         {
             bool ok = true;
-            foreach (var item in specification.Interface.ItemPlaces)
+            foreach (var item in specification.Interface.ItemPlaces.ToList())
             {
                 ProcessId placeId = item.Value;
                 if (availablePlaces.Find(place => place.Id == placeId) == null)

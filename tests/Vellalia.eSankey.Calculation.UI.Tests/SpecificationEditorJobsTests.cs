@@ -2,11 +2,13 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using CalculationHostExample;
+using Vellalia.eSankey.Calculation.DomainModel.Processes;
 using Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications;
 using Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications.Items;
 using Vellalia.eSankey.Calculation.Engine.Engine;
 using Vellalia.eSankey.Calculation.UI.Dialogs;
 using Vellalia.eSankey.Calculation.UI.Integration;
+using Vellalia.eSankey.Calculation.UI.ProcessSpecification;
 using Vellalia.eSankey.Plugin.Contract.UserInterface.Actions;
 using Xunit;
 
@@ -203,6 +205,17 @@ namespace Vellalia.eSankey.Calculation.UI.Tests
                     Assert.False(manager.GetVisibilityHandler(element.VisibilityHandlerId)?.Visible ?? true);
                 }
             });
+        }
+
+        [Fact]
+        public void CheckStockReferences_ClearsEveryPlaceThatIsNoLongerAvailable()
+        {
+            var specification = DomainModel.ProcessSpecifications.ProcessSpecification.CreateForProcess(new ProcessId(Guid.NewGuid()));
+            specification.Interface.ItemPlaces["Stock1"] = new ProcessId(Guid.NewGuid());
+            specification.Interface.ItemPlaces["Stock2"] = new ProcessId(Guid.NewGuid());
+
+            Assert.False(ModelValidation.CheckStockReferences(new ProcessId[0], new ProcessSpecificationModel(specification), null));
+            Assert.All(specification.Interface.ItemPlaces.Values, Assert.Null);
         }
     }
 }
