@@ -100,6 +100,10 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
 
 			foreach (var ratioViewModel in RatioViewModels)
 			{
+				if (ratioViewModel.Entry == null || !ratioViewModel.Ratio.HasValue)
+				{
+					return false;
+				}
 				configuration.Add(
 					ratioViewModel.Process.Id,
 					ratioViewModel.Entry.Id,
