@@ -173,7 +173,7 @@ namespace Ixvivex.UI.Internal.Actions
             // arguments, the activation data of the source context is the default variable.
             var context = new EvaluationContext {DefaultVariable = argumentsOrNull == null ? this : argumentsOrNull.SourceContext.ActivationData};
             AddParametersToContext(argumentsOrNull, context);
-            return expression.Evaluate(context) == EvaluationResult.True;
+            return expression.Evaluate(context).Value == EvaluationResultValue.True;
         }
 
         private void AddParametersToContext(IActionExecutionArguments argumentsOrNull, IEvaluationContext context)
@@ -200,10 +200,10 @@ namespace Ixvivex.UI.Internal.Actions
         {
             EnsureInitialized();
             // The action's expression is evaluated first, and the command is asked only when that
-            // expression is true. The arguments are dereferenced directly, so null arguments reach
-            // the command only when the expression is false.
+            // expression is true. Null arguments never reach the command and yield false.
             return
                 EvaluateExpression(m_LazyEnabledFor, arguments) &&
+                arguments != null &&
                 m_Command.EnabledFor(new CommandExecutionArguments(arguments.SourceContext, arguments.ActiveContexts,
                                              arguments.Parameters, arguments.Trigger));
         }
@@ -291,8 +291,8 @@ namespace Ixvivex.UI.Internal.Actions
         public IStatus Execute(IActionExecutionArguments argumentsOrNull)
         {
             // Execute passes its arguments to EnabledFor, so the null checks in the expression
-            // helpers do not make a null argument valid here. A null argument can throw when the
-            // command's execution arguments are built further down.
+            // helpers do not make a null argument valid here. A null argument makes EnabledFor
+            // return false, so execution is aborted before the command's arguments are built.
             if (!EnabledFor(argumentsOrNull))
             {
                 return Status.CreateOperationAborted(string.Format(Messages.ExecuteActionAborted, Group, Id));
