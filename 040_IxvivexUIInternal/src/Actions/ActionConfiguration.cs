@@ -211,12 +211,14 @@ namespace Ixvivex.UI.Internal.Actions
                 // This consumes an end tag when no more children follow. If functionalGroups does
                 // follow, the check is false here and the end tag is consumed after the groups
                 // have been read.
+                bool endElementRead = false;
                 if (reader.NodeType == XmlNodeType.EndElement)
                 {
                     reader.ReadEndElement();
+                    endElementRead = true;
                 }
 
-                if (reader.MoveToContent() == XmlNodeType.Element && reader.Name == FunctionalGroupsTag)
+                if (!endElementRead && reader.MoveToContent() == XmlNodeType.Element && reader.Name == FunctionalGroupsTag)
                 {
                     isOverwriteConfiguration = true;
                     reader.ReadStartElement(FunctionalGroupsTag);
@@ -243,7 +245,7 @@ namespace Ixvivex.UI.Internal.Actions
                     }
                 }
 
-                if (reader.NodeType == XmlNodeType.EndElement)
+                if (!endElementRead && reader.NodeType == XmlNodeType.EndElement)
                 {
                     reader.ReadEndElement();
                 }
@@ -277,10 +279,13 @@ namespace Ixvivex.UI.Internal.Actions
                 writer.WriteAttributeString("parent", Parent);
             }
 
-            // OrderIndex is always written, including the default int.MaxValue.
-            writer.WriteAttributeString("orderIndex", OrderIndex.ToString());
+            // OrderIndex is written only when it differs from the default int.MaxValue.
+            if (OrderIndex != int.MaxValue)
+            {
+                writer.WriteAttributeString("orderIndex", OrderIndex.ToString());
+            }
 
-            if (!Style.Equals(default(ActionStyle)))
+            if (Style.HasValue && !Style.Equals(default(ActionStyle)))
             {
                 writer.WriteAttributeString("style", Style.GetValueOrDefault().ToString().ToLowerInvariant());
             }
@@ -290,7 +295,7 @@ namespace Ixvivex.UI.Internal.Actions
                 writer.WriteAttributeString("iconId", IconId);
             }
 
-            if (!InitialState.Equals(default(State)))
+            if (InitialState.HasValue && !InitialState.Equals(default(State)))
             {
                 writer.WriteAttributeString("initialState", InitialState.GetValueOrDefault().ToString().ToLowerInvariant());
             }
@@ -319,15 +324,14 @@ namespace Ixvivex.UI.Internal.Actions
             if (!string.IsNullOrEmpty(Label))
             {
                 writer.WriteStartElement(LabelTag);
-                // Label and tooltip are written raw without escaping, while ReadXml reads them as
-                // text.
-                writer.WriteRaw(Label);
+                // Label and tooltip are written as escaped text, matching how ReadXml reads them.
+                writer.WriteString(Label);
                 writer.WriteFullEndElement();
             }
             if (!string.IsNullOrEmpty(Tooltip))
             {
                 writer.WriteStartElement(TooltipTag);
-                writer.WriteRaw(Tooltip);
+                writer.WriteString(Tooltip);
                 writer.WriteFullEndElement();
             }
             if (m_Parameters != null && Parameters.Length > 0)
