@@ -115,13 +115,20 @@ namespace Ixvivex.UI.Internal.Actions
                     m_Id = reader.GetAttribute("id");
                 }
 
+                int rootDepth = reader.Depth;
                 reader.ReadStartElement(XmlElementName);
                 // Loop over all available elements within the root element
-                while (reader.IsStartElement())
+                while (reader.IsStartElement() && reader.Depth > rootDepth)
                 {
                     // Each child section decides the target for every action and group inside it;
                     // an unrecognised section yields an empty target.
                     string actionTarget = SafeReadActionTarget(reader);
+
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name != "action" && reader.Name != "functionalActionGroup" && reader.Name != "name" && reader.Name != "description"
+                        && reader.Name != "workbenchActions" && reader.Name != "partActions" && reader.Name != "objectActions")
+                    {
+                        reader.Skip();
+                    }
 
                     while (reader.IsStartElement(@"action"))
                     {
@@ -194,14 +201,14 @@ namespace Ixvivex.UI.Internal.Actions
                         }
                     }
 
-                    if (reader.NodeType == XmlNodeType.EndElement)
+                    if (reader.NodeType == XmlNodeType.EndElement && reader.Depth >= rootDepth)
                     {
                         reader.ReadEndElement();
                     }
 
                     // A second end element here closes the actionSet root, which ends the outer
                     // loop because IsStartElement then finds no further start element.
-                    if (reader.NodeType == XmlNodeType.EndElement)
+                    if (reader.NodeType == XmlNodeType.EndElement && reader.Depth >= rootDepth)
                     {
                         reader.ReadEndElement();
                     }
