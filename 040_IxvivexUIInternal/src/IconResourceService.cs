@@ -7,6 +7,7 @@ namespace Ixvivex.UI.Internal
   using System.Globalization;
   using System.IO;
   using System.Reflection;
+  using System.Runtime.InteropServices;
   using JetBrains.Annotations;
   using Core.Runtime;
   using Core.Runtime.CodeAnalysis;
@@ -135,6 +136,10 @@ namespace Ixvivex.UI.Internal
         return false;
     }
 
+    [DllImport("user32.dll", SetLastError = true)]
+    [return: MarshalAs(UnmanagedType.Bool)]
+    private static extern bool DestroyIcon(IntPtr hIcon);
+
     #endregion
 
     #region IIconResourceService implementation
@@ -145,8 +150,21 @@ namespace Ixvivex.UI.Internal
 		  {
 		    throw new StringArgumentException("id");
 		  }
-			// A new icon handle is made from the cached bitmap on every call.
-			return Icon.FromHandle(GetBitmap(id).GetHicon());
+			// A new icon is made from the cached bitmap on every call; the temporary handle is released here.
+			IntPtr hIcon = GetBitmap(id).GetHicon();
+			try
+			{
+				using (Icon temp = Icon.FromHandle(hIcon))
+				{
+					return (Icon)temp.Clone();
+				}
+			}
+			finally
+			{
+				// Mono has no user32; its icon handle is not a native one.
+				if (Type.GetType("Mono.Runtime") == null)
+					DestroyIcon(hIcon);
+			}
 		}
 
 		public Bitmap GetBitmap(string id)
