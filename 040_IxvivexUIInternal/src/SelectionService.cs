@@ -314,7 +314,7 @@ namespace Ixvivex.UI.Internal
             m_ActionService = actionService;
             m_UndoRedoManager = undoRedoManager;
             // The strategy is only available when the manager exposes one; without it the state
-            // handler cannot build the labels.
+            // handler sets the plain labels.
             var undoRedoManagerStrategyAware = m_UndoRedoManager as IUndoRedoStrategyAware;
             if (undoRedoManagerStrategyAware != null)
             {
@@ -378,7 +378,7 @@ namespace Ixvivex.UI.Internal
             {
                 // The label adds the description of the most recent transaction, for example
                 // "Undo" followed by "Typing"; the stack's first element is the top.
-                m_UndoAction.Label = m_UndoRedoStrategy.CanUndo
+                m_UndoAction.Label = m_UndoRedoStrategy != null && m_UndoRedoStrategy.CanUndo
                                          ? String.Format("{0} {1}", Resources.Messages.UndoLabel, m_UndoRedoStrategy.UndoStack.First().TransactionInfo.Description)
                                          : Resources.Messages.UndoLabel;
 
@@ -388,7 +388,7 @@ namespace Ixvivex.UI.Internal
 
             if (m_RedoAction != null)
             {
-                m_RedoAction.Label = m_UndoRedoStrategy.CanRedo
+                m_RedoAction.Label = m_UndoRedoStrategy != null && m_UndoRedoStrategy.CanRedo
                                          ? String.Format("{0} {1}", Resources.Messages.RedoLabel, m_UndoRedoStrategy.RedoStack.First().TransactionInfo.Description)
                                          : Resources.Messages.RedoLabel;
                 m_RedoAction.Tooltip = m_RedoAction.Label.Replace("&", String.Empty);
