@@ -66,7 +66,16 @@ namespace Ixvivex.UI.Internal.UA.CheatSheet
     public string GetContent()
     {
       // The feed is fetched on every request; on failure the previous HTML is returned.
-      ReadRssFeedIntoList();
+      string previousHtml = m_ResultHtml;
+      try
+      {
+        ReadRssFeedIntoList();
+      }
+      catch (Exception exception)
+      {
+        Log.Error(string.Format("WARNING: Feed {0} could not be read: {1}", m_Rssfeed, exception.Message));
+        m_ResultHtml = previousHtml;
+      }
       return m_ResultHtml;
     }
 
@@ -92,6 +101,7 @@ namespace Ixvivex.UI.Internal.UA.CheatSheet
         return;
       }
 
+      m_MaxRssFeedItems = MaxFeedItems;
       bool maxFound = false;
       bool feedFound = false;
       foreach (object argument in configuration.Arguments)
@@ -185,6 +195,10 @@ namespace Ixvivex.UI.Internal.UA.CheatSheet
           // Assumes link and description follow title in each item.
           reader.ReadToNextSibling("link");
           string link = reader.ReadElementContentAsString().Trim();
+          Uri linkUri;
+          if (Uri.TryCreate(link, UriKind.Absolute, out linkUri) &&
+              (linkUri.Scheme == "javascript" || linkUri.Scheme == "vbscript"))
+            link = string.Empty;
           reader.ReadToNextSibling("description");
           string description = reader.ReadElementContentAsString().Trim();
 
