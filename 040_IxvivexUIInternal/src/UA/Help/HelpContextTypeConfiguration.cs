@@ -284,6 +284,8 @@ namespace Ixvivex.UI.Internal.UA.Help
                         throw new PlatformConfigurationException(string.Format("Invalid element '{0}' found at help system configuration ", reader.Name) + Id);
                 }
             }
+
+            reader.ReadEndElement();
         }
 
         /// <summary>
