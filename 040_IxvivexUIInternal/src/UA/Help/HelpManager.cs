@@ -474,7 +474,7 @@ namespace Ixvivex.UI.Internal.UA.Help
 
         /// <summary>
         /// Order matters: the manager and its activators are created first, then presenters, then
-        /// providers. If a presenter fails, the manager stays registered while the caller removes
+        /// providers. If a presenter fails, the manager is removed again and the caller removes
         /// the owner mapping. A failed provider is ignored.
         /// </summary>
         private bool TryInitializeComponent(string helpContextId, string helpContextType, bool isWorkbenchWindow, out IHelpContext helpContext)
@@ -499,6 +499,7 @@ namespace Ixvivex.UI.Internal.UA.Help
 
                 if (!m_HelpContextManagers[helpContextId].TryCreateHelpPresenterWrapper(helpPresenterConfigurationData, out helpPresenterWrapper))
                 {
+                    m_HelpContextManagers.Remove(helpContextId);
                     helpContext = null;
                     return false;
                 }
