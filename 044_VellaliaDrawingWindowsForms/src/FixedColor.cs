@@ -202,7 +202,7 @@ namespace Vellalia.Drawing.Windows.Forms
             return false;
         }
 
-        public override int GetHashCode() => base.GetHashCode();
+        public override int GetHashCode() => Color.ToArgb();
 
         public bool AreValueEqual(IColor anotherColor) => false;
 
