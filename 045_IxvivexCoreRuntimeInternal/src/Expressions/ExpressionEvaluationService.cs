@@ -205,8 +205,8 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions
 
             if (m_SourcesWatchedByExpressions.ContainsKey(sourceName))
             {
-                // Dead entries are skipped but never removed, so the list for a source grows with
-                // every reference created for it.
+                // Dead entries are removed before the remaining references are notified.
+                m_SourcesWatchedByExpressions[sourceName].RemoveAll(w => !w.IsAlive);
                 foreach (WeakReference weakReference in m_SourcesWatchedByExpressions[sourceName])
                 {
                     var evaluationReference = weakReference.Target as IEvaluationReference;
@@ -235,6 +235,7 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions
                 {
                     m_SourcesWatchedByExpressions.Add(accessedSourceName,new List<WeakReference>());
                 }
+                m_SourcesWatchedByExpressions[accessedSourceName].RemoveAll(w => !w.IsAlive);
                 m_SourcesWatchedByExpressions[accessedSourceName].Add(weakReference);
             }
 
