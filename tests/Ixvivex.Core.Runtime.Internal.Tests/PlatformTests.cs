@@ -149,5 +149,16 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
                 Assert.Equal(expected, evaluation.Evaluate(expression, new EvaluationContext()).Value);
             }
         }
+
+        [Fact]
+        public void AnAdaptToTheObjectsOwnTypeEvaluatesItsTerms()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IExpressionEvaluationService evaluation = platform.Resolve<IExpressionEvaluationService>();
+                IExpression expression = evaluation.Xml2Expression("<adapt type=\"System.String\"><true/></adapt>");
+                Assert.Equal(EvaluationResultValue.True, evaluation.Evaluate(expression, new EvaluationContext { DefaultVariable = "text" }).Value);
+            }
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators {
             // through TryAdapt.
             if (defaultVariable.GetType() == Type) {
                 result = defaultVariable;
+                adapted = true;
             } else {
                 adapted = m_AdapterRegistry.TryAdapt(Type, defaultVariable, out result);
             }
