@@ -49,12 +49,12 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators {
             if (string.IsNullOrEmpty(Type)) {
                 subjectType = defaultVariable.GetType();
             } else if (!ResolveType(Type)) {
-                // When the type name cannot be resolved, the result depends only on whether the
-                // variable's full type name equals Type; the property is not checked.
+                // When the type name cannot be resolved, the variable's full type name must equal
+                // Type; the property is then looked up on the variable's own runtime type.
                 if (defaultVariable.GetType().FullName != Type) {
                     return EvaluationResult.False;
                 }
-                return EvaluationResult.True;
+                subjectType = defaultVariable.GetType();
             } else {
                 subjectType = m_CachedType;
             }
