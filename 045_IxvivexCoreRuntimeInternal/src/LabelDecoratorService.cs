@@ -196,7 +196,7 @@ namespace Ixvivex.Core.Runtime.Internal {
             // no config for type, lets see if there's some type of which it's assignable
             Type assignableType;
             // Takes the first cached key the type is assignable to, in dictionary order. Default
-            // entries count too, so a base type that fell back to the default passes it on.
+            // entries are skipped, so a base type that fell back to the default does not pass it on.
             if(ExistsAssignableDecoratorForType(decoratedType, out assignableType)) {
                 LabelDecoratorByType.Add(decoratedType, LabelDecoratorByType[assignableType]);
                 return LabelDecoratorByType[assignableType];
@@ -227,10 +227,8 @@ namespace Ixvivex.Core.Runtime.Internal {
             }
             LabelDecoratorConfiguration configuration;
             if(LabelDecoratorConfigurations.TryGetValue(id, out configuration)) {
-                // Type.GetType returns null when the name cannot be found, and a null key makes
-                // the type cache Add throw.
-                var type = Type.GetType(configuration.TypeName);
-                if(BuildDecoratorForType(type, configuration))
+                // The decorator is cached by id only, so the type cache is left untouched.
+                if(BuildDecoratorForType(null, configuration))
                     return LabelDecoratorById[id];
             }
             return DefaultLabelDecorator;
@@ -309,7 +307,7 @@ namespace Ixvivex.Core.Runtime.Internal {
         /// <returns>True if such a label decorator was found, false otherwise</returns>
         private bool ExistsAssignableDecoratorForType(Type type, out Type assignableType) {
             foreach(var decoratorType in this.LabelDecoratorByType.Keys) {
-                if(decoratorType.IsAssignableFrom(type)) {
+                if(decoratorType.IsAssignableFrom(type) && !ReferenceEquals(this.LabelDecoratorByType[decoratorType], DefaultLabelDecorator)) {
                     assignableType = decoratorType;
                     return true;
                 }
@@ -349,7 +347,9 @@ namespace Ixvivex.Core.Runtime.Internal {
                 instance.Configure(cfg.Id);
                 // Add throws when the type is already cached. That is caught and rethrown as a
                 // configuration error.
-                this.LabelDecoratorByType.Add(type, instance);
+                if(type != null) {
+                    this.LabelDecoratorByType.Add(type, instance);
+                }
 
                 // The first decorator built for an id stays the one returned by id lookups.
                 if(!LabelDecoratorById.ContainsKey(cfg.Id)) {
