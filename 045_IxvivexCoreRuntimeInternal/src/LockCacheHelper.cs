@@ -37,6 +37,8 @@ namespace Ixvivex.Core.Runtime.Internal {
                 }
                 catch(AbandonedMutexException) {
                     // mutex was abandoned, don't worry.
+                    mutexWasLocked = true;
+                    break;
                 }
             }
             return mutexWasLocked;
