@@ -81,9 +81,9 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 		public static bool RemoveRootAppender(string repository, string appenderName)
 		{
 			var appender = GetRootLogger(repository).RemoveAppender(appenderName);
-			// Throws if no appender with that name was attached, because the removed appender is
+			// False if no appender with that name was attached, because the removed appender is
 			// then null.
-			return appenderName == appender.Name;
+			return appender != null && appenderName == appender.Name;
 		}
 
 		public static bool RemoveRootAppender(string repository, IAppender appender)
@@ -93,7 +93,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 
 		public static bool RemoveAppender(ILoggerRepository repository, string appenderName)
 		{
-			return GetHierarchy(repository).Root.RemoveAppender(appenderName).Name == appenderName;
+			return GetHierarchy(repository).Root.RemoveAppender(appenderName) != null;
 		}
 
 		public static bool RemoveAppender(ILoggerRepository repository, IAppender appender)
@@ -118,14 +118,14 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 		{
 			var repository = log4net.LogManager.GetRepository(repositoryName);
 			Hierarchy hierarchy = GetHierarchy(repository);
-			// Returns true when the removed appender has no name, not when the removal succeeded.
-			return String.IsNullOrEmpty(hierarchy.Root.RemoveAppender(appenderName).Name);
+			// Returns true when an appender with that name was attached and removed.
+			return hierarchy.Root.RemoveAppender(appenderName) != null;
 		}
 
 		public static bool RemoveLogAppender(ILog log, IAppender appender)
 		{
 			Logger logger = (Logger)LoggerManager.GetLogger(log.Repository, log.Name);
-			return String.IsNullOrEmpty(logger.RemoveAppender(appender).Name);
+			return logger.RemoveAppender(appender) == appender;
 		}
 
 		public static void RemoveAllRootAppender(string repository)
