@@ -56,6 +56,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 
       // The base reads child pages, elements and a name first, so the name and description checked
       // below only match if they follow those.
+      bool closed = false;
       ReadXmlElements(reader);
       
       if (reader.IsStartElement(NameXmlElementName))
@@ -67,6 +68,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
         if (reader.NodeType == XmlNodeType.EndElement)
         {
           reader.ReadEndElement();
+          closed = true;
         }
       }
       if (reader.IsStartElement(DescriptionXmlElementName))
@@ -76,7 +78,12 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
         if (reader.NodeType == XmlNodeType.EndElement)
         {
           reader.ReadEndElement();
+          closed = true;
         }
+      }
+      if (!closed && reader.MoveToContent() == XmlNodeType.EndElement)
+      {
+        reader.ReadEndElement();
       }
     }
 
