@@ -106,6 +106,17 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
         }
 
         [Fact]
+        public void APreferencePageKeepsItsNestedPageOnce()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IPreferencePage page = platform.Resolve<IPreferenceService>().GetRootPages().Single(p => p.Id == "ixvivex.core.runtime.internal.tests.pages.parent");
+
+                Assert.Equal(new[] { "ixvivex.core.runtime.internal.tests.pages.child" }, page.Pages.Select(p => p.Id));
+            }
+        }
+
+        [Fact]
         public void ExtendingPropertiesOfATypeReachItsSubtypesAndStartAtTheirDefault()
         {
             using (Platform platform = TestPlatform.Start())

@@ -95,7 +95,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 			}
 			foreach (var existingCfg in m_PageConfigById)
 			{
-				if (existingCfg.Value.ParentId == cfg.Id)
+				if (existingCfg.Value.ParentId == cfg.Id && !cfg.Pages.Contains(existingCfg.Value))
 				{
 					cfg.Pages.Add(existingCfg.Value);
 				}
@@ -104,7 +104,10 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 			foreach (var kvp in m_PageConfigById)
 			{
 				if (kvp.Key != cfg.ParentId) continue;
-				kvp.Value.Pages.Add(cfg);
+				if (!kvp.Value.Pages.Contains(cfg))
+				{
+					kvp.Value.Pages.Add(cfg);
+				}
 				return;
 			}
 		}
