@@ -106,6 +106,17 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
         }
 
         [Fact]
+        public void ASettingWithMarkupCharactersReadsBackAsSaved()
+        {
+            using (TestPlatform.Start())
+            {
+                new TestSettings { Text = "a & <b>" }.Save();
+
+                Assert.Equal("a & <b>", new TestSettings().Text);
+            }
+        }
+
+        [Fact]
         public void APreferencePageKeepsItsNestedPageOnce()
         {
             using (Platform platform = TestPlatform.Start())

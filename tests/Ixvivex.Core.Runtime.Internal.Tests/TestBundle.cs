@@ -18,6 +18,20 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
     }
 
     /// <summary>
+    /// A string setting kept by the platform's settings provider.
+    /// </summary>
+    [System.Configuration.SettingsProvider(typeof(Ixvivex.Core.Runtime.Internal.Preference.PreferenceSettingsProvider))]
+    public class TestSettings : System.Configuration.ApplicationSettingsBase
+    {
+        [System.Configuration.UserScopedSetting]
+        public string Text
+        {
+            get { return (string)this["Text"]; }
+            set { this["Text"] = value; }
+        }
+    }
+
+    /// <summary>
     /// Preferences that keep the values of their extending properties.
     /// </summary>
     public class ExtendablePreferences : TestPreferences, IPropertyExtendable

@@ -258,15 +258,15 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 		private static bool TryReadPersistedPropertyValue(SettingsProperty setting, SettingsContext context, out string persistedValue)
 		{
 			string path = GetXPathQueryProperty(setting, context);
-			// InnerXml returns the content as SerializeToXmlElement stored it, either escaped text
-			// or nested markup.
+			// String values are read back as unescaped text, other values through InnerXml as
+			// SerializeToXmlElement stored them.
 			XmlNode valueNode = m_XmlDoc.SelectSingleNode(path + "/value");
 			if (valueNode == null)
 			{
 				persistedValue = null;
 				return false;
 			}
-			persistedValue = valueNode.InnerXml;
+			persistedValue = setting.SerializeAs == SettingsSerializeAs.String ? valueNode.InnerText : valueNode.InnerXml;
 			return true;
 		}
 
