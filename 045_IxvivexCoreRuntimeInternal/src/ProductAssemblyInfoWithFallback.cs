@@ -162,7 +162,8 @@ namespace Ixvivex.Core.Runtime.Internal {
             // The internal name comes from the file's version resource; a value such as "Tool.exe"
             // becomes "Tool".
             var info = FileVersionInfo.GetVersionInfo(filename);
-            return Path.GetFileNameWithoutExtension(info.InternalName);
+            var internalName = Path.GetFileNameWithoutExtension(info.InternalName);
+            return string.IsNullOrEmpty(internalName) ? DefaultProductInternalName : internalName;
         }
 
 	    #endregion
