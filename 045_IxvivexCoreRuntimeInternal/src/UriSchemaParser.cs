@@ -14,6 +14,7 @@ namespace Ixvivex.Core.Runtime.Internal
 		/// parameters, so changes affect both.
 		/// </summary>
 		public static readonly Regex m_QueryRegex = new Regex(@"(?:(?<=\?)|(?<=;))(?<Key>[\w.]+)=(?<Value>[_/%-:\\\.\w]+)");
+		private readonly object m_SyncRoot = new object();
 		private string m_DefaultPort;
 		private string m_Scheme;
 		private string m_Username;
@@ -33,19 +34,21 @@ namespace Ixvivex.Core.Runtime.Internal
 
 		protected override void InitializeAndValidate(Uri uri, out UriFormatException parsingError)
 		{
-			// Parsed parts live in instance fields. GetComponents ignores its uri argument and
-			// returns the parts of the most recently validated URI.
-			ParseUriString(uri.OriginalString);
+			// Parsed parts live in instance fields guarded by m_SyncRoot. GetComponents parses
+			// its uri argument again before reading them.
 			string message = string.Empty;
+			lock (m_SyncRoot) {
+				ParseUriString(uri.OriginalString);
 
-			if (string.IsNullOrEmpty(uri.OriginalString)) {
-				message = string.Format(Messages.UriStringIsNull);
-			}
-			else if (string.IsNullOrEmpty(m_Scheme)) {
-				message = string.Format(Messages.UriSchemePartErrorFMT, uri.OriginalString);
-			}
-			else if (string.IsNullOrEmpty(m_Path)) {
-				message = string.Format(Messages.UriPathPartErrorFMT, uri.OriginalString);
+				if (string.IsNullOrEmpty(uri.OriginalString)) {
+					message = string.Format(Messages.UriStringIsNull);
+				}
+				else if (string.IsNullOrEmpty(m_Scheme)) {
+					message = string.Format(Messages.UriSchemePartErrorFMT, uri.OriginalString);
+				}
+				else if (string.IsNullOrEmpty(m_Path)) {
+					message = string.Format(Messages.UriPathPartErrorFMT, uri.OriginalString);
+				}
 			}
 
 			if (!string.IsNullOrEmpty(message)) {
@@ -71,55 +74,58 @@ namespace Ixvivex.Core.Runtime.Internal
 
 		protected override string GetComponents(Uri uri, UriComponents components, UriFormat format)
 		{
-			switch (components) {
-				case UriComponents.Scheme:
-					return m_Scheme;
-				case UriComponents.UserInfo:
-					// A password without a user name gives empty user info.
-					if (!(string.IsNullOrEmpty(m_Passw) || string.IsNullOrEmpty(m_Username))) {
-						return m_Username + ":" + m_Passw + "@";
-					}
+			lock (m_SyncRoot) {
+				ParseUriString(uri.OriginalString);
+				switch (components) {
+					case UriComponents.Scheme:
+						return m_Scheme;
+					case UriComponents.UserInfo:
+						// A password without a user name gives empty user info.
+						if (!(string.IsNullOrEmpty(m_Passw) || string.IsNullOrEmpty(m_Username))) {
+							return m_Username + ":" + m_Passw + "@";
+						}
 
-					if (!string.IsNullOrEmpty(m_Username) && string.IsNullOrEmpty(m_Passw)) {
-						return m_Username + "@";
-					}
+						if (!string.IsNullOrEmpty(m_Username) && string.IsNullOrEmpty(m_Passw)) {
+							return m_Username + "@";
+						}
 
-					return string.Empty;
-				case UriComponents.HostAndPort:
-					return GetComponents(uri, UriComponents.Host | UriComponents.Port, format);
-				case UriComponents.Host | UriComponents.Port:
-					return GetComponents(uri, UriComponents.Host, format) + ":" + GetComponents(uri, UriComponents.Port, format);
-				case UriComponents.Host:
-					return m_Host;
-				case UriComponents.Port:
-					// Without an explicit port, the default stored by OnRegister is used.
-					return string.IsNullOrEmpty(m_Port) ? m_DefaultPort : m_Port;
-				case UriComponents.Path:
-					return m_Path;
-				case UriComponents.Path | UriComponents.KeepDelimiter:
-					string path = GetComponents(uri, UriComponents.Path, format);
-					return !string.IsNullOrEmpty(path) ? "/" + path : string.Empty;
-				case UriComponents.Query:
-					return m_Query;
-				case UriComponents.Query | UriComponents.KeepDelimiter:
-					string query = GetComponents(uri, UriComponents.Query, format);
-					return !string.IsNullOrEmpty(query) ? "?" + query : string.Empty;
-				case UriComponents.StrongPort:
-					return GetComponents(uri, UriComponents.Port, format);
-				case UriComponents.StrongAuthority:
-					return GetComponents(uri, UriComponents.UserInfo, format) + ":" + GetComponents(uri, UriComponents.StrongPort, format);
-				case UriComponents.PathAndQuery:
-					return GetComponents(uri, UriComponents.Path | UriComponents.KeepDelimiter, format) + GetComponents(uri, UriComponents.Query | UriComponents.KeepDelimiter, format);
-				case UriComponents.Fragment:
-					return string.Empty;
-				case UriComponents.SerializationInfoString:
-					return GetComponents(uri, UriComponents.Scheme, format) + Uri.SchemeDelimiter + GetComponents(uri, UriComponents.UserInfo, format) +
-							GetComponents(uri, UriComponents.HostAndPort, format) + GetComponents(uri, UriComponents.PathAndQuery, format);
-				case UriComponents.AbsoluteUri:
-					return GetComponents(uri, UriComponents.SerializationInfoString, format);
+						return string.Empty;
+					case UriComponents.HostAndPort:
+						return GetComponents(uri, UriComponents.Host | UriComponents.Port, format);
+					case UriComponents.Host | UriComponents.Port:
+						return GetComponents(uri, UriComponents.Host, format) + ":" + GetComponents(uri, UriComponents.Port, format);
+					case UriComponents.Host:
+						return m_Host;
+					case UriComponents.Port:
+						// Without an explicit port, the default stored by OnRegister is used.
+						return string.IsNullOrEmpty(m_Port) ? m_DefaultPort : m_Port;
+					case UriComponents.Path:
+						return m_Path;
+					case UriComponents.Path | UriComponents.KeepDelimiter:
+						string path = GetComponents(uri, UriComponents.Path, format);
+						return !string.IsNullOrEmpty(path) ? "/" + path : string.Empty;
+					case UriComponents.Query:
+						return m_Query;
+					case UriComponents.Query | UriComponents.KeepDelimiter:
+						string query = GetComponents(uri, UriComponents.Query, format);
+						return !string.IsNullOrEmpty(query) ? "?" + query : string.Empty;
+					case UriComponents.StrongPort:
+						return GetComponents(uri, UriComponents.Port, format);
+					case UriComponents.StrongAuthority:
+						return GetComponents(uri, UriComponents.UserInfo, format) + ":" + GetComponents(uri, UriComponents.StrongPort, format);
+					case UriComponents.PathAndQuery:
+						return GetComponents(uri, UriComponents.Path | UriComponents.KeepDelimiter, format) + GetComponents(uri, UriComponents.Query | UriComponents.KeepDelimiter, format);
+					case UriComponents.Fragment:
+						return string.Empty;
+					case UriComponents.SerializationInfoString:
+						return GetComponents(uri, UriComponents.Scheme, format) + Uri.SchemeDelimiter + GetComponents(uri, UriComponents.UserInfo, format) +
+								GetComponents(uri, UriComponents.HostAndPort, format) + GetComponents(uri, UriComponents.PathAndQuery, format);
+					case UriComponents.AbsoluteUri:
+						return GetComponents(uri, UriComponents.SerializationInfoString, format);
+				}
+
+				return string.Empty;
 			}
-
-			return string.Empty;
 		}
 
 		private void ParseUriString(string s)

@@ -71,6 +71,20 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
                 Assert.False(uriService.Handle(new Uri("mailto:nobody@localhost")).Succeeded);
             }
         }
+
+        [Fact]
+        public void ACommandUriRunsItsOwnCommandAfterAnotherIsCreated()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IUriService uriService = platform.Resolve<IServiceRegistry>().GetService<IUriService>();
+                var uri = new Uri("command://ixvivex.core.runtime.internal.tests.commands.record?text=first");
+                new Uri("command://ixvivex.core.runtime.internal.tests.other");
+
+                Assert.True(uriService.Handle(uri).Succeeded);
+                Assert.Equal("first", RecordingExecutable.Text);
+            }
+        }
     }
 
     /// <summary>
