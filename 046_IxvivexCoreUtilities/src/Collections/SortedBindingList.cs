@@ -382,9 +382,18 @@ namespace Ixvivex.Core.Utilities.Collections
             var regex = m_Filter.Substring(splitPos + 1, m_Filter.Length - splitPos - 1);
 
             var prop = TypeDescriptor.GetProperties(typeof (T))[propName];
-            // The visible items are saved before Clear; RemoveFilter later restores exactly this
-            // saved content.
-            m_OriginalList.AddRange(this);
+            if (m_OriginalList == null)
+            {
+                m_OriginalList = new List<T>();
+            }
+
+            // The visible items are saved before Clear when no saved content exists yet; RemoveFilter
+            // later restores exactly this saved content.
+            if (m_OriginalList.Count == 0)
+            {
+                m_OriginalList.AddRange(this);
+            }
+
             Clear();
 
             // The match is unanchored: "Name=ab" keeps every item whose Name contains "ab"
