@@ -58,7 +58,7 @@ namespace Ixvivex.Core.Utilities.Converter
         /// <value>In a derived class, gets the <see cref="T:System.Type"/> of the property.</value>
         public override Type PropertyType
         {
-            get { return m_Entry.Key.GetInstanceType(); }
+            get { return m_Entry.Value?.GetInstanceType() ?? typeof(object); }
         }
 
         /// <summary>When overridden in a derived class, resets the value for this property of the component to the default value.</summary>
