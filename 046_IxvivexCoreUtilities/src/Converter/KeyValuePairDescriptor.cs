@@ -17,7 +17,7 @@ namespace Ixvivex.Core.Utilities.Converter
 
         /// <summary>Initializes a new instance of the <see cref="T:KeyValuePairDescriptor" /> class.</summary>
         /// <param name="pair">The pair.</param>
-        public KeyValuePairDescriptor(KeyValuePair<TKey, TValue> pair) : base(pair.Value.ToString(), new Attribute[0])
+        public KeyValuePairDescriptor(KeyValuePair<TKey, TValue> pair) : base(pair.Key.ToString(), new Attribute[0])
         {
             m_Pair = pair;
         }
