@@ -151,10 +151,10 @@ namespace Ixvivex.Core.Utilities
 			var fileVersion = string.Empty;
 			try
 			{
-				// AbsolutePath keeps percent-escaping, so a space appears as %20. A file not found
-				// that way is caught below and yields an empty version.
+				// LocalPath removes percent-escaping, so a space stays a space. A file not found
+				// is caught below and yields an empty version.
 				var uri = new Uri(asm.CodeBase);
-				fileVersion = FileVersionInfo.GetVersionInfo(uri.AbsolutePath).FileVersion;
+				fileVersion = FileVersionInfo.GetVersionInfo(uri.LocalPath).FileVersion;
 			}
 			catch (FileNotFoundException ex)
 			{
