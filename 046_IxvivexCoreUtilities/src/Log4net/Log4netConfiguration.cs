@@ -12,7 +12,7 @@ namespace Ixvivex.Core.Utilities.Log4net
 	[DebuggerStepThroughAttribute()]
 	[DesignerCategoryAttribute("code")]
 	[XmlType(AnonymousType=true, Namespace="urn:log4net")]
-	[XmlRoot(Namespace="urn:log4net", IsNullable = false)]
+	[XmlRoot("log4net", Namespace="urn:log4net", IsNullable = false)]
     [Obsolete]
 	public class Log4netConfiguration 
 	{
@@ -40,6 +40,7 @@ namespace Ixvivex.Core.Utilities.Log4net
 		}
 		
 		/// <remarks/>
+		[XmlElement("root")]
 		public root Root
 		{
 			get
