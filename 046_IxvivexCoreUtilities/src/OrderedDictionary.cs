@@ -252,7 +252,7 @@ namespace Ixvivex.Core.Utilities
 
       public bool Remove(KeyValuePair<TKey, TValue> item)
       {
-         return Remove(item.Key);
+         return Contains(item) && Remove(item.Key);
       }
 
       public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()
@@ -355,9 +355,9 @@ namespace Ixvivex.Core.Utilities
 
       void ICollection.CopyTo(Array array, int index)
       {
-         foreach (TKey key in OrderedKeysEnumerator)
+         foreach (KeyValuePair<TKey, TValue> item in m_OrderedList)
          {
-            array.SetValue(key, index++);
+            array.SetValue(new DictionaryEntry(item.Key, item.Value), index++);
          }
       }
 
