@@ -74,6 +74,7 @@ namespace Ixvivex.Core.Utilities.Serialization
         protected virtual void Initialize(Stream stream)
         {
             this.m_IdObjects = new Dictionary<int, object>();
+            this.m_IdsOfReplacedInstances.Clear();
             // Comments and whitespace are skipped so IsStartElement and ReadStartElement land on
             // elements.
             var settings = new XmlReaderSettings { IgnoreComments = true, IgnoreWhitespace = true };
