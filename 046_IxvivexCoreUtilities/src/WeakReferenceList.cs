@@ -41,7 +41,7 @@ namespace Ixvivex.Core.Utilities
             List<T> tempList = new List<T>();
             foreach (WeakReference wr in InnerList)
             {
-                tempList.Add((T) wr.Target);
+                tempList.Add((T) (wr.Target ?? default(T)));
             }
 
             return tempList.GetEnumerator();
@@ -94,7 +94,7 @@ namespace Ixvivex.Core.Utilities
             int i = 0;
             foreach (WeakReference wr in InnerList)
             {
-                array[arrayIndex + i] = (T) wr.Target;
+                array[arrayIndex + i] = (T) (wr.Target ?? default(T));
                 i++;
             }
         }
@@ -160,7 +160,7 @@ namespace Ixvivex.Core.Utilities
 
         public T this[int index]
         {
-            get { return (T) InnerList[index].Target; }
+            get { return (T) (InnerList[index].Target ?? default(T)); }
             set { InnerList[index] = new WeakReference(value); }
         }
 
