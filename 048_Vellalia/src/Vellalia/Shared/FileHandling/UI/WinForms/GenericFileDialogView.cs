@@ -560,8 +560,15 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
                 case Keys.Back:
                 case Keys.Left:
                     // nav up
-                    await ViewModel.NavigateToParentCommand.ExecuteAsync();
                     e.SuppressKeyPress = true;
+                    try
+                    {
+                        await ViewModel.NavigateToParentCommand.ExecuteAsync();
+                    }
+                    catch (Exception exception)
+                    {
+                        HandleException(exception);
+                    }
                     break;
                 case Keys.Up:
                 case Keys.Down:
@@ -819,7 +826,14 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             var storage = ViewModel.SelectedStorage;
             if (storage != null)
             {
-                await ViewModel.NavigateToRootCommand.ExecuteAsync();
+                try
+                {
+                    await ViewModel.NavigateToRootCommand.ExecuteAsync();
+                }
+                catch (Exception exception)
+                {
+                    HandleException(exception);
+                }
             }
         }
 
@@ -1055,7 +1069,14 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             // enter root of storage
             if (ViewModel.SelectedStorage != null)
             {
-                await ViewModel.NavigateToRootCommand.ExecuteAsync();
+                try
+                {
+                    await ViewModel.NavigateToRootCommand.ExecuteAsync();
+                }
+                catch (Exception exception)
+                {
+                    HandleException(exception);
+                }
             }
         }
 
