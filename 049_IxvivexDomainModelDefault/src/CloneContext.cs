@@ -32,9 +32,11 @@ namespace Ixvivex.DomainModel.Default
     /// <param name="extendingPropertyService">Reference to the <see cref="IExtendingPropertyService"/> implementation to use</param>
     public CloneContext(IExtendingPropertyService extendingPropertyService)
     {
-      // Only the service is set here; the collector and persistor stay null until assigned, and
-      // CloneExtendingProperties does nothing while either is null.
+      // The collector and persistor default to reading from the service and writing to the
+      // extended properties dictionary; both can be reassigned afterwards.
       ExtendingPropertyService = extendingPropertyService;
+      m_ExtendingPropertiesCollector = ReadExtendingPropertiesFromDatabase;
+      m_ExtendingPropertiesPersistor = WriteExtendingPropertiesToDictionary;
     }
 
     /// <summary>
