@@ -562,12 +562,13 @@ namespace Ixvivex.DomainModel.Default
         }
 
         /// <summary>
-        /// Clears the inner list directly, so no ListChanged event fires. The lookup set and the
-        /// shadowed set are not cleared.
+        /// Clears the inner list directly, so no ListChanged event fires. The lookup set is cleared
+        /// too, but the shadowed set is not.
         /// </summary>
         void IUndoableList<T>.Clear()
         {
             Items.Clear();
+            LookupSet.Clear();
             ((IPersistable)Parent).IsDirty = true;
         }
 

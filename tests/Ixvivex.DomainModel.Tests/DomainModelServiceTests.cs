@@ -1,6 +1,7 @@
 using System.Linq;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Internal;
+using Ixvivex.DomainModel.Default;
 using Xunit;
 
 namespace Ixvivex.DomainModel.Tests
@@ -57,6 +58,20 @@ namespace Ixvivex.DomainModel.Tests
                 Assert.Contains(widget, RecordingListener.Created);
                 Assert.Contains("Name", RecordingListener.Updated);
             }
+        }
+
+        [Fact]
+        public void ACollectionGetsItsItemsBackWhenItsRedoneClearIsUndone()
+        {
+            var frame = new Widget { Name = "frame" };
+            var wheel = new Widget { Name = "wheel" };
+            var parts = new DomainCollection<IWidget>(frame, new Iesi.Collections.HashedSet()) { wheel };
+            var clear = new DomainCollectionClearItemsUndoRedoAction<IWidget>(parts);
+
+            clear.Redo();
+            clear.Undo();
+
+            Assert.Same(wheel, Assert.Single(parts));
         }
     }
 }
