@@ -199,7 +199,7 @@ namespace Ixvivex.DomainModel.Default
         /// state from the matching begin, even if the object was saved in between.
         /// </summary>
         [NonSerialized]
-        private readonly Stack<bool> m_WasTransientAtBeginAutoConversation = new Stack<bool>();
+        private Stack<bool> m_WasTransientAtBeginAutoConversation = new Stack<bool>();
 
         private string m_LastPropertyChangedName;
         private object m_LastPropertyChangedNewValue;
@@ -316,6 +316,10 @@ namespace Ixvivex.DomainModel.Default
             m_Calls++;
 
             var wasTransient = m_IsTransient;
+            if (m_WasTransientAtBeginAutoConversation == null)
+            {
+                m_WasTransientAtBeginAutoConversation = new Stack<bool>();
+            }
             m_WasTransientAtBeginAutoConversation.Push(wasTransient);
             if (DomainModelStore == null || wasTransient || !InitializationComplete)
             {
