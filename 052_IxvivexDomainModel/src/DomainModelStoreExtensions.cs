@@ -24,7 +24,7 @@ namespace Ixvivex.DomainModel
       try
       {
         action();
-        // The conversation is disposed only after a successful commit.
+        // The conversation is disposed after a successful commit, or after the rollback on failure.
         conversation.Commit();
         conversation.Dispose();
       }
@@ -35,6 +35,7 @@ namespace Ixvivex.DomainModel
         {
           // If Rollback throws, its exception replaces the original one.
           conversation.Rollback();
+          conversation.Dispose();
         }
         // A bare throw keeps the original stack trace.
         throw;
@@ -66,6 +67,7 @@ namespace Ixvivex.DomainModel
         if (conversation != null)
         {
           conversation.Rollback();
+          conversation.Dispose();
         }
         throw;
       }
@@ -116,6 +118,7 @@ namespace Ixvivex.DomainModel
         if (conversation != null)
         {
           conversation.Rollback();
+          conversation.Dispose();
         }
         throw;
       }
