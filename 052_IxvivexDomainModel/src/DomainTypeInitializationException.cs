@@ -9,6 +9,7 @@ namespace Ixvivex.DomainModel
 	/// <summary>
 	/// Summary description for DomainTypeInitializationException.
 	/// </summary>
+	[Serializable]
 	public class DomainTypeInitializationException : Exception
 	{
     #region Fields
