@@ -89,8 +89,8 @@ namespace Ixvivex.Persistence.Internal.Database
         NHibernate.Engine.CascadeStyle propertyCascadeStyle = persister.PropertyCascadeStyles[index];
         // get name of property
         string propertyName = persister.PropertyNames[index];
-        // Only None and Update are treated as non-deleting, so every other cascade style pulls the
-        // property value into the sub graph.
+        // Only cascade styles that cascade the delete action pull the property value into the
+        // sub graph.
         if (StyleInidicatesDeleteCascade(propertyCascadeStyle))
         {
           object childObject = entityMetadata.GetPropertyValue(parent, propertyName);
@@ -177,8 +177,7 @@ namespace Ixvivex.Persistence.Internal.Database
     private static bool StyleInidicatesDeleteCascade(NHibernate.Engine.CascadeStyle style)
     {
       // Example: a property mapped with "all" or "delete" passes, while "save-update" is excluded.
-      return style != NHibernate.Engine.CascadeStyle.None
-        && style != NHibernate.Engine.CascadeStyle.Update;
+      return style.DoCascade(NHibernate.Engine.CascadingAction.Delete);
     }
 
     #region IDeleteObjectSubGraph implementation
