@@ -366,7 +366,7 @@ namespace Ixvivex.Persistence.Internal.Database.Firebird
         {
             get
             {
-                return new FbConnectionStringBuilder(Configuration.ConnectionString).Database;
+                return new FbConnectionStringBuilder(Authentication != null ? Authentication.ConnectionString : Configuration.ConnectionString).Database;
             }
         }
 
@@ -418,9 +418,9 @@ namespace Ixvivex.Persistence.Internal.Database.Firebird
 
                 // Runs only when Authentication was null on entry, so file creation happens at
                 // most once per store.
-                if (IsLocalDatabase(Configuration.ConnectionString))
+                if (IsLocalDatabase(Authentication.ConnectionString))
                 {
-                    CreateLocalDatabaseIfNotExisting(Configuration.ConnectionString, Authentication.DatabaseKind);
+                    CreateLocalDatabaseIfNotExisting(Authentication.ConnectionString, Authentication.DatabaseKind);
                 }
             }
 
