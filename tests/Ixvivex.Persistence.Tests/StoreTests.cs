@@ -102,6 +102,27 @@ namespace Ixvivex.Persistence.Tests
             }
         }
 
+        [Fact]
+        public void DeleteManagerFindsTheReferrersOfASavedMaterialCheckedTogetherWithANewOne()
+        {
+            string file = Path.Combine(TestPlatform.CreateTempFolder(), "plant.db");
+            using (Platform platform = TestPlatform.StartWithoutStores())
+            {
+                INHibernateStore store = TestPlatform.CreateStore(platform, file);
+                var steel = new Material { Name = "steel" };
+                var casting = new Process { Name = "casting", Material = steel };
+                store.ExecuteInNewConversation(c => c.SaveInstance(steel).SaveInstance(casting), "create");
+
+                store.ExecuteInNewConversation(c =>
+                                                   {
+                                                       Iesi.Collections.ISet broken;
+                                                       Assert.False(((INHibernateConversation)c).CanDelete(new Iesi.Collections.HashedSet { steel, new Material { Name = "copper" } }, out broken));
+                                                       Assert.True(broken.Contains(casting));
+                                                   }, "check");
+                platform.Resolve<IPersistenceService>().RemoveStore(store);
+            }
+        }
+
         private static void InsertSchemaVersion(string file, string component, int major, int minor, int release)
         {
             using (var connection = new SQLiteConnection(SqliteStore.GetConnectionString(file)))

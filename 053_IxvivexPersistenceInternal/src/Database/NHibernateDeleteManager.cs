@@ -444,7 +444,8 @@ namespace Ixvivex.Persistence.Internal.Database
                 // modified below.
                 enumerator.Reset();
 
-                ISet objectsToValidateForOneType = new SortedSet(objectsToValidate.Cast<object>().Where(o => o.GetInstanceType() == instanceType).ToList());
+                ISet objectsToValidateForOneType = new HashedSet();
+                objectsToValidate.Cast<object>().Where(o => o.GetInstanceType() == instanceType).ToList().ForEach(o => objectsToValidateForOneType.Add(o));
 
                 objectsToValidate.RemoveAll(objectsToValidateForOneType);
 
@@ -684,7 +685,7 @@ namespace Ixvivex.Persistence.Internal.Database
                 var disj = Restrictions.Disjunction();
                 foreach (PropertyWithInstances p in list)
                 {
-                    disj.Add(Restrictions.In(p.PropertyName, p.Instances));
+                    disj.Add(Restrictions.In(p.PropertyName, PersistentInstancesOnly(p.Instances)));
                 }
 
                 crit.Add(disj);
@@ -703,7 +704,7 @@ namespace Ixvivex.Persistence.Internal.Database
                     {
                         ICriteria crit = Store.CreateCriteria(Store.ActiveConversation, type);
 
-                        crit.Add(Restrictions.In(propWithInstances.PropertyName, partition));
+                        crit.Add(Restrictions.In(propWithInstances.PropertyName, PersistentInstancesOnly(partition)));
 
                         ExecuteQuery(ref result, crit);
                     }
@@ -725,6 +726,11 @@ namespace Ixvivex.Persistence.Internal.Database
             catch (NHibernate.TransientObjectException)
             {
             }
+        }
+
+        private ICollection PersistentInstancesOnly(ICollection instances)
+        {
+            return instances.Cast<object>().Where(o => Store.IsDomainObjectPersistent(o)).ToArray();
         }
 
 
