@@ -86,6 +86,7 @@ namespace Ixvivex.Persistence.Internal.Database
                     }
                     else if (reader.IsStartElement(XmlFilterDefinitionElementName))
                     {
+                        IgnoreForOrdering = true;
                     }
                     else
                     {
