@@ -419,7 +419,7 @@ namespace Ixvivex.Persistence.Internal.Database
             {
                 // Past the early return, an active conversation can only be a read-only one. With
                 // a persister in read-only mode, the pending work is discarded instead of written.
-                if (IsReadOnlyConversationActive && m_ReadOnlyMode)
+                if (m_ReadOnlyMode)
                 {
                     Persister.Rollback(this);
                     return;
