@@ -115,13 +115,25 @@ namespace Ixvivex.Persistence.Internal.Database.Sqlite
       {
         string path;
 
-        return TryGetDatabaseFileFromConnectionString(Configuration.ConnectionString, out path) && File.Exists(path);
+        return TryGetDatabaseFileFromConnectionString(GetEffectiveConnectionString(), out path) && File.Exists(path);
       }
     }
 
     public override string FileName
     {
-      get { return GetDatabaseFileFromConnectionString(Configuration.ConnectionString); }
+      get { return GetDatabaseFileFromConnectionString(GetEffectiveConnectionString()); }
+    }
+
+    private string GetEffectiveConnectionString()
+    {
+      if (Authentication != null)
+      {
+        return Authentication.ConnectionString;
+      }
+
+      return string.IsNullOrEmpty(Configuration.ConnectionString)
+               ? GetConnectionString(new StoreAdministration().PrepareDatabaseFilename(PersistenceConfigurableSettings.GetDefaultDatabaseBaseFilename))
+               : Configuration.ConnectionString;
     }
 
     /// <summary>
@@ -164,13 +176,13 @@ namespace Ixvivex.Persistence.Internal.Database.Sqlite
 
     public override string CreateBackup(string filenameSuffix)
     {
-      return StoreBackupManager.BackupStore(GetDatabaseFileFromConnectionString(Configuration.ConnectionString), filenameSuffix, BackupFileExtension);
+      return StoreBackupManager.BackupStore(GetDatabaseFileFromConnectionString(GetEffectiveConnectionString()), filenameSuffix, BackupFileExtension);
     }
 
     public override string CreateBackupInSubFolder(string filenameSuffix, string backupSubFolderName)
     {
       return StoreBackupManager.BackupStoreInSubFolder(
-        GetDatabaseFileFromConnectionString(Configuration.ConnectionString), filenameSuffix, BackupFileExtension, backupSubFolderName);
+        GetDatabaseFileFromConnectionString(GetEffectiveConnectionString()), filenameSuffix, BackupFileExtension, backupSubFolderName);
     }
 
     public override void VacuumDatabase()
