@@ -112,8 +112,8 @@ namespace Ixvivex.Persistence.Internal
 			{
 				try
 				{
-					// An abandoned mutex throws here yet the thread then owns it, so the next pass
-					// succeeds at once.
+					// An abandoned mutex throws here yet the thread then owns it, so the catch below
+					// counts it as locked.
 					lockFile = mutex.WaitOne(500);
 					if (lockFile)
 					{
@@ -123,6 +123,8 @@ namespace Ixvivex.Persistence.Internal
 				catch (AbandonedMutexException)
 				{
 					// this mutex has been orphaned (this can happen if an excption was thrown before the release was reached.) So take it
+					lockFile = true;
+					break;
 				}
 			}
 			return lockFile;
@@ -165,9 +167,18 @@ namespace Ixvivex.Persistence.Internal
 		/// </summary>
 		public bool IsFileLocked(string filename)
 		{
+			string key = PathToKey(filename);
+			bool known = m_Mutexe.ContainsKey(key);
 			if (TryLockFile(filename))
 			{
-				UnLockFile(filename);
+				if (known)
+				{
+					m_Mutexe[key].ReleaseMutex();
+				}
+				else
+				{
+					UnLockFile(filename);
+				}
 				return false;
 			}
 			return true;

@@ -6,6 +6,7 @@ using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Internal;
 using Ixvivex.Persistence.Internal;
 using Ixvivex.Persistence.Internal.Database.Firebird;
+using Ixvivex.Persistence.Internal.Database.Sqlite;
 using Xunit;
 
 namespace Ixvivex.Persistence.Tests
@@ -74,6 +75,19 @@ namespace Ixvivex.Persistence.Tests
                 service.RemoveStore(store);
                 Assert.False(Task.Run(() => new LockFileHelper().IsFileLocked(file)).Result);
             }
+        }
+
+        [Fact]
+        public void AFileLockedByTheHelperIsFreeAgainWhenTheHelperUnlocksItAfterProbingIt()
+        {
+            string file = Path.Combine(TestPlatform.CreateTempFolder(), "plant.db");
+            var configuration = new NHibernateStoreConfiguration("plant") { StoreProvider = "ixvivex.persistence.database.sqliteStore", ConnectionString = SqliteStore.GetConnectionString(file) };
+            var helper = new LockFileHelper();
+            Assert.True(helper.TryLockFile(configuration));
+            helper.IsFileLocked(file);
+            helper.UnLockFile(configuration);
+
+            Assert.False(Task.Run(() => new LockFileHelper().IsFileLocked(file)).Result);
         }
     }
 }
