@@ -762,7 +762,14 @@ namespace Ixvivex.Persistence.Internal
 					if (success)
 					{
 						// Process all queued events in queue order
-						this.ProcessDelayedEvents();
+						try
+						{
+							this.ProcessDelayedEvents();
+						}
+						finally
+						{
+							m_IsSuspended = false;
+						}
 					}
 					else
 					{

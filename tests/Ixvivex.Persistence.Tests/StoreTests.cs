@@ -123,6 +123,30 @@ namespace Ixvivex.Persistence.Tests
             }
         }
 
+        [Fact]
+        public void MessageBusRaisesEventsAgainAfterAResumeWhoseQueuedEventHandlerThrew()
+        {
+            var bus = new MessageBus();
+            var steel = new Material { Name = "steel" };
+            var iron = new Material { Name = "iron" };
+            var created = new List<object>();
+            bus.ItemCreated += (sender, e) =>
+                                   {
+                                       created.Add(e.Item);
+                                       if (e.Item == steel)
+                                       {
+                                           throw new InvalidOperationException("steel");
+                                       }
+                                   };
+
+            bus.Suspend(false);
+            bus.RaiseItemCreated(steel);
+            Assert.Throws<InvalidOperationException>(() => bus.Resume(true));
+            bus.RaiseItemCreated(iron);
+
+            Assert.Equal(new object[] { steel, iron }, created);
+        }
+
         private static void InsertSchemaVersion(string file, string component, int major, int minor, int release)
         {
             using (var connection = new SQLiteConnection(SqliteStore.GetConnectionString(file)))
