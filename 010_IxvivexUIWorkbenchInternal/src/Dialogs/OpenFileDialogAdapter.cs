@@ -25,6 +25,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 		private string m_Title ;
 		private DialogStartPosition m_StartPosition ;
 		private Boolean m_AutomaticCloseOnButtonClick = true;
+		private readonly string m_Id = Guid.NewGuid().ToString();
 
 
 		/// <summary>
@@ -194,8 +195,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 		{
 			get
 			{
-				// Each read yields a new GUID, so two reads of the id never match.
-				return Guid.NewGuid().ToString();
+				// The GUID is created once per instance, so every read of the id matches.
+				return m_Id;
 			}
 		}
 
