@@ -80,8 +80,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
 
         string IIdentifiable<string>.Id
         {
-            // A new GUID is returned on every read, so two reads of Id never compare equal.
-            get { return Guid.NewGuid().ToString(); }
+            // The GUID is created once per instance, so every read of Id matches.
+            get { return m_Id; }
         }
 
         #endregion
@@ -92,6 +92,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs
         private DialogStartPosition m_StartPosition;
         private Icon m_Icon;
         private bool m_AutomaticCloseOnButtonClick = true;
+        private readonly string m_Id = Guid.NewGuid().ToString();
 
         #region IFontDialog Members
 
