@@ -17,6 +17,7 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs {
         private DialogStartPosition m_StartPosition;
         private sd.Icon m_Icon;
         private bool m_AutomaticCloseOnButtonClick = true;
+        private readonly string m_Id = System.Guid.NewGuid().ToString();
 
         public ColorDialogAdapter() {
             m_ColorDialog = new swf.ColorDialog();
@@ -59,8 +60,8 @@ namespace Ixvivex.UI.Workbench.Internal.Dialogs {
 
         string IIdentifiable<string>.Id
         {
-            // Returns a new GUID on every read, so two reads of Id never match.
-            get { return System.Guid.NewGuid().ToString(); }
+            // The GUID is created once per instance, so every read of Id matches.
+            get { return m_Id; }
         }
 
         #region IColorDialog Members
