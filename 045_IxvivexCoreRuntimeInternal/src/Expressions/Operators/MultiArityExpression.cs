@@ -85,11 +85,11 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators
             foreach (IExpression expression in Terms)
             {
                 IEvaluationResult termResult = expression.Evaluate(context);
-                if (termResult == EvaluationResult.False)
+                if (termResult.Value == EvaluationResultValue.False)
                 {
                     return EvaluationResult.False;
                 }
-                if (termResult == EvaluationResult.Undefined)
+                if (termResult.Value == EvaluationResultValue.Undefined)
                 {
                     result = EvaluationResult.Undefined;
                 }
@@ -107,11 +107,11 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators
             foreach (IExpression expression in Terms)
             {
                 IEvaluationResult termResult = expression.Evaluate(context);
-                if (termResult == EvaluationResult.Undefined)
+                if (termResult.Value == EvaluationResultValue.Undefined)
                 {
                     result = EvaluationResult.Undefined;
                 }
-                if (termResult == EvaluationResult.True)
+                if (termResult.Value == EvaluationResultValue.True)
                 {
                     return EvaluationResult.True;
                 }
