@@ -148,7 +148,10 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
                 searchResult = UniversalItemSearchResult.FoundByPath;
             }
 
-            UpdateFolderInfo(metaData as Google.Apis.Drive.v3.Data.File);
+            if (searchResult != UniversalItemSearchResult.NotFound)
+            {
+                UpdateFolderInfo(metaData as Google.Apis.Drive.v3.Data.File);
+            }
             return searchResult;
         }
 
