@@ -82,8 +82,11 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification.ProcessOperations
 			SplitConfiguration configuration = new SplitConfiguration(m_Model.ModelId, m_Model.ProcessId, m_Model.Direction);
 			foreach (ProcessRatioViewModel ratioViewModel in this.RatioViewModels)
 			{
-				// Ratio.Value throws when a row's ratio is null, which happens whenever a row
-				// failed validation.
+				// A row's ratio is null whenever the row failed validation; nothing can be saved then.
+				if (!ratioViewModel.Ratio.HasValue)
+				{
+					return false;
+				}
 				configuration.Add(ratioViewModel.Process.Id, ratioViewModel.Ratio.Value);
 			}
 
