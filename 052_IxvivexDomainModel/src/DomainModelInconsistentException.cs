@@ -6,6 +6,7 @@ namespace Ixvivex.DomainModel
   /// <summary>
   /// Exception occured during consistency validation
   /// </summary>
+  [Serializable]
   public class DomainModelInconsistentException : Exception
   {
     #region Construction
