@@ -6,6 +6,7 @@ namespace Ixvivex.DomainModel
   /// <summary>
   /// Standard exception constructors, including the one used for deserialization.
   /// </summary>
+  [Serializable]
   public class InvalidPropertyValueException : Exception
   {
     public InvalidPropertyValueException() : base()
