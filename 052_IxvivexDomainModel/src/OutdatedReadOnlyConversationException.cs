@@ -4,9 +4,10 @@ using System.Runtime.Serialization;
 namespace Ixvivex.DomainModel
 {
    /// <summary>
-   /// Has no Serializable attribute, so the private serialization constructor is not used by
-   /// standard runtime serialization of this type.
+   /// Serializable, with the private serialization constructor, so the exception can cross
+   /// serialization boundaries.
    /// </summary>
+   [Serializable]
    public class OutdatedReadOnlyConversationException : Exception
    {
       #region Constructors
