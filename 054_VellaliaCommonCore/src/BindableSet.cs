@@ -23,8 +23,8 @@ namespace Vellalia.Common.Core
         private bool m_IsSorted;
         private ISet<T> m_InnerSet;
         /// <summary>
-        /// Built lazily from InnerSet on first use and never rebuilt, so later changes made through
-        /// InnerSet do not show up here.
+        /// Built lazily from InnerSet and kept until the next change made through this class;
+        /// changes made straight on InnerSet do not show up here.
         /// </summary>
         private List<T> m_ListAdapter;
 
@@ -39,8 +39,8 @@ namespace Vellalia.Common.Core
             set { m_InnerSet = value; }
         }
         /// <summary>
-        /// Index-based members (indexer, IndexOf, Insert, RemoveAt) work on this snapshot list
-        /// rather than on the set.
+        /// Index-based members (indexer, IndexOf, RemoveAt) take positions from this snapshot list;
+        /// changes go to the set.
         /// </summary>
         public List<T> ListAdapter
         {
@@ -166,6 +166,8 @@ namespace Vellalia.Common.Core
             finally
             {
                 m_IsInModificationOperation = false;
+                m_ListAdapter = null;
+                m_ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
             }
         }
 
@@ -183,6 +185,8 @@ namespace Vellalia.Common.Core
             finally
             {
                 m_IsInModificationOperation = false;
+                m_ListAdapter = null;
+                m_ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
             }
         }
 
@@ -273,24 +277,26 @@ namespace Vellalia.Common.Core
             // that sits at the index before removal.
             this.SafeAccess(ListAdapter[index], t =>
                                           {
-                                              ListAdapter.RemoveAt(index);
+                                              InnerSet.Remove(t);
                                               return true;
                                           }, CallRemoveItemDelegate);
         }
 
         private void InsertCore(int index, object value)
         {
-            // Inserts into ListAdapter only. InnerSet does not receive the new item.
+            // Adds the item to InnerSet; the set has no order, so the index is not kept.
             this.SafeAccess((T)value, t =>
                                           {
-                                              this.ListAdapter.Insert(index, t);
+                                              InnerSet.Add(t);
                                               return true;
                                           }, CallAddItemDelegate);
         }
 
         private object AddNewCore()
         {
-            return new T();
+            T item = new T();
+            AddCore(item);
+            return item;
         }
 
         private void CancelNewCore(int itemIndex)
@@ -361,12 +367,13 @@ namespace Vellalia.Common.Core
             T newItem = (T)value;
             T oldItem = ListAdapter[index];
 
-            // The old item's remove delegate runs before the slot is replaced, and the new item's
-            // add delegate runs after.
+            // The old item's remove delegate runs before it is replaced in InnerSet, and the new
+            // item's add delegate runs after.
             SafeAccess(() =>
             {
                 CallRemoveItemDelegate(oldItem);
-                ListAdapter[index] = newItem;
+                InnerSet.Remove(oldItem);
+                InnerSet.Add(newItem);
                 CallAddItemDelegate(newItem);
             });
         }
