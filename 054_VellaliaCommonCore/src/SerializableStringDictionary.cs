@@ -39,6 +39,7 @@ namespace Vellalia.Common.Core
 
                 Add(key, value);
             }
+            reader.ReadEndElement();
         }
 
         /// <summary>
