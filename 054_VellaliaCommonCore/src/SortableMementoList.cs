@@ -98,6 +98,13 @@ namespace Vellalia.Common.Core
         {
             if (m_RecordedChanges != null && m_RecordChanges)
             {
+                // A Reset is recorded only when it emptied the list, as Clear does; the Reset of a
+                // sort keeps the items, so replaying it as Clear would lose them.
+                if (e.ListChangedType == ListChangedType.Reset && Count > 0)
+                {
+                    return;
+                }
+
                 T tag = default(T);
 
                 if (e.ListChangedType == ListChangedType.ItemAdded
@@ -153,6 +160,10 @@ namespace Vellalia.Common.Core
 
                             case ListChangedType.ItemMoved:
                                 Move(entry.ListChangedEventArgs.NewIndex, entry.ListChangedEventArgs.OldIndex);
+                                break;
+
+                            case ListChangedType.Reset:
+                                Clear();
                                 break;
                         }
                     }
