@@ -12,8 +12,8 @@ namespace Vellalia.Common.Core.Collections
         where T : IComparable
     {
         /// <summary>
-        /// Not serialized, so after deserialization this is null, and a filter applied then fails
-        /// in AddRange.
+        /// Not serialized, so after deserialization this is null until UpdateFilter creates it
+        /// again.
         /// </summary>
         [NonSerialized]
         private List<T> m_OriginalList = new List<T>();
@@ -349,9 +349,12 @@ namespace Vellalia.Common.Core.Collections
             // An unknown property name gives a null descriptor and GetValue throws.
             PropertyDescriptor propDesc = TypeDescriptor.GetProperties(typeof(T))[prop];
 
-            // Adds to what is already saved, so setting Filter twice stores the filtered items a
-            // second time.
-            m_OriginalList.AddRange(this);
+            // The visible items are saved only when nothing is saved yet, so setting Filter twice
+            // keeps the first saved content.
+            if (m_OriginalList == null)
+                m_OriginalList = new List<T>();
+            if (m_OriginalList.Count == 0)
+                m_OriginalList.AddRange(this);
             Clear();
 
             Regex re = new Regex(relation);
