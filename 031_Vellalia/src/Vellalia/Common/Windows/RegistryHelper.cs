@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using Microsoft.Win32;
 
 namespace Vellalia.Common.Windows
@@ -150,6 +151,14 @@ namespace Vellalia.Common.Windows
                     // stored as a string.
                     Key2.SetValue(ValueName, Value);
                 }
+            }
+            catch (UnauthorizedAccessException)
+            {
+                throw;
+            }
+            catch (SecurityException)
+            {
+                throw;
             }
             catch
             {
