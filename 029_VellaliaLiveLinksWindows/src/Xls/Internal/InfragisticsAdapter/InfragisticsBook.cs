@@ -40,7 +40,10 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.InfragisticsAdapter
 
         private void OnSheetRenamed(string oldValue, InfragisticsSheet sheet)
         {
-            m_SheetByName.Remove(oldValue);
+            foreach (var key in m_SheetByName.Keys.Where(k => k.Equals(oldValue, StringComparison.InvariantCultureIgnoreCase)).ToList())
+            {
+                m_SheetByName.Remove(key);
+            }
             m_SheetByName.Add(sheet.Name, sheet);
         }
 
