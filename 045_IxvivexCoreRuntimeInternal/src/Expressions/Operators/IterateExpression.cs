@@ -55,9 +55,9 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators {
 						// element makes the final result Undefined unless a later element is
 						// False.
 						IEvaluationResult andResult = EvaluateTermsWithAnd(ctx);
-						if (andResult == EvaluationResult.Undefined) {
+						if (andResult.Value == EvaluationResultValue.Undefined) {
 							result = EvaluationResult.Undefined;
-						} else if (andResult == EvaluationResult.False) {
+						} else if (andResult.Value == EvaluationResultValue.False) {
                             return EvaluationResult.False;
                         }
                         break;
@@ -65,9 +65,9 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators {
 						// Mirror of the And case: the first True element wins, and Undefined
 						// sticks only if no element is True.
 						IEvaluationResult orResult = EvaluateTermsWithOr(ctx);
-						if (orResult == EvaluationResult.Undefined) {
+						if (orResult.Value == EvaluationResultValue.Undefined) {
 							result = EvaluationResult.Undefined;
-						} else if (orResult == EvaluationResult.True) {
+						} else if (orResult.Value == EvaluationResultValue.True) {
                             return EvaluationResult.True;
                         }
                         break;
