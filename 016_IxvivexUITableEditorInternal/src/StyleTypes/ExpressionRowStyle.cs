@@ -29,7 +29,7 @@ namespace Ixvivex.UI.TableEditor.Internal.StyleTypes
 			    var evaluationContext = new EvaluationContext {DefaultVariable = dataItem};
 			    var evaluationResult = Expression.Evaluate(evaluationContext);
 			    // False or any other result leaves the row unpainted.
-			    if (evaluationResult == EvaluationResult.True)
+			    if (evaluationResult.Value == EvaluationResultValue.True)
 			    {
 			        graphics.FillRectangle(GetBrush(rowBouns), rowBouns);
 			    }
