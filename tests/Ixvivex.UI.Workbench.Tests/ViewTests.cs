@@ -114,7 +114,7 @@ namespace Ixvivex.UI.Workbench.Tests
         [Fact]
         public void AToolbarTornOffAtItsGripFloatsInItsOwnWindow()
         {
-            bool undocked = false, floats = false;
+            bool undocked = false, floats = false, firstClosed = false, floatsAgain = false;
             TestWorkbench.Run(window =>
                               {
                                   using (var form = new Form())
@@ -128,39 +128,21 @@ namespace Ixvivex.UI.Workbench.Tests
                                       strip.PressGrip();
 
                                       floats = ReferenceEquals(strip.FloatForm, strip.FindForm()) && strip.FloatForm.Visible;
+                                      Form first = strip.FloatForm;
+
+                                      // Torn off again, the strip leaves no empty window behind.
+                                      strip.PressGrip();
+
+                                      firstClosed = first.IsDisposed;
+                                      floatsAgain = !strip.IsDisposed && ReferenceEquals(strip.FloatForm, strip.FindForm()) && strip.FloatForm.Visible;
                                       strip.FloatForm.Close();
                                   }
                               });
 
             Assert.True(undocked);
             Assert.True(floats);
-        }
-
-        [Fact]
-        public void AFloatingToolbarTornOffAgainLeavesNoEmptyWindowBehind()
-        {
-            bool firstClosed = false, floats = false;
-            TestWorkbench.Run(window =>
-                              {
-                                  using (var form = new Form())
-                                  {
-                                      var strip = new TestFloatToolStrip { GripStyle = ToolStripGripStyle.Visible };
-                                      strip.Items.Add("Item");
-                                      form.Controls.Add(strip);
-                                      form.Show();
-                                      strip.PressGrip();
-                                      Form first = strip.FloatForm;
-
-                                      strip.PressGrip();
-
-                                      firstClosed = first.IsDisposed;
-                                      floats = !strip.IsDisposed && ReferenceEquals(strip.FloatForm, strip.FindForm()) && strip.FloatForm.Visible;
-                                      strip.FloatForm.Close();
-                                  }
-                              });
-
             Assert.True(firstClosed);
-            Assert.True(floats);
+            Assert.True(floatsAgain);
         }
 
         [Fact]
