@@ -53,6 +53,12 @@ namespace Ixvivex.Persistence.Internal
         void IXmlSerializable.ReadXml( XmlReader reader )
         {
             reader.MoveToContent();
+            int depth = reader.Depth;
+            if ( reader.IsEmptyElement )
+            {
+                reader.Read();
+                return;
+            }
 
             IList<string> currentList = null;
             // Each text node goes into the list of the most recent requiredMapping or storeTag
@@ -70,6 +76,13 @@ namespace Ixvivex.Persistence.Internal
                 if ( reader.IsStartElement( XmlTagsElementName ) )
                 {
                     currentList = m_StoreTags;
+                }
+
+                // stop at the end tag of this element
+                if ( reader.NodeType == XmlNodeType.EndElement && reader.Depth == depth )
+                {
+                    reader.ReadEndElement();
+                    break;
                 }
 
                 // check values
