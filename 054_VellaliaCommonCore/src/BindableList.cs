@@ -74,17 +74,17 @@ namespace Vellalia.Common.Core
       {
         // Reading this property clears both flags right away. m_CallActions false stops the add
         // and remove callbacks. The flags stay cleared until the returned object is disposed,
-        // which sets both flags to true.
+        // which restores the guard flag to its earlier value and sets m_CallActions to true.
+        bool wasInModificationOperation = m_IsInModificationOperation;
         m_IsInModificationOperation = false;
 
         m_CallActions = false;
 
-        // On dispose, m_IsInModificationOperation is set to true, and nothing resets it until a
-        // SafeAccess finally block runs. Any SafeAccess call made in that state does nothing and
-        // returns false.
+        // On dispose, m_IsInModificationOperation gets back the value it had before this property
+        // was read.
         Action safeCopy = () =>
         {
-          m_IsInModificationOperation = true;
+          m_IsInModificationOperation = wasInModificationOperation;
           m_CallActions = true;
         };
 
@@ -113,13 +113,17 @@ namespace Vellalia.Common.Core
     private void DoClear()
     {
       // The items are copied into an array first, so the remove callbacks cannot change the
-      // collection while it is being enumerated. Only the callbacks run here; InnerList itself is
-      // not emptied and no ListChanged event is raised.
+      // collection while it is being enumerated. InnerList is emptied, the callbacks run and a
+      // Reset event is raised.
       T[] coreItems = new T[InnerList.Count];
       InnerList.CopyTo(coreItems, 0);
+      InnerList.Clear();
 
       foreach (T media in coreItems)
         CallRemoveItemDelegate(media);
+
+      if (m_ListChanged != null)
+        m_ListChanged(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
     }
 
     /// <summary>
@@ -305,7 +309,8 @@ namespace Vellalia.Common.Core
       // before anything changes.
       T item = (T)InnerList[index];
 
-      SafeAccess((T)InnerList[index], (T t) => { InnerList.RemoveAt(index); return true; }, CallRemoveItemDelegate);
+      if (!SafeAccess((T)InnerList[index], (T t) => { InnerList.RemoveAt(index); return true; }, CallRemoveItemDelegate))
+        return;
 
       // The removed item is marked as no longer belonging to any position. The ItemDeleted event
       // reports the old index.
@@ -322,9 +327,10 @@ namespace Vellalia.Common.Core
     /// <param name="value"></param>
     private void InsertCore(int index, object value)
     {
-      // An insert runs the add callback but raises no ListChanged event and does not set
-      // ListIndex. Bound views are not told about the insert.
-      SafeAccess((T)value, (T t) => { InnerList.Insert(index, t); return true; }, CallAddItemDelegate);
+      // An insert runs the add callback and raises an ItemAdded event but does not set
+      // ListIndex.
+      if (SafeAccess((T)value, (T t) => { InnerList.Insert(index, t); return true; }, CallAddItemDelegate) && m_ListChanged != null)
+        m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
     }
 
     /// <summary>
@@ -471,18 +477,23 @@ namespace Vellalia.Common.Core
       T oldItem = (T)InnerList[index];
 
       // The old item is released before the slot is overwritten and the new item is registered
-      // after it. No ListChanged event is raised for the replacement.
+      // after it. An ItemChanged event is raised for the replacement.
+      bool replaced = false;
       Proc setIndex = delegate()
       {
 
         CallRemoveItemDelegate(oldItem);
         InnerList[index] = newItem;
+        replaced = true;
         CallAddItemDelegate(newItem);
       };
 
       // If a modification is already running, the whole replacement is dropped and the old item
       // stays in place.
       SafeAccess(setIndex);
+
+      if (replaced && m_ListChanged != null)
+        m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemChanged, index));
     }
 
     /// <summary>
