@@ -32,9 +32,9 @@ namespace Vellalia.Common.Core.Collections
             object yValue = m_PropertyDesc.GetValue(y);
 
             // Null sorts after every value in both directions, because this early return is not
-            // flipped for Descending. Two nulls also return 1, not 0.
+            // flipped for Descending. Two nulls compare as equal.
             if (xValue == null)
-                return 1;
+                return yValue == null ? 0 : 1;
 
             if (yValue == null)
                 return -1;
