@@ -254,7 +254,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         {
             foreach (var value in multiEditValues)
             {
-                var disposable = value.EditableObject as IDisposable;
+                var disposable = value.EditableObject is IMultiEditableObject ? value.EditableObject as IDisposable : null;
                 if (disposable != null)
                     disposable.Dispose();
             }
