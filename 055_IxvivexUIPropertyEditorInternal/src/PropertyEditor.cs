@@ -821,6 +821,8 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			// caused by adding an editor do not reach the focus handlers or re-run the editor
 			// update.
 			DisableFocusHandler();
+			try
+			{
 
 			if (propertyEditor.GetType() == typeof(ExtendedPropertyGrid))
 			{
@@ -859,8 +861,11 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			// OpenEditor also sets DefaultEditor to this editor, so the most recently added editor
 			// becomes the default.
 			OpenEditor(control, propertyEditor.Extension.Id, propertyEditor.Extension.Name);
-
-			EnableFocusHander();
+			}
+			finally
+			{
+				EnableFocusHander();
+			}
 		}
 
 		/// <summary>
