@@ -540,6 +540,11 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 
         private bool DefaultEditorAssociationsContainsAssociation(Type type, string context, out string defaultEditorId)
         {
+            // Context-less associations are stored under the workbench context key.
+            if (context == null)
+            {
+                context = "ixvivex.ui.workbench.context";
+            }
             Dictionary<string, string> typeContextAssociations;
             if (DefaultEditorAssociations.TryGetValue(type.GetImplementationName(), out typeContextAssociations))
             {
