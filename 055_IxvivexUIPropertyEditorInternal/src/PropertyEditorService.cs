@@ -421,8 +421,9 @@ namespace Ixvivex.UI.PropertyEditor.Internal
                 m_PageService.Show(part);
                 return;
             }
-            // A newly resolved editor is shown without being handed the values here.
+            // A newly resolved editor is handed the values before it is shown.
             editor = ResolvePropertyEditorToEditProperties(valueType, context);
+            DoEditMultipleValues(editor, values, context);
             Show(editor, displayMode);
         }
 

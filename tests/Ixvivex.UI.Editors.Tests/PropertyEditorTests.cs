@@ -55,6 +55,24 @@ namespace Ixvivex.UI.Editors.Tests
         }
 
         [Fact]
+        public void SeveralObjectsOpenThePropertiesViewWithThem()
+        {
+            TestWorkbench.Run(window =>
+            {
+                foreach (IWorkbenchPart part in TestWorkbench.Get<IPartRegistry>().GetActivePartsByTypeId(PropertiesView))
+                {
+                    TestWorkbench.Get<IPageService>().ClosePart(part);
+                }
+                var first = new Gadget { Name = "first" };
+                var second = new Gadget { Name = "second" };
+
+                TestWorkbench.Get<IPropertyEditorService>().EditProperties(new object[] { first, second }, DisplayMode.View);
+
+                Assert.Equal(new object[] { first, second }, GridOfPropertiesView().SelectedObjects);
+            });
+        }
+
+        [Fact]
         public void TheDisplayModeOfThePreferenceStoreShowsTheEditorInADialogWithItsTabs()
         {
             TestWorkbench.Run(window =>
