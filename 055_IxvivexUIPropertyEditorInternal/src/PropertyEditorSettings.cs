@@ -327,10 +327,13 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             // survives.
             DefaultPropertyEditorId = reader.GetAttribute(PropertyEditorSettings.DefaultPropertyEditorIdXmlAttributeName);
             DefaultPropertyEditorContainerId = reader.GetAttribute(PropertyEditorSettings.DefaultPropertyEditorContainerIdXmlAttributeName);
-            // Enum.Parse throws ArgumentNullException when the attribute is missing and
-            // ArgumentException for an unknown name. Nothing here catches either, so a file
-            // without this attribute fails to load.
-            DefaultDisplayMode = (DisplayMode) Enum.Parse(typeof(DisplayMode), reader.GetAttribute(PropertyEditorSettings.DefaultDisplayModeXmlAttributeName), true);
+            // A missing or empty attribute keeps the current mode. Enum.Parse throws
+            // ArgumentException for an unknown name, which nothing here catches.
+            string defaultDisplayMode = reader.GetAttribute(PropertyEditorSettings.DefaultDisplayModeXmlAttributeName);
+            if (!String.IsNullOrEmpty(defaultDisplayMode))
+            {
+                DefaultDisplayMode = (DisplayMode) Enum.Parse(typeof(DisplayMode), defaultDisplayMode, true);
+            }
 
             ShowPropertyEditorOnSelectionChanges = XmlUtils.ReadAttributeAsBoolean(reader, ShowPropertyEditorOnSelectionChangesXmlAttributeName);
         }

@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Serialization;
 using Ixvivex.Core.Runtime.Preference;
 using Ixvivex.Core.Runtime.UndoRedo;
 using Ixvivex.UI.PropertyEditor;
@@ -113,6 +117,23 @@ namespace Ixvivex.UI.Editors.Tests
 
                 Assert.Same(gadget, shown);
                 Assert.Equal(new[] { "Basic", "Advanced" }, tabs);
+            });
+        }
+
+        [Fact]
+        public void SettingsStoredWithoutADisplayModeLoadWithTheDefaultOne()
+        {
+            TestWorkbench.Run(window =>
+            {
+                object stored = TestWorkbench.Get<IPreferenceService>().GetStore("ixvivex.ui.propertyEditor.preferenceStore").GetInnerPreferences();
+                var settings = (IPropertyEditorSettings)Activator.CreateInstance(stored.GetType());
+
+                using (XmlReader reader = XmlReader.Create(new StringReader("<propertyEditorSettings showPropertyEditorOnSelectionChanges=\"True\" />")))
+                {
+                    ((IXmlSerializable)settings).ReadXml(reader);
+                }
+
+                Assert.Equal(DisplayMode.View, settings.DefaultDisplayMode);
             });
         }
     }
