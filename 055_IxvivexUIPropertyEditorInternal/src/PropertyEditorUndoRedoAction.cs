@@ -80,8 +80,12 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 		/// </summary>
 		public bool Matches(object filterObject)
 		{
-			// Throws NullReferenceException once the parameters have been released after the
-			// editor died.
+			// Nothing matches once the parameters have been released after the editor died.
+			if (m_MembersReferencesNulled)
+			{
+				return false;
+			}
+
 			if (Object.Equals(m_NewParameter.Value, filterObject)
 				|| Object.Equals(m_OldParameter.Value, filterObject))
 			{
