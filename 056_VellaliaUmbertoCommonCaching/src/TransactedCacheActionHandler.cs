@@ -110,14 +110,24 @@ namespace Vellalia.Umberto.Common.Caching
 
             // All updates run before all deletes. Since each parameter appears only once, this
             // order cannot undo one of its own changes.
-            if (updateObjects.Any())
-                m_UpdateCachedValuesAction.Invoke(updateObjects);
-
-            if (deleteObjects.Any())
-                m_DeleteCachedValuesAction.Invoke(deleteObjects);
-
-            // Not reset if a callback throws, so the handler then stays in transaction mode.
-            IsTransactionStarted = false;
+            try
+            {
+                if (updateObjects.Any())
+                    m_UpdateCachedValuesAction.Invoke(updateObjects);
+            }
+            finally
+            {
+                try
+                {
+                    if (deleteObjects.Any())
+                        m_DeleteCachedValuesAction.Invoke(deleteObjects);
+                }
+                finally
+                {
+                    // Reset even if a callback throws, so the handler leaves transaction mode.
+                    IsTransactionStarted = false;
+                }
+            }
         }
     }
 }

@@ -49,6 +49,18 @@ namespace Vellalia.Umberto.Tests
                 Assert.Equal("plant (EfficiencyPlus)", StoredValue(store));
                 Assert.Equal(2, ProjectNameCacheProvider.Calls);
 
+                // A batch whose update finds no provider still deletes, and ends the transaction.
+                Assert.Throws<NotSupportedException>(() => cache.InTransaction(() =>
+                    {
+                        cache.UpdateCachedValue<string>(new CacheQueryParameter(project.Id, "project", "test", "unknown"));
+                        cache.DeleteCachedValue(parameter);
+                    }));
+                Assert.Equal("plant (EfficiencyPlus)", cache.GetValue<string>(parameter));
+                Assert.Equal(3, ProjectNameCacheProvider.Calls);
+                cache.DeleteCachedValue(parameter);
+                Assert.Equal("plant (EfficiencyPlus)", cache.GetValue<string>(parameter));
+                Assert.Equal(4, ProjectNameCacheProvider.Calls);
+
                 // A key no provider handles has no value; closing the store ends the project.
                 Assert.Throws<NotSupportedException>(() => cache.GetValue<string>(new CacheQueryParameter(project.Id, "project", "test", "unknown")));
                 platform.Resolve<IPersistenceService>().RemoveStore(store);
