@@ -134,7 +134,7 @@ namespace Vellalia.Windows.Forms
             {
                 // Only the first occurrence is removed, e.g. text "10 %" with suffix " %" becomes
                 // "10".
-                Text = Text.Remove(Text.IndexOf(AppendedText), AppendedText.Length);
+                base.Text = Text.Remove(Text.IndexOf(AppendedText), AppendedText.Length);
             }
         }
 
