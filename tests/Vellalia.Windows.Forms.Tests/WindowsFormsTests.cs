@@ -134,6 +134,32 @@ namespace Vellalia.Windows.Forms.Tests
         }
 
         [Fact]
+        public void ProgressFormStaysOpenUntilTheCancelledWorkerStops()
+        {
+            var stopped = false;
+            var stoppedWhenClosed = false;
+            DialogResult result = DialogResult.None;
+            RunOnUiThread(() =>
+            {
+                using (var form = new ProgressForm((s, e) =>
+                {
+                    while (!((BackgroundWorker)s).CancellationPending)
+                        Thread.Sleep(10);
+                    Thread.Sleep(300);
+                    stopped = true;
+                    e.Cancel = true;
+                }, null))
+                {
+                    WhenOpen<ProgressForm>(f => Field<Button>(f, "btnCancel").PerformClick());
+                    result = form.RunWorkerAndShowDialog();
+                    stoppedWhenClosed = stopped;
+                }
+            });
+            Assert.Equal(DialogResult.Cancel, result);
+            Assert.True(stoppedWhenClosed);
+        }
+
+        [Fact]
         public void CancelledWorkerStopsTheRunningTask()
         {
             var worker = new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };

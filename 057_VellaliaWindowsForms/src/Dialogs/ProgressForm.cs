@@ -190,7 +190,7 @@ namespace Vellalia.Windows.Forms.Dialogs
       //
       // btnCancel
       //
-      this.btnCancel.DialogResult = DialogResult.Cancel;
+      this.btnCancel.DialogResult = DialogResult.None;
       resources.ApplyResources(this.btnCancel, "btnCancel");
       this.btnCancel.Name = "btnCancel";
       this.btnCancel.UseVisualStyleBackColor = true;
@@ -202,6 +202,7 @@ namespace Vellalia.Windows.Forms.Dialogs
       this.AutoScaleDimensions = new SizeF(6F, 13F);
       this.AutoScaleMode = AutoScaleMode.Font;
       this.CancelButton = this.btnCancel;
+      this.btnCancel.DialogResult = DialogResult.None;
       this.Controls.Add(this.btnCancel);
       this.Controls.Add(this.pbProgress);
       this.Controls.Add(this.lblCurrentTask);
