@@ -88,7 +88,17 @@ namespace Ixvivex.UI.WinForms.Utilities.ComponentModel
         /// <returns>An instance of the object.</returns>
         protected override object SetItems(object editValue, object[] value)
         {
-            return base.SetItems(editValue, value);
+            Dictionary<TKey, TValue> dictionary = editValue as Dictionary<TKey, TValue>;
+            if (dictionary == null)
+            {
+                return base.SetItems(editValue, value);
+            }
+            dictionary.Clear();
+            foreach (DictionaryEntry de in value)
+            {
+                dictionary[(TKey)de.Key] = (TValue)de.Value;
+            }
+            return dictionary;
         }
 
         /// <summary>
