@@ -163,6 +163,25 @@ namespace Ixvivex.UI.WinForms.Tests
         }
 
         [Fact]
+        public void RemovingTheFilterShowsEveryItemWithItsReplacements()
+        {
+            // A filter set on an empty list is removed by an empty filter.
+            var list = new ExtendingBindingList<Item>();
+            list.Filter = "State='Open'";
+            list.Filter = null;
+            list.Add(new Item("elm", State.Closed, 2.5));
+            Assert.Equal(new[] { "elm" }, Names(list));
+            list.RefreshFilter();
+            Assert.Equal(new[] { "elm" }, Names(list));
+
+            list = CreateList();
+            list.Filter = "State='Open'";
+            list[1] = new Item("ash", State.Open, 4);
+            list.RemoveFilter();
+            Assert.Equal(new[] { "vale", "ash", "pine", "elm" }, Names(list));
+        }
+
+        [Fact]
         public void FilterValuesAreReadAsNumbersNullOrEnumAndBadFiltersAreRefused()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
@@ -170,6 +189,10 @@ namespace Ixvivex.UI.WinForms.Tests
             try
             {
                 var list = CreateList();
+
+                // A refused first filter leaves the list unfiltered too.
+                Assert.Throws<ArgumentException>(() => list.Filter = "Size = '2'");
+                Assert.Equal(4, list.Count);
 
                 // '2.5' is read with the culture's decimal separator, as 2,5.
                 list.Filter = "Capacity >= '2.5'";

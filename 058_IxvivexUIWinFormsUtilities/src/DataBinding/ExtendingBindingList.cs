@@ -102,6 +102,23 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 			}
 		}
 
+		/// <summary>
+		/// index refers to the visible list. While a filter is active the same instance is also
+		/// replaced in UnfilteredList.
+		/// </summary>
+		protected override void SetItem(int index, T item)
+		{
+			if (IsFiltered)
+			{
+				int unfilteredIndex = UnfilteredList.IndexOf(Items[index]);
+				if (unfilteredIndex >= 0)
+				{
+					UnfilteredList[unfilteredIndex] = item;
+				}
+			}
+			base.SetItem(index, item);
+		}
+
 		protected override bool SupportsChangeNotificationCore
 		{
 			get
@@ -473,11 +490,11 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 									UnfilteredList.Clear();
 									UnfilteredList.AddRange(Items);
 								}
+								// Stored before the rebuild, so RemoveFilter can restore the
+								// items if ApplyFilter throws.
+								m_Filter = value;
 								ClearItems();
 								ApplyFilter();
-								// Stored only after parsing and applying succeeded; during
-								// ApplyFilter on a first filter IsFiltered is still false.
-								m_Filter = value;
 							}
 							else
 							{
@@ -510,6 +527,10 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 		{
 			// Rebuilds the visible items from UnfilteredList with the current parse results, e.g.
 			// after items in it changed so that they now match or no longer match.
+			if (!IsFiltered)
+			{
+				return;
+			}
 			RaiseListChangedEvents = false;
 
 			ClearItems();
@@ -532,7 +553,10 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 			catch (InvalidOperationException)
 			{
 				// Swallow errors
-				m_BindingSource.ResumeBinding();
+				if (m_BindingSource != null)
+				{
+					m_BindingSource.ResumeBinding();
+				}
 			}
 		}
 
@@ -827,9 +851,9 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 		/// </summary>
 		public void RemoveFilter()
 		{
-			// Does nothing unless a filter text is set and UnfilteredList has items; otherwise the
-			// filter text is kept. Restored items follow the order of UnfilteredList.
-			if (m_Filter != null && UnfilteredList.Count > 0)
+			// Does nothing unless a filter text is set. Restored items follow the order of
+			// UnfilteredList.
+			if (m_Filter != null)
 			{
 				m_Filter = null;
 
