@@ -148,6 +148,10 @@ namespace Ixvivex.UI.WinForms.Tests
         {
             var list = CreateList();
 
+            // The connector after a parenthesised group joins it to the next condition.
+            list.Filter = "(Name='oak' OR Name='pine') AND State='Open'";
+            Assert.Equal(new[] { "oak" }, Names(list));
+
             // Conditions are joined from the right: Name!='vale' AND (State='Open' OR State='New').
             list.Filter = "Name!='vale' AND State='Open' OR State='New'";
             Assert.Equal(new[] { "oak", "pine" }, Names(list));

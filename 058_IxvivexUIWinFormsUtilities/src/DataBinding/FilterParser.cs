@@ -69,7 +69,12 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 						{
 							ValidateNumberDecimalSeparator(parseResult, cultureInfo);
 						}
-						parseResult.Catenation = ResolveCatenation(matches[filterIndex].Groups[CatenationGroup].Value.Trim());
+						var catenation = matches[filterIndex].Groups[CatenationGroup].Value.Trim();
+						if (catenation.Length == 0 && filterIndex == matches.Count - 1)
+						{
+							catenation = LeadingCatenation(multipleFilters, groupFilterIndex);
+						}
+						parseResult.Catenation = ResolveCatenation(catenation);
 
 						results.Add(parseResult);
 					}
@@ -82,6 +87,21 @@ namespace Ixvivex.UI.WinForms.Utilities.DataBinding
 			}
 
 			return false;
+		}
+
+		private static string LeadingCatenation(string[] groups, int index)
+		{
+			for (int i = index + 1; i < groups.Length; i++)
+			{
+				if (string.IsNullOrWhiteSpace(groups[i]))
+				{
+					continue;
+				}
+				var match = Regex.Match(groups[i], @"^\s*(?<catenation>AND|OR)\b", RegexOptions.IgnoreCase);
+				return match.Groups[CatenationGroup].Value;
+			}
+
+			return string.Empty;
 		}
 
 		/// <summary>
