@@ -144,6 +144,27 @@ namespace Ixvivex.UI.WinForms.Tests
         }
 
         [Fact]
+        public void PrintBitmapDialogRebuildsThePreviewAfterTheFitZoom()
+        {
+            RunOnUiThread(() =>
+            {
+                using (var bitmap = new Bitmap(40, 30))
+                using (var content = new PrintBitmapDialog(bitmap))
+                {
+                    var zoom = Field<ComboBox>(content, "m_ComboBoxPreviewZoom");
+                    zoom.SelectedIndex = 4;
+                    zoom.SelectedIndex = 9;
+                    var preview = Field<PrintPreviewControl>(content, "m_PrintPreviewControl");
+                    Field<NumericUpDown>(content, "m_NumericUpDownMarginsLeft").Value = 20;
+
+                    // The margin change swaps in a new preview; the old one is gone.
+                    Assert.NotSame(preview, Field<PrintPreviewControl>(content, "m_PrintPreviewControl"));
+                    Assert.Single(Field<GroupBox>(content, "groupBoxPreview").Controls.OfType<PrintPreviewControl>());
+                }
+            });
+        }
+
+        [Fact]
         public void BindingListFiltersByTheParsedConditionsAndSorts()
         {
             var list = CreateList();

@@ -157,10 +157,12 @@ namespace Ixvivex.UI.WinForms.Utilities.DialogControls
 			m_NumericUpDownPreviewCurrentPage.Value											= m_Page;
 			// Any change other than zoom swaps in a new preview control bound to the same
 			// document, so the pages are rendered again with the current settings. The previous
-			// control is only hidden.
+			// control is hidden, removed and disposed.
 			if (!m_PreviewZoomChanged)
 			{
 				m_PrintPreviewControl.Visible												= false;
+				groupBoxPreview.Controls.Remove(m_PrintPreviewControl);
+				m_PrintPreviewControl.Dispose();
 				var printPreviewControl														= new PrintPreviewControl
 																								{
 																									Name		= @"m_PrintPreviewControl", 
@@ -246,9 +248,9 @@ namespace Ixvivex.UI.WinForms.Utilities.DialogControls
 		//----------------------------------------------------------------
 		private void PrintPageEvent(object sender, PrintPageEventArgs e)
 		{
-			// The paper size comes from the combo box, not DefaultPageSettings, so a paper size
-			// must be selected. PaperSize dimensions are in hundredths of an inch.
-			var paperSize																	= (PaperSize) m_ComboBoxPaperSize.SelectedItem;
+			// The paper size comes from the combo box, falling back to DefaultPageSettings when
+			// none is selected. PaperSize dimensions are in hundredths of an inch.
+			var paperSize																	= (PaperSize) m_ComboBoxPaperSize.SelectedItem ?? m_PrintDocument.DefaultPageSettings.PaperSize;
 			int paperWidth;
 			int paperHeigth;
 			if (m_PrintDocument.DefaultPageSettings.Landscape)
@@ -493,8 +495,8 @@ namespace Ixvivex.UI.WinForms.Utilities.DialogControls
 			{
 				m_PrintDocument.DefaultPageSettings.PrinterResolution							= m_PrintDocument.PrinterSettings.PrinterResolutions[m_ComboBoxPaperResolution.SelectedIndex];
 			}
-			// A paper size change switches the preview to automatic zoom and blanks the zoom
-			// selection.
+			// A paper size change blanks the zoom selection, and the preview is rebuilt at the fit
+			// zoom.
 			m_PrintPreviewControl.AutoZoom														= true;
 			m_ComboBoxPreviewZoom.Text														= @" ";
 			UpdateForm(true);
@@ -683,14 +685,14 @@ namespace Ixvivex.UI.WinForms.Utilities.DialogControls
 			case "Fit%":
 				m_PreviewZoom																	= 0.30795551753635586;
 				m_PrintPreviewControl.AutoZoom													= true;
-				m_PreviewZoomChanged															= true;
+				m_PreviewZoomChanged															= false;
 				break;
 			// Text not listed above, including the blank set after a paper size change, turns on
 			// AutoZoom without calling UpdateForm.
 			default:
 				m_PreviewZoom																	= 0.30795551753635586;
 				m_PrintPreviewControl.AutoZoom													= true;
-				m_PreviewZoomChanged															= true;
+				m_PreviewZoomChanged															= false;
 				break;
 			}
 		}
