@@ -13,7 +13,11 @@ namespace Vellalia.eSankey.Calculation.DomainModel.EntryProperties
     {
         private Dictionary<EntryProperty, double> entryProperties;
 
-        public Dictionary<EntryProperty, double> EntryProperties { get; set; }
+        public Dictionary<EntryProperty, double> EntryProperties
+        {
+            get { return this.entryProperties; }
+            set { this.entryProperties = value; }
+        }
 
         public EntryPropertyCollection()
         {
