@@ -171,7 +171,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
 
         /// <summary>
         /// Returns false and fills message when the collection has fewer than 3 items, no activated
-        /// scenario, or a default or optimized count other than 1. Messages are appended, so
+        /// scenario, or a default, optimized or improved count other than 1. Messages are appended, so
         /// several failures produce one combined text.
         /// </summary>
         public bool CheckConsistency(out string message)
@@ -216,8 +216,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
                     message += "At least 1 scenario must be activated! ";
                 }
 
-                // The Improved count is gathered but not part of this condition.
-                if (dNo != 1 || oNo != 1)
+                // Default, Optimized and Improved counts must each be exactly 1.
+                if (dNo != 1 || oNo != 1 || iNo != 1)
                 {
                     isConsistent = false;
                     message += "Scenario collection must contain exactly 1 default scenario, 1 scenario 'optimized' and 1 scenario 'improved'!";
