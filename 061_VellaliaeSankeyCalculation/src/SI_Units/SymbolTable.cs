@@ -23,7 +23,7 @@ namespace Vellalia.eSankey.Calculation.SI_Units
             {
                 UnitEntry prevEntry;
                 // A reassigned symbol is first removed from its old unit's set.
-                if(m_SymbolUnitMapping.TryGetValue(symbolName, out prevEntry))
+                if(m_SymbolUnitMapping.TryGetValue(symbolName, out prevEntry) && prevEntry != null)
                     m_SymbolsPerUnit[prevEntry].Remove(symbolName);
 
                 // Setting null keeps the symbol mapped to null and lists it under no unit.
