@@ -102,9 +102,9 @@ namespace Vellalia.Feedback.Telemetry.Advanced
         {
             var version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
 
-            // MajorRevision is the upper 16 bits of Revision, so a revision of 131077 prints as 2,
-            // not 131077.
-            return $"{version.Major}.{version.Minor}.{version.Build}.{version.MajorRevision}";
+            // Revision is the whole fourth part, so a revision of 131077 prints as 131077,
+            // not 2.
+            return $"{version.Major}.{version.Minor}.{version.Build}.{version.Revision}";
         }
 
         #endregion
