@@ -15,6 +15,7 @@ namespace Vellalia.Feedback.Tests
             Settings.Default.AllowTelemetryTracking = allow;
             Settings.Default.BlockTelemetryTracking = block;
             RecordingChannel.Sent.Clear();
+            RecordingChannel.Flushed.Clear();
             return new TelemetryTracker("00000000-0000-0000-0000-000000000000", false);
         }
 
@@ -46,6 +47,17 @@ namespace Vellalia.Feedback.Tests
             }
 
             Assert.Equal(new[] { Constants.Telemetry.FeatureRating.RequestEventName }, SentEventNames());
+        }
+
+        [Fact]
+        public void FeatureRatingRequestIsFlushedOnDisposeWhenNotOptedIn()
+        {
+            using (var tracker = CreateTracker(false, false))
+            {
+                tracker.TrackEvent(Constants.Telemetry.FeatureRating.RequestEventName);
+            }
+
+            Assert.Equal(new[] { Constants.Telemetry.FeatureRating.RequestEventName }, RecordingChannel.Flushed.OfType<EventTelemetry>().Select(e => e.Name));
         }
 
         [Fact]

@@ -18,6 +18,7 @@ namespace Vellalia.Feedback.Telemetry
         private readonly TelemetryClient m_Client;
         private readonly bool m_ForceDisable;
         private bool m_Disposed;
+        private bool m_RatingSentWhileDisabled;
 
         #endregion Fields
 
@@ -122,6 +123,7 @@ namespace Vellalia.Feedback.Telemetry
             }
 
 
+            m_RatingSentWhileDisabled = m_RatingSentWhileDisabled || !Enabled;
             var evt = new EventTelemetry(name);
 
             if (info != null)
@@ -165,9 +167,9 @@ namespace Vellalia.Feedback.Telemetry
 
             m_Disposed = true;
 
-            // Nothing was sent while disabled, so there is no need to flush; events sent through
-            // the feature rating exception are not flushed then either.
-            if (!Enabled)
+            // Nothing else was sent while disabled, so a flush is only needed for events sent
+            // through the feature rating exception.
+            if (!Enabled && !m_RatingSentWhileDisabled)
                 return;
 
             m_Client.Flush();
