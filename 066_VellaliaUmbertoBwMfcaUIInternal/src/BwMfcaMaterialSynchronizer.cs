@@ -77,7 +77,7 @@ namespace Vellalia.UmbertoBwMfca.UI.Internal
 		{
 			var directEmissionProperty = material.Properties.SingleOrDefault(IsDirectEmission);
 
-			if (directEmissionProperty != null
+			if (directEmissionProperty != null && !object.Equals(material.Group, null)
 				&& directEmissionProperty.BooleanValue != material.Group.IsEmissionGroup)
 			{
 				directEmissionProperty.BooleanValue = material.Group.IsEmissionGroup;

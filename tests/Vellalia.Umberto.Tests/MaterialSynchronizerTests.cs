@@ -62,6 +62,26 @@ namespace Vellalia.Umberto.Tests
             }
         }
 
+        [Fact]
+        public void MaterialWithoutGroupKeepsItsTypeAndEmissionFlag()
+        {
+            string file = Path.Combine(TestPlatform.CreateTempFolder(), "bwmfca.db");
+            using (Platform platform = TestPlatform.Start())
+            {
+                INHibernateStore store = TestPlatform.CreateStore(platform, file);
+                store.ExecuteInNewConversation(c => store.Activator.GetInstanceBuilder<IProjectBuilder>(BwMfcaProjectBuilderId).BuildProject(true), "build");
+                IMaterial loose;
+                using (IConversation c = store.BeginConversation("create", true))
+                {
+                    loose = CreateMaterial(store, c, "loose", null);
+                    c.Commit();
+                }
+                Assert.Equal(MaterialType.Emission, loose.MaterialType);
+                Assert.False(loose.Properties.Single().BooleanValue);
+                platform.Resolve<IPersistenceService>().RemoveStore(store);
+            }
+        }
+
         private static IMaterialGroup Group(IDomainModelStore store, System.Guid guid)
         {
             return store.BeginOrReuseReadOnlyConversation().Query<IMaterialGroup>("from MaterialGroup").Single(g => g.Guid == guid);
