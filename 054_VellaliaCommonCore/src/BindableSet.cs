@@ -99,17 +99,18 @@ namespace Vellalia.Common.Core
         }
 
         /// <summary>
-        /// Clears both the reentrancy flag and the delegate flag, and sets both to true when the
-        /// returned object is disposed. Use it in a using block so that delegates are suppressed
-        /// only for that scope.
+        /// Clears both the reentrancy flag and the delegate flag; when the returned object is
+        /// disposed the reentrancy flag gets back its earlier value and the delegate flag is set
+        /// to true. Use it in a using block so that delegates are suppressed only for that scope.
         /// </summary>
         protected IDisposable AllowModifications
         {
             get
             {
+                bool wasInModificationOperation = m_IsInModificationOperation;
                 m_IsInModificationOperation = false;
                 m_CallActions = false;
-                return new DisposableAction(() => { m_IsInModificationOperation = true; m_CallActions = true; });
+                return new DisposableAction(() => { m_IsInModificationOperation = wasInModificationOperation; m_CallActions = true; });
 
             }
         }
