@@ -128,12 +128,13 @@ namespace Vellalia.Common.Core
 
         /// <summary>
         /// Copies the set into an array first, so the remove delegates can change the set without
-        /// breaking the enumeration. This method never removes from InnerSet itself.
+        /// breaking the enumeration. InnerSet is emptied before the delegates run.
         /// </summary>
         private void DoClear()
         {
             T[] buffer = new T[InnerSet.Count];
             InnerSet.CopyTo(buffer, 0);
+            InnerSet.Clear();
             foreach (T item in buffer)
             {
                 this.CallRemoveItemDelegate(item);
