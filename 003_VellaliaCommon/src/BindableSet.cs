@@ -102,20 +102,21 @@ namespace Vellalia.Common
 
         #region Protected and Private
         /// <summary>
-        /// Each read must be disposed. Disposing leaves m_IsInModificationOperation true, so later
-        /// SafeAccess calls return false until it is reset.
+        /// Each read must be disposed. Disposing gives m_IsInModificationOperation back the value
+        /// it had before the read and turns the callbacks on again.
         /// </summary>
         protected IDisposable AllowModifications
         {
             get
             {
+                bool wasInModificationOperation = m_IsInModificationOperation;
                 m_IsInModificationOperation = false;
                 m_CallActions = false;
                 return new DisposableAction
                 (
                     delegate()
                     {
-                        m_IsInModificationOperation = true;
+                        m_IsInModificationOperation = wasInModificationOperation;
                         m_CallActions = true;
                     }
                 );
