@@ -130,12 +130,13 @@ namespace Vellalia.Common
 
         /// <summary>
         /// Copies the items first so the callbacks can change the set while the loop runs; the set
-        /// itself is not emptied.
+        /// itself is emptied before they run.
         /// </summary>
         private void DoClear()
         {
             T[] list = new T[InnerSet.Count];
             InnerSet.CopyTo(list, 0);
+            InnerSet.Clear();
             foreach (T item in list)
             {
                 CallRemoveItemDelegate(item);
