@@ -92,21 +92,22 @@ namespace Vellalia.Common
 
         #region Protected and Private
         /// <summary>
-        /// Each read opens a scope that suppresses callbacks and must be disposed. Disposing sets
-        /// m_IsInModificationOperation to true, so every later SafeAccess call returns without
-        /// acting until something resets the flag.
+        /// Each read opens a scope that suppresses callbacks and must be disposed. Disposing gives
+        /// m_IsInModificationOperation back the value it had before the read and turns the
+        /// callbacks on again.
         /// </summary>
         protected IDisposable AllowModifications
         {
             get
             {
+                bool wasInModificationOperation = m_IsInModificationOperation;
                 m_IsInModificationOperation = false;
                 m_CallActions = false;
                 return new DisposableAction
                 (
                     delegate()
                     {
-                        m_IsInModificationOperation = true;
+                        m_IsInModificationOperation = wasInModificationOperation;
                         m_CallActions = true;
                     }
                 );
@@ -120,16 +121,20 @@ namespace Vellalia.Common
 
         /// <summary>
         /// Copies the items first so the remove callbacks can change the inner list without
-        /// breaking the loop. It only calls the callbacks and removes nothing from InnerList
-        /// itself.
+        /// breaking the loop. InnerList is emptied, the callbacks run and a Reset event is raised.
         /// </summary>
         private void DoClear()
         {
             T[] list = new T[InnerList.Count];
             InnerList.CopyTo(list, 0);
+            InnerList.Clear();
             foreach (T item in list)
             {
                 CallRemoveItemDelegate(item);
+            }
+            if (m_ListChanged != null)
+            {
+                m_ListChanged(this, new ListChangedEventArgs(ListChangedType.Reset, -1));
             }
         }
         /// <summary>
@@ -266,18 +271,21 @@ namespace Vellalia.Common
 
         /// <summary>
         /// Reads the item before removal because the index no longer refers to it afterwards.
-        /// ListIndex is reset and ItemDeleted is raised even when the guard skipped the removal.
+        /// ListIndex is reset and ItemDeleted is raised only when the item was removed.
         /// </summary>
         private void RemoveAtCore(int index)
         {
             T item = (T)InnerList[index];
-            SafeAccess((T)InnerList[index],
+            if (!SafeAccess((T)InnerList[index],
                 t =>
                 {
                     InnerList.RemoveAt(index);
                     return true;
                 },
-                CallRemoveItemDelegate);
+                CallRemoveItemDelegate))
+            {
+                return;
+            }
 
             item.ListIndex = -1;
             if (m_ListChanged != null)
@@ -287,17 +295,21 @@ namespace Vellalia.Common
         }
 
         /// <summary>
-        /// Unlike AddCore, this sets no ListIndex and raises no ListChanged event.
+        /// Unlike AddCore, this sets no ListIndex; it raises ItemAdded for the inserted item.
         /// </summary>
         private void InsertCore(int index, object value)
         {
-            SafeAccess((T)value,
+            bool success = SafeAccess((T)value,
                 t =>
                 {
                     InnerList.Insert(index, t);
                     return true;
                 },
                 CallAddItemDelegate);
+            if (success && m_ListChanged != null)
+            {
+                m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index, -1));
+            }
         }
 
         /// <summary>
@@ -377,18 +389,24 @@ namespace Vellalia.Common
 
         /// <summary>
         /// Both items are read before the guard, so an invalid index throws before any callback
-        /// runs. Replacement raises no ListChanged event.
+        /// runs. Replacement raises ItemChanged.
         /// </summary>
         private void SetIndexedCore(int index, object value)
         {
             T newItem = (T)value;
             T oldItem = (T)InnerList[index];
+            bool replaced = false;
             SafeAccess(delegate
                         {
                             CallRemoveItemDelegate(oldItem);
                             InnerList[index] = newItem;
+                            replaced = true;
                             CallAddItemDelegate(newItem);
                         });
+            if (replaced && m_ListChanged != null)
+            {
+                m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemChanged, index));
+            }
         }
 
         private T GetIndexedCore(int index)

@@ -69,6 +69,24 @@ namespace Vellalia.Common.Tests
         }
 
         [Fact]
+        public void BindableListClearEmptiesTheListAndAnnouncesIt()
+        {
+            var removed = new List<Item>();
+            var list = new BindableList<Item>(null, removed.Add);
+            ((IWrapper)list).Value = new ArrayList();
+            var events = new List<ListChangedType>();
+            ((IBindingList)list).ListChanged += (s, e) => events.Add(e.ListChangedType);
+            var a = new Item();
+            list.Add(a);
+
+            ((IList)list).Clear();
+
+            Assert.Empty(list);
+            Assert.Equal(new[] { a }, removed);
+            Assert.Equal(new[] { ListChangedType.ItemAdded, ListChangedType.Reset }, events.ToArray());
+        }
+
+        [Fact]
         public void BindableSetKeepsItemsDistinctInIesiSet()
         {
             var removed = new List<Item>();
