@@ -110,7 +110,7 @@ namespace Vellalia.Common
                     {
                         // Only a mandatory or temporary profile marks the result as cached. An
                         // ordinary profile returns false and queries the OS again the next time.
-                        if ((profileType == m_PtMandatory) || (profileType == m_PtTemporary))
+                        if ((profileType & (m_PtMandatory | m_PtTemporary)) != 0)
                         {
                             m_IsMandatoryOrTemporary = true;
                             m_Initialized = true;
