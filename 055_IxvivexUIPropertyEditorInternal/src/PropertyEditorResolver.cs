@@ -382,6 +382,11 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 
         public string ResolveDefaultEditorContainerId(Type type, string context)
         {
+            // Context-less associations are stored under the workbench context key.
+            if (context == null)
+            {
+                context = "ixvivex.ui.workbench.context";
+            }
             Dictionary<string, string> defaultTypeEditorContainersAssociationById;
             // The exact implementation name is checked first. After that, each name from
             // GetAllTypeNames is tried in the order that method returns, and the first one that
