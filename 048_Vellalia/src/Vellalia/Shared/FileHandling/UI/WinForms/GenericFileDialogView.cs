@@ -561,14 +561,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
                 case Keys.Left:
                     // nav up
                     e.SuppressKeyPress = true;
-                    try
-                    {
-                        await ViewModel.NavigateToParentCommand.ExecuteAsync();
-                    }
-                    catch (Exception exception)
-                    {
-                        HandleException(exception);
-                    }
+                    await ViewModel.NavigateToParentCommand.ExecuteAsync(HandleException);
                     break;
                 case Keys.Up:
                 case Keys.Down:
@@ -826,14 +819,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             var storage = ViewModel.SelectedStorage;
             if (storage != null)
             {
-                try
-                {
-                    await ViewModel.NavigateToRootCommand.ExecuteAsync();
-                }
-                catch (Exception exception)
-                {
-                    HandleException(exception);
-                }
+                await ViewModel.NavigateToRootCommand.ExecuteAsync(HandleException);
             }
         }
 
@@ -1069,14 +1055,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             // enter root of storage
             if (ViewModel.SelectedStorage != null)
             {
-                try
-                {
-                    await ViewModel.NavigateToRootCommand.ExecuteAsync();
-                }
-                catch (Exception exception)
-                {
-                    HandleException(exception);
-                }
+                await ViewModel.NavigateToRootCommand.ExecuteAsync(HandleException);
             }
         }
 
