@@ -132,7 +132,7 @@ namespace Ixvivex.Persistence.Internal.Database.Sqlite
       }
 
       return string.IsNullOrEmpty(Configuration.ConnectionString)
-               ? GetConnectionString(new StoreAdministration().PrepareDatabaseFilename(PersistenceConfigurableSettings.GetDefaultDatabaseBaseFilename))
+               ? GetConnectionString(PersistenceConfigurableSettings.GetDefaultDatabaseBaseFilename)
                : Configuration.ConnectionString;
     }
 
