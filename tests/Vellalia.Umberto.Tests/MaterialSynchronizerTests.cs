@@ -32,13 +32,14 @@ namespace Vellalia.Umberto.Tests
                 IMaterialGroup emissions = Group(store, MaterialConstants.MfcaGroups.Id.Emissions);
 
                 // Created with the wrong type: the synchronizer derives it from the group.
-                IMaterial steel, scrap;
+                IMaterial steel, scrap, loose;
                 ITransitionStandardVariable steelOutput, scrapOutput;
                 // Messages wait for the commit, as in a command's conversation.
                 using (IConversation c = store.BeginConversation("create", true))
                 {
                     steel = CreateMaterial(store, c, "steel", rawMaterials);
                     scrap = CreateMaterial(store, c, "scrap", waste);
+                    loose = CreateMaterial(store, c, "loose", null);
                     var casting = store.Activator.CreateInstance<ITransitionSpecification>();
                     c.SaveInstance(casting);
                     steelOutput = CreateOutput(store, c, casting, steel, 3);
@@ -47,6 +48,9 @@ namespace Vellalia.Umberto.Tests
                 }
                 Assert.Equal(MaterialType.Material, steel.MaterialType);
                 Assert.False(steel.Properties.Single().BooleanValue);
+                // Without a group: the type and the emission flag stay as created.
+                Assert.Equal(MaterialType.Emission, loose.MaterialType);
+                Assert.False(loose.Properties.Single().BooleanValue);
 
                 // Into the loss group: the losses bear the waste management costs.
                 store.ExecuteInNewConversation(c => steel.Group = waste, "move to losses");
@@ -58,26 +62,6 @@ namespace Vellalia.Umberto.Tests
                 Assert.Equal(MaterialType.Emission, steel.MaterialType);
                 Assert.True(steel.Properties.Single().BooleanValue);
                 Assert.Equal(MaterialType.Emission, steelOutput.MaterialType);
-                platform.Resolve<IPersistenceService>().RemoveStore(store);
-            }
-        }
-
-        [Fact]
-        public void MaterialWithoutGroupKeepsItsTypeAndEmissionFlag()
-        {
-            string file = Path.Combine(TestPlatform.CreateTempFolder(), "bwmfca.db");
-            using (Platform platform = TestPlatform.Start())
-            {
-                INHibernateStore store = TestPlatform.CreateStore(platform, file);
-                store.ExecuteInNewConversation(c => store.Activator.GetInstanceBuilder<IProjectBuilder>(BwMfcaProjectBuilderId).BuildProject(true), "build");
-                IMaterial loose;
-                using (IConversation c = store.BeginConversation("create", true))
-                {
-                    loose = CreateMaterial(store, c, "loose", null);
-                    c.Commit();
-                }
-                Assert.Equal(MaterialType.Emission, loose.MaterialType);
-                Assert.False(loose.Properties.Single().BooleanValue);
                 platform.Resolve<IPersistenceService>().RemoveStore(store);
             }
         }
