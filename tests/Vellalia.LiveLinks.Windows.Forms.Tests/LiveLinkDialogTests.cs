@@ -208,36 +208,14 @@ namespace Vellalia.LiveLinks.Windows.Forms.Tests
                         Assert.Equal(5.0, quantity.Value);
                         Assert.Equal(14.0.ToString(CultureInfo.CurrentCulture), ((RenderedLink)grid.Rows[0].DataBoundItem).Value);
 
+                        // After the update, an edited reference is read again ("validate after edit" is on).
+                        Assert.True(Field<CheckBox>(view, "checkBoxValidateAfterEdit").Checked);
+                        ((RenderedLink)grid.Rows[0].DataBoundItem).ValueUrl = "Data!B3";
+                        Assert.Equal(5.0, price.Value);
+
                         Field<Button>(dialog, "cancelButton").PerformClick();
                         Assert.False(dialog.Visible);
                         Assert.Equal(DecisionRequestResult.Cancel, dialog.DecisionRequestResult);
-                    }
-                });
-            }
-        }
-
-        [Fact]
-        public void ManageLiveLinksReadsAnEditedReferenceAfterAnUpdate()
-        {
-            string workbook = WriteWorkbook(12.5, 3);
-            using (LiveLinkService service = CreateService())
-            {
-                ILiveLink price = CreateLink(service, new XlsSource(workbook, "Data", "B2"), LiveLinkUpdateMethod.Automatic, "Price of steel");
-                RunOnUiThread(() =>
-                {
-                    var view = new EditLiveLinksView();
-                    using (Dialog dialog = CreateDialog(view, "Manage Live Links"))
-                    {
-                        view.Configure(new NullLog(), service, new[] { price }, Silent());
-                        ((INonModalDialog)dialog).Show();
-                        Assert.True(Field<CheckBox>(view, "checkBoxValidateAfterEdit").Checked);
-                        Field<Button>(view, "btnUpdate").PerformClick();
-
-                        var grid = Field<DataGridView>(view, "UsageDataGridView");
-                        ((RenderedLink)grid.Rows[0].DataBoundItem).ValueUrl = "Data!B3";
-                        Assert.Equal(3.0, price.Value);
-
-                        Field<Button>(dialog, "cancelButton").PerformClick();
                     }
                 });
             }
