@@ -13,7 +13,7 @@ namespace Ixvivex.UI.Workbench.Tests
         [Fact]
         public void AMessageLoggedWhileTheLogViewShowsAppearsInIt()
         {
-            string text = null;
+            string text = null, filtered = null;
             TestWorkbench.Run(window =>
                               {
                                   IPageService pages = TestWorkbench.Get<IPageService>();
@@ -22,32 +22,17 @@ namespace Ixvivex.UI.Workbench.Tests
                                   TestWorkbench.Get<ILogProvider>().GetLogger("LogViewTests").Warn("shown in the log view");
                                   TestWorkbench.Pump();
                                   text = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
-                                  pages.ClosePart(log);
-                              });
-
-            Assert.Contains("shown in the log view", text);
-        }
-
-        [Fact]
-        public void AnUnfinishedFilterExpressionShowsNoMessages()
-        {
-            string text = null;
-            TestWorkbench.Run(window =>
-                              {
-                                  IPageService pages = TestWorkbench.Get<IPageService>();
-                                  IWorkbenchPart log = pages.Show("ixvivex.ui.workbench.internal.views.log");
-                                  TestWorkbench.Pump();
-                                  TestWorkbench.Get<ILogProvider>().GetLogger("LogViewTests").Warn("hidden by the filter");
-                                  TestWorkbench.Pump();
                                   // The filter applies when the box is left, here while "(" is still being typed.
                                   TextBox filter = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_FilterTextBox");
                                   filter.Text = "(";
                                   typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter, new object[] { EventArgs.Empty });
-                                  text = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
+                                  filtered = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
                                   pages.ClosePart(log);
                               });
 
-            Assert.Equal(string.Empty, text);
+            Assert.Contains("shown in the log view", text);
+            // An unfinished filter expression shows no messages.
+            Assert.Equal(string.Empty, filtered);
         }
     }
 }
