@@ -7,7 +7,7 @@ using Xunit;
 namespace Ixvivex.DomainModel.Tests
 {
     /// <summary>
-    /// The domain model service (020) with the domain base classes (049): a store added to the
+    /// The domain model service (Ixvivex.DomainModel.Internal) with the domain base classes (Ixvivex.DomainModel.Default): a store added to the
     /// service gets the bundles' domain types, instance factories and builders; its instances reach
     /// the listeners through the service's message bus; the consistency rules check them.
     /// </summary>

@@ -73,7 +73,7 @@ namespace Ixvivex.UI.WinForms.DataBinding.Tests
     }
 
     /// <summary>
-    /// The data-binding service (037) with the property filters (021): the filter configurations of
+    /// The data-binding service (Ixvivex.UI.WinForms.DataBinding.Internal) with the property filters (Ixvivex.UI.WinForms.DataBinding): the filter configurations of
     /// the object property filter extensions shape the properties that typed binding lists show.
     /// </summary>
     public class DatabindingServiceTests

@@ -11,7 +11,7 @@ using static WinFormsTest;
 namespace Ixvivex.UI.WinForms.Tests
 {
     /// <summary>
-    /// 009: the application progress keeps out of the way of a modal dialog of the main thread.
+    /// Ixvivex.UI.WinForms.Internal: the application progress keeps out of the way of a modal dialog of the main thread.
     /// </summary>
     public class ProgressModalDialogTests
     {

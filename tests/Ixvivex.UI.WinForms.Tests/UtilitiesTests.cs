@@ -20,7 +20,7 @@ using static WinFormsTest;
 namespace Ixvivex.UI.WinForms.Tests
 {
     /// <summary>
-    /// 058: the crash report, the print-bitmap dialog and the filtering binding list.
+    /// Ixvivex.UI.WinForms.Utilities: the crash report, the print-bitmap dialog and the filtering binding list.
     /// </summary>
     public class UtilitiesTests
     {

@@ -17,7 +17,7 @@ using static WinFormsTest;
 namespace Ixvivex.UI.WinForms.Tests
 {
     /// <summary>
-    /// 009: key filter service, drag-and-drop controller and the application progress.
+    /// Ixvivex.UI.WinForms.Internal: key filter service, drag-and-drop controller and the application progress.
     /// </summary>
     public class WinFormsInternalTests
     {

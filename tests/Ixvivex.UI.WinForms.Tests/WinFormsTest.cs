@@ -15,7 +15,7 @@ internal static partial class WinFormsTest
     public static Platform StartPlatform()
     {
         ProductProvider provider = TestPlatform.CreateProvider("WinForms Tests", false);
-        // The F1 trigger needs the input-binding context of the UI bundle (040), which is not in the build yet.
+        // The F1 trigger needs the input-binding context of the UI bundle (Ixvivex.UI.Internal), which this test project does not build.
         provider.PlatformConfiguration.ExtensionFilter.Exclude("ApplicationContextualHelpTrigger");
         return TestPlatform.Start(provider);
     }

@@ -15,7 +15,7 @@ using Xunit;
 namespace Vellalia.Common.Tests
 {
     /// <summary>
-    /// Jobs of Vellalia.Common (part 003).
+    /// Jobs of Vellalia.Common.
     /// </summary>
     public class CommonTests
     {

@@ -16,7 +16,7 @@ using static WinFormsTest;
 namespace Vellalia.SyntaxEditor.Tests
 {
     /// <summary>
-    /// 018: the syntax editor control, the commands behind its tool strip and context menu, its dialogs
+    /// Vellalia.SyntaxEditor: the syntax editor control, the commands behind its tool strip and context menu, its dialogs
     /// and settings.
     /// </summary>
     public class SyntaxEditorTests : IDisposable
