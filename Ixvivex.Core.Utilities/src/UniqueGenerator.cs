@@ -96,8 +96,8 @@ namespace Ixvivex.Core.Utilities
 
             // The per-source counter is kept between calls so that repeated copies of the same
             // source keep counting upward instead of retrying low numbers.
-            var num = CreateUniqueStringAsCopyInternal(new Predicate<string>(m_Index.Contains), source, m_ProcessedInputStrings[key], out newString);
-            m_ProcessedInputStrings[key] += num;
+            var steps = CreateUniqueStringAsCopyInternal(new Predicate<string>(m_Index.Contains), source, m_ProcessedInputStrings[key], out newString);
+            m_ProcessedInputStrings[key] += steps;
             m_Index.Add(newString);
             return newString;
         }
@@ -105,23 +105,23 @@ namespace Ixvivex.Core.Utilities
         private int CreateUniqueStringAsCopyInternal(Predicate<string> contains, string source, int startIncrement, out string newString)
         {
             newString = source;
-            var num1 = startIncrement;
-            var num2 = 0;
+            var start = startIncrement;
+            var steps = 0;
             while (contains.Invoke(newString))
             {
-                ++num2;
+                ++steps;
                 var match = copyPrefixPattern.Match(newString);
                 // An existing "(n)" suffix is replaced instead of stacked, unless the whole string
                 // is just the suffix. For "Name(2)" with counter 1 and one step the result is
                 // "Name(2)".
                 if (match.Success && match.Index > 0)
-                    newString = copyPrefixPattern.Replace(newString, String.Format("{0}({1})", PaddingCharacters, num1 + num2));
+                    newString = copyPrefixPattern.Replace(newString, String.Format("{0}({1})", PaddingCharacters, start + steps));
                 else
-                    newString = String.Format("{0}{1}({2})", newString, PaddingCharacters, num1 + num2);
+                    newString = String.Format("{0}{1}({2})", newString, PaddingCharacters, start + steps);
                 if (m_MaxLength > 0)
-                    newString = EnsureMaxLength(newString, num1, true);
+                    newString = EnsureMaxLength(newString, start, true);
             }
-            return num2;
+            return steps;
         }
 
         public string CreateUniqueStringAsIncrement(string source, int startIncrement)
@@ -162,22 +162,22 @@ namespace Ixvivex.Core.Utilities
             if (id.Length <= m_MaxLength)
                 return id;
             var rangeLength = id.Length - m_MaxLength;
-            var str = string.Empty;
+            var suffix = string.Empty;
             int copyNumLen;
             if (asCopy)
             {
                 var match = copyPrefixPattern.Match(id);
-                if (match.Success) str = match.Groups[0].Value;
+                if (match.Success) suffix = match.Groups[0].Value;
             }
             else
             {
-                str = nextId.ToString();
+                suffix = nextId.ToString();
             }
-            copyNumLen = str.Length;
+            copyNumLen = suffix.Length;
             // Subtracting the overflow plus the suffix, marker and padding lengths leaves room for
             // all three. The result can still be shorter than the maximum, because the overflow
             // already includes the suffix.
-            return id.Substring(0, id.Length - (rangeLength + copyNumLen + m_ShortenChars.Length + PaddingCharacters.Length)) + m_ShortenChars + PaddingCharacters + str;
+            return id.Substring(0, id.Length - (rangeLength + copyNumLen + m_ShortenChars.Length + PaddingCharacters.Length)) + m_ShortenChars + PaddingCharacters + suffix;
         }
 
         public static string CreateUniqueString(IEnumerable<T> sourceObjects, string baseName, Func<T, string> stringGetter)
@@ -187,11 +187,11 @@ namespace Ixvivex.Core.Utilities
 
         public static string CreateUniqueString(IEnumerable<T> sourceObjects, string baseName, Func<T, string> stringGetter, string paddingCharacters)
         {
-            string str;
+            string uniqueString;
             new UniqueStringGenerator<T> {
                 PaddingCharacters = paddingCharacters
-            }.CreateUniqueStringAsCopyInternal(x => sourceObjects.Any(y => stringGetter.Invoke(y) == x), baseName, 1, out str);
-            return str;
+            }.CreateUniqueStringAsCopyInternal(x => sourceObjects.Any(y => stringGetter.Invoke(y) == x), baseName, 1, out uniqueString);
+            return uniqueString;
         }
     }
 

@@ -366,18 +366,18 @@ namespace Ixvivex.Core.Utilities.CommandLineParser
                 const char split = DefaultTextToValueDivider;
                 // Two characters are stripped for "--" and one for "/" or "-". A count of 2 splits
                 // only at the first divider, so "--path:C:\x" gives Key "path" and Value "C:\x".
-                var split2 = (Prefix == CommandLineArgumentPrefixType.Long
+                var keyAndValue = (Prefix == CommandLineArgumentPrefixType.Long
                                   ? unparsed.Substring(2)
                                   : unparsed.Substring(1)).Split(new[] {split}, 2, StringSplitOptions.None);
                 // With a count of 2, Split always returns one or two elements, even for an empty
                 // string.
-                Trace.Assert(split2.Length <= 2);
-                Trace.Assert(split2.Length != 0);
+                Trace.Assert(keyAndValue.Length <= 2);
+                Trace.Assert(keyAndValue.Length != 0);
 
-                Key = split2[0];
+                Key = keyAndValue[0];
                 // A prefixed argument without a divider gets an empty value, not null: "--test"
                 // gives Key "test" and Value "".
-                Value = split2.Length > 1 ? split2[1] : string.Empty;
+                Value = keyAndValue.Length > 1 ? keyAndValue[1] : string.Empty;
             }
         }
     }
