@@ -363,12 +363,11 @@ namespace Ixvivex.Core.Utilities.CommandLineParser
                     return;
                 }
 
-                const char split = DefaultTextToValueDivider;
                 // Two characters are stripped for "--" and one for "/" or "-". A count of 2 splits
                 // only at the first divider, so "--path:C:\x" gives Key "path" and Value "C:\x".
                 var keyAndValue = (Prefix == CommandLineArgumentPrefixType.Long
                                   ? unparsed.Substring(2)
-                                  : unparsed.Substring(1)).Split(new[] {split}, 2, StringSplitOptions.None);
+                                  : unparsed.Substring(1)).Split(new[] {DefaultTextToValueDivider}, 2, StringSplitOptions.None);
                 // With a count of 2, Split always returns one or two elements, even for an empty
                 // string.
                 Trace.Assert(keyAndValue.Length <= 2);
