@@ -145,8 +145,7 @@ namespace Ixvivex.Core.Runtime {
 		public IEnumerable<TImplementation> GetExtensionImplementations<TImplementation>() {
 			// ToList builds all implementations now and puts them in the cache, not lazily as the
 			// result is enumerated.
-			IList<TImplementation> implementations = Extensions.Keys.Select(extensionId => GetExtensionImplementation<TImplementation>(extensionId)).ToList();
-			return implementations;
+			return Extensions.Keys.Select(extensionId => GetExtensionImplementation<TImplementation>(extensionId)).ToList();
 		}
 
 
