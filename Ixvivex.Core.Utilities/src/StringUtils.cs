@@ -172,16 +172,16 @@ namespace Ixvivex.Core.Utilities
         public static string HumanReadableMemory(double bytes, CultureInfo ci)
         {
             // Switches to a larger unit only when the size is over ten of that unit, e.g. 15 MB
-            // prints as "15.000 MB" but 9 GB stays in MB. The kb constant already holds ten
-            // kilobytes, which is why the KB branch still divides by 1024.
+            // prints as "15.000 MB" but 9 GB stays in MB. The KB branch compares against ten
+            // kilobytes and divides by 1024.
             const double gb = 1024 * 1048576;
             const double mb = 1024 * 1024;
-            const double kb = 10 * 1024;
+            const double tenKb = 10 * 1024;
             if (bytes > 10 * gb)
                 return string.Format(ci, "{0:F3} GB", bytes / gb);
             if (bytes > 10 * mb)
                 return string.Format(ci, "{0:F3} MB", bytes / mb);
-            if (bytes > kb)
+            if (bytes > tenKb)
                 return string.Format(ci, "{0:F3} KB", bytes / 1024);
             return string.Format(ci, "{0} bytes", bytes);
         }
