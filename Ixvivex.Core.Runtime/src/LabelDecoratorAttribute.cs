@@ -141,18 +141,18 @@ namespace Ixvivex.Core.Runtime
         /// </summary>
         private string GetValueViaReflection(object decorated, string propertyName)
         {
-            Type t = decorated.GetType();
-            var p = t.GetProperty(propertyName, Reflection.BindingFlags.Public | Reflection.BindingFlags.NonPublic | Reflection.BindingFlags.Instance);
+            Type type = decorated.GetType();
+            var property = type.GetProperty(propertyName, Reflection.BindingFlags.Public | Reflection.BindingFlags.NonPublic | Reflection.BindingFlags.Instance);
 
-            if (p != null)
+            if (property != null)
             {
-                var val = p.GetValue(decorated, null);
+                var value = property.GetValue(decorated, null);
                 // The string check comes first so a string value is returned as it is, without a
                 // ToString call.
-                return (val as string) ?? (val == null ? "null" : val.ToString());
+                return (value as string) ?? (value == null ? "null" : value.ToString());
             }
 
-            var errorMsg = String.Format("No property with name '{0}' on Type '{1}' found.", propertyName, t);
+            var errorMsg = String.Format("No property with name '{0}' on Type '{1}' found.", propertyName, type);
             this.Log.Error(errorMsg);
             throw new PlatformConfigurationException(errorMsg);
         }

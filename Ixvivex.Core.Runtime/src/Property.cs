@@ -114,12 +114,12 @@ namespace Ixvivex.Core.Runtime
         {
             // The value stays default(T) whenever the method returns false.
             value = default(T);            
-            TypeConverter t = TypeDescriptor.GetConverter(typeof(T));
+            TypeConverter converter = TypeDescriptor.GetConverter(typeof(T));
             try
             {
                 // A format error such as FormatException, or any other exception type not caught
                 // below, propagates to the caller instead of returning false.
-                value = (T)t.ConvertFromString(Value);
+                value = (T)converter.ConvertFromString(Value);
                 return true;
             }
             catch (InvalidCastException e)

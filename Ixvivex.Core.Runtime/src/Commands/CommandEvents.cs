@@ -174,16 +174,16 @@ namespace Ixvivex.Core.Runtime.Commands
 
             // Keyed by parameter Id, so ToDictionary throws if two existing parameters share an
             // Id.
-            var p = executionArguments.Parameters.ToDictionary(kvp => kvp.Id);
+            var parametersById = executionArguments.Parameters.ToDictionary(kvp => kvp.Id);
 
             // An additional parameter replaces any existing one with the same Id, and a later one
             // in the array wins. For example, {a=1, b=2} plus {b=5, c=3} gives a=1, b=5, c=3.
-            foreach (var ap in additionalParameters)
-                p[ap.Id] = ap;
+            foreach (var additionalParameter in additionalParameters)
+                parametersById[additionalParameter.Id] = additionalParameter;
 
             // The result's order comes from dictionary enumeration, which Dictionary does not
             // guarantee.
-            return new CommandExecutionArguments(executionArguments.SourceContext, executionArguments.ActiveContexts, p.Values.ToArray(), trigger);
+            return new CommandExecutionArguments(executionArguments.SourceContext, executionArguments.ActiveContexts, parametersById.Values.ToArray(), trigger);
         }
 
         public CommandExecutionArguments(Contexts.IContext sourceContext, Contexts.IContext[] activeContexts, IParameter[] parameters, object trigger) 

@@ -65,25 +65,25 @@ namespace Ixvivex.Core.Runtime.DataBinding
         {
             get
             {
-                var l = new List<object>();
+                var destinations = new List<object>();
 
                 // Loops over a copy so that dead entries can be removed from the list inside the
                 // loop. Reading Destinations therefore also prunes collected destinations and
                 // their parameters.
-                foreach (var w in InnerDestinations.ToArray())
+                foreach (var reference in InnerDestinations.ToArray())
                 {
-                    if (w.IsAlive)
-                        l.Add(w.Target);
+                    if (reference.IsAlive)
+                        destinations.Add(reference.Target);
                     else
                     {
-                        InnerDestinations.Remove(w);
+                        InnerDestinations.Remove(reference);
                         // m_Parameters already exists here, because Link fills InnerDestinations
                         // and Parameters together.
                         m_Parameters.RemoveDeadReferences();
                     }
                 }
 
-                return new ReadOnlyCollection<object>(l);
+                return new ReadOnlyCollection<object>(destinations);
             }
         }
 
@@ -115,9 +115,9 @@ namespace Ixvivex.Core.Runtime.DataBinding
             // Disestablished first, while the destination is still recorded.
             DisestablishLink(destination);
 
-            var w = InnerDestinations.Find(w2 => Equals(w2.Target, destination));
+            var reference = InnerDestinations.Find(candidate => Equals(candidate.Target, destination));
 
-            InnerDestinations.Remove(w);
+            InnerDestinations.Remove(reference);
             Parameters.Remove(destination);
 
             // Removing the last destination makes the link unregister itself from the data binding
@@ -132,19 +132,19 @@ namespace Ixvivex.Core.Runtime.DataBinding
 
         public object[] GetDestinationsEqualingParameter(IParameter parameter)
         {
-            var l = new List<object>();
+            var destinations = new List<object>();
 
             foreach(var kvp in Parameters)
             {
                 // A destination matches when any one of its parameters has the same Id and an
                 // equal Value.
-                var p = Array.Find(kvp.Value, e => e.Id == parameter.Id && e.Value != null && e.Value.Equals(parameter.Value));
+                var match = Array.Find(kvp.Value, e => e.Id == parameter.Id && e.Value != null && e.Value.Equals(parameter.Value));
 
-                if (p != null)
-                    l.Add(kvp.Key);
+                if (match != null)
+                    destinations.Add(kvp.Key);
             }
             
-            return l.ToArray();
+            return destinations.ToArray();
         }
         #endregion
 
