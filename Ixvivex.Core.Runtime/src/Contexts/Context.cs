@@ -112,13 +112,13 @@ namespace Ixvivex.Core.Runtime.Contexts
 
         public void Activate(object activationData)
         {
-            ITransaction t = null;
+            ITransaction transaction = null;
 
             if (UndoRedoEnabled)
             {
-                t = UndoRedoManager.CreateTransaction(string.Format("Activate Context '{0}'", Id));
+                transaction = UndoRedoManager.CreateTransaction(string.Format("Activate Context '{0}'", Id));
 
-                t.Context.AddData("Invisible", true);
+                transaction.Context.AddData("Invisible", true);
 
                 // Actions are recorded only for values that actually change. Activating again with
                 // equal data records nothing for ActivationData.
@@ -155,15 +155,15 @@ namespace Ixvivex.Core.Runtime.Contexts
                 // Changed and OnActivation are raised before the transaction commits.
                 OnChanged(ContextChangedType.ActivationChanged);
 
-                if (UndoRedoEnabled && t != null)
-                    t.Commit();
+                if (UndoRedoEnabled && transaction != null)
+                    transaction.Commit();
             }
             catch (Exception e)
             {
                 // The transaction is aborted only while it is still started, and the original
                 // exception is always rethrown.
-                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.Started)
-                    t.Abort(e);
+                if (UndoRedoEnabled && transaction != null && transaction.TransactionInfo.State == TransactionState.Started)
+                    transaction.Abort(e);
 
                 throw;
             }
@@ -193,13 +193,13 @@ namespace Ixvivex.Core.Runtime.Contexts
 
         public void Deactivate()
         {
-            ITransaction t = null;
+            ITransaction transaction = null;
 
             if (UndoRedoEnabled)
             {
-                t = UndoRedoManager.CreateTransaction(string.Format("Deactivate Context '{0}'", Id));
+                transaction = UndoRedoManager.CreateTransaction(string.Format("Deactivate Context '{0}'", Id));
 
-                t.Context.AddData("Invisible", true);
+                transaction.Context.AddData("Invisible", true);
 
                 // Deactivation records a change to null data and to an inactive state only when
                 // these differ from the current values.
@@ -231,13 +231,13 @@ namespace Ixvivex.Core.Runtime.Contexts
 
                 OnChanged(ContextChangedType.ActivationChanged);
 
-                if (UndoRedoEnabled && t != null)
-                    t.Commit();
+                if (UndoRedoEnabled && transaction != null)
+                    transaction.Commit();
             }
             catch (Exception e)
             {
-                if (UndoRedoEnabled && t != null && t.TransactionInfo.State == TransactionState.Started)
-                    t.Abort(e);
+                if (UndoRedoEnabled && transaction != null && transaction.TransactionInfo.State == TransactionState.Started)
+                    transaction.Abort(e);
 
                 throw;
             }
