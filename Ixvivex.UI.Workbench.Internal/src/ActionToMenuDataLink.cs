@@ -160,8 +160,8 @@ namespace Ixvivex.UI.Workbench.Internal
 
     public override void ReceiveMessage (IMessageBusAware sender, DataChangedEventArgs e)
     {
-      ActionDataLink link = (object)sender as ActionDataLink;
-      if ((object)link == null)
+      ActionDataLink link = sender as ActionDataLink;
+      if (link == null)
       {
         return;
       }

@@ -446,9 +446,9 @@ namespace Ixvivex.UI.Workbench.Internal
             {
                 ((IAdapter)part).Adapt(adaptee);
             }
-            else if (((object)part as IViewPart).View is IAdapter)
+            else if ((part as IViewPart).View is IAdapter)
             {
-                ((IAdapter)((IViewPart)(object)part).View).Adapt(adaptee);
+                ((IAdapter)((IViewPart)part).View).Adapt(adaptee);
             }
             else
             {
