@@ -324,11 +324,11 @@ namespace Ixvivex.UI.Workbench.Internal
 
         private const int WM_QUERYENDSESSION = 0x11;
 
-        private const int WM__SIZE = 0x0005;
+        private const int WM_SIZE = 0x0005;
 
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WM__SIZE)
+            if (m.Msg == WM_SIZE)
             {
                 // A WM_SIZE wParam of 1 is SIZE_MINIMIZED. The flag follows the latest size
                 // message, so IsMinimized can report a minimize as soon as that message arrives.
