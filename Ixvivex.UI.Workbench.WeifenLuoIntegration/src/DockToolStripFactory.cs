@@ -265,16 +265,14 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
         private ToolStripItem LinkItem(string linkId, IAction action, object context, Type greatestCommonType, ToolbarType toolBarType, ToolStrip strip)
         {
             var dataLink = m_DataBindingService.CreateDataLink(linkId, action);
-            ToolStripItem toolStripItem = LinkItem(dataLink, context, greatestCommonType, toolBarType, strip);
-            return toolStripItem;
+            return LinkItem(dataLink, context, greatestCommonType, toolBarType, strip);
         }
 
         /// <summary/>
         private ToolStripItem LinkItem(Type linkImplementation, IAction action, object context, Type greatestCommonType,  ToolbarType toolBarType, ToolStrip strip)
         {
             var dataLink = m_DataBindingService.CreateDataLink(linkImplementation, action);
-            ToolStripItem toolStripItem = LinkItem(dataLink, context, greatestCommonType, toolBarType, strip);
-            return toolStripItem;
+            return LinkItem(dataLink, context, greatestCommonType, toolBarType, strip);
         }
         
         /// <summary/>
