@@ -120,8 +120,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration
                     var skinSettingsStore = m_PreferenceService.GetStore(
                         "ixvivex.ui.workbench.dockPanelSuiteIntegration.preferenceStore.dockPanelSkin");
 
-                    var preferences = skinSettingsStore.GetInnerPreferences();
-                    m_SkinSettings = (DockPanelSkinSettings)preferences;
+                    m_SkinSettings = (DockPanelSkinSettings)skinSettingsStore.GetInnerPreferences();
 
                     skinSettingsStore.PropertyChanged += (s, e) =>
                     {

@@ -19,8 +19,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization {
         internal const string XmlElementName = "pageLayout";
 
         public DockPanelPageLayout( DockPanelPage page ) {
-            DockPanelPageArea dockPanelPageArea = new DockPanelPageArea(page);
-            DockPanelPageArea = dockPanelPageArea;
+            DockPanelPageArea = new DockPanelPageArea(page);
         }
 
         public DockPanelPageLayout( XmlReader reader ) {
