@@ -278,7 +278,7 @@ namespace Vellalia.GraphModel.Core
                 m_Edges.Add(edge);
                 if (RaiseEvents)
                 {
-                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionAdded, (IGraphElement)edge);
+                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionAdded, edge);
                 }
             }
             else
@@ -320,7 +320,7 @@ namespace Vellalia.GraphModel.Core
                 edge.ToNode = destinationNode;
                 if (RaiseEvents)
                 {
-                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionReconnected, (IGraphElement)edge);
+                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionReconnected, edge);
                 }
             }
             else
@@ -377,7 +377,7 @@ namespace Vellalia.GraphModel.Core
                 edge.ToNode = null;
                 if (RaiseEvents)
                 {
-                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionRemoved, (IGraphElement)edge);
+                    NotifyGraphModelEventListener(ModelChangedActionType.ConnectionRemoved, edge);
                 }
             }
             else
