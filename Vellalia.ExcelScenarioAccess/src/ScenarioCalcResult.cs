@@ -26,8 +26,7 @@ namespace Vellalia.ExcelScenarioAccess
             {
                 // Returns a snapshot, so lines inserted later do not appear in a list already
                 // handed out, and callers cannot add to the internal list.
-                var readOnlyList = new List<ScenarioCalcResultLine>(m_Data).AsReadOnly();
-                return readOnlyList;
+                return new List<ScenarioCalcResultLine>(m_Data).AsReadOnly();
             }
         }
 

@@ -44,8 +44,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
         {
             FileList fileList = await GetFileListAsync(pathId);
             // Matches the Id against fileName, not the Name, so callers must pass a file id here.
-            DriveFile file = fileList.Files.Where(metaData => metaData.Id == fileName).FirstOrDefault();
-            return file;
+            return fileList.Files.Where(metaData => metaData.Id == fileName).FirstOrDefault();
         }
 
         public async Task<DriveFile> FindMetaDataAsync(string fileIdentifier)

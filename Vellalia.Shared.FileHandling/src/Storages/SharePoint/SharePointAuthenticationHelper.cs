@@ -83,8 +83,7 @@ namespace Vellalia.Shared.FileHandling.Storages.SharePoint
                     await Task.CompletedTask;
                 });
 
-                GraphServiceClient graphClient = new GraphServiceClient("https://graph.microsoft.com/v1.0", authProvider);
-                return graphClient;
+                return new GraphServiceClient("https://graph.microsoft.com/v1.0", authProvider);
             }
             catch (ServiceException e)
             {

@@ -135,8 +135,7 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
 
         public bool? HasFormula(Range rng)
         {
-            var resl = (bool?)InvokeProperty(rng, "HasFormula");
-            return resl;
+            return (bool?)InvokeProperty(rng, "HasFormula");
         }
 
         public bool GetVisibility(Application application)

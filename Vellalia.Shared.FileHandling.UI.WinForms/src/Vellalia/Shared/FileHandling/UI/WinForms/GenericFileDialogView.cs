@@ -126,8 +126,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         /// </summary>
         public new bool ShowDialog()
         {
-            var dialogResult = base.ShowDialog() == DialogResult.OK;
-            return dialogResult;
+            return base.ShowDialog() == DialogResult.OK;
         }
 
         #endregion
