@@ -289,9 +289,9 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         public SynchronizationContext SynchronizationContext { get; }
         public GetStringDelegate BrowseLocalFileDelegate { get; }
 
-        private void InitializeStorageTypeTiles(FileHandlingViewModel fileHandlingController)
+        private void InitializeStorageTypeTiles(FileHandlingViewModel viewModel)
         {
-            foreach (var provider in fileHandlingController.StorageProviders)
+            foreach (var provider in viewModel.StorageProviders)
             {
                 var button = new StorageProviderTile(provider, StorageProviderTile_AddStorage);
                 this.tableLayoutPanel1.Controls.Add(button);
@@ -438,9 +438,9 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
             {
                 Image icon = controller.StorageModel.StorageIcon;
                 e.Graphics.DrawImage(icon, new Point(e.Bounds.X, e.Bounds.Y));
-                float lp = DefaultFont.GetHeight() / 3f;
-                PointF primaryLabelLocation = new PointF(e.Bounds.X + icon.Width + lp, e.Bounds.Y + e.Bounds.Height / 2 - 3.5f * lp);
-                PointF secondaryLabelLocation = new PointF(e.Bounds.X + icon.Width + lp, e.Bounds.Y + e.Bounds.Height / 2 + 0.5f * lp);
+                float spacing = DefaultFont.GetHeight() / 3f;
+                PointF primaryLabelLocation = new PointF(e.Bounds.X + icon.Width + spacing, e.Bounds.Y + e.Bounds.Height / 2 - 3.5f * spacing);
+                PointF secondaryLabelLocation = new PointF(e.Bounds.X + icon.Width + spacing, e.Bounds.Y + e.Bounds.Height / 2 + 0.5f * spacing);
                 e.Graphics.DrawString(e.Item.SubItems[0]?.Text ?? string.Empty, DefaultFont, new SolidBrush(textColor), primaryLabelLocation);
                 e.Graphics.DrawString(e.Item.SubItems[1]?.Text ?? string.Empty, DefaultFont, new SolidBrush(SystemColors.GrayText), secondaryLabelLocation);
             }
@@ -651,12 +651,12 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         private void ScrollRowIntoView(DataGridView dataGridView, DataGridViewRow row)
         {
             int rowIndex = row.Index;
-            int index = dataGridView.FirstDisplayedScrollingRowIndex;
-            int index1 = index + dataGridView.DisplayedRowCount(false);
+            int firstShownIndex = dataGridView.FirstDisplayedScrollingRowIndex;
+            int endShownIndex = firstShownIndex + dataGridView.DisplayedRowCount(false);
             // Visible rows run from FirstDisplayedScrollingRowIndex up to, but not including, that
             // index plus the count of fully shown rows. For example, first row 10 with 5 shown
             // covers rows 10 to 14. Row 15 or row 3 is scrolled so it becomes the first shown row.
-            if (index > rowIndex || index1 <= rowIndex)
+            if (firstShownIndex > rowIndex || endShownIndex <= rowIndex)
             {
                 dataGridView.FirstDisplayedScrollingRowIndex = rowIndex;
             }
@@ -881,10 +881,10 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
                         MessageBoxIcon.Error);
                 handled = true;
             }
-            if (!handled && e is GenericStorageException sd)
+            if (!handled && e is GenericStorageException storageException)
             {
                 MessageBox.Show(string.Format(Resources.MessageBoxGenericStorageExceptionText, e.InnerException?.Message ?? e.Message),
-                                EnumTranslationHelper.GetText(sd.StorageType), 
+                                EnumTranslationHelper.GetText(storageException.StorageType), 
                                 MessageBoxButtons.OK, 
                                 MessageBoxIcon.Error);
                 handled = true;
