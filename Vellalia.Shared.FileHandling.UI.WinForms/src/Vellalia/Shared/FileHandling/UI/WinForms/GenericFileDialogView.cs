@@ -106,7 +106,7 @@ namespace Vellalia.Shared.FileHandling.UI.WinForms
         public void SetViewModel(FileHandlingViewModel viewModel)
         {
             ViewModel = viewModel;
-            ((INotifyPropertyChanged)ViewModel).PropertyChanged += ViewModel_PropertyChanged;
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
             this.InitializeDialog();
         }
 
