@@ -181,14 +181,14 @@ namespace Vellalia.LiveLinks.Windows.Forms
             var date = string.Empty;
             try
             {
-                var md = UniversalHandler.GetFileMetaData(resourceUrl);
-                if (md != null)
+                var metaData = UniversalHandler.GetFileMetaData(resourceUrl);
+                if (metaData != null)
                 {
-                    if (md.LastModified.HasValue)
+                    if (metaData.LastModified.HasValue)
                     {
                         var now = DateTime.Now;
-                        if (now.Subtract(md.LastModified.Value).TotalSeconds > 10)
-                            date = md.LastModified.ToString();
+                        if (now.Subtract(metaData.LastModified.Value).TotalSeconds > 10)
+                            date = metaData.LastModified.ToString();
                     }
                 }
             }

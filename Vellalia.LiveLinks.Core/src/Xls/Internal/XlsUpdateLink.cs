@@ -121,11 +121,11 @@ namespace Vellalia.LiveLinks.Xls.Internal
                 else
                 {
                     change.ChangedState = LiveLinkState.Broken;
-                    var failureReason1 = change.ChangedSource.HasGlobalScope
+                    var nameNotDefinedReason = change.ChangedSource.HasGlobalScope
                         ? Messages.XlsNameNotDefinedInGlobalScope(change.ChangedSource.Name)
                         : Messages.XlsNameNotDefinedInWorksheetScope(change.ChangedSource.Name,
                             change.ChangedSource.Scope);
-                    return LiveLinkOperationResult.CreateFailure(m_Link, failureReason1);
+                    return LiveLinkOperationResult.CreateFailure(m_Link, nameNotDefinedReason);
                 }
             }
 

@@ -242,9 +242,9 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
 
             foreach (var name in names)
             {
-                var name0 = (string)InvokeProperty(name, "Name");
+                var rangeName = (string)InvokeProperty(name, "Name");
 
-                if (XlsBook.MatchesWithWorksheetName(name0, namedCell, definingSheetOrNull) || name0 == namedCell)
+                if (XlsBook.MatchesWithWorksheetName(rangeName, namedCell, definingSheetOrNull) || rangeName == namedCell)
                 {
                     InvokeMethod(name, "Delete");
                     return;

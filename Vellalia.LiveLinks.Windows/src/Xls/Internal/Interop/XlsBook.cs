@@ -318,13 +318,13 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.Interop
                                 {
                                     var sheet = m_KB320369Bug.GetWorksheetName(rngRefersToRange.Worksheet);
 
-                                    string r1c1;
-                                    if (XlsHelper.TryConvertToR1C1Format(m_KB320369Bug.GetRow(rngRefersToRange), m_KB320369Bug.GetColumn(rngRefersToRange), out r1c1))
+                                    string cellReference;
+                                    if (XlsHelper.TryConvertToR1C1Format(m_KB320369Bug.GetRow(rngRefersToRange), m_KB320369Bug.GetColumn(rngRefersToRange), out cellReference))
                                     {
                                         cachedName = new CachedName(
                                             m_KB320369Bug.GetNameValue(name),
                                             sheet,
-                                            r1c1
+                                            cellReference
                                             );
                                     }
                                 }
