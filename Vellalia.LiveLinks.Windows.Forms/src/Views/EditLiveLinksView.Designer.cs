@@ -270,7 +270,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
             this.btnRemove.Name = "btnRemove";
             this.toolTip.SetToolTip(this.btnRemove, resources.GetString("btnRemove.ToolTip"));
             this.btnRemove.UseVisualStyleBackColor = true;
-            this.btnRemove.Click += new System.EventHandler(this.BtnRemoveAllLinkClick);
+            this.btnRemove.Click += new System.EventHandler(this.BtnRemoveClick);
             // 
             // checkBoxValidateAfterEdit
             // 

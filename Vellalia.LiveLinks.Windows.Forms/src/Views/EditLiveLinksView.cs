@@ -409,7 +409,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Views
                 }
             }
         }
-        private void BtnRemoveAllLinkClick(object sender, EventArgs e)
+        private void BtnRemoveClick(object sender, EventArgs e)
         {
             // MultiSelect is off, so this checks for the one selected row. Nothing happens when no
             // row is selected.
