@@ -21,16 +21,14 @@ namespace Vellalia.ExcelScenarioAccess.EPPlus
 
             // Relies on Dimension being set, which holds once a header row exists; the first line
             // goes to row 2 under that header.
-            var nextEmptyCell = excelWorksheet.Dimension.Rows + 1;
-            var currentRow = nextEmptyCell;
+            var currentRow = excelWorksheet.Dimension.Rows + 1;
 
             var scenarioCalcResultsColumns = ScenarioCalcResultsColumns.LciaRawDataColumns;
             foreach (var scenarioCalcResultLine in scenarioCalcResult.Data)
             {
                 foreach (var item in scenarioCalcResultLine.Data)
                 {
-                    var colRefHasResult = scenarioCalcResultsColumns.Mapping.TryGetValue(item.Key, out var excelColumnRef);
-                    if (colRefHasResult)
+                    if (scenarioCalcResultsColumns.Mapping.TryGetValue(item.Key, out var excelColumnRef))
                         excelWorksheet.Cells[excelColumnRef + currentRow].Value = item.Value;
                 }
 
