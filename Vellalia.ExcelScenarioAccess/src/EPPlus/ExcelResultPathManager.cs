@@ -29,7 +29,7 @@ namespace Vellalia.ExcelScenarioAccess.EPPlus
         /// </summary>
         public string GetResultFilePath(string scenarioName)
         {
-            return Path.Combine(ScenarioResultsPath, scenarioName + ".xlsx");
+            return Path.Combine(ScenarioResultsPath, scenarioName + Constants.XlsxExtension);
         }
     }
 }
