@@ -115,7 +115,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
         /// </summary>
         internal async Task<IUniversalFolder> CreateNewSubFolderAsync(string newFolderName)
         {
-            UniversalFileDropbox existingFile = GetFiles().Where(folder => folder.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileDropbox;
+            UniversalFileDropbox existingFile = GetFiles().Where(file => file.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileDropbox;
             if (existingFile != null)
             {
                 throw new InvalidFileNameException(existingFile.FullPath, $"Cannot create folder '{newFolderName}' because a file with the same name already exists.");

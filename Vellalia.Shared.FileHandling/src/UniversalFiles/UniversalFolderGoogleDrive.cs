@@ -88,7 +88,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
         /// </summary>
         internal async Task<IUniversalFolder> CreateNewSubFolderAsync(string newFolderName)
         {
-            UniversalFileGoogleDrive existingFile = GetFiles().Where(folder => folder.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileGoogleDrive;
+            UniversalFileGoogleDrive existingFile = GetFiles().Where(file => file.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileGoogleDrive;
             if (existingFile != null)
             {
                 throw new InvalidFileNameException(existingFile.FullPath, $"Cannot create folder '{newFolderName}' because a file with the same name already exists.");

@@ -59,7 +59,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
         /// </summary>
         internal IUniversalFolder CreateNewSubFolder(string newFolderName)
         {
-            UniversalFileLocal existingFile = GetFiles().Where(folder => folder.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileLocal;
+            UniversalFileLocal existingFile = GetFiles().Where(file => file.FileNameWithoutPath.ToLower() == newFolderName.ToLower()).FirstOrDefault() as UniversalFileLocal;
             if (existingFile != null)
             {
                 throw new InvalidFileNameException(existingFile.FullPath, $"Cannot create folder '{newFolderName}' because a file with the same name already exists.");

@@ -196,7 +196,7 @@ namespace Vellalia.Shared.FileHandling.UniversalFiles
         {
             // Names are compared case-insensitively. A file with the same name blocks creation,
             // while a folder with the same name is returned as it is.
-            if (GetFiles().Where(folder => folder.FileNameWithoutPath.ToLower().Equals(newFolderName.ToLower())).FirstOrDefault() is UniversalFileSharePoint existingFile)
+            if (GetFiles().Where(file => file.FileNameWithoutPath.ToLower().Equals(newFolderName.ToLower())).FirstOrDefault() is UniversalFileSharePoint existingFile)
             {
                 throw new InvalidFileNameException(existingFile.FullPath, $"Cannot create folder '{newFolderName}' because a file with the same name already exists.");
             }
