@@ -12,7 +12,7 @@ using Xunit;
 namespace Ixvivex.DomainModel.UI.Tests
 {
     /// <summary>
-    /// Jobs: the create, build and check commands of the domain model UI, run as a menu runs them.
+    /// Tests the create, build and check commands of the domain model UI, run as a menu runs them.
     /// </summary>
     public class CommandTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Ixvivex.DomainModel.UI.Tests
 {
     /// <summary>
-    /// Job: the domain navigator view shows the open stores, below each the collections of its domain
+    /// The domain navigator view shows the open stores, below each the collections of its domain
     /// types and in them the instances the store holds.
     /// </summary>
     public class NavigatorTests

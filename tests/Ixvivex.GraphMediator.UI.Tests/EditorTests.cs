@@ -8,7 +8,7 @@ using Xunit;
 namespace Ixvivex.GraphMediator.UI.Tests
 {
     /// <summary>
-    /// Job: the Open editor command builds the editor registered on the graphical editor point for the
+    /// The Open editor command builds the editor registered on the graphical editor point for the
     /// selected net (controller, object factory, editor view) and shows it as a page; the editor
     /// registry finds it by its net.
     /// </summary>

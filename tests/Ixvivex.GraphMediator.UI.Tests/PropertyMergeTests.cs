@@ -6,7 +6,7 @@ using Xunit;
 namespace Ixvivex.GraphMediator.UI.Tests
 {
     /// <summary>
-    /// Job (Ixvivex.GraphMediator.UI): a graphical object shows its logical element's properties beside its own, as the
+    /// A graphical object shows its logical element's properties beside its own, as the
     /// property grid asks for them, and edits go to the logical element.
     /// </summary>
     public class PropertyMergeTests

@@ -12,7 +12,7 @@ using Xunit;
 namespace Vellalia.Umberto.Tests
 {
     /// <summary>
-    /// Job 3: the project cache service keeps a provider's value in the project's CACHE table and
+    /// The project cache service keeps a provider's value in the project's CACHE table and
     /// locally, updates it once the domain model update is over, and undoes it with that update.
     /// </summary>
     public class CacheServiceTests

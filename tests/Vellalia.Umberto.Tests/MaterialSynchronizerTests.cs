@@ -12,7 +12,7 @@ using MaterialConstants = Vellalia.Umberto.Material.Constants;
 namespace Vellalia.Umberto.Tests
 {
     /// <summary>
-    /// Job 2: the bw!MFCA material synchronizer keeps a material's type, its direct emission
+    /// The bw!MFCA material synchronizer keeps a material's type, its direct emission
     /// property and its transition variables in step with its material group.
     /// </summary>
     public class MaterialSynchronizerTests

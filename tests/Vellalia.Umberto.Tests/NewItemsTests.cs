@@ -13,7 +13,7 @@ using Xunit;
 namespace Vellalia.Umberto.Tests
 {
     /// <summary>
-    /// Job: the editions' new project database commands are the items of File > New...; the one
+    /// The editions' new project database commands are the items of File > New...; the one
     /// chosen there runs with the arguments the dialog was opened with.
     /// </summary>
     public class NewItemsTests

@@ -13,7 +13,7 @@ using Xunit;
 namespace Vellalia.Umberto.Tests
 {
     /// <summary>
-    /// Job 1: each edition's "new project database" command, run through the command service as
+    /// Each edition's "new project database" command, run through the command service as
     /// the workbench's menu runs it; the project's first model opens in the net editor's view
     /// (the program's stand-in), which gets the phase frame unless the arguments say otherwise.
     /// </summary>
