@@ -71,10 +71,10 @@ namespace Ixvivex.DomainModel
     /// </summary>
     public override bool Equals(object obj)
     {
-      DomainInstanceBuilderConfiguration factoryConfigobj = obj as DomainInstanceBuilderConfiguration;
-      if (factoryConfigobj == null)
+      DomainInstanceBuilderConfiguration builderConfigobj = obj as DomainInstanceBuilderConfiguration;
+      if (builderConfigobj == null)
         return false;
-      return (Id == factoryConfigobj.Id && this.BuilderInterface == factoryConfigobj.BuilderInterface && this.BuilderImplementation == factoryConfigobj.BuilderImplementation);
+      return (Id == builderConfigobj.Id && this.BuilderInterface == builderConfigobj.BuilderInterface && this.BuilderImplementation == builderConfigobj.BuilderImplementation);
     }
 
     /// <summary>
