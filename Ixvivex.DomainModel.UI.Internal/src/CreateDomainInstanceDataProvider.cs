@@ -63,8 +63,7 @@ namespace Ixvivex.DomainModel.UI.Internal
           }
         }
 
-        var resultArray = resultCollection.ToArray();
-        return resultArray;
+        return resultCollection.ToArray();
       }
 
       // without a domain model store return an empty collection

@@ -130,8 +130,7 @@ namespace Ixvivex.DomainModel.UI.Internal
       // The conversation is named after the view type, so repeated calls can reuse the same
       // read-only conversation.
       var conversation = store.BeginOrReuseReadOnlyConversation(typeof(DomainNavigatorView).Name);
-      var result = conversation.Query("from " + domainTypeName);
-      return result;
+      return conversation.Query("from " + domainTypeName);
     }
 
     private static IDomainTypeConfiguration GetTypeConfiguration(IDomainModelStore store, IDictionary<string, string> configuration)

@@ -367,8 +367,7 @@ namespace Vellalia.Updater
             }
 
             // For example "000000ff-ffffffff-0000002a": installation id, user hash, machine hash.
-            string crc = string.Format("{0}-{1}-{2}", Properties.Settings.Default.InstId, userhash, workstationhash);
-            return crc;
+            return string.Format("{0}-{1}-{2}", Properties.Settings.Default.InstId, userhash, workstationhash);
         }
 
         /// <summary>

@@ -232,8 +232,7 @@ namespace Vellalia.Updater
 
         private string GetNewsFileDir(int remoteNewsVersionNumber)
         {
-            string tempNewsBasePath = Path.Combine(Path.Combine(Application.LocalUserAppDataPath, m_DirName), remoteNewsVersionNumber.ToString());
-            return tempNewsBasePath;
+            return Path.Combine(Path.Combine(Application.LocalUserAppDataPath, m_DirName), remoteNewsVersionNumber.ToString());
         }
 
 		private bool UnpackZipFile(string zipLokalFileName, int remoteNewsVersionNumber)
