@@ -2,7 +2,6 @@ using System;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Utilities;
 using Ixvivex.DomainModel.Conversations.Dsl;
-using Ixvivex.DomainModel.Conversations.Dsl.Vellalia.Umberto.Calculation.Advanced.WithConversation.Dsl;
 
 namespace Ixvivex.DomainModel.Conversations
 {

@@ -1,10 +1,8 @@
-namespace Ixvivex.DomainModel.Conversations.Dsl.Vellalia.Umberto.Calculation.Advanced.WithConversation.Dsl
+namespace Ixvivex.DomainModel.Conversations.Dsl
 {
 	using System;
 
 	using Ixvivex.Core.Utilities;
-
-	using Ixvivex.DomainModel.Conversations.Dsl;
 
 	/// <summary>
 	/// Fluent runner that wraps one action in a conversation of the store given to ForStoreOf; each
