@@ -10,8 +10,8 @@ using Ixvivex.Core.Utilities;
 namespace Ixvivex.Rules.Tests
 {
     /// <summary>
-    /// Does what the platform's extension registry (Ixvivex.Core.Runtime.Internal) does for these parts until the platform can
-    /// be started in tests: holds the extensions that types declare by their extension attributes and
+    /// Does what the platform's extension registry (Ixvivex.Core.Runtime.Internal) does for these parts without starting the
+    /// platform: holds the extensions that types declare by their extension attributes and
     /// those given as bundle XML would give them, builds implementations by constructor injection of
     /// the given services and reads configurations from each top-level element of the configuration XML.
     /// </summary>
