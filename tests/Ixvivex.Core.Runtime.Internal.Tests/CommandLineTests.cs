@@ -6,7 +6,7 @@ using Xunit;
 namespace Ixvivex.Core.Runtime.Internal.Tests
 {
     /// <summary>
-    /// Job 1: the start program's command-line options, run as a process.
+    /// The start program's command-line options, run as a process.
     /// </summary>
     public class CommandLineTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Ixvivex.Core.Runtime.Internal.Tests
 {
     /// <summary>
-    /// Jobs 2 and 3: a plain start, and the platform's public calls through the real container.
+    /// A plain start, and the platform's public calls through the real container.
     /// </summary>
     public class PlatformTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 namespace Ixvivex.Core.Runtime.Internal.Tests
 {
     /// <summary>
-    /// Rules the jobs rest on: ids met twice, the plug-in filters and malformed expressions.
+    /// Rules of the platform: ids met twice, the plug-in filters and malformed expressions.
     /// </summary>
     public class RuleTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Ixvivex.Persistence.Tests
 {
     /// <summary>
-    /// Job 4: conversations that write through NHibernate and read back what the database holds; a
+    /// Conversations that write through NHibernate and read back what the database holds; a
     /// change to a loaded instance goes out on the message bus.
     /// </summary>
     public class ConversationTests

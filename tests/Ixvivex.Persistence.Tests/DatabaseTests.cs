@@ -12,7 +12,7 @@ using Xunit;
 namespace Ixvivex.Persistence.Tests
 {
     /// <summary>
-    /// Jobs 1 and 2: a new project database and opening a database file, through the database
+    /// A new project database and opening a database file, through the database
     /// commands of the persistence UI as a product completes them.
     /// </summary>
     public class DatabaseTests

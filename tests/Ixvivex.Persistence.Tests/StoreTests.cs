@@ -14,7 +14,7 @@ using Xunit;
 namespace Ixvivex.Persistence.Tests
 {
     /// <summary>
-    /// Job 3: closing a store, store backups, the schema-version table, the delete manager with
+    /// Closing a store, store backups, the schema-version table, the delete manager with
     /// its delete rules, and the message bus events.
     /// </summary>
     public class StoreTests
