@@ -249,7 +249,7 @@ namespace Ixvivex.Persistence.Internal
 					{
 						// The handler is skipped if any non-null filter rejects the event. A
 						// handler with no entry, or an empty list, is always invoked.
-						if (filter.Any(el => el != null && (el.MeetsCriteria((EventArgs)e) == false)))
+						if (filter.Any(el => el != null && (el.MeetsCriteria(e) == false)))
 						{
 							invokeEvent = false;
 						}
@@ -383,7 +383,7 @@ namespace Ixvivex.Persistence.Internal
 				}
 
 				ItemChangedEventArgs ieca = (e as ItemChangedEventArgs);
-				if (ieca != null && deletedItemLookup.Contains((object)ieca.Item))
+				if (ieca != null && deletedItemLookup.Contains(ieca.Item))
 					continue;
 
 				if (e as ItemCreatedEventArgs != null)

@@ -253,7 +253,7 @@ namespace Ixvivex.Core.Runtime.Internal.DataBinding
     {
       get
       {
-        if ((object)this.m_DataProviderInstances == null)
+        if (this.m_DataProviderInstances == null)
         {
           this.m_DataProviderInstances = new List<IDataProvider>();
         }
