@@ -145,8 +145,7 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions
                         // "x,y" gives keys "a.b.x" and "a.b.y". Entries are not trimmed, so "x, y"
                         // yields "a.b. y".
                         string[] properties = pair.Value.Properties.Split(',');
-                        var pair2 = pair;
-                        var keys = Enumerable.Select(properties, property => pair2.Value.Namespace + "." + property);
+                        var keys = Enumerable.Select(properties, property => pair.Value.Namespace + "." + property);
                         foreach (var key in keys)
                         {
                             // The first tester to claim a key keeps it; later duplicates are

@@ -318,8 +318,7 @@ namespace Ixvivex.Core.Runtime.Internal.Logging
 			// The repository and threshold are ignored; every console appender has the same name
 			// and layout.
 			var layout = new PatternLayout("%-5level %logger - %message%newline");
-			var appender = new ConsoleAppender { Layout = layout, Name = "ConsoleAppender" };
-			return appender;
+			return new ConsoleAppender { Layout = layout, Name = "ConsoleAppender" };
 		}
 
 		private const string NamePrefixFromDefaultLogFile = "Platform";
