@@ -678,7 +678,7 @@ namespace Ixvivex.Persistence.Internal.Database
 
             // Under 300 total instances one OR query is used; otherwise each property is queried
             // in partitions to keep IN lists bounded.
-            if (list.Sum(propertyWithInstances => propertyWithInstances.Instances.Count) < 300)
+            if (list.Sum(propertyWithInstances => propertyWithInstances.Instances.Count) < CollectionPartitionHelper.DefaultPartitionSize)
             {
                 ICriteria crit = this.Store.CreateCriteria(this.Store.ActiveConversation, type);
 
