@@ -128,12 +128,12 @@ namespace Ixvivex.Core.Runtime.Internal
 			}
 		}
 
-		private void ParseUriString(string s)
+		private void ParseUriString(string uriString)
 		{
 			// We can't parse out a valid command id if there's a trailing slash
-			s = s.EndsWith("/") ? s.TrimEnd('/') : s;
+			uriString = uriString.EndsWith("/") ? uriString.TrimEnd('/') : uriString;
 
-			Match matchScheme = m_SchemeUserPassHostPortPathRegex.Match(s);
+			Match matchScheme = m_SchemeUserPassHostPortPathRegex.Match(uriString);
 			m_Scheme = !string.IsNullOrEmpty(matchScheme.Groups["Scheme"].Value) ? matchScheme.Groups["Scheme"].Value : string.Empty;
 			m_Username = !string.IsNullOrEmpty(matchScheme.Groups["User"].Value) ? matchScheme.Groups["User"].Value : string.Empty;
 			m_Passw = !string.IsNullOrEmpty(matchScheme.Groups["Passw"].Value) ? matchScheme.Groups["Passw"].Value : string.Empty;
@@ -144,18 +144,18 @@ namespace Ixvivex.Core.Runtime.Internal
 			// We can't parse out a valid command id if there's a trailing slash
 			m_Path = m_Path.EndsWith("/") ? m_Path.TrimEnd('/') : m_Path;
 
-			MatchCollection paramMatches = m_QueryRegex.Matches(s);
-			string q = string.Empty;
+			MatchCollection paramMatches = m_QueryRegex.Matches(uriString);
+			string query = string.Empty;
 			m_Query = string.Empty;
 
 			foreach (Match match in paramMatches) {
 				if (!string.IsNullOrEmpty(match.Value)) {
-					q = q + (match.Value) + ";";
+					query = query + (match.Value) + ";";
 				}
 
 				// Matches are joined with ';' and the last separator dropped, e.g. "?a=1;b=2"
 				// gives "a=1;b=2".
-				m_Query = q.Remove(q.Length - 1);
+				m_Query = query.Remove(query.Length - 1);
 			}
 		}
 

@@ -64,15 +64,15 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 				}
 				if (string.IsNullOrEmpty(value))
 				{
-					var m = "Internal error: Unexpected behaviour in PreferenceSettingsProvider (Trying to initialize the thread-static ApplicationName with null or empty value. Going to throw NotSupportedException).";
-					Trace.TraceWarning(m);
-					throw new NotSupportedException(m);
+					var message = "Internal error: Unexpected behaviour in PreferenceSettingsProvider (Trying to initialize the thread-static ApplicationName with null or empty value. Going to throw NotSupportedException).";
+					Trace.TraceWarning(message);
+					throw new NotSupportedException(message);
 				}
 				if (m_ApplicationName != value)
 				{
-					var m = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Trying to set the already initialized thread-static ApplicationName '{0}' to '{1}'. Going to throw NotSupportedException).", m_ApplicationName, value);
-					Trace.TraceWarning(m);
-					throw new NotSupportedException(m);
+					var message = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Trying to set the already initialized thread-static ApplicationName '{0}' to '{1}'. Going to throw NotSupportedException).", m_ApplicationName, value);
+					Trace.TraceWarning(message);
+					throw new NotSupportedException(message);
 				}
 			}
 		}
@@ -148,15 +148,15 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 		{
 			if (!string.IsNullOrEmpty(name))
 			{
-				var m = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Initialize was called with an assigned name parameter of '{0}').", name);
-				Trace.TraceWarning(m);
-				throw new NotSupportedException(m);
+				var message = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Initialize was called with an assigned name parameter of '{0}').", name);
+				Trace.TraceWarning(message);
+				throw new NotSupportedException(message);
 			}
 			if (collection != null)
 			{
-				var m = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Initialize was called with a non-empty collection containing the values '{0}').", string.Join(", ", collection.AllKeys));
-				Trace.TraceWarning(m);
-				throw new NotSupportedException(m);
+				var message = string.Format("Internal error: Unexpected behaviour in PreferenceSettingsProvider (Initialize was called with a non-empty collection containing the values '{0}').", string.Join(", ", collection.AllKeys));
+				Trace.TraceWarning(message);
+				throw new NotSupportedException(message);
 			}
 			base.Initialize(FriendlyName, collection);
 		}

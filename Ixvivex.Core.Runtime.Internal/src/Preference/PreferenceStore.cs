@@ -36,13 +36,13 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 			}
 
 			m_Initialized = true;
-			var t = m_GetType(m_ImplementationType);
+			var type = m_GetType(m_ImplementationType);
 			// SettingsBase types use their static Default instance and their own persistence, and
 			// Save only delegates to it.
-			if (typeof(SettingsBase).IsAssignableFrom(t))
+			if (typeof(SettingsBase).IsAssignableFrom(type))
 			{
 				m_IsSettingsBaseType = true;
-				m_Instance = t.GetProperty("Default", BindingFlags.Public | BindingFlags.Static).GetValue(t, null);
+				m_Instance = type.GetProperty("Default", BindingFlags.Public | BindingFlags.Static).GetValue(type, null);
 			}
 			else
 			{
@@ -55,25 +55,25 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 					// Try to read the existing settings or create new from scratch.
 					try
 					{
-						if (typeof(IXmlSerializable).IsAssignableFrom(t))
+						if (typeof(IXmlSerializable).IsAssignableFrom(type))
 						{
-							m_Instance = m_CreateInstance(t);
+							m_Instance = m_CreateInstance(type);
 							DoWithXmlReader(content, reader => ((IXmlSerializable)m_Instance).ReadXml(reader));
 						}
 						else
 						{
 							// Note that all values not stored in the settings file will be reset according XmlSerializer rules.
-							DoWithXmlReader(content, reader => m_Instance = new XmlSerializer(t).Deserialize(reader));
+							DoWithXmlReader(content, reader => m_Instance = new XmlSerializer(type).Deserialize(reader));
 						}
 					}
 					catch
 					{
-						m_Instance = m_CreateInstance(t);
+						m_Instance = m_CreateInstance(type);
 					}
 				}
 				else
 				{
-					m_Instance = m_CreateInstance(t);
+					m_Instance = m_CreateInstance(type);
 				}
 			}
 			System.Diagnostics.Trace.Assert(m_Instance != null);
