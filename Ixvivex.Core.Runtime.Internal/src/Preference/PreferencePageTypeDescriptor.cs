@@ -67,8 +67,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
               Log.Error("Configuration error. Settings name and preference element name mismatch.", error);
               continue;
             }
-            var dscp = new SettingsPropertyDescriptor(setting.PropertyValues[element.PropertyRef],store, setting, element);
-            descriptorCollection.Add(dscp);
+            descriptorCollection.Add(new SettingsPropertyDescriptor(setting.PropertyValues[element.PropertyRef],store, setting, element));
           }
           else
           {

@@ -207,8 +207,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 					if (string.IsNullOrEmpty(cfg.ParentId))
 					{
 						// This is a root page.
-						var pg = new PreferencePage(GetStore, TryGetPageFragmentConfigurations, cfg);
-						pages.Add(pg);
+						pages.Add(new PreferencePage(GetStore, TryGetPageFragmentConfigurations, cfg));
 						pages.Sort(PreferencePage.ComparePageBySortOrder);
 					}
 				}
