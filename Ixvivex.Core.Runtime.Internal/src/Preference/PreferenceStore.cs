@@ -155,7 +155,7 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 			if (m_Instance is IXmlSerializable)
 			{
 				// Adds a wrapper around the content to store the content of the IXmlSerializable like the XmlSerializer would have done.
-				var rootAttribute = Attribute.GetCustomAttribute((MemberInfo)(m_Instance.GetType()), typeof(XmlRootAttribute), true) as XmlRootAttribute;
+				var rootAttribute = Attribute.GetCustomAttribute(m_Instance.GetType(), typeof(XmlRootAttribute), true) as XmlRootAttribute;
 				if (rootAttribute == null)
 				{
 					throw new NotSupportedException(string.Format("No {0} set for settings type {1}.", typeof(XmlRootAttribute).Name, m_Instance.GetType()));

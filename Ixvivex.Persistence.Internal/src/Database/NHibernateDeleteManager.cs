@@ -394,7 +394,7 @@ namespace Ixvivex.Persistence.Internal.Database
                 // recoverable nor persistent.
                 if (Store.MessageBus != null)
                 {
-                    Store.MessageBus.RaiseItemDeleted(currentRootObject, (IDictionary<Type, ISet>)composer.DeleteSubGraph);
+                    Store.MessageBus.RaiseItemDeleted(currentRootObject, composer.DeleteSubGraph);
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.Operators {
                 return EvaluationResult.False;
             }
             // "*" matches any bundle id; the state must still equal Value.
-            if (BundleId == "*" || BundleId == ((IIdentifiable<string>)bundle).Id) {
+            if (BundleId == "*" || BundleId == bundle.Id) {
                 if (Value != bundle.State) {
                     return EvaluationResult.False;
                 }
