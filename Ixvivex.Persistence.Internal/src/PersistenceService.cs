@@ -173,14 +173,14 @@ namespace Ixvivex.Persistence.Internal
         /// </summary>
         private void InnerAddStoreProvider(INHibernateStoreProvider provider)
         {
-            var jaContained = false;
+            var sameId = false;
             var sameImplementation = false;
 
             foreach (INHibernateStoreProvider p in m_StoreProviders)
             {
                 if(p.Id == provider.Id)
                 {
-                    jaContained = true;
+                    sameId = true;
                 }
                 if(p.Implementation == provider.Implementation)
                 {
@@ -189,7 +189,7 @@ namespace Ixvivex.Persistence.Internal
             }
 
             //  skip providers which are already contained
-            if (jaContained || sameImplementation)
+            if (sameId || sameImplementation)
             {
                 return;
             }
