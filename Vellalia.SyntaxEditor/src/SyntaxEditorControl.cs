@@ -33,9 +33,9 @@ namespace Vellalia.SyntaxEditor
 			new Dictionary<ToolStripItem, SyntaxEditorCommandBase>();
 
 		/// <summary>
-		/// Holds the old lined count.
+		/// Holds the old lines count.
 		/// </summary>
-		private int oldLinedCount;
+		private int oldLinesCount;
 
 		/// <summary>
 		/// The file watcher, that listens to changes in the file.
@@ -117,7 +117,7 @@ namespace Vellalia.SyntaxEditor
 			
 			AddExport2HtmlFunction();
 
-			//Attach the LinedCount changed event.
+			//Attach the LinesCount changed event.
 			syntaxEdit.SourceStateChanged += (syntaxEdit_SourceStateChanged);
 		}
 
@@ -146,13 +146,13 @@ namespace Vellalia.SyntaxEditor
 		/// </summary>
 		protected virtual void OnLinesCountChanged(int lineNumber)
 		{
-		     // Any content change reaches here, not only added or removed lines. oldLinedCount
+		     // Any content change reaches here, not only added or removed lines. oldLinesCount
 		     // starts at 0 and LinesCount is 0 for empty text, so clearing a 5-line text gives 5 >
 		     // 0 and RemovedLine.
 		     LinesCountChangedType type;
 
 		     //check if it is a new Line, or the line is removed.
-		     if (oldLinedCount > LinesCount)
+		     if (oldLinesCount > LinesCount)
 		     {
 		         type = LinesCountChangedType.RemovedLine;
 		     }
@@ -166,8 +166,8 @@ namespace Vellalia.SyntaxEditor
 		     //Fire new LinesCountChangedEvent.
 		     FireLinesCountChanged(lineNumber,type);
 
-		     //update the oldLinedCountMembr
-		     oldLinedCount = LinesCount;
+		     //update the oldLinesCount member
+		     oldLinesCount = LinesCount;
 		}
 
 
@@ -180,9 +180,9 @@ namespace Vellalia.SyntaxEditor
 			// The button is not put into m_CommandsByToolStripItem. toolStrip_ItemClicked ignores
 			// it and RefreshCommandExecuters never changes its Enabled state, so only its Click
 			// handler acts.
-			ToolStripButton upperCaseButton = CreateNewExportButton();
+			ToolStripButton exportButton = CreateNewExportButton();
 
-			AddItem2ToolBar(upperCaseButton);
+			AddItem2ToolBar(exportButton);
 		}
 
 		/// <summary>
@@ -191,11 +191,11 @@ namespace Vellalia.SyntaxEditor
 		private ToolStripButton CreateNewExportButton()
 		{
 			// Only the image is shown, so the text resource serves as the tooltip.
-			var upperCaseButton = new ToolStripButton(Resources.Export2Html, Resources.Export2HtmlImage) { DisplayStyle = ToolStripItemDisplayStyle.Image };
+			var exportButton = new ToolStripButton(Resources.Export2Html, Resources.Export2HtmlImage) { DisplayStyle = ToolStripItemDisplayStyle.Image };
              
-            upperCaseButton.Click += exportBtn_Click;
+            exportButton.Click += exportBtn_Click;
             
-			return upperCaseButton;
+			return exportButton;
 		}
 
 		/// <summary>
@@ -1011,7 +1011,7 @@ namespace Vellalia.SyntaxEditor
 		public ToolStrip ToolStripBar => toolStrip;
 
 	    /// <summary>
-	    /// Gives other types in the assembly the same path as content changes, so oldLinedCount
+	    /// Gives other types in the assembly the same path as content changes, so oldLinesCount
 	    /// stays in step.
 	    /// </summary>
 	    internal void FireLinesCountChangedEvent(int lineNumber)
