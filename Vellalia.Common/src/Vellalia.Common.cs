@@ -180,8 +180,7 @@ namespace Vellalia.Common
         {
             // Values outside 0..2 match no case and leave the field at its default, which is the
             // enum's zero value.
-            int tmpS = RegistryHelper.ReadApplicationOptionInt("NumberFormat", 0);
-            switch (tmpS)
+            switch (RegistryHelper.ReadApplicationOptionInt("NumberFormat", 0))
             {
                 case 0:
                     m_FNumberFormat = TNumberFormat.nfStandard;
@@ -265,8 +264,7 @@ namespace Vellalia.Common
                 // Anything that changes it afterwards changes the output of all Epn formatting.
                 if (m_EpnFloatToStringNumberFormat == null)
                 {
-                    CultureInfo retValue = new CultureInfo("en-US");
-                    m_EpnFloatToStringNumberFormat = retValue.NumberFormat;
+                    m_EpnFloatToStringNumberFormat = new CultureInfo("en-US").NumberFormat;
                     // This only affects "N"/"F" style formats. The "G", "E" and "E15" formats used
                     // in this class do not read NumberDecimalDigits.
                     m_EpnFloatToStringNumberFormat.NumberDecimalDigits = EpnFloatToStringDigits;
