@@ -34,7 +34,7 @@ namespace ActiveScriptProxy
 			// Failures come back from FindConnectionPoint as exceptions, so the sink list below is
 			// created only after a connection point was found.
 			m_ConnectionPointContainer.FindConnectionPoint(ref tmp2, out tmp);
-			m_ConnectionPoint = (UCOMIConnectionPoint)tmp;
+			m_ConnectionPoint = tmp;
 			m_aEventSinkHelpers = new ArrayList();
 		}
 		public IActiveScriptHostHelperEvents_EventProvider(object container)

@@ -150,7 +150,7 @@ namespace Vellalia.Common.Core
                                     int index = entry.ListChangedEventArgs.NewIndex;
                                     // An edit copies state through the memento, so the existing
                                     // object is updated in place rather than replaced.
-                                    Change(this[index], (T)entry.Tag);
+                                    Change(this[index], entry.Tag);
                                 }
                                 break;
 

@@ -333,7 +333,7 @@ namespace Vellalia.Common
                     // Zero returns early because Log10(0) is negative infinity.
                     if (value == 0.0)
                     {
-                        return (double)0;
+                        return 0;
                     }
                     else
                     {

@@ -230,7 +230,7 @@ namespace Vellalia.Drawing.Windows.Forms
             get { return (byte) GraphCalculation.GetAlphaByTransparencyInPercent((float) nudTransparency.Value); }
             // Setting a different value raises nudTransparency_ValueChanged, which regenerates the
             // name.
-            set { nudTransparency.Value = (decimal) GraphCalculation.GetTransparencyInPercentByAlpha(value); }
+            set { nudTransparency.Value = GraphCalculation.GetTransparencyInPercentByAlpha(value); }
         }
 
         private void nudTransparency_ValueChanged(object sender, System.EventArgs e)

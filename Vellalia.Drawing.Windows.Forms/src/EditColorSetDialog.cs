@@ -239,7 +239,7 @@ namespace Vellalia.Drawing.Windows.Forms
         {
             if (colorListBox.SelectedItem != null && !m_IsEditing && !m_InitializingDataSource)
             {
-                tabbedColorPicker.ShowColorInColorPicker((IColor)colorListBox.SelectedItem);
+                tabbedColorPicker.ShowColorInColorPicker(colorListBox.SelectedItem);
             }
             UpdateEnabledState();
         }
