@@ -30,11 +30,11 @@ namespace Vellalia.Core.DomainModel
             m_Subjects = new Lazy<IList<Action<DomainEvent>>>(() => Subscribe(handlers()));
         }
 
-        public void Dispatch(DomainEvent applicationEvent)
+        public void Dispatch(DomainEvent domainEvent)
         {
             foreach (var subject in m_Subjects.Value)
             {
-                subject(applicationEvent);
+                subject(domainEvent);
             }
         }
 

@@ -5,6 +5,6 @@ namespace Vellalia.Core.DomainModel
         /// <summary>
         /// Receives every event a converter accepts, as the base DomainEvent type.
         /// </summary>
-        void Dispatch(DomainEvent applicationEvent);
+        void Dispatch(DomainEvent domainEvent);
     }
 }
