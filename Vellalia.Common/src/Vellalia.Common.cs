@@ -180,15 +180,15 @@ namespace Vellalia.Common
         {
             // Values outside 0..2 match no case and leave the field at its default, which is the
             // enum's zero value.
-            switch (RegistryHelper.ReadApplicationOptionInt("NumberFormat", 0))
+            switch (RegistryHelper.ReadApplicationOptionInt("NumberFormat", (int)TNumberFormat.nfStandard))
             {
-                case 0:
+                case (int)TNumberFormat.nfStandard:
                     m_FNumberFormat = TNumberFormat.nfStandard;
                     break;
-                case 1:
+                case (int)TNumberFormat.nfFixedDigits:
                     m_FNumberFormat = TNumberFormat.nfFixedDigits;
                     break;
-                case 2:
+                case (int)TNumberFormat.nfScientific:
                     m_FNumberFormat = TNumberFormat.nfScientific;
                     break;
             }
