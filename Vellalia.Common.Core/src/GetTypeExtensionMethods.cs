@@ -15,14 +15,14 @@ namespace Vellalia.Common.Core
 
         private static Type GetInstanceTypeCore(this Object obj)
         {
-            IProvideType ipt = obj as IProvideType;
-            if (ipt == null)
+            IProvideType typeProvider = obj as IProvideType;
+            if (typeProvider == null)
             {
                 return obj.GetType();
             }
             else
             {
-                return ipt.ProvidedType;
+                return typeProvider.ProvidedType;
             }
         }
     }

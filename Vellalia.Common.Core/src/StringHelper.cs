@@ -147,8 +147,8 @@ namespace Vellalia.Common.Core
                 {
                     if (bracketStack.Count == 0)
                         return false;
-                    var obj = bracketStack.Pop();
-                    if (bracketsClose[index] != obj)
+                    var expectedClosingBracket = bracketStack.Pop();
+                    if (bracketsClose[index] != expectedClosingBracket)
                         return false;
                 }
             }
