@@ -63,13 +63,13 @@ namespace Vellalia.SyntaxEditor
 			{
 				
 				m_QWSyntaxEdit.Source.BookMarks.SetBookMark(lineNumber, newBookmarkNumber);
-				IBookmark b = new Bookmark(lineNumber, newBookmarkNumber);
-				m_Items.Add(b);
-				return b;
+				IBookmark bookmark = new Bookmark(lineNumber, newBookmarkNumber);
+				m_Items.Add(bookmark);
+				return bookmark;
 			}
 			else //Bookmark found -> update only
 			{
-				IBookmark b = null;
+				IBookmark bookmark = null;
 				// A line that already has a bookmark is not duplicated; the existing wrapper is
 				// returned instead.
 				QWhale.Editor.IBookMark qwhaleBookmarkItem = m_QWSyntaxEdit.Source.BookMarks[qwhaleBookmark];
@@ -78,14 +78,14 @@ namespace Vellalia.SyntaxEditor
 				{
 					if (item.Id == qwhaleBookmarkItem.Index && item.LineNumber == qwhaleBookmarkItem.Line)
 					{
-						b = item;
+						bookmark = item;
 						break;
 					}
 				}
 				
 				// Returns null in release builds if the two stores have drifted apart.
-				Trace.Assert(b != null, "Internal error: QWhaleBookmarkCollection and SyntaxEditorBookmarkCollection are not synchronous.");
-				return b;
+				Trace.Assert(bookmark != null, "Internal error: QWhaleBookmarkCollection and SyntaxEditorBookmarkCollection are not synchronous.");
+				return bookmark;
 			}
 		}
 

@@ -75,12 +75,12 @@ namespace Vellalia.SyntaxEditor
             {
                 // Selection type and rectangle are saved before the replace and restored after it,
                 // so the user's selection is unchanged by the replace.
-                SelectionType t = m_QWhaleEditor.Selection.SelectionType;
+                SelectionType selectionType = m_QWhaleEditor.Selection.SelectionType;
                 Rectangle selectionRect = m_QWhaleEditor.Selection.SelectionRect;
                 QWhale.Editor.SearchOptions qsearchOptions;
                 ConvertSearchOptions2QWhaleSearchOptions(searchOptions, out qsearchOptions);
                 bool isSucceeded = m_QWhaleEditor.Replace(oldText, newText, qsearchOptions);
-                m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
+                m_QWhaleEditor.Selection.SetSelection(selectionType, selectionRect);
                 return isSucceeded;
             }
 
@@ -91,7 +91,7 @@ namespace Vellalia.SyntaxEditor
         {
             if (m_SyntaxEditor.SureNotReadOnly())
             {
-                SelectionType t = m_QWhaleEditor.Selection.SelectionType;
+                SelectionType selectionType = m_QWhaleEditor.Selection.SelectionType;
                 Rectangle selectionRect = m_QWhaleEditor.Selection.SelectionRect;
                 QWhale.Editor.SearchOptions qsearchOptions;
                 ConvertSearchOptions2QWhaleSearchOptions(searchOptions, out qsearchOptions);
@@ -101,7 +101,7 @@ namespace Vellalia.SyntaxEditor
                     regex = new Regex(pattern, regex.Options | RegexOptions.IgnoreCase);
                 }
                 bool isSucceeded = m_QWhaleEditor.Replace(pattern, newText, qsearchOptions, regex);
-                m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
+                m_QWhaleEditor.Selection.SetSelection(selectionType, selectionRect);
                 return isSucceeded;
             }
 
@@ -112,7 +112,7 @@ namespace Vellalia.SyntaxEditor
         {
             if (m_SyntaxEditor.SureNotReadOnly())
             {
-                SelectionType t = m_QWhaleEditor.Selection.SelectionType;
+                SelectionType selectionType = m_QWhaleEditor.Selection.SelectionType;
                 Rectangle selectionRect = m_QWhaleEditor.Selection.SelectionRect;
                 QWhale.Editor.SearchOptions qsearchOptions;
                 ConvertSearchOptions2QWhaleSearchOptions(searchOptions, out qsearchOptions);
@@ -124,7 +124,7 @@ namespace Vellalia.SyntaxEditor
                 }
                 // Reports success only when at least one occurrence was replaced.
                 bool isSucceeded = (m_QWhaleEditor.ReplaceAll(oldText, newText, qsearchOptions) > 0);
-                m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
+                m_QWhaleEditor.Selection.SetSelection(selectionType, selectionRect);
                 return isSucceeded;
             }
 
@@ -135,7 +135,7 @@ namespace Vellalia.SyntaxEditor
         {
             if (m_SyntaxEditor.SureNotReadOnly())
             {
-                SelectionType t = m_QWhaleEditor.Selection.SelectionType;
+                SelectionType selectionType = m_QWhaleEditor.Selection.SelectionType;
                 Rectangle selectionRect = m_QWhaleEditor.Selection.SelectionRect;
                 QWhale.Editor.SearchOptions qsearchOptions;
                 ConvertSearchOptions2QWhaleSearchOptions(searchOptions, out qsearchOptions);
@@ -148,7 +148,7 @@ namespace Vellalia.SyntaxEditor
                     regex = new Regex(pattern, regex.Options | RegexOptions.IgnoreCase);
                 }
                 bool isSucceeded = (m_QWhaleEditor.ReplaceAll(pattern, newText, qsearchOptions, regex) > 0);
-                m_QWhaleEditor.Selection.SetSelection(t, selectionRect);
+                m_QWhaleEditor.Selection.SetSelection(selectionType, selectionRect);
                 return isSucceeded;
             }
 
