@@ -30,8 +30,7 @@ namespace Vellalia.Windows.Forms.Wizard.Settings
             var stream = new MemoryStream();
             var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             formatter.Serialize(stream, data);
-            var cipherText = DataProtection.Encrypt(Convert.ToBase64String(stream.GetBuffer()), DataProtection.Store.User);
-            return cipherText;
+            return DataProtection.Encrypt(Convert.ToBase64String(stream.GetBuffer()), DataProtection.Store.User);
         }
 
         public static void Serialize(object data, string filePath)
@@ -65,8 +64,7 @@ namespace Vellalia.Windows.Forms.Wizard.Settings
                 var stream = new MemoryStream(
                                             Convert.FromBase64String(
                                                             DataProtection.Decrypt(cipherData, DataProtection.Store.User)));
-                var instance = formatter.Deserialize(stream);
-                return instance;
+                return formatter.Deserialize(stream);
             }
             catch
             {
@@ -109,8 +107,7 @@ namespace Vellalia.Windows.Forms.Wizard.Settings
             {
                 var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 var stream = new MemoryStream(Convert.FromBase64String(base64data));
-                var instance = formatter.Deserialize(stream);
-                return instance;
+                return formatter.Deserialize(stream);
             }
             catch
             {
