@@ -159,7 +159,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                 var entry = item.EntryId == null ? null : m_Entries[item.EntryId];
                 if (entry == null || (entry is IGenericEntry && !itemPlan.Generic))
                 {
-                    Fail(plan, Errors_(EngineErrors.InvalidEntryOrNode.Guid, $"Item '{item.Id}' of process '{transition.Name}' has no valid entry.", item.Id));
+                    Fail(plan, Error(EngineErrors.InvalidEntryOrNode.Guid, $"Item '{item.Id}' of process '{transition.Name}' has no valid entry.", item.Id));
                     continue;
                 }
                 if (!specification.Interface.ItemArrows.TryGetValue(item.Id, out var arrowId) || arrowId == null)
@@ -181,7 +181,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                 }
                 else
                 {
-                    Fail(plan, Errors_(EngineErrors.InputOutputItemSpecificationInvalid.Guid,
+                    Fail(plan, Error(EngineErrors.InputOutputItemSpecificationInvalid.Guid,
                         $"Item '{item.Id}' of process '{transition.Name}' is linked to an arrow that does not {(itemPlan.Input ? "enter" : "leave")} the process.", item.Id));
                     continue;
                 }
@@ -341,15 +341,15 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                     if (terms != null && terms.Count == 0 && !IsReplicating(item))
                     {
                         var input = item.Input;
-                        Add(plan, Errors_(input ? EngineErrors.NoIncomingFlowsFoundForArrow.Guid : EngineErrors.NoOutgoingFlowsFoundForArrow.Guid,
+                        Add(plan, Error(input ? EngineErrors.NoIncomingFlowsFoundForArrow.Guid : EngineErrors.NoOutgoingFlowsFoundForArrow.Guid,
                             $"No {(input ? "incoming" : "outgoing")} flows found for item '{item.Item.Id}' of process '{transition.Name}'.", item.Item.Id));
-                        Add(plan, Errors_(EngineErrors.CannotMatchSpecificationAndFlows.Guid,
+                        Add(plan, Error(EngineErrors.CannotMatchSpecificationAndFlows.Guid,
                             $"The specification of process '{transition.Name}' does not match its flows.", item.Item.Id));
                         terms = null;
                     }
                     else if (terms != null && terms.Select(UnitOfFlow).Where(u => u != null).Distinct().Count() > 1)
                     {
-                        Fail(plan, Errors_(EngineErrors.EntriesWithDifferentUnitsAssigned.Guid,
+                        Fail(plan, Error(EngineErrors.EntriesWithDifferentUnitsAssigned.Guid,
                             $"Item '{item.Item.Id}' of process '{transition.Name}' sums up flows of entries with different units.", item.Item.Id));
                     }
                 }
@@ -399,7 +399,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                 }
                 catch (ExpressionException exception)
                 {
-                    Fail(plan, Errors_(EngineErrors.InputOutputItemSpecificationInvalid.Guid,
+                    Fail(plan, Error(EngineErrors.InputOutputItemSpecificationInvalid.Guid,
                         $"Item '{item.Item.Id}' of process '{transition.Name}': {exception.Message}", item.Item.Id));
                 }
             }
@@ -472,7 +472,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
                 var units = side.SelectMany(a => m_ArrowEntries[a]).Select(e => m_Entries[e]?.UnitId).Where(u => u != null).Distinct().ToList();
                 if (unit != null && units.Count == 1 && units[0] != unit)
                 {
-                    Fail(plan, Errors_(EngineErrors.UnknownGenericUnitDetected.Guid,
+                    Fail(plan, Error(EngineErrors.UnknownGenericUnitDetected.Guid,
                         $"Item '{item.Item.Id}' of process '{plan.Transition.Name}' is given in another unit than the flows it is calculated from.", item.Item.Id));
                 }
             }
@@ -489,7 +489,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
             return m_Entries[entryId]?.Name ?? entryId.ToString();
         }
 
-        private static ICalculationError Errors_(Guid guid, string message, string itemId)
+        private static ICalculationError Error(Guid guid, string message, string itemId)
         {
             return new CalculationError(guid, ErrorLevel.Error, message, itemId);
         }
@@ -513,7 +513,7 @@ namespace Vellalia.eSankey.Calculation.Engine.Solver
             if (!plan.Fatal)
             {
                 plan.Fatal = true;
-                Add(plan, Errors_(EngineErrors.ProcessNotSuccessfullyCalculated.Guid, $"Process '{plan.Transition.Name}' could not be calculated.", string.Empty));
+                Add(plan, Error(EngineErrors.ProcessNotSuccessfullyCalculated.Guid, $"Process '{plan.Transition.Name}' could not be calculated.", string.Empty));
             }
         }
     }
