@@ -31,7 +31,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
 #endif
         private readonly IFlowRepository m_FlowRepository;
         private readonly ITimeFrameRepository m_TimeFrameRepository;
-        private readonly IProcessOperationsViewService m_ProcessOperationsViewViewService;
+        private readonly IProcessOperationsViewService m_ProcessOperationsViewService;
         private readonly IPerformCalculation m_PerformCalculation;
         private readonly IApplicationEventDispatcher m_ApplicationEventDispatcher;
 
@@ -86,7 +86,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
 #endif
             m_FlowRepository = flowRepository;
             m_TimeFrameRepository = timeFrameRepository;
-            m_ProcessOperationsViewViewService = processOperationsViewService;
+            m_ProcessOperationsViewService = processOperationsViewService;
             m_PerformCalculation = performCalculation;
             m_ApplicationEventDispatcher = applicationEventDispatcher;
         }
@@ -126,7 +126,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
             var processInfo = new ProcessInfo(modelId, processId);
             // Models with several arrows between the same pair of processes are refused here; an
             // event is dispatched instead and nothing is shown.
-            if (m_ProcessOperationsViewViewService.HasMultipleArrowsConnectingToTheSameProcess(processInfo))
+            if (m_ProcessOperationsViewService.HasMultipleArrowsConnectingToTheSameProcess(processInfo))
             {
                 m_ApplicationEventDispatcher.Dispatch(new MultipleArrowsConnectingToTheSameProcess());
                 return false;
@@ -151,7 +151,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
         public bool ShowDialogDependingOnCurrentSpecification(ModelId modelId, ProcessId processId)
         {
             var processInfo = new ProcessInfo(modelId, processId);
-            if (m_ProcessOperationsViewViewService.HasAdvancedSpecification(processInfo))
+            if (m_ProcessOperationsViewService.HasAdvancedSpecification(processInfo))
             {
                 return ShowProcessFor(modelId, processId);
             }
