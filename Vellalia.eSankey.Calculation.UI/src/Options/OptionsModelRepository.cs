@@ -63,9 +63,9 @@ namespace Vellalia.eSankey.Calculation.UI.Options
         /// </summary>
         public static ConvergenceMethodModel Translate(DomainModel.Options.ConvergenceMethod method)
         {
-            int num = (int)method;
+            int value = (int)method;
 
-            return Enum<ConvergenceMethodModel>.IsDefined(num) ? (ConvergenceMethodModel)num : ConvergenceMethodModel.Wegstein;
+            return Enum<ConvergenceMethodModel>.IsDefined(value) ? (ConvergenceMethodModel)value : ConvergenceMethodModel.Wegstein;
         }
 
         /// <summary>
@@ -73,9 +73,9 @@ namespace Vellalia.eSankey.Calculation.UI.Options
         /// </summary>
         public static DomainModel.Options.ConvergenceMethod Translate(ConvergenceMethodModel method)
         {
-            int num = (int)method;
+            int value = (int)method;
 
-            return Enum<DomainModel.Options.ConvergenceMethod>.IsDefined(num) ? (DomainModel.Options.ConvergenceMethod)num : DomainModel.Options.ConvergenceMethod.ClassicWegstein;
+            return Enum<DomainModel.Options.ConvergenceMethod>.IsDefined(value) ? (DomainModel.Options.ConvergenceMethod)value : DomainModel.Options.ConvergenceMethod.ClassicWegstein;
         }
 
         public void Save([NotNull] OptionsModel optionsModel)
