@@ -143,8 +143,8 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
             m_ResultService.UpdateResults(modelId, results);
             var exportResult = ExportCalculatedFlows(modelId, results, context);
 
-            var returnPotEvaluationEnabled = global::Vellalia.eSankey.Calculation.Properties.Settings.Default.AdvancedCalculation;
-            var evaluated = m_CalculationResultEvaluator.Evaluate(modelId, exportResult, returnPotEvaluationEnabled, context);
+            var advancedCalculation = global::Vellalia.eSankey.Calculation.Properties.Settings.Default.AdvancedCalculation;
+            var evaluated = m_CalculationResultEvaluator.Evaluate(modelId, exportResult, advancedCalculation, context);
             // Process errors and the unhandled-errors event are only applied when the evaluation
             // succeeded.
             SetErrorsOnProcesses(evaluated, modelId);
