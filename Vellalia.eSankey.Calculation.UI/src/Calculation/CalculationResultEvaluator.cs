@@ -64,8 +64,7 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
 
             foreach (var calcPlace in calcNet.Places.Values)
             {
-                var nodeType = NodeType.Place;
-                EvaluateCalcElement(results, defaults, evaluated, exportFlowsResult, advancedCalculation, context, calcPlace, nodeType, calcPlace.Id);
+                EvaluateCalcElement(results, defaults, evaluated, exportFlowsResult, advancedCalculation, context, calcPlace, NodeType.Place, calcPlace.Id);
             }
 
             evaluated.HasCalculationErrors = results.HasErrors(defaults);

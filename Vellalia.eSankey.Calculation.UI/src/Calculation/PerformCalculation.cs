@@ -215,8 +215,7 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
                 currentTime = DateTime.Now;
             }
 
-            string ts = currentTime.ToString() + " ";
-            return ts;
+            return currentTime.ToString() + " ";
         }
 
         private IInputDataCollection CreateInputData(NetTranslationContext context)
