@@ -24,11 +24,11 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations.
         /// </summary>
         public override ProcessSpecification Convert(ProcessOperationConfiguration configuration)
         {
-            var splitConfiguration = (MergeConfiguration)configuration;
+            var mergeConfiguration = (MergeConfiguration)configuration;
 
             var specification = GetEmptyUserDefinedProcessSpecification(configuration);
 
-            if (splitConfiguration.Direction == SpecificationDirection.ToOutput)
+            if (mergeConfiguration.Direction == SpecificationDirection.ToOutput)
             {
                 AddAllInputs(specification, InputId, specification.Interface.AllArrows);
 
@@ -38,7 +38,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations.
                 // input total In00.
                 AddAllInputsOutput(specification, OutputId, arrowId, InputId);
             }
-            else if (splitConfiguration.Direction == SpecificationDirection.ToInput)
+            else if (mergeConfiguration.Direction == SpecificationDirection.ToInput)
             {
                 AddAllOutputs(specification, OutputId, specification.Interface.AllArrows);
 
