@@ -21,7 +21,7 @@ namespace Vellalia.eSankey.Plugin.Contract.UserInterface.UndoRedo
             return new PluginUndoRedo(false, DocumentId.Empty, EmptyAction, EmptyAction);
         }
 
-        private static void EmptyAction(DocumentId obj)
+        private static void EmptyAction(DocumentId documentId)
         {
         }
 
