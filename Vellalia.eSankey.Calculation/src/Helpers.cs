@@ -33,19 +33,19 @@ namespace Vellalia.eSankey.Calculation
 				prefixIdentifier = defaultIdentifier;
 			
 			var convertedIdentifier = new StringBuilder();
-			var i = prefixIdentifier[0];
-			char upperI = Char.ToUpper(i);
+			var firstLetter = prefixIdentifier[0];
+			char upperFirstLetter = Char.ToUpper(firstLetter);
 			// A first character outside A-Z gets the default and '_' in front. For example, "3
 			// Pumps" with "Entry" gives "Entry_3_Pumps".
-			if (upperI.CompareTo('A') >= 0 & upperI.CompareTo('Z') <= 0)
+			if (upperFirstLetter.CompareTo('A') >= 0 & upperFirstLetter.CompareTo('Z') <= 0)
 			{
-				convertedIdentifier.Append(i);
+				convertedIdentifier.Append(firstLetter);
 			}
 			else
 			{
 				convertedIdentifier.Append(defaultIdentifier);
 				convertedIdentifier.Append("_");
-				convertedIdentifier.Append(i);
+				convertedIdentifier.Append(firstLetter);
 			}
 
 			for (var letterIndex = 1; letterIndex < prefixIdentifier.Length; letterIndex++)

@@ -187,22 +187,22 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
             else
             {
                 bool hasActivatedScenario = false;
-                int dNo = 0;
-                int oNo = 0;
-                int iNo = 0;
+                int defaultCount = 0;
+                int optimizedCount = 0;
+                int improvedCount = 0;
                 foreach (Scenario item in this.items)
                 {
                     if (item.ScenarioType == ScenarioType.Default)
                     {
-                        dNo++;
+                        defaultCount++;
                     }
                     if (item.ScenarioType == ScenarioType.Optimized)
                     {
-                        oNo++;
+                        optimizedCount++;
                     }
                     if (item.ScenarioType == ScenarioType.Improved)
                     {
-                        iNo++;
+                        improvedCount++;
                     }
                     if (item.Status == ScenarioActivationType.Activated)
                     {
@@ -217,7 +217,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Scenarios
                 }
 
                 // Default, Optimized and Improved counts must each be exactly 1.
-                if (dNo != 1 || oNo != 1 || iNo != 1)
+                if (defaultCount != 1 || optimizedCount != 1 || improvedCount != 1)
                 {
                     isConsistent = false;
                     message += "Scenario collection must contain exactly 1 default scenario, 1 scenario 'optimized' and 1 scenario 'improved'!";
