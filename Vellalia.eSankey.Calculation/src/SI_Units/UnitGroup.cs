@@ -20,8 +20,7 @@ namespace Vellalia.eSankey.Calculation.SI_Units
       public IUnitEntry[] ToArray()
       {
          // Order follows the underlying hashtable, not the order in which units were added.
-         IUnitEntry[] retVal = m_Units.ToArray();
-         return retVal;
+         return m_Units.ToArray();
       }
 
       public UnitGroup()

@@ -67,14 +67,12 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications
                 throw new ArgumentNullException("processId");
             }
 
-            var id = new ProcessSpecificationId(Guid.NewGuid());
-            return new ProcessSpecification(id, processId);
+            return new ProcessSpecification(new ProcessSpecificationId(Guid.NewGuid()), processId);
         }
 
         public static ProcessSpecification CreateForConnectionPlace()
         {
-            var id = new ProcessSpecificationId(Guid.NewGuid());
-            return new ProcessSpecification(id);
+            return new ProcessSpecification(new ProcessSpecificationId(Guid.NewGuid()));
         }
 
 

@@ -24,8 +24,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessSpecifications.Items
         /// </summary>
         public static ComponentItem New()
         {
-            var res = new ComponentItem { Id = null, Value = double.NaN };
-            return res;
+            return new ComponentItem { Id = null, Value = double.NaN };
         }
     }
 }

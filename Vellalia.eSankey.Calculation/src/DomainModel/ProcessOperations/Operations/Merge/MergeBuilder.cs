@@ -6,8 +6,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations.
         {
             // Throws InvalidCastException if handed a configuration for another operation.
             var mergeConfiguration = (MergeConfiguration)configuration;
-            var operation = new Merge(mergeConfiguration.ProcessId, mergeConfiguration.Direction);
-            return operation;
+            return new Merge(mergeConfiguration.ProcessId, mergeConfiguration.Direction);
         }
     }
 }

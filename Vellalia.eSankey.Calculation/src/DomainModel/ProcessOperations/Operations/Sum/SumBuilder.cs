@@ -6,8 +6,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations.
         {
             // Throws InvalidCastException if handed a configuration for another operation.
             var sumConfiguration = (SumConfiguration)configuration;
-            var operation = new Sum( sumConfiguration.ProcessId, sumConfiguration.EntryId, sumConfiguration.Direction );
-            return operation;
+            return new Sum( sumConfiguration.ProcessId, sumConfiguration.EntryId, sumConfiguration.Direction );
         }
     }
 }
