@@ -599,9 +599,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 					var row = DataGridView.Rows[e.RowIndex];
 					if (row.Tag != null && row.Tag is AllocationItemModel) {
 						var item = row.Tag as AllocationItemModel;
-						string s = e.Value.ToString();
-						var newType = StringToAllocationTypes(s);
-						item.AllocationType = newType;
+						item.AllocationType = StringToAllocationTypes(e.Value.ToString());
 					}
 				}
 			}

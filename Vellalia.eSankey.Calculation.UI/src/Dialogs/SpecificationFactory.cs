@@ -196,8 +196,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 
             // The dialog service gets a factory that returns the cached dialog instance, not a new
             // form.
-            var diagResult = dialogService.ShowWinFormsDialog(() => dlg);
-            return (int)diagResult;
+            return (int)dialogService.ShowWinFormsDialog(() => dlg);
         }
 
 

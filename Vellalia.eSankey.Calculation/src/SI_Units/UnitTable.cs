@@ -40,8 +40,7 @@ namespace Vellalia.eSankey.Calculation.SI_Units
 			UnitEntry[] retVal = new UnitEntry[Dictionary.Count];
 
 			int i = 0;
-			System.Collections.ICollection values = Dictionary.Values;
-			foreach (object val in values)
+			foreach (object val in Dictionary.Values)
 			{
 				// A null stored through the setter keeps its slot, so the array length always
 				// equals Count.
