@@ -1251,16 +1251,16 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
             IEntry sel = null;
             DialogSearchEntry searchEntry = new DialogSearchEntry(Entries.MruEntries);
             searchEntry.ListView.Items.Clear();
-            ConcurrentBag<IEntry> conflicts = new ConcurrentBag<IEntry>();
+            ConcurrentBag<IEntry> matchingEntries = new ConcurrentBag<IEntry>();
             for (int g = 0; g < this.Entries.Count; g++)
             {
                 IEntry aEntry = this.Entries[g];
                 if (filter.ValidMaterial(aEntry))
                 {
-                    conflicts.Add(aEntry);
+                    matchingEntries.Add(aEntry);
                 }
             };
-            foreach (IEntry aEntry in conflicts)
+            foreach (IEntry aEntry in matchingEntries)
             {
                 MaterialListViewItem aNetItem = new MaterialListViewItem();
                 aNetItem.Material = aEntry;
