@@ -366,10 +366,10 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                 NumberFormatInfo info = CultureInfo.InvariantCulture.NumberFormat;
 
                 StringBuilder sb = new StringBuilder();
-                string pr = editor.Code;
+                string existingCode = editor.Code;
                 // Two blank lines separate the generated block from existing text; with an empty
                 // editor the block starts on the first line.
-                if (pr.Length > 0)
+                if (existingCode.Length > 0)
                 {
                     sb.AppendLine();
                     sb.AppendLine();
@@ -424,7 +424,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 
                 // The block is appended, so repeated use adds duplicate assignments rather than
                 // replacing earlier ones.
-                editor.Code = pr + sb.ToString();
+                editor.Code = existingCode + sb.ToString();
             }
         }
 
