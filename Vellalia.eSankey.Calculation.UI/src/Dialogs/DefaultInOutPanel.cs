@@ -1155,21 +1155,21 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                                     unitString = unit.Value.ToString();
                                 }
                                 string output = anEntry.UnitName;
-                                string offset;
+                                string parsedUnit;
                                 double factor;
                                 // The unit typed in the cell text is parsed against the unit shown
                                 // in the row and converted to the entry's unit. On success the
                                 // parsed unit is written back to the Unit cell and to the item.
-                                uresult = unitConverter.ParseUnitString(anExpression, unitString, output, out inVal, out outVal, out offset, out factor);
+                                uresult = unitConverter.ParseUnitString(anExpression, unitString, output, out inVal, out outVal, out parsedUnit, out factor);
                                 if (uresult == UnitResult.OK && !specification.Locked)
                                 {
                                     anItem.Value = inVal;
                                     if (unit != null)
                                     {
-                                        unit.Value = offset;
+                                        unit.Value = parsedUnit;
                                     }
                                     DataGridView.InvalidateCell(unit);
-                                    anItem.Unit = offset;
+                                    anItem.Unit = parsedUnit;
                                 }
                             }
 
@@ -1939,9 +1939,9 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                 {
                     string unitString = string.Empty;
                     string output = anEntry.UnitName;
-                    string offset;
+                    string parsedUnit;
                     double factor;
-                    uresult = unitConverter.ParseUnitString(valstr, unitString, output, out inVal, out outVal, out offset, out factor);
+                    uresult = unitConverter.ParseUnitString(valstr, unitString, output, out inVal, out outVal, out parsedUnit, out factor);
                     // If the specification is Locked and parsing succeeds, the item is left
                     // unchanged and the fallback below does not run.
                     if (uresult == UnitResult.OK && !specification.Locked)
