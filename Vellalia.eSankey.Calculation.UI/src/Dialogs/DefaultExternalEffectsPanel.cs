@@ -183,13 +183,13 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 
 		private string MakeUnique(string aPrefix, string notGuid)
 		{
-			bool startedWithIdentifierChar;
-			string baseId = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out startedWithIdentifierChar);
+			bool isDefaultIdentifier;
+			string baseId = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out isDefaultIdentifier);
             string result = baseId;
 			int idx = 0;
-            // A prefix that did not start with an identifier character always gets a numeric
-            // suffix. For example, prefix "EX" with "EX" and "EX01" taken gives "EX02".
-            if (!startedWithIdentifierChar) result = baseId + IntToIdx(idx);
+            // A prefix other than the default always gets a numeric suffix. For example, prefix
+            // "EX" with "EX" and "EX01" taken gives "EX02".
+            if (!isDefaultIdentifier) result = baseId + IntToIdx(idx);
 			while (specification.DataSet.ExistsID(result, notGuid))
 			{
 				idx++;

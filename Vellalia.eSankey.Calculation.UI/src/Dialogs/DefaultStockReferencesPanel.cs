@@ -244,21 +244,21 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
         /// <summary>
         /// Builds an id that ExistsID does not report as taken. The caller's own id is passed
         /// through as notGuid so that renaming an item does not count it as a clash with itself.
-        /// With no path flag the bare name is tried first. If "ST" is taken, "ST01", "ST02" and so
-        /// on follow. With the flag set, numbering starts at "ST00".
+        /// A prefix other than the default is tried bare first; if it is taken, "01", "02" and so
+        /// on are appended. The default prefix "ST" is numbered from "ST00" on.
         /// </summary>
         protected string MakeUnique(string aPrefix, string notGuid)
         {
-            bool hasAPath;
-            var result = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out hasAPath);
-            var list = result;
+            bool isDefaultIdentifier;
+            var result = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out isDefaultIdentifier);
+            var baseId = result;
             var idx = 0;
 
-            if (hasAPath) { result = list + IntToIdx(idx); }
+            if (isDefaultIdentifier) { result = baseId + IntToIdx(idx); }
             while (specification.DataSet.ExistsID(result, notGuid))
             {
                 idx++;
-                result = list + IntToIdx(idx);
+                result = baseId + IntToIdx(idx);
             }
 
             return result;
