@@ -316,11 +316,11 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
         public string MakeUniqueIdentifier(SupportActivityTypes activityType, DataGridViewRowCollection rows, int rowIndex, DataGridViewRow ignoredRow, string prefixIdentifier, string defaultIdentifier)
         {
             // get valid name from the value the user has entered, if it is not unique, we try to make unique
-            bool changed;
+            bool isDefaultIdentifier;
             string identifier;
             if (activityType == SupportActivityTypes.UniqueVarName) // identifier must be valid before checking for uniqueness
             {
-                identifier = Helpers.CreateValidIdentifier(prefixIdentifier, defaultIdentifier, out changed);
+                identifier = Helpers.CreateValidIdentifier(prefixIdentifier, defaultIdentifier, out isDefaultIdentifier);
             }
             else
             {

@@ -428,17 +428,17 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 
         /// <summary>
         /// Builds an id not yet in the data set. callers pass the row's current id when renaming
-        /// and null when adding. A two-digit counter is added when found is set, or once the bare
-        /// name is taken. Example: with "In00" and "In01" taken and found set, the result is
-        /// "In02".
+        /// and null when adding. A two-digit counter is added when the prefix is the default one, or
+        /// once the bare name is taken. Example: with "In00" and "In01" taken and the default
+        /// prefix, the result is "In02".
         /// </summary>
         protected virtual string MakeUnique(string aPrefix, string notGuid)
         {
-            bool found;
-            string defValPrefix = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out found);
+            bool isDefaultIdentifier;
+            string defValPrefix = Helpers.CreateValidIdentifier(aPrefix, defaultPrefix, out isDefaultIdentifier);
             string candName = defValPrefix;
             int i = 0;
-            if (found)
+            if (isDefaultIdentifier)
             {
                 candName = defValPrefix + IntToIdx(i);
             }
@@ -1117,8 +1117,8 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     string candName = e.Value.ToString().Trim();
                     if (candName.Length > 0)
                     {
-                        bool conv;
-                        candName = Helpers.CreateValidIdentifier(candName, "WF", out conv);
+                        bool isDefaultIdentifier;
+                        candName = Helpers.CreateValidIdentifier(candName, "WF", out isDefaultIdentifier);
                     }
                     anItem.Alias = candName;
                 }

@@ -69,8 +69,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Properties
 
             // Throws if aName is null. The identifier is derived from the trimmed name.
             this.name = aName.Trim();
-            bool isValidName;
-            this.identifier = Helpers.CreateValidIdentifier(this.name, this.GetDefaultName(), out isValidName);
+            bool isDefaultIdentifier;
+            this.identifier = Helpers.CreateValidIdentifier(this.name, this.GetDefaultName(), out isDefaultIdentifier);
             // Any negative index becomes -1.
             if (aReadOnlyArrayIndex < 0)
             {
@@ -188,8 +188,8 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Properties
                 if (!this.ReadOnly)
                 {
                     this.name = value.Trim();
-                    bool isValidName;
-                    this.identifier = Helpers.CreateValidIdentifier(this.name, this.GetDefaultName(), out isValidName); 
+                    bool isDefaultIdentifier;
+                    this.identifier = Helpers.CreateValidIdentifier(this.name, this.GetDefaultName(), out isDefaultIdentifier); 
                 }
             }
         }
