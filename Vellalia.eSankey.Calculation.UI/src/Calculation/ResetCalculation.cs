@@ -75,8 +75,8 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
 				{
 					currentTime = DateTime.Now;
 				}
-				var timeSpan = PerformCalculation.GetTimeStamp(message, ref currentTime);
-				logs.Add(timeSpan + message);
+				var timeStamp = PerformCalculation.GetTimeStamp(message, ref currentTime);
+				logs.Add(timeStamp + message);
 			};
 
 			var startTime = DateTime.Now;
@@ -84,10 +84,10 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
 			string messageToAppendToLog;
 			// The duration is taken before the flows are deleted, so the deletion time is not
 			// included in it.
-			var durationOfCalculation = PerformCalculation.GetDuration(startTime, logs, ref currentTime, out messageToAppendToLog);
+			var timeStampFinal = PerformCalculation.GetDuration(startTime, logs, ref currentTime, out messageToAppendToLog);
 			m_FlowRepository.DeleteCalculatedFlows(modelId);
 
-			logs.Add(durationOfCalculation + messageToAppendToLog);
+			logs.Add(timeStampFinal + messageToAppendToLog);
  
 			m_LogAndErrorService.AddLog(modelId, logs.ToArray());
 			m_ResultService.UpdateResults(modelId, resultCollection);
