@@ -200,8 +200,7 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
             var timeStampBlank = GetTimeStamp(string.Empty, ref currentTime);
             logs.Add(timeStampBlank);
             finalMsg = "Duration: " + ts.ToString();
-            timeStampBlank = GetTimeStamp(finalMsg, ref currentTime);
-            return timeStampBlank;
+            return GetTimeStamp(finalMsg, ref currentTime);
         }
 
         /// <summary>
