@@ -16,7 +16,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations
         private readonly IEntryRepository m_EntryRepository;
         private readonly IProcessOperationRepository m_ProcessOperationRepository;
         private readonly IProcessRepository m_ProcessRepository;
-        private readonly Dictionary<ProcessOperationId, IProcessOperationExtension> m_ProcessOperations;
+        private readonly Dictionary<ProcessOperationId, IProcessOperationExtension> m_ProcessOperationExtensions;
         private readonly IProcessSpecificationRepository m_ProcessSpecificationRepository;
         private readonly IArrowRepository m_ArrowRepository;
 
@@ -42,7 +42,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations
             m_ArrowRepository = arrowRepository;
             // ToDictionary throws if two extensions share an Id, so each operation id may be
             // registered only once.
-            m_ProcessOperations = processOperationExtensions.ToDictionary(k => k.Id);
+            m_ProcessOperationExtensions = processOperationExtensions.ToDictionary(k => k.Id);
         }
 
         /// <summary>
@@ -171,9 +171,9 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations
         /// </summary>
         public void Save(SaveProcessOperation saveProcessOperation)
         {
-            IProcessOperationExtension operationExtensions = m_ProcessOperations[saveProcessOperation.Configuration.Id];
-            ProcessOperation processOperation = operationExtensions.Builder.Create(saveProcessOperation.Configuration);
-            ProcessSpecification specification = operationExtensions.Convertor.Convert(saveProcessOperation.Configuration);
+            IProcessOperationExtension operationExtension = m_ProcessOperationExtensions[saveProcessOperation.Configuration.Id];
+            ProcessOperation processOperation = operationExtension.Builder.Create(saveProcessOperation.Configuration);
+            ProcessSpecification specification = operationExtension.Convertor.Convert(saveProcessOperation.Configuration);
 
             // The specification is saved before the operation; if the second save fails, the
             // specification is already stored.
@@ -184,7 +184,7 @@ namespace Vellalia.eSankey.Calculation.DomainModel.ProcessOperations.Operations
         public ValidationResult Validate(ProcessOperationId id, ProcessInfo processInfo, SpecificationDirection direction)
         {
             // Throws KeyNotFoundException for an unregistered operation id.
-            return m_ProcessOperations[id].Validator.Validate(processInfo, direction);
+            return m_ProcessOperationExtensions[id].Validator.Validate(processInfo, direction);
         }
 
         /// <summary>
