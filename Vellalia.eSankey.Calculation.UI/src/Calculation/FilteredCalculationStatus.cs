@@ -75,12 +75,6 @@ namespace Vellalia.eSankey.Calculation.UI.Calculation
             => m_Filter.Filter(
                 m_FailedToCalculateAllFlowsEventOccured,
                 m_NodeType,
-                Errors.Where(e =>
-                {
-                    // The cast only restates the element type; an element that is null would throw
-                    // here.
-                    var error = e as ICalculationError;
-                    return error.ErrorLevel == ErrorLevel.Error;
-                }).ToList());
+                Errors.Where(e => e.ErrorLevel == ErrorLevel.Error).ToList());
     }
 }
