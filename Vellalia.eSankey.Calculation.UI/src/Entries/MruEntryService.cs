@@ -65,9 +65,9 @@ namespace Vellalia.eSankey.Calculation.UI.Entries
 
             // Removing matches by AggregateId first means re-adding moves an entry to the front
             // instead of duplicating it. The ToList snapshot allows removal during the loop.
-            foreach (var t in entries.ToList().Where(entry1 => (AggregateId)entry1.Id == (AggregateId)entry.Id))
+            foreach (var duplicate in entries.ToList().Where(existing => (AggregateId)existing.Id == (AggregateId)entry.Id))
             {
-                entries.Remove(t);
+                entries.Remove(duplicate);
             }
 
             entries.Insert(0, new MruEntry(entry));
