@@ -233,9 +233,9 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     if (tsb.Tag == null) continue;
                     if (!(tsb.Tag is ISpecificationPanel)) continue;
 
-                    ISpecificationPanel sp1 = tsb.Tag as ISpecificationPanel;
+                    ISpecificationPanel tabPanel = tsb.Tag as ISpecificationPanel;
                     // Panels are matched by Index rather than by reference.
-                    if (sp.Index != sp1.Index)
+                    if (sp.Index != tabPanel.Index)
                         continue;
 
                     if (errors >= ErrorLevel.Warning)

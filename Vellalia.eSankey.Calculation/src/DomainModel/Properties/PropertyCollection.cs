@@ -186,22 +186,22 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Properties
 	    {
             Property p = null;
 
-            foreach (var p0 in readOnlyProperties)
+            foreach (var candidate in readOnlyProperties)
             {
-                if (p0.Name == name)
+                if (candidate.Name == name)
                 {
-                    p = p0;
+                    p = candidate;
                     break;
                 }
             }
 
             if (p == null)
             {
-                foreach (var p2 in readWritePropertyDictionary.Values)
+                foreach (var candidate in readWritePropertyDictionary.Values)
                 {
-                    if (p2.Name == name)
+                    if (candidate.Name == name)
                     {
-                        p = p2;
+                        p = candidate;
                         break;
                     }
                 }
@@ -275,12 +275,12 @@ namespace Vellalia.eSankey.Calculation.DomainModel.Properties
         public static Property Find(Property[] properties, PropertyId id)
         {
             Property p = null;
-            foreach (Property p0 in properties)
+            foreach (Property candidate in properties)
             {
                 // Uses reference equality unless PropertyId overloads ==.
-                if (p0.Id == id)
+                if (candidate.Id == id)
                 {
-                    p = p0;
+                    p = candidate;
                     break;
                 }
             }
