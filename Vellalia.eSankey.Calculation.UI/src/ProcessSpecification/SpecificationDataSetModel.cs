@@ -101,7 +101,7 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
         /// </summary>
         public IEntry Entry(IEntryCollection entries, string specificationId)
         {
-            var copy = new GenericEntryCollection();
+            var genericEntries = new GenericEntryCollection();
 
             var item = this[specificationId];
             if (item == null)
@@ -133,9 +133,9 @@ namespace Vellalia.eSankey.Calculation.UI.ProcessSpecification
                 return null;
             }
 
-            // The collection built above is always new and empty here, so the lookup resolves
-            // through the passed-in entries; null is returned when neither holds the id.
-            return copy[entryId] ?? entries[entryId];
+            // The generic entries are looked up first, then the passed-in entries; null is
+            // returned when neither holds the id.
+            return genericEntries[entryId] ?? entries[entryId];
         }
 
         public string Functions { get; set; }
