@@ -1469,8 +1469,8 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                 anItem = aRow.Tag as InOutItemModel;
                 // Generic entries are looked up first in a fresh GenericEntryCollection, with the
                 // panel's Entries as fallback.
-                var gen = new GenericEntryCollection();
-                IEntry entry = gen[anItem.EntryId];
+                var genericEntries = new GenericEntryCollection();
+                IEntry entry = genericEntries[anItem.EntryId];
                 if (entry != null)
                 {
                     EditComponents(anItem, entry);
