@@ -1262,9 +1262,9 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
             };
             foreach (IEntry aEntry in matchingEntries)
             {
-                MaterialListViewItem aNetItem = new MaterialListViewItem();
-                aNetItem.Material = aEntry;
-                searchEntry.ListView.Items.Add(aNetItem);
+                MaterialListViewItem materialItem = new MaterialListViewItem();
+                materialItem.Material = aEntry;
+                searchEntry.ListView.Items.Add(materialItem);
             }
             if (searchEntry.ShowDialog() == DialogResult.OK)
             {
