@@ -25,7 +25,7 @@ namespace Vellalia.eSankey.Windows.Forms.Search.SearchProviders
                         return result;
                     }
 
-                    if ((graphicalObject as GoText) is var goText && goText != null && goText.Text.Contains(option))
+                    if (graphicalObject is GoText goText && goText.Text.Contains(option))
                     {
                         result.Add(new SearchResultItem(goText, goText,  goText.Text));
                     }

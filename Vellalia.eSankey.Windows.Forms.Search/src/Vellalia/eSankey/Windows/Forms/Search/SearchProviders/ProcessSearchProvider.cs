@@ -59,7 +59,7 @@ namespace Vellalia.eSankey.Windows.Forms.Search.SearchProviders
         {
             // Only NetStock compartments that have an entry are matched; other compartment kinds
             // are ignored.
-            if ((compartment as NetStock) is var netStock && netStock is not null && netStock.Entry is not null)
+            if (compartment is NetStock netStock && netStock.Entry is not null)
             {
                 // The entry name matches by substring, but the unit name only on full equality, so
                 // "k" finds entry "kg" but not unit "kg".
