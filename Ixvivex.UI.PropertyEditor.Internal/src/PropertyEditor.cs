@@ -724,8 +724,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
 			if (!String.IsNullOrEmpty(id))
 				return m_EditorsById[id];
 
-			IEditor result = PropertyGrid;
-			return result;
+			return PropertyGrid;
 		}
 
 		/// <summary>

@@ -276,8 +276,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
             {
                 // Return a new empty list each time rather than the cached one, so callers can add
                 // to it freely.
-                IList<string> result2 = new List<string>();
-                return result2;
+                return new List<string>();
             }
             return result;
         }

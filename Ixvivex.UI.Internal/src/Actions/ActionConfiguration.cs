@@ -463,8 +463,7 @@ namespace Ixvivex.UI.Internal.Actions
 
             if (validationErrors != null)
             {
-                IStatus validationStatus = Status.CreateFailure(validationErrors.ToString());
-                return validationStatus;
+                return Status.CreateFailure(validationErrors.ToString());
             }
 
             return Status.Success;

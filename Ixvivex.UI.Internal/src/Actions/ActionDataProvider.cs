@@ -81,8 +81,7 @@ namespace Ixvivex.UI.Internal.Actions
 
             // The child actions are those whose ParentId equals the Id of the "action" parameter,
             // with that action's own parameters passed on.
-            object[] result = ActionService.CreateChildActions(greatestCommonType, context, action.Id, action.Parameters);
-            return result;
+            return ActionService.CreateChildActions(greatestCommonType, context, action.Id, action.Parameters);
         }
 
         public string Id
