@@ -183,7 +183,7 @@ namespace Ixvivex.UI.WinForms.Internal
       // Only the low 16 bits of WParam are kept as the virtual-key code, so e.g. 0x10070 compares
       // as 0x70.
       int intActual = ((Int32)actual) & 0xffff;
-      return requested == (int)((Keys)intActual);
+      return requested == intActual;
     }
 
     private bool MessageMatch(int requested, int actual)

@@ -44,7 +44,7 @@ namespace Ixvivex.UI.TableEditor.Internal.ColumnTypes
       // The image is looked up only when this column's own cell has no bound value, the grid wants
       // an Image, and no Expression is set. A bound value or an Expression takes precedence.
       if (sender == this.DataGridView && this.DataGridView.Columns[e.ColumnIndex] == this && this.Expression == null && (e.Value == null && e.DesiredType == typeof (Image)))
-        e.Value = (object) this.GetImageFromDecorator(e.RowIndex);
+        e.Value = this.GetImageFromDecorator(e.RowIndex);
     }
 
     private System.Drawing.Image GetImageFromDecorator(int rowIndex)
