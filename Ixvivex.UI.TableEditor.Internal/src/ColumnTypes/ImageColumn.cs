@@ -52,17 +52,17 @@ namespace Ixvivex.UI.TableEditor.Internal.ColumnTypes
       // With no current position in the bound list there is no row to decorate, so no image is
       // shown.
       if (this.DataGridView.GetCurrencyManagerPosition() == -1)
-        return (System.Drawing.Image) null;
+        return null;
       // Guards against a row index past the end, for example while rows are being removed during
       // formatting.
       if (rowIndex > this.DataGridView.Rows.Count - 1)
-        return (System.Drawing.Image) null;
+        return null;
       if (this.DataGridView.Rows[rowIndex].DataBoundItem == null)
-        return (System.Drawing.Image) null;
+        return null;
       object boundElement = this.DataGridView.Rows[rowIndex].DataBoundItem;
       string str;
       if (!this.m_DecoratorService.TryGetIconId(boundElement, out str))
-        return (System.Drawing.Image) null;
+        return null;
       System.Drawing.Image bitmap;
       // Bitmaps are cached per icon id, so rows that share an icon reuse one Image instead of
       // loading it on every paint.
@@ -80,7 +80,7 @@ namespace Ixvivex.UI.TableEditor.Internal.ColumnTypes
       {
         // The cache is created lazily on first use and lives as long as the column.
         if (this.m_ImagesByIdCache == null)
-          this.m_ImagesByIdCache = (IDictionary<string, System.Drawing.Image>) new Dictionary<string, System.Drawing.Image>();
+          this.m_ImagesByIdCache = new Dictionary<string, System.Drawing.Image>();
         return this.m_ImagesByIdCache;
       }
     }
@@ -91,7 +91,7 @@ namespace Ixvivex.UI.TableEditor.Internal.ColumnTypes
       {
         BindingSource dataSource = this.DataGridView.DataSource as BindingSource;
         if (dataSource == null)
-          return (CurrencyManager) null;
+          return null;
         return dataSource.CurrencyManager;
       }
     }
