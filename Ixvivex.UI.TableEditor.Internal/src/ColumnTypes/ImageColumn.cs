@@ -60,18 +60,18 @@ namespace Ixvivex.UI.TableEditor.Internal.ColumnTypes
       if (this.DataGridView.Rows[rowIndex].DataBoundItem == null)
         return null;
       object boundElement = this.DataGridView.Rows[rowIndex].DataBoundItem;
-      string str;
-      if (!this.m_DecoratorService.TryGetIconId(boundElement, out str))
+      string iconId;
+      if (!this.m_DecoratorService.TryGetIconId(boundElement, out iconId))
         return null;
-      System.Drawing.Image bitmap;
+      System.Drawing.Image cachedBitmap;
       // Bitmaps are cached per icon id, so rows that share an icon reuse one Image instead of
       // loading it on every paint.
-      if (this.ImagesByIdCache.TryGetValue(str, out bitmap))
-        return bitmap;
-      System.Drawing.Image bitmap1 = this.m_IconResourceService.GetBitmap(str);
+      if (this.ImagesByIdCache.TryGetValue(iconId, out cachedBitmap))
+        return cachedBitmap;
+      System.Drawing.Image loadedBitmap = this.m_IconResourceService.GetBitmap(iconId);
       // A null bitmap is cached as well, so a missing icon is not requested again.
-      this.ImagesByIdCache.Add(str, bitmap1);
-      return bitmap1;
+      this.ImagesByIdCache.Add(iconId, loadedBitmap);
+      return loadedBitmap;
     }
 
     private IDictionary<string, System.Drawing.Image> ImagesByIdCache
