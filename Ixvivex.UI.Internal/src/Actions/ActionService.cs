@@ -181,9 +181,9 @@ namespace Ixvivex.UI.Internal.Actions
         {
             get
             {
-                var t = new ActionConfiguration[m_ConfigurationByIdMap.Values.Count];
-                m_ConfigurationByIdMap.Values.CopyTo(t, 0);
-                return t;
+                var configurations = new ActionConfiguration[m_ConfigurationByIdMap.Values.Count];
+                m_ConfigurationByIdMap.Values.CopyTo(configurations, 0);
+                return configurations;
             }
         }
 
@@ -623,9 +623,9 @@ namespace Ixvivex.UI.Internal.Actions
 
         public string[] GetConfiguredActionIds()
         {
-            var t = new string[m_ConfigurationByIdMap.Count];
-            m_ConfigurationByIdMap.Keys.CopyTo(t, 0);
-            return t;
+            var actionIds = new string[m_ConfigurationByIdMap.Count];
+            m_ConfigurationByIdMap.Keys.CopyTo(actionIds, 0);
+            return actionIds;
         }
 
         /// <summary>
