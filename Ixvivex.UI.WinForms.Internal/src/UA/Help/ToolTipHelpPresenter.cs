@@ -32,8 +32,7 @@ namespace Ixvivex.UI.WinForms.Internal.UA.Help
 
     public void Present(IHelpContext context)
     {
-      var t = ToolTipHelpPresenter.GetToolTip();
-      ShowToolTip(t, context.HelpContextData);
+      ShowToolTip(ToolTipHelpPresenter.GetToolTip(), context.HelpContextData);
     }
 
     private void ShowToolTip(ToolTip toolTip, IHelpContextData helpContextData)
