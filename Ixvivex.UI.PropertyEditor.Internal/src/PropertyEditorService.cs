@@ -503,7 +503,7 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         {
             // The view part that hosts the editor is looked up in the part registry, so the editor
             // must already belong to a registered view.
-            var view = (IViewPart) m_PartRegistry.Get<IViewPart>(editor);
+            var view = m_PartRegistry.Get<IViewPart>(editor);
             m_PageService.Show(view);
         }
 
