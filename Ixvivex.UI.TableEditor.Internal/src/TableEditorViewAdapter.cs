@@ -46,10 +46,10 @@ namespace Ixvivex.UI.TableEditor.Internal
             if (TableEditor == null)
             {
                 TableEditor = m_TableEditorFactory.CreateTableEditor<ITableEditor>();
-                // The factory's editor must also be a Control, and the owning part must be an
-                // ISelectionProvider. Otherwise these casts throw InvalidCastException.
+                // The factory's editor must also be a Control. Otherwise this cast throws
+                // InvalidCastException.
                 InitializeTableViewControl((Control)TableEditor);
-                TableEditor.Configure((ISelectionProvider)owningPart);
+                TableEditor.Configure(owningPart);
             }
         }
 

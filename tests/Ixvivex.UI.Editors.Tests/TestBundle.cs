@@ -59,7 +59,7 @@ namespace Ixvivex.UI.Editors.Tests
         public void Configure(IViewPart owningViewPart)
         {
             OwningViewPart = owningViewPart;
-            Navigator.Configure((ISelectionProvider)owningViewPart);
+            Navigator.Configure(owningViewPart);
             Navigator.AddRootElement(Root);
         }
 

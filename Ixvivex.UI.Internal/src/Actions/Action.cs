@@ -181,7 +181,7 @@ namespace Ixvivex.UI.Internal.Actions
             // The action's own parameters come first and argument parameters with the same id then
             // replace them, so the caller's values win. Duplicate ids among the action's own
             // parameters make ToDictionary throw.
-            var parameters = Parameters.ToDictionary(p => p.Id, p => (object) p.Value);
+            var parameters = Parameters.ToDictionary(p => p.Id, p => p.Value);
             if (argumentsOrNull != null)
             {
                 context.AddContexts(argumentsOrNull.ActiveContexts);

@@ -58,7 +58,7 @@ namespace Ixvivex.UI.Internal.Actions
         {
             // Created lazily: a logger from the provider when there is one, otherwise a NullLog
             // that the provider setter may later replace.
-            get { return m_Log ?? (m_Log = m_LogProvider != null ? m_LogProvider.GetLogger(GetType()) : (ILog) new NullLog()); }
+            get { return m_Log ?? (m_Log = m_LogProvider != null ? m_LogProvider.GetLogger(GetType()) : new NullLog()); }
         }
 
         private Dictionary<Type, string[]> TypeNameCache

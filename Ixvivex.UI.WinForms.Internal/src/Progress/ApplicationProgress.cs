@@ -107,7 +107,7 @@ namespace Ixvivex.UI.WinForms.Internal.Progress
     #region IConfigurable<IExtension> Members
     void IConfigurable<IExtension>.Configure(IExtension cfg)
     {
-      Id = ((IIdentifiable<string>)cfg).Id;
+      Id = cfg.Id;
     }
     #endregion
 

@@ -84,9 +84,7 @@ namespace Ixvivex.UI.Actions {
             }
 
             foreach( var dataLink in dataLinks ) {
-                // The cast throws if a data link returns destinations that are not an object
-                // array.
-                affectedDestinations.AddRange( ( object[] )dataLink.GetDestinationsEqualingParameter( parameter ) );
+                affectedDestinations.AddRange( dataLink.GetDestinationsEqualingParameter( parameter ) );
             }
 
             return affectedDestinations;

@@ -14,7 +14,7 @@ namespace Ixvivex.UI.Internal.UA.Help
         public HelpPresenterWrapper(IHelpPresenter helpPresenter, HelpPresenterConfigurationData configurationData)
         {
             this.HelpPresenter = helpPresenter;
-            ((IConfigurable<HelpPresenterConfigurationData>)HelpPresenter).Configure(configurationData);
+            HelpPresenter.Configure(configurationData);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Ixvivex.UI.Internal.UA.Help
         public HelpProviderWrapper(IHelpProvider helpProvider, HelpProviderConfigurationData configurationData)
         {
             this.HelpProvider = helpProvider;
-            ((IConfigurable<HelpProviderConfigurationData>)HelpProvider).Configure(configurationData);
+            HelpProvider.Configure(configurationData);
         }
     }
 }
