@@ -194,17 +194,17 @@ namespace Ixvivex.UI.Internal.UA.Help
                     // Each line splits on single spaces and is used only if it has exactly three
                     // fields: the second is the key and the third the topic id. Other lines are
                     // skipped.
-                    var keyValuePair = reader.ReadLine().Split(' ');
+                    var fields = reader.ReadLine().Split(' ');
 
-                    if (keyValuePair.Count() == 3)
+                    if (fields.Count() == 3)
                     {
-                        var skey = keyValuePair[1];
-                        if (String.IsNullOrEmpty(skey))
+                        var helpId = fields[1];
+                        if (String.IsNullOrEmpty(helpId))
                         {
                             throw new InvalidDataException("Detected an invalid known help id (null or empty).");
                         }
 
-                        var value = keyValuePair[2];
+                        var value = fields[2];
                         if (String.IsNullOrEmpty(value))
                         {
                             throw new InvalidDataException("Detected an invalid known help topic id (null or empty).");
@@ -212,7 +212,7 @@ namespace Ixvivex.UI.Internal.UA.Help
 
                         // Add throws on a duplicate key, so a repeated id in the mapping file
                         // fails the load.
-                        knownHelpIds.Add(skey, value);
+                        knownHelpIds.Add(helpId, value);
                     }
                 }
             }
