@@ -118,13 +118,13 @@ namespace Ixvivex.UI.PropertyEditor.Internal
         /// </summary>
         private static void SwitchEditing(bool on, object item)
         {
-            IEditableObject objekt = item as IEditableObject;
-            if(objekt != null)
+            IEditableObject editableObject = item as IEditableObject;
+            if(editableObject != null)
             {
                 if(on)
-                    objekt.BeginEdit();
+                    editableObject.BeginEdit();
                 else
-                    objekt.EndEdit();
+                    editableObject.EndEdit();
             }
         }
 
