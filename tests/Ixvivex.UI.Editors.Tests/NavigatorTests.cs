@@ -11,7 +11,7 @@ using Xunit;
 namespace Ixvivex.UI.Editors.Tests
 {
     /// <summary>
-    /// Job 1: the navigator view.
+    /// The navigator view.
     /// </summary>
     public class NavigatorTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Ixvivex.UI.Editors.Tests
 {
     /// <summary>
-    /// Job 2: the property editor.
+    /// The property editor.
     /// </summary>
     public class PropertyEditorTests
     {

@@ -12,7 +12,7 @@ using Xunit;
 namespace Ixvivex.UI.Editors.Tests
 {
     /// <summary>
-    /// Job 3: the table editor.
+    /// The table editor.
     /// </summary>
     public class TableEditorTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Job 1: the action service and the functional action groups, the undo-redo action labels.
+    /// The action service and the functional action groups, the undo-redo action labels.
     /// </summary>
     public class ActionServiceTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Job 8: the network path alerter and the multi-editable objects.
+    /// The network path alerter and the multi-editable objects.
     /// </summary>
     public class AlerterAndMultiEditTests
     {

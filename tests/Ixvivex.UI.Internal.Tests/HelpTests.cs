@@ -10,7 +10,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Job 5: the help manager with its providers and presenters.
+    /// The help manager with its providers and presenters.
     /// </summary>
     public class HelpTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Job 4: icons, drag and drop, input bindings.
+    /// Icons, drag and drop, input bindings.
     /// </summary>
     public class ResourceAndInputTests
     {

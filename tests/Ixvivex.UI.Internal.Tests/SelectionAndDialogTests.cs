@@ -10,7 +10,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Jobs 2 and 3: the selection service and the dialog factory.
+    /// The selection service and the dialog factory.
     /// </summary>
     public class SelectionAndDialogTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Ixvivex.UI.Internal.Tests
 {
     /// <summary>
-    /// Job 7: the start-page content providers.
+    /// The start-page content providers.
     /// </summary>
     public class StartPageTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Vellalia.Common.Core.Tests
 {
     /// <summary>
-    /// Jobs of Vellalia.Common.Core.
+    /// Tests of Vellalia.Common.Core.
     /// </summary>
     public class CommonCoreTests
     {

@@ -15,7 +15,7 @@ using Xunit;
 namespace Vellalia.Common.Tests
 {
     /// <summary>
-    /// Jobs of Vellalia.Common.
+    /// Tests of Vellalia.Common.
     /// </summary>
     public class CommonTests
     {
