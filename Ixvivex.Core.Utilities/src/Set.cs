@@ -617,7 +617,7 @@ namespace Ixvivex.Core.Utilities
       public static Set<T> operator ~(Set<T> a)
       {
          // Works on a copy, so the operand is left unchanged.
-         Set<T> result = (Set<T>)a.Clone();//do a Clone
+         Set<T> result = a.Clone();//do a Clone
          result.Complement();//complement the new object
          return result;//return it
       }

@@ -227,12 +227,12 @@ namespace Ixvivex.DomainModel.Default
             T item = Items[index];
             LastRemovedItem = item;
 
-            if (((IDomainModelStoreAware)Parent).DomainModelStore != null)
+            if (Parent.DomainModelStore != null)
             {
                 IConversation conversation;
                 // An outer conversation is reused, and only one opened here is committed or rolled
                 // back.
-                bool ownsConversation = ((IDomainModelStoreAware)Parent).DomainModelStore.BeginOrReuseConversation(ToString(), out conversation);
+                bool ownsConversation = Parent.DomainModelStore.BeginOrReuseConversation(ToString(), out conversation);
                 try
                 {
                     if (!ListRemoveInProgress)
@@ -278,11 +278,11 @@ namespace Ixvivex.DomainModel.Default
                 IConversation conversation = null;
                 bool ownsConversation = false;
 
-                if (((IDomainModelStoreAware)Parent).DomainModelStore != null)
+                if (Parent.DomainModelStore != null)
                 {
                     try
                     {
-                        ownsConversation = ((IDomainModelStoreAware)Parent).DomainModelStore.BeginOrReuseConversation(ToString(), out conversation);
+                        ownsConversation = Parent.DomainModelStore.BeginOrReuseConversation(ToString(), out conversation);
                         var instances = new HashedSet<T>(itemsToRemove);
                         conversation.DeleteInstance(instances);
 
@@ -402,12 +402,12 @@ namespace Ixvivex.DomainModel.Default
                             SetParentOnChildDelegate(Parent, addedItem);
                         }
 
-                        ((IPersistable)Parent).IsDirty = true;
+                        Parent.IsDirty = true;
                         NotifyMessageBus(e, addedItem);
                         break;
 
                     case ListChangedType.ItemDeleted:
-                        ((IPersistable)Parent).IsDirty = true;
+                        Parent.IsDirty = true;
 
                         // Every removal path sets LastRemovedItem before the base removal. A null
                         // here means the item was removed some other way.
@@ -541,7 +541,7 @@ namespace Ixvivex.DomainModel.Default
             T item = this[index];
             LookupSet.Remove(item);
             base.RemoveItem(index);
-            ((IPersistable)Parent).IsDirty = true;
+            Parent.IsDirty = true;
         }
 
         void IUndoableList<T>.InsertOrAppendItem(int index, T item)
@@ -558,7 +558,7 @@ namespace Ixvivex.DomainModel.Default
                 base.InsertItem(index, item);
             }
 
-            ((IPersistable)Parent).IsDirty = true;
+            Parent.IsDirty = true;
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace Ixvivex.DomainModel.Default
         {
             Items.Clear();
             LookupSet.Clear();
-            ((IPersistable)Parent).IsDirty = true;
+            Parent.IsDirty = true;
         }
 
         private bool CanAddUndoRedoAction
@@ -583,7 +583,7 @@ namespace Ixvivex.DomainModel.Default
 
         internal ISyncable Syncable
         {
-            get { return ((IDomainModelStoreAware)Parent).DomainModelStore as ISyncable; }
+            get { return Parent.DomainModelStore as ISyncable; }
         }
 
         private void AddClearItemsUndoRedoAction()

@@ -393,7 +393,7 @@ namespace Ixvivex.DomainModel.Internal
             }
 
             // store-aware instances
-            ((IDomainModelStoreAware) store.Activator).DomainModelStore = store;
+            store.Activator.DomainModelStore = store;
 
             // The store is registered only after the activator is fully set up, so an exception
             // above leaves it unprepared and it is retried on next use.
@@ -635,7 +635,7 @@ namespace Ixvivex.DomainModel.Internal
             EnsureStoreIsTagable(store);
 
             // The live list is returned; changing it changes the store's tags.
-            return m_StoreTags.ContainsKey(store) ? (IList<string>) m_StoreTags[store] : new string[0];
+            return m_StoreTags.ContainsKey(store) ? m_StoreTags[store] : new string[0];
         }
 
         [Experimental]

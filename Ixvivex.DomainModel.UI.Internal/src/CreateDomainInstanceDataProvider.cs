@@ -57,7 +57,7 @@ namespace Ixvivex.DomainModel.UI.Internal
         {
           // The cast assumes every domain type implements IIdentifiable<string>. Any other type
           // throws InvalidCastException.
-          if (ProductDomainTypesConfiguration.CreateDomainInstanceFilter.MeetsCriteria(((IIdentifiable<string>)domainType).Id))
+          if (ProductDomainTypesConfiguration.CreateDomainInstanceFilter.MeetsCriteria(domainType.Id))
           {
             resultCollection.Add(domainType);
           }

@@ -24,7 +24,7 @@ namespace Ixvivex.Rules
             {
                 // Every rule is cast to IConditionAction, so an IRule that does not also implement
                 // it throws InvalidCastException here.
-                var ruleValidationResult = ((IConditionAction)rule).CheckCondition(target, context);
+                var ruleValidationResult = rule.CheckCondition(target, context);
                 executionResults.Add(ruleValidationResult);
                 if (ruleValidationResult.Succeeded == false) { isTargetCompliant = false; }
             }
@@ -35,7 +35,7 @@ namespace Ixvivex.Rules
                 executionResults.Clear();
                 foreach (var rule in rules)
                 {
-                    executionResults.Add(((IConditionAction)rule).ExecuteAction(target, context));
+                    executionResults.Add(rule.ExecuteAction(target, context));
                 }
             }
             // A single result is returned unwrapped; with no rules the composite is empty and

@@ -21,7 +21,7 @@ namespace Ixvivex.Rules
 
             foreach (IRule rule in rules)
             {
-                IRuleExecutionResult ruleValidationResult = ((IConditionAction)rule).CheckCondition(target, context);
+                IRuleExecutionResult ruleValidationResult = rule.CheckCondition(target, context);
                 executionResults.Add(ruleValidationResult);
                 // A passing condition here means the target is not in the violating state this
                 // strategy waits for.
@@ -34,7 +34,7 @@ namespace Ixvivex.Rules
                 // checks.
                 foreach (IRule rule in rules)
                 {
-                    ((IConditionAction)rule).ExecuteAction(target, context);
+                    rule.ExecuteAction(target, context);
                 }
             }
 

@@ -42,7 +42,7 @@ namespace Ixvivex.Rules
 
             foreach (var rule in rules)
             {
-                var ruleValidationResult = ((IConditionAction)rule).CheckCondition(target, context);
+                var ruleValidationResult = rule.CheckCondition(target, context);
                 results.Add(ruleValidationResult);
                 if (ruleValidationResult.Succeeded == false)
                 {
@@ -56,7 +56,7 @@ namespace Ixvivex.Rules
                 results.Clear();
                 foreach (var rule in rulesToExecute)
                 {
-                    results.Add(((IConditionAction)rule).ExecuteAction(target, context));
+                    results.Add(rule.ExecuteAction(target, context));
                 }
             }
 

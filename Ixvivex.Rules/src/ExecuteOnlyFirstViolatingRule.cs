@@ -22,7 +22,7 @@ namespace Ixvivex.Rules
             IRuleExecutionResult checkResult = RuleExecutionResult.Success;
             foreach (var rule in rules)
             {
-                checkResult = ((IConditionAction)rule).CheckCondition(target, context);
+                checkResult = rule.CheckCondition(target, context);
                 if (checkResult.Succeeded == false)
                 {
                     if (CheckOnly == true)
@@ -31,7 +31,7 @@ namespace Ixvivex.Rules
                     }
                     // The action's result replaces the failed check, so the returned Succeeded
                     // reflects the action, not the condition.
-                    checkResult = ((IConditionAction)rule).ExecuteAction(target, context);
+                    checkResult = rule.ExecuteAction(target, context);
                     break;
                 }
             }

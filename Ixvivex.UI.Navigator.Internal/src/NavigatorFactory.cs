@@ -72,7 +72,7 @@ namespace Ixvivex.UI.Navigator.Internal
 			}
 
 			INavigator navigator = m_ObjectBuilderService.BuildTransient<INavigator>(typeName);
-			((IConfigurable<NavigatorConfiguration>)navigator).Configure(configuration);
+			navigator.Configure(configuration);
 
 			if (Log.IsDebugEnabled)
 			{

@@ -134,7 +134,7 @@ namespace Ixvivex.UI.Navigator
 			// element leaves the set empty.
 			if (reader.MoveToContent() == XmlNodeType.Element && reader.Name == "decoratorSet")
 			{
-				((IXmlSerializable)this.m_HierarchyDecoratorSet).ReadXml(reader);
+				this.m_HierarchyDecoratorSet.ReadXml(reader);
 			}
 		}
 

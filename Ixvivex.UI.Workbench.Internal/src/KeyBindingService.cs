@@ -240,7 +240,7 @@ namespace Ixvivex.UI.Workbench.Internal
 
 			CreateKeyBindingMap();
 
-			((INotifyPropertyChanged)m_Store).PropertyChanged += ChangingProperty;
+			m_Store.PropertyChanged += ChangingProperty;
 		}
 
 		private void ChangingProperty(object sender, PropertyChangedEventArgs e)
@@ -676,7 +676,7 @@ namespace Ixvivex.UI.Workbench.Internal
 			while (reader.IsStartElement("extendedKeyBinding"))
 			{
 				KeyBinding keyBinding = new KeyBinding();
-				((IXmlSerializable)keyBinding).ReadXml(reader);
+				keyBinding.ReadXml(reader);
 				KeyBindings.Add(keyBinding);
 			}
 			reader.ReadEndElement();
@@ -688,7 +688,7 @@ namespace Ixvivex.UI.Workbench.Internal
 			foreach (KeyBinding cfg in KeyBindings)
 			{
 				writer.WriteStartElement("extendedKeyBinding", "http://bundles.example/release/0.3/schemas/Bundle.xsd");
-				((IXmlSerializable)cfg).WriteXml(writer);
+				cfg.WriteXml(writer);
 				writer.WriteFullEndElement();
 			}
 		}
@@ -717,8 +717,8 @@ namespace Ixvivex.UI.Workbench.Internal
 
 		protected override void ShowDialog()
 		{
-			((IConfigurableDialog)Dialog).ButtonClicked += WinFormsEditor.OnOKButtonClick;
-			((IDialog)Dialog).Title = "Key Binding Settings";
+			Dialog.ButtonClicked += WinFormsEditor.OnOKButtonClick;
+			Dialog.Title = "Key Binding Settings";
 			base.ShowDialog();
 		}
 

@@ -18,7 +18,7 @@ namespace Ixvivex.UI.Workbench.Internal
         /// </summary>
         public PerspectiveIdToNameConverter()
         {
-            m_PageService = (IPageService)ServiceRegistry.Instance.GetService<IPageService>();
+            m_PageService = ServiceRegistry.Instance.GetService<IPageService>();
         }
 
         public override bool GetStandardValuesSupported(ITypeDescriptorContext context)

@@ -224,13 +224,13 @@ namespace Ixvivex.Core.Runtime.Filters
                 if (reader.IsStartElement("include"))
                 {
                     var include = new Include();
-                    ((IXmlSerializable)include).ReadXml(reader);
+                    include.ReadXml(reader);
                     Includes.Add(include);
                 }
                 else if (reader.IsStartElement("exclude"))
                 {
                     var exclude = new Exclude();
-                    ((IXmlSerializable)exclude).ReadXml(reader);
+                    exclude.ReadXml(reader);
                     Excludes.Add(exclude);
                 }
                 else

@@ -113,8 +113,8 @@ namespace Ixvivex.Core.Runtime.UndoRedo
             // so removing an object drops every action that refers to it; the null checks keep a
             // null value from matching a null filter.
             return Equals(m_PropertySetter.Target, filterObject) ||
-                ((object)m_OldValue != null && Equals(m_OldValue, filterObject)) ||
-                ((object)m_NewValue != null && Equals(m_NewValue, filterObject)) ||
+                (m_OldValue != null && Equals(m_OldValue, filterObject)) ||
+                (m_NewValue != null && Equals(m_NewValue, filterObject)) ||
                 Equals(MatchObject, filterObject);
         }
 

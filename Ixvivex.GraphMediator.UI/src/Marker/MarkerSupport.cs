@@ -40,7 +40,7 @@ namespace Ixvivex.GraphMediator.UI.Marker
         /// </summary>
         public virtual void AddMarker(IMarker marker)
         {
-            MarkerDictionary.Add(((IIdentifiable<string>)marker).Id, marker);
+            MarkerDictionary.Add(marker.Id, marker);
         }
 
         /// <summary>

@@ -260,7 +260,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                     foreach (IDockContent content in panePair.Value.Contents)
                     {
                         if (content is ViewDockContent &&
-                            ((content as ViewDockContent).ViewPart as IWorkbenchPart).TypeId ==
+                            (content as ViewDockContent).ViewPart.TypeId ==
                             panePair.Key.ActiveContentId)
                         {
                             panePair.Value.ActiveContent = content;
@@ -342,7 +342,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Serialization
                         vdc.DockHandler.IsHidden = true;
                         vdc.DockHandler.IsFloat = viewContent.IsFloat;
 
-                        ContentMap.Add(viewContent.PartTypeId, vdc as IDockContent);
+                        ContentMap.Add(viewContent.PartTypeId, vdc);
                     }
                 }
                 else

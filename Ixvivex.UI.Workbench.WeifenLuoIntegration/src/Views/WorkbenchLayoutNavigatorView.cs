@@ -77,7 +77,7 @@ namespace Ixvivex.UI.Workbench.WeifenLuoIntegration.Views {
             // exactly once.
             if(OwningViewPart == null) {
                 OwningViewPart = owningPart;
-                ((IConfigurable<ISelectionProvider>) m_Navigator).Configure((ISelectionProvider) owningPart);
+                m_Navigator.Configure(owningPart);
             } else {
                 throw new WriteOnceViolatedException("OwningViewPart");
             }

@@ -64,7 +64,7 @@ namespace Vellalia.LiveLinks.Windows.Forms.Xls
             {
                 // The ROT keys are only logged, to show which workbooks were visible when the
                 // lookup failed.
-                var rot = ((Windows.Xls.Internal.Interop.XlsComClient)app).WalkROT(string.Empty);
+                var rot = app.WalkROT(string.Empty);
                 foreach (var key in rot.Keys)
                 {
                     Log.Info<XlsCreateLiveLinksFromClipboard>("ROT-XlsApp. = " + key);

@@ -68,7 +68,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
 		private void CheckProperties(PropertyCollection allProperties)
 		{
 			foreach (var prop in allProperties.LocalProperties()) {
-				if (this.Properties.FindProperty(((eSankey.Calculation.DomainModel.AggregateId)prop.Id).Guid) == null) {
+				if (this.Properties.FindProperty(prop.Id.Guid) == null) {
 					this.Properties.Add(prop, prop.DefaultValue);
 				}
 			}

@@ -14,7 +14,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
     {
         public void Add(IEntry material, double value)
         {
-            Add(new CustomProperty(((AggregateId)material.Id).Guid, material.Name, material.Name, "Components", typeof(double), value, false, true,
+            Add(new CustomProperty(material.Id.Guid, material.Name, material.Name, "Components", typeof(double), value, false, true,
                 material.UnitName, null, material));
         }
     }
@@ -28,7 +28,7 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
     {
         public void Add(Property property, double value)
         {
-            Add(new CustomProperty(((AggregateId)property.Id).Guid, property.Name, property.Name, "Properties", typeof(double), value, false, true,
+            Add(new CustomProperty(property.Id.Guid, property.Name, property.Name, "Properties", typeof(double), value, false, true,
                 property.Description, null, property));
         }
     }

@@ -36,7 +36,7 @@ namespace Ixvivex.Core.Runtime.Jobs.Advanced
       // A new instance per call. It is configured before it is returned, so callers receive a job
       // ready to execute.
       var job = m_ObjectBuilder.BuildTransient<TJob>(typeof(TJob));
-      ((Job<TJobConfiguration>) job).Configure(context, configuration);
+      job.Configure(context, configuration);
 
       return (TResult) (object) job;
     }

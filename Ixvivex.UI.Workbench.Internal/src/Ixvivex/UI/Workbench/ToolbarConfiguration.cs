@@ -192,7 +192,7 @@ namespace Ixvivex.UI.Workbench
 				while (reader.IsStartElement("action"))
 				{
 					var actionConfiguration = new ActionConfiguration();
-					((IXmlSerializable)actionConfiguration).ReadXml(reader);
+					actionConfiguration.ReadXml(reader);
 					m_ActionConfigs.Add(actionConfiguration);
 				}
 				reader.ReadEndElement();
@@ -229,7 +229,7 @@ namespace Ixvivex.UI.Workbench
 				writer.WriteStartElement("actions");
 				foreach (var config in m_ActionConfigs)
 				{
-					((IXmlSerializable)config).WriteXml(writer);
+					config.WriteXml(writer);
 				}
 				writer.WriteEndElement();
 			}
