@@ -46,7 +46,7 @@ namespace Ixvivex.DomainModel.Tests
             set
             {
                 m_MessageBus = value;
-                ((IMessageBusAware)Activator).MessageBus = value;
+                Activator.MessageBus = value;
             }
         }
 

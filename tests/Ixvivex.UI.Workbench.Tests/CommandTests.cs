@@ -110,10 +110,10 @@ namespace Ixvivex.UI.Workbench.Tests
                                   // Nothing is selected until a view is clicked.
                                   pages.SelectedPart = null;
                                   TestWorkbench.Pump();
-                                  DockContentHandler content = ((IDockContent)((Control)log.Widget).Parent).DockHandler;
+                                  DockContentHandler content = ((IDockContent)log.Widget.Parent).DockHandler;
                                   docked = content.DockState;
 
-                                  ClickInto((Control)log.Widget);
+                                  ClickInto(log.Widget);
                                   Click(window, "Window", "Auto Hide");
                                   hidden = content.DockState;
                                   if (!DockHelper.IsDockStateAutoHide(hidden))
@@ -123,9 +123,9 @@ namespace Ixvivex.UI.Workbench.Tests
 
                                   // Another view is clicked; then the log slides out, as a click on its tab on the
                                   // strip makes it do, and is clicked into again.
-                                  ClickInto((Control)startPage.Widget);
+                                  ClickInto(startPage.Widget);
                                   content.DockPanel.ActiveAutoHideContent = content.Content;
-                                  ClickInto((Control)log.Widget);
+                                  ClickInto(log.Widget);
                                   Click(window, "Window", "Auto Hide");
                                   back = content.DockState;
                                   pages.ClosePart(log);

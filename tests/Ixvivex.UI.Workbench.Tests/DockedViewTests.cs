@@ -19,7 +19,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                   IPageService pages = TestWorkbench.Get<IPageService>();
                                   IWorkbenchPart part = pages.Show("ixvivex.ui.workbench.internal.views.log");
                                   TestWorkbench.Pump();
-                                  var widget = (Control)part.Widget;
+                                  var widget = part.Widget;
                                   Control content = widget;
                                   while (!(content is IDockContent))
                                   {

@@ -36,7 +36,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                   pages.SelectedPart = startPage;
                                   // Help > Help and F1 run this command, which finds the focused widget itself.
                                   window.Activate();
-                                  ((System.Windows.Forms.Control)startPage.Widget).Focus();
+                                  startPage.Widget.Focus();
                                   TestWorkbench.Get<ICommandService>().GetCommand("ixvivex.ui.workbench.internal.commands.requestF1Help")
                                                .Execute(CommandExecutionArguments.CreateEmptyArguments(this));
                                   TestWorkbench.Pump();

@@ -21,12 +21,12 @@ namespace Ixvivex.UI.Workbench.Tests
                                   TestWorkbench.Pump();
                                   TestWorkbench.Get<ILogProvider>().GetLogger("LogViewTests").Warn("shown in the log view");
                                   TestWorkbench.Pump();
-                                  text = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
+                                  text = StartTests.Find<TextBox>(log.Widget).Single(t => t.Name == "m_LogBox").Text;
                                   // The filter applies when the box is left, here while "(" is still being typed.
-                                  TextBox filter = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_FilterTextBox");
+                                  TextBox filter = StartTests.Find<TextBox>(log.Widget).Single(t => t.Name == "m_FilterTextBox");
                                   filter.Text = "(";
                                   typeof(Control).GetMethod("OnLeave", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter, new object[] { EventArgs.Empty });
-                                  filtered = StartTests.Find<TextBox>((Control)log.Widget).Single(t => t.Name == "m_LogBox").Text;
+                                  filtered = StartTests.Find<TextBox>(log.Widget).Single(t => t.Name == "m_LogBox").Text;
                                   pages.ClosePart(log);
                               });
 

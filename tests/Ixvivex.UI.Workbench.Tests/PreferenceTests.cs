@@ -177,7 +177,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                                                  "Preferences", KeyBindingStore);
                                       using (XmlReader reader = XmlReader.Create(file))
                                       {
-                                          ((IXmlSerializable)saved).ReadXml(reader);
+                                          saved.ReadXml(reader);
                                       }
                                       ((KeyBindingSettings)preferences.GetStore(KeyBindingStore).GetInnerPreferences()).KeyBindings = saved.KeyBindings;
                                       var service = new KeyBindingService(TestWorkbench.Get<IActionService>(), TestWorkbench.Get<IExtensionRegistry>(), TestWorkbench.Get<IPageService>(),

@@ -20,7 +20,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                   statusBar = window.Controls.OfType<StatusStrip>().Single().Visible;
                                   ToolStrip menu = Find<ToolStrip>(window).First(s => s.Name == "ixvivex.ui.workbench.mainMenu");
                                   menus = menu.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
-                                  welcome = Find<Label>((Control)TestWorkbench.Get<IPageService>().Show("ixvivex.ui.workbench.internal.views.startPage").Widget).First().Text;
+                                  welcome = Find<Label>(TestWorkbench.Get<IPageService>().Show("ixvivex.ui.workbench.internal.views.startPage").Widget).First().Text;
                               });
 
             Assert.Equal("Workbench Tests", title);

@@ -18,7 +18,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                   IPageService pages = TestWorkbench.Get<IPageService>();
                                   IWorkbenchPart navigator = pages.Show("ixvivex.ui.workbench.weifenLuoIntegration.views.workbenchLayoutNavigator");
                                   TestWorkbench.Pump();
-                                  TreeView tree = StartTests.Find<TreeView>((Control)navigator.Widget).First();
+                                  TreeView tree = StartTests.Find<TreeView>(navigator.Widget).First();
                                   // A right click on empty space: the navigator's menu gets the items the toolbar factory makes for the navigator.
                                   typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
                                                  .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 1, tree.ClientSize.Height - 1, 0) });

@@ -76,7 +76,7 @@ namespace Ixvivex.UI.Workbench.Tests
                                   IPageService pages = TestWorkbench.Get<IPageService>();
                                   IWorkbenchPart navigator = pages.Show("ixvivex.ui.workbench.weifenLuoIntegration.views.workbenchLayoutNavigator");
                                   TestWorkbench.Pump();
-                                  TreeView tree = StartTests.Find<TreeView>((Control)navigator.Widget).First();
+                                  TreeView tree = StartTests.Find<TreeView>(navigator.Widget).First();
                                   nodes = Expand(tree.Nodes, 5).Select(n => n.Text).ToArray();
                                   pages.ClosePart(navigator);
                               });
