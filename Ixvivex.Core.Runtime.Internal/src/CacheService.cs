@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
@@ -220,7 +221,8 @@ namespace Ixvivex.Core.Runtime.Internal
                 {
                     var formatter = new BinaryFormatter
                     {
-                        AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple
+                        AssemblyFormat = System.Runtime.Serialization.Formatters.FormatterAssemblyStyle.Simple,
+                        Binder = new CacheTypeBinder()
                     };
                     try
                     {
@@ -555,6 +557,48 @@ namespace Ixvivex.Core.Runtime.Internal
                     "Cache Path: ",
                     CachePath),
                 Environment.NewLine);
+        }
+
+        /// <summary>
+        /// Lets a binary cache file name only the program's own types (those of loaded assemblies
+        /// that are not in the global assembly cache), primitives, strings, enums and the core
+        /// library's generic collections of such types. Any other type fails the read.
+        /// </summary>
+        private sealed class CacheTypeBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName,
+                                         name => AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == name.Name),
+                                         null,
+                                         false);
+                if (type == null || !IsAllowed(type))
+                {
+                    throw new SerializationException(String.Format(CultureInfo.InvariantCulture, "Type '{0}, {1}' is not read from the cache.", typeName, assemblyName));
+                }
+
+                return type;
+            }
+
+            private static bool IsAllowed(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsAllowed(type.GetElementType());
+                }
+
+                if (type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime))
+                {
+                    return true;
+                }
+
+                if (type.Assembly == typeof(object).Assembly)
+                {
+                    return type.IsGenericType && type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(IsAllowed);
+                }
+
+                return !type.Assembly.GlobalAssemblyCache && type.GetGenericArguments().All(IsAllowed);
+            }
         }
     }
 }

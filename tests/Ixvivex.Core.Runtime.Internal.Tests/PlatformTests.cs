@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Ixvivex.Core.Runtime.Contexts;
 using Ixvivex.Core.Runtime.DataBinding;
 using Ixvivex.Core.Runtime.Expressions;
@@ -155,6 +157,43 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
                 TestPreferences result;
                 Assert.True(cache.TryXmlDeserializeWithXmlSerializer("runtime-tests", out result));
                 Assert.Equal("cached", result.Text);
+            }
+        }
+
+        [Serializable]
+        private sealed class CachedValue : ISerializable
+        {
+            public CachedValue(object value)
+            {
+                Value = value;
+            }
+
+            private CachedValue(SerializationInfo info, StreamingContext context)
+            {
+                Value = info.GetValue("Value", typeof(object));
+            }
+
+            public object Value { get; }
+
+            public void GetObjectData(SerializationInfo info, StreamingContext context)
+            {
+                info.AddValue("Value", Value);
+            }
+        }
+
+        [Fact]
+        public void BinaryCacheReadsBackTheProgramsOwnTypesAndCollectionsOnly()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                ICacheService cache = platform.Resolve<ICacheService>();
+                cache.BinarySerialize("runtime-tests-binary", new CachedValue(new Dictionary<string, string> { { "key", "cached" } }));
+                cache.BinarySerialize("runtime-tests-uri", new CachedValue(new Uri("http://localhost/")));
+
+                CachedValue result;
+                Assert.True(cache.TryBinaryDeserialize("runtime-tests-binary", out result));
+                Assert.Equal("cached", ((Dictionary<string, string>)result.Value)["key"]);
+                Assert.False(cache.TryBinaryDeserialize("runtime-tests-uri", out result));
             }
         }
 
