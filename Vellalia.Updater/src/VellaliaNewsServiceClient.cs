@@ -22,7 +22,7 @@ namespace Vellalia.Updater
 		private readonly CultureInfo m_Language;
 		private readonly bool m_AddVersionToProductCode;
 
-		private const string IusRemotePath = "http://update.newsvendor.example/newsservice/checknews.php";
+		private const string IusRemotePath = "https://update.newsvendor.example/newsservice/checknews.php";
 
 		private const string CommandGetCurrentVersion = "get_current_version";
 		private const string CommandGetSupportedLanguages = "get_supported_languages";
@@ -283,7 +283,8 @@ namespace Vellalia.Updater
 			if (TryGetServerResponse(CommandGetZipPackageUri, versionInfo, out response))
 			{
 				uri = new Uri(response);
-				return true;
+				// An archive named by a news service reached over https is fetched over https only.
+				return uri.Scheme == Uri.UriSchemeHttps || new Uri(NewsServiceUri).Scheme != Uri.UriSchemeHttps;
 			}
             uri = null;
             return false;
