@@ -59,9 +59,23 @@ namespace Ixvivex.UI.TableEditor.Tests
             Assert.True(grouper.IsProperty("Name"));
         }
 
+        [Fact]
+        public void PropertyGrouperAndStartLetterGrouperRecogniseTheirPropertyDescriptor()
+        {
+            var properties = TypeDescriptor.GetProperties(typeof(Row));
+            var grouper = new PropertyGrouper(properties["Name"]);
+            var startLetterGrouper = new StartLetterGrouper(grouper);
+
+            Assert.True(grouper.IsProperty(properties["Name"]));
+            Assert.True(startLetterGrouper.IsProperty(properties["Name"]));
+            Assert.False(grouper.IsProperty(properties["Note"]));
+            Assert.False(startLetterGrouper.IsProperty(properties["Note"]));
+        }
+
         public class Row
         {
             public string Name { get; set; }
+            public string Note { get; set; }
         }
     }
 }

@@ -29,6 +29,11 @@ namespace Ixvivex.UI.TableEditor.Grouping
 			return new PropertyGrouper(m_Property);
 		}
 
+		public override bool IsProperty(PropertyDescriptor p)
+		{
+			return m_Property.Equals(p);
+		}
+
 		public override string ToString()
 		{
 			// The property name is what IsProperty(string) matches against by default.
