@@ -5,6 +5,7 @@ namespace Ixvivex.UI.TableEditor.Internal
 {
     using System.ComponentModel;
     using System.Drawing;
+    using ColumnTypes;
     using Core.Runtime;
     using Core.Runtime.Expressions;
 
@@ -25,6 +26,9 @@ namespace Ixvivex.UI.TableEditor.Internal
             ColumnTypeExtensions = new ExtensionAccessor("ixvivex.ui.tableEditor.columnTypes", m_ExtensionRegistry);
             RowStyleExtensions = new ExtensionAccessor("ixvivex.ui.tableEditor.style.rows", m_ExtensionRegistry);
             m_ExpressionEvaluationService = expressionEvaluationService;
+            m_ColumnTypesByPropertyTypes.Add(typeof(bool), typeof(CheckBoxColumnType));
+            m_ColumnTypesByPropertyTypes.Add(typeof(string), typeof(TextBoxColumnType));
+            m_ColumnTypesByPropertyTypes.Add(typeof(Image), typeof(ImageColumn));
         }
 
         private ExtensionAccessor ColumnTypeExtensions { get; set; }
@@ -32,6 +36,7 @@ namespace Ixvivex.UI.TableEditor.Internal
         private ExtensionAccessor RowStyleExtensions { get; set; }
 
         /// <summary>
+        /// Maps bool, string and Image properties to the check box, text box and image column types.
         /// Keys match by exact property type only. A base type or interface of a property's type
         /// does not match.
         /// </summary>

@@ -65,5 +65,25 @@ namespace Ixvivex.UI.Editors.Tests
                 Assert.True(command.Execute(arguments).Succeeded);
             });
         }
+
+        [Fact]
+        public void TheTypeResolverBuildsATextBoxColumnForAStringAndACheckBoxColumnForABoolProperty()
+        {
+            TestWorkbench.Run(window =>
+            {
+                var factory = TestWorkbench.Get<ITableEditorFactory>();
+                var resolver = (ITableEditorTypeResolver)factory.GetType().GetProperty("Resolver").GetValue(factory, null);
+                ITableEditorColumn[] columns = resolver.GetColumns(typeof(Switch)).ToArray();
+                Assert.Equal(new[] { "Label", "On" }, columns.Select(c => c.PropertyRef));
+                Assert.Equal(new[] { "TextBoxColumnType", "CheckBoxColumnType" }, columns.Select(c => c.GetType().Name));
+            });
+        }
+
+        public class Switch
+        {
+            public string Label { get; set; }
+
+            public bool On { get; set; }
+        }
     }
 }
