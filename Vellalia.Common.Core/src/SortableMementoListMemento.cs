@@ -56,11 +56,6 @@ namespace Vellalia.Common.Core
                 item.Memento = memento; 
                 advancedList.Add(item);
             }
-
-            // Once applied, the snapshot is emptied, so a second GetState without a new SetState
-            // yields an empty list.
-            m_ItemMementos.Clear(); //without this, successive calls to Mementos increase the list of childs every time
-
         }
 
         /// <summary>

@@ -285,9 +285,6 @@ namespace Vellalia.Common
                 child.Memento = itemMemento;
                 advancedList.Add(child);
             }
-            // The memento is cleared once applied, so applying it a second time yields an empty
-            // list.
-            m_ItemMementos.Clear();
         }
 
         /// <summary>

@@ -118,6 +118,17 @@ namespace Vellalia.Common.Core.Tests
         }
 
         [Fact]
+        public void SortableMementoListRestoresTheSameMementoTwice()
+        {
+            var list = new SortableMementoList<Item> { new Item { Name = "a" }, new Item { Name = "b" } };
+            IMemento saved = list.Memento;
+
+            list.Memento = saved;
+            list.Memento = saved;
+            Assert.Equal(new[] { "a", "b" }, list.Select(i => i.Name));
+        }
+
+        [Fact]
         public void SortedBindingListSortsByComparable()
         {
             var list = new Vellalia.Common.Core.Collections.SortedBindingList<string> { "c", "a", "b" };

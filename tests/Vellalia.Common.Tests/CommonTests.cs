@@ -148,6 +148,17 @@ namespace Vellalia.Common.Tests
         }
 
         [Fact]
+        public void SortableMementoListRestoresTheSameMementoTwice()
+        {
+            var list = new SortableMementoList<Item> { new Item { Name = "a" }, new Item { Name = "b" } };
+            IMemento saved = list.Memento;
+
+            list.Memento = saved;
+            list.Memento = saved;
+            Assert.Equal(new[] { "a", "b" }, list.Select(i => i.Name));
+        }
+
+        [Fact]
         public void SortableMementoListReplaysAMementoRestoreWithoutDuplicatingItems()
         {
             var source = new SortableMementoList<Item> { new Item { Name = "a" } };
