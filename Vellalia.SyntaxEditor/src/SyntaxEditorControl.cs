@@ -609,13 +609,12 @@ namespace Vellalia.SyntaxEditor
 				throw new FileNotFoundException(MessageBoxResources.FileNameNullOrEmpty);
 			}
 
-			IsContentModified = false;
-
 			//Deactivate the file watcher before saving, so this will not listen to changes, changes which we make within this program.
 			DisableFileWatcher();
 			// Call the save command and store its return value.
 			if (syntaxEdit.SaveFile(fileName))
 			{
+				IsContentModified = false;
 				// Setting a new name raises FileNameChanged, which already re-enables the watcher
 				// for that name. The call below re-enables it as well, also when the save failed
 				// and the name stayed.

@@ -172,6 +172,19 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
+        public void AFailedSaveLeavesTheContentModified()
+        {
+            WithEditor(editor =>
+            {
+                editor.TextFunctions.Insert("new ");
+                Assert.True(editor.IsContentModified);
+
+                Assert.False(editor.SaveFile(Path.Combine(m_Folder, "missing", "save.txt")));
+                Assert.True(editor.IsContentModified);
+            });
+        }
+
+        [Fact]
         public void SaveAsWritesToTheChosenFileAndTakesItsName()
         {
             string path = Path.Combine(m_Folder, "saved as.txt");
