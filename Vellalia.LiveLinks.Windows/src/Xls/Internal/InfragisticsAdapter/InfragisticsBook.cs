@@ -168,21 +168,25 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.InfragisticsAdapter
             {
                 // Names match case-insensitively; a workbook-scoped hit is kept but the search
                 // continues, so a later matching sheet-scoped name can still end the loop.
-                if (string.Compare(namedReference.Name, name, StringComparison.OrdinalIgnoreCase) == 0 && GetReferencedTarget(namedReference, out referencedSheet, out referencedCell))
+                if (string.Compare(namedReference.Name, name, StringComparison.OrdinalIgnoreCase) == 0 && GetReferencedTarget(namedReference, out string sheet, out string cell))
                 {
                     if (namedReference.Scope is Worksheet s)
                     {
-                        // A sheet-scoped name for a different sheet is skipped; the out values may
-                        // still hold that name's target, though the result stays false.
+                        // A sheet-scoped name for a different sheet is skipped and leaves the out
+                        // values as they were.
                         if (string.Compare(s.Name, scope, StringComparison.OrdinalIgnoreCase) != 0)
                         {
                             continue;
                         }
+                        referencedSheet = sheet;
+                        referencedCell = cell;
                         result = true;
                         break;
                     }
                     if (string.IsNullOrEmpty(scope))
                     {
+                        referencedSheet = sheet;
+                        referencedCell = cell;
                         result = true;
                     }
                 }

@@ -1,0 +1,34 @@
+using System.IO;
+using Infragistics.Documents.Excel;
+using OfficeOpenXml;
+using Vellalia.Core.Logging;
+using Vellalia.LiveLinks.Windows.Xls.Internal.InfragisticsAdapter;
+using Xunit;
+
+namespace Vellalia.LiveLinks.Tests
+{
+    /// <summary>
+    /// The file-based book's named references.
+    /// </summary>
+    public class InfragisticsBookTests
+    {
+        [Fact]
+        public void AWorkbookNameResolvesToItsOwnTargetWhenAnotherSheetHasTheSameName()
+        {
+            byte[] data;
+            using (var package = new ExcelPackage())
+            {
+                package.Workbook.Worksheets.Add("Sheet1");
+                package.Workbook.Worksheets.Add("Sheet2");
+                data = package.GetAsByteArray();
+            }
+            var book = new InfragisticsBook(new NullLog(), "Book.xlsx", Workbook.Load(new MemoryStream(data), false), null);
+            book.SetNamedReference("N", null, "Sheet1", "A1");
+            book.SetNamedReference("N", "Sheet2", "Sheet2", "B2");
+
+            Assert.True(book.TryResolveNamedReference("N", null, out string sheet, out string cell));
+            Assert.Equal("Sheet1", sheet);
+            Assert.Equal("A1", cell);
+        }
+    }
+}
