@@ -96,8 +96,12 @@ namespace Vellalia.eSankey.Calculation.UI.Dialogs
                     return items[0];
                 }
             }
-            // Reached for non-strings, a null list or an empty list; the base converter handles
-            // it.
+            // A string with a null or empty list is kept as typed; non-strings go to the base
+            // converter.
+            if (value is string)
+            {
+                return value;
+            }
             return base.ConvertFrom(context, culture, value);
         }
     }
