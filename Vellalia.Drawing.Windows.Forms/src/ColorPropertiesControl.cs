@@ -173,8 +173,8 @@ namespace Vellalia.Drawing.Windows.Forms
         /// </summary>
         private void txtName_TextChanged(object sender, System.EventArgs e)
         {
-            NotifyPropertyChanged(ColorPropertiesControl.cstProperty_ColorName);
             m_ColorName = ((System.Windows.Forms.TextBox) sender).Text;
+            NotifyPropertyChanged(ColorPropertiesControl.cstProperty_ColorName);
         }
 
         #endregion Properties

@@ -147,6 +147,19 @@ namespace Vellalia.Drawing.Windows.Forms.Tests
         }
 
         [Fact]
+        public void ColorNameListenersReadTheTypedName()
+        {
+            using (var control = new ColorPropertiesControl())
+            {
+                string heard = null;
+                control.PropertyChanged += (s, e) => { if (e.PropertyName == "ColorName") heard = control.ColorName; };
+                var txtName = (TextBox)typeof(ColorPropertiesControl).GetField("txtName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control);
+                txtName.Text = "Sky";
+                Assert.Equal("Sky", heard);
+            }
+        }
+
+        [Fact]
         public void PdfFileHoldsImageOnPageOfItsSize()
         {
             using (var bitmap = new Bitmap(96, 48))
