@@ -66,5 +66,26 @@ namespace Ixvivex.Core.Runtime.Tests
                 File.Delete(path);
             }
         }
+
+        [Fact]
+        public void AFailingSerializerLeavesTheExistingFileUnchanged()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            try
+            {
+                using (var directoryLock = new WeakReaderWriterDirectoryLock(path, ReaderWriterDirectoryAccess.Write, new Logging.NullLogProvider(), "test"))
+                {
+                    Assert.True(directoryLock.TryWrite("data", new byte[] { 1, 2, 3 }));
+
+                    Assert.Throws<System.InvalidOperationException>(() => directoryLock.TryWrite("data", () => { throw new System.InvalidOperationException(); }));
+
+                    Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(path, "data")));
+                }
+            }
+            finally
+            {
+                Directory.Delete(path, true);
+            }
+        }
     }
 }

@@ -186,12 +186,12 @@ namespace Ixvivex.Core.Runtime.IO
       string filename = Path.Combine(m_Path, relativeFilename);
       return TryRepeatedFileAction(() =>
       {
-        // The file is truncated before the serializer runs, so the serializer may be called once
-        // per attempt, and its own exceptions are not retried. FileShare.None makes concurrent
-        // readers fail and retry until the write ends.
+        // The serializer runs before the file is opened and truncated, so its failure leaves the
+        // old contents in place; it may be called once per attempt, and its own exceptions are not
+        // retried. FileShare.None makes concurrent readers fail and retry until the write ends.
+        byte[] content = serializeContentAction();
         using (var stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None, m_DefaultBufferSize, m_DefaultUseAsync))
         {
-          byte[] content = serializeContentAction();
           stream.Write(content, 0, content.Length);
         }
       }, filename);
