@@ -221,5 +221,19 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
                 Assert.Equal(EvaluationResultValue.True, evaluation.Evaluate(expression, new EvaluationContext { DefaultVariable = "text" }).Value);
             }
         }
+
+        [Fact]
+        public void AnObjectElementChecksTheTypeOfItsValueAttributeOnly()
+        {
+            using (Platform platform = TestPlatform.Start())
+            {
+                IExpressionEvaluationService evaluation = platform.Resolve<IExpressionEvaluationService>();
+                IExpression expression = evaluation.Xml2Expression("<object value=\"System.String\" classType=\"System.Int32\"/>");
+                Assert.Equal(EvaluationResultValue.True, evaluation.Evaluate(expression, new EvaluationContext { DefaultVariable = "text" }).Value);
+
+                var error = Assert.Throws<ExpressionConversionException>(() => evaluation.Xml2Expression("<object classType=\"System.String\"/>"));
+                Assert.Contains("missing non-optional attribute value", error.Message);
+            }
+        }
     }
 }

@@ -59,10 +59,9 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.XmlLanguage
       (string name,
        string value)
     {
-      // Both attribute names are handled by the same branch and both write to the same expression
-      // property, so when both appear the one applied last wins.
-      if (name == "value"
-          || name == "classType")
+      // Only "value" sets the expression's type name; "classType" is accepted but has no effect,
+      // as the expression has no place for it.
+      if (name == "value")
       {
         // Invalid values surface as ArgumentException from the expression's setter; they are
         // rewrapped below so callers only ever see conversion exceptions.
@@ -78,6 +77,9 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.XmlLanguage
           throw XmlElementConverter.CreateConversionExceptionDueToInvalidAttributeValue(name,
                                                                                         e);
         }
+      }
+      else if (name == "classType")
+      {
       }
       else
       {
@@ -136,7 +138,7 @@ namespace Ixvivex.Core.Runtime.Internal.Expressions.XmlLanguage
     private readonly ObjectClassExpression m_Expression = new ObjectClassExpression();
 
     /// <summary>
-    /// Tracks whether ApplyAttribute has succeeded at least once; it is never reset, so a converter
+    /// Tracks whether the "value" attribute has been applied; it is never reset, so a converter
     /// instance serves exactly one element.
     /// </summary>
     private bool m_ValueAttributeApplied;
