@@ -623,29 +623,29 @@ namespace Ixvivex.Core.Utilities
       }
 
       /// <summary>
-      /// Overrides the subset operator enabling comparing the supersetness of a Set object to another
+      /// Overrides the strict subset operator enabling comparing the strict subsetness of a Set object to another
       /// </summary>
       /// <param name="a">a to be compared</param>
       /// <param name="b">b to be compared</param>
       /// <returns>true on success, false otherwise.</returns>
       public static bool operator <(Set<T> a, Set<T> b)
       {
-         return a.IsSubsetOf(b);
+         return a.IsStrictSubsetOf(b);
       }
 
       /// <summary>
-      /// Overrides the strict subset operator enabling comparing the strict supersetness of a Set object to another
+      /// Overrides the subset operator enabling comparing the subsetness of a Set object to another
       /// </summary>
       /// <param name="a">a to be compared</param>
       /// <param name="b">b to be compared</param>
       /// <returns>true on success, false otherwise.</returns>
       public static bool operator <=(Set<T> a, Set<T> b)
       {
-         return a.IsStrictSubsetOf(b);
+         return a.IsSubsetOf(b);
       }
 
       /// <summary>
-      /// Overrides the subset operator enabling comparing the supersetness of a Set object to another
+      /// Overrides the strict superset operator enabling comparing the strict supersetness of a Set object to another
       /// </summary>
       /// <param name="a">a to be compared</param>
       /// <param name="b">b to be compared</param>
@@ -653,18 +653,18 @@ namespace Ixvivex.Core.Utilities
       public static bool operator >(Set<T> a, Set<T> b)
       {
 
-         return a.IsSupersetOf(b);
+         return a.IsStrictSupersetOf(b);
       }
 
       /// <summary>
-      /// Overrides the strict subset operator enabling comparing the strict supersetness of a Set object to another
+      /// Overrides the superset operator enabling comparing the supersetness of a Set object to another
       /// </summary>
       /// <param name="a">a to be compared</param>
       /// <param name="b">b to be compared</param>
       /// <returns>true on success, false otherwise.</returns>
       public static bool operator >=(Set<T> a, Set<T> b)
       {
-         return a.IsStrictSupersetOf(b);
+         return a.IsSupersetOf(b);
       }
       /// <summary>
       /// Overrides the = operator to provide equality testing

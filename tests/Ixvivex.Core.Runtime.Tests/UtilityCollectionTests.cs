@@ -1,0 +1,24 @@
+using System;
+using Ixvivex.Core.Utilities;
+using Xunit;
+
+namespace Ixvivex.Core.Runtime.Tests
+{
+    /// <summary>
+    /// Collections of the utilities part.
+    /// </summary>
+    public class UtilityCollectionTests
+    {
+        [Fact]
+        public void EqualSetsAreSubsetsAndSupersetsButNotStrictOnes()
+        {
+            var a = new Set<DayOfWeek>(new[] { DayOfWeek.Monday, DayOfWeek.Friday });
+            var b = new Set<DayOfWeek>(new[] { DayOfWeek.Monday, DayOfWeek.Friday });
+
+            Assert.False(a < b);
+            Assert.True(a <= b);
+            Assert.False(a > b);
+            Assert.True(a >= b);
+        }
+    }
+}
