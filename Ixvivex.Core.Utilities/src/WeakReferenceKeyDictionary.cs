@@ -7,7 +7,8 @@ using System.Runtime.Serialization;
 namespace Ixvivex.Core.Utilities
 {
     /// <summary>
-    /// This class represents a dictionary that holds weak references for keys.
+    /// This class represents a dictionary that holds weak references for keys; boxed value-type
+    /// keys are held strongly, as nothing else keeps their boxes alive.
     /// The class forwards all of its methods to an inner dictionary, performing wrapping/unwrapping where needed.
     /// 
     /// Most methods are written in such a way that the underlying side-effects of
@@ -34,6 +35,20 @@ namespace Ixvivex.Core.Utilities
             // types are compared by identity, so two distinct but equal strings are different
             // keys.
             return first is ValueType ? Equals(first, second) : first == second;
+        }
+
+        /// <summary>
+        /// Holds a boxed value-type key strongly: nothing else refers to the box, so a plain weak
+        /// reference would lose the entry at the next collection.
+        /// </summary>
+        private sealed class StrongReference : WeakReference
+        {
+            private readonly object m_Target;
+
+            public StrongReference(object target) : base(target)
+            {
+                m_Target = target;
+            }
         }
 
         /// <summary>
@@ -97,7 +112,7 @@ namespace Ixvivex.Core.Utilities
             if (FindWeakReferenceKey(key, out wr))
                 throw new ArgumentException();
 
-            wr = new WeakReference(key);
+            wr = key is ValueType ? new StrongReference(key) : new WeakReference(key);
             InnerDictionary.Add(wr, value);
         }
 

@@ -20,5 +20,18 @@ namespace Ixvivex.Core.Runtime.Tests
             Assert.False(a > b);
             Assert.True(a >= b);
         }
+
+        [Fact]
+        public void AValueTypeKeyOutlivesAGarbageCollection()
+        {
+            var dictionary = new WeakReferenceKeyDictionary<int, string>();
+            dictionary.Add(5, "x");
+
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+
+            Assert.True(dictionary.ContainsKey(5));
+        }
     }
 }
