@@ -29,8 +29,8 @@ namespace Ixvivex.DomainModel.Default
         private static readonly IBindingList NullChildren = new NullDomainCollection<IDomainBase>();
 
         /// <summary>
-        /// The transient id is unique per instance and fixes the hash code for the object's whole
-        /// lifetime, even after it is stored and gets an Id.
+        /// The transient id is unique per instance and gives the hash code of an object that is
+        /// still transient when it is first hashed.
         /// </summary>
         public VirtualDomainBase()
         {
@@ -643,6 +643,9 @@ namespace Ixvivex.DomainModel.Default
 
         private readonly int m_TransientHashCode;
 
+        [NonSerialized]
+        private int? m_HashCode;
+
         private string ConversationDescription
         {
             get
@@ -744,9 +747,17 @@ namespace Ixvivex.DomainModel.Default
             return this.GetInstanceType() == otherObject.GetInstanceType();
         }
 
+        /// <summary>
+        /// Taken once and kept, so an object hashed while transient stays findable in hash sets
+        /// after it is stored. A persistent object hashes by Id and type, like Equals.
+        /// </summary>
         public override int GetHashCode()
         {
-            return m_TransientHashCode;
+            if (!m_HashCode.HasValue)
+            {
+                m_HashCode = m_IsTransient ? m_TransientHashCode : ((m_Id > 0 ? m_Id : Id) * 397) ^ this.GetInstanceType().GetHashCode();
+            }
+            return m_HashCode.Value;
         }
 
         /// <summary>
