@@ -1,8 +1,11 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Ixvivex.Core.Runtime;
 using Ixvivex.Core.Runtime.Internal;
+using Ixvivex.Core.Runtime.Logging;
 using Ixvivex.Core.Runtime.Progress;
 using Ixvivex.UI.WinForms.Internal.Progress;
 using Xunit;
@@ -41,6 +44,26 @@ namespace Ixvivex.UI.WinForms.Tests
                 Assert.False(shownOverDialog, "progress dialog over the modal dialog");
                 Assert.True(Pump(() => Application.OpenForms.OfType<ProgressDialog>().Any(f => f.Visible)), "no progress dialog after the modal dialog");
                 progress.Close();
+            }
+        }
+
+        [Fact]
+        public void AModalDialogThatOutlastsAnOperationDoesNotKeepTheNextOneHidden()
+        {
+            using (var applicationProgress = new ApplicationProgress(new NullLogProvider()))
+            {
+                IOperationProgress first = applicationProgress.CreateOperationProgress("save");
+                object gateway = Field<object>(applicationProgress, "m_ProgressDisplayGateway");
+                // Mono raises neither EnterThreadModal nor LeaveThreadModal, so their handlers are called directly.
+                Func<string, object> call = name => gateway.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                                                           .Invoke(gateway, name.StartsWith("Main") ? new object[] { null, EventArgs.Empty } : null);
+                call("MainApplicationEnterThreadModal");
+                first.Close();
+                call("MainApplicationLeaveThreadModal");
+
+                IOperationProgress second = applicationProgress.CreateOperationProgress("load");
+                Assert.True((bool)call("DisplayShouldBeVisible"), "progress window stays hidden after the modal dialog");
+                second.Close();
             }
         }
     }

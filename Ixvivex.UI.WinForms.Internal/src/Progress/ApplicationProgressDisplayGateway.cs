@@ -80,10 +80,10 @@ namespace Ixvivex.UI.WinForms.Internal.Progress
         {
             lock (m_Lock)
             {
-                // Counted only while operations are running.
+                // Counted always, so enter and leave stay balanced whether or not operations run.
+                m_MainApplicationThreadModalCounter--;
                 if (m_Operations.Count > 0)
                 {
-                    m_MainApplicationThreadModalCounter--;
                     ShowDisplayIfRequired();
                 }
             }
@@ -93,9 +93,9 @@ namespace Ixvivex.UI.WinForms.Internal.Progress
         {
             lock (m_Lock)
             {
+                m_MainApplicationThreadModalCounter++;
                 if (m_Operations.Count > 0)
                 {
-                    m_MainApplicationThreadModalCounter++;
                     EnsureNoThreadException();
                 }
             }
