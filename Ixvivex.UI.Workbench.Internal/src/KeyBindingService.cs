@@ -336,7 +336,12 @@ namespace Ixvivex.UI.Workbench.Internal
 				Log.Error(message);
 				throw new PlatformConfigurationException(message);
 			}
-			KeysByActions.Add(cfg.ActionId, WinFormsUtils.ConvertKeySequence(cfg.Sequence));
+			var keys = WinFormsUtils.ConvertKeySequence(cfg.Sequence);
+			KeysByActions.Add(cfg.ActionId, keys);
+			// Mapped under the string a key press builds (Control, Alt, Shift, then the key), however
+			// the configured sequence spells or orders the names.
+			var modifiers = new[] { Keys.Control, Keys.Alt, Keys.Shift }.Where(modifier => (keys & modifier) == modifier);
+			var sequence = GetKeySequence(modifiers.Concat(new[] { keys & Keys.KeyCode }).ToArray());
 
 			Dictionary<string, ActionBindingValue> temp;
 
@@ -344,8 +349,8 @@ namespace Ixvivex.UI.Workbench.Internal
 			// different part types is allowed.
 			if (KeyBindingMap.TryGetValue(cfg.PartTypeId, out temp))
 			{
-				if (!temp.ContainsKey(cfg.Sequence))
-					temp.Add(cfg.Sequence, new ActionBindingValue(cfg.ActionId, cfg.IgnoreModifiers));
+				if (!temp.ContainsKey(sequence))
+					temp.Add(sequence, new ActionBindingValue(cfg.ActionId, cfg.IgnoreModifiers));
 				else
 					throw new PlatformConfigurationException(string.Format(
 											CultureInfo.InvariantCulture,
@@ -353,7 +358,7 @@ namespace Ixvivex.UI.Workbench.Internal
 			}
 			else
 			{
-				temp = new Dictionary<string, ActionBindingValue> { { cfg.Sequence, new ActionBindingValue(cfg.ActionId, cfg.IgnoreModifiers) } };
+				temp = new Dictionary<string, ActionBindingValue> { { sequence, new ActionBindingValue(cfg.ActionId, cfg.IgnoreModifiers) } };
 				m_KeyBindingMap.Add(cfg.PartTypeId, temp);
 			}
 		}
