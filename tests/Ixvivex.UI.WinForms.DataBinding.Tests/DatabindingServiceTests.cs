@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using Ixvivex.Core.Runtime.Internal;
 using Ixvivex.Core.Runtime.UndoRedo;
+using Ixvivex.UI.WinForms.DataBinding.PropertyFilters;
 using Xunit;
 
 namespace Ixvivex.UI.WinForms.DataBinding.Tests
@@ -126,6 +127,14 @@ namespace Ixvivex.UI.WinForms.DataBinding.Tests
                 undoRedoManager.Undo();
                 Assert.Equal("old", part.Label);
             }
+        }
+
+        [Fact]
+        public void ANameFilterWithoutUndoTransactionStillRenamesTheProperty()
+        {
+            PropertyDescriptor label = TypeDescriptor.GetProperties(typeof(Part))["Label"];
+
+            Assert.Equal("Shown", new NameFilter("Label", "Shown", null, false).GetCustomDescriptor(label).DisplayName);
         }
     }
 }

@@ -11,8 +11,8 @@ namespace Ixvivex.UI.WinForms.DataBinding.PropertyFilters
   #endregion
 
   /// <summary>
-  /// Matches a property by exact Name and can replace it with a renamed descriptor that records
-  /// edits as undoable transactions.
+  /// Matches a property by exact Name and can replace it with a renamed descriptor that, if asked
+  /// to, records edits as undoable transactions.
   /// </summary>
   public class NameFilter : IFilter<PropertyDescriptor>, IPropertyDescriptorProvidingFilter
   {
@@ -60,12 +60,16 @@ namespace Ixvivex.UI.WinForms.DataBinding.PropertyFilters
 
     public PropertyDescriptor GetCustomDescriptor(PropertyDescriptor input)
     {
-      // Both flags are needed: without a transaction or a display name the input descriptor is
-      // returned unchanged, so no renaming happens either.
-      if (m_StartUndoTransaction && !string.IsNullOrEmpty(DisplayName))
+      // Without a display name the input descriptor is returned unchanged. With one it is
+      // renamed, recording edits as undoable transactions only when asked to.
+      if (!string.IsNullOrEmpty(DisplayName))
       {
-        // Throws ArgumentNullException here if no undo manager was given.
-        return new UndoRedoDisplayNamePropertyDescriptor(Name, DisplayName, input, m_UndoRedoManager);
+        if (m_StartUndoTransaction)
+        {
+          // Throws ArgumentNullException here if no undo manager was given.
+          return new UndoRedoDisplayNamePropertyDescriptor(Name, DisplayName, input, m_UndoRedoManager);
+        }
+        return new DisplayNamePropertyDescriptor(Name, DisplayName, input);
       }
 
       return input;
