@@ -707,12 +707,14 @@ namespace Ixvivex.UI.WinForms.Dialogs
         }
 
         /// <summary>
-        /// Sets the result before closing so OnFormClosing sees a decision other than None. It does
-        /// not set DialogClosing, so with AutomaticCloseOnButtonClick false this close is refused.
+        /// Sets the result before closing so OnFormClosing sees a decision other than None, and
+        /// marks the close as intended like IDialog.Close, so it is accepted even when
+        /// AutomaticCloseOnButtonClick is false.
         /// </summary>
         public void Close(DecisionRequestResult result)
         {
             DecisionRequestResult = result;
+            DialogClosing = true;
             base.Close();
         }
 
@@ -760,8 +762,8 @@ namespace Ixvivex.UI.WinForms.Dialogs
             }
 
             // When AutomaticCloseOnButtonClick is false, only closes routed through IDialog.Close
-            // or a close with no decision get past this check. Any other close request is refused
-            // by setting e.Cancel.
+            // or Close(result), or a close with no decision get past this check. Any other close
+            // request is refused by setting e.Cancel.
             if ( AutomaticCloseOnButtonClick || DialogClosing)
             {
                 RaiseClosing(this, e);
