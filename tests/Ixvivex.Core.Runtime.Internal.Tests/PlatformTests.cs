@@ -119,6 +119,21 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
         }
 
         [Fact]
+        public void ResettingOneSettingsClassKeepsTheOthers()
+        {
+            using (TestPlatform.Start())
+            {
+                new TestSettings { Text = "kept" }.Save();
+                new OtherTestSettings { Text = "reset" }.Save();
+
+                new OtherTestSettings().Reset();
+
+                Assert.Equal("kept", new TestSettings().Text);
+                Assert.Null(new OtherTestSettings().Text);
+            }
+        }
+
+        [Fact]
         public void APreferencePageKeepsItsNestedPageOnce()
         {
             using (Platform platform = TestPlatform.Start())

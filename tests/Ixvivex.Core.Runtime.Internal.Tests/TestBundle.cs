@@ -32,6 +32,20 @@ namespace Ixvivex.Core.Runtime.Internal.Tests
     }
 
     /// <summary>
+    /// A second settings class in the same settings document.
+    /// </summary>
+    [System.Configuration.SettingsProvider(typeof(Ixvivex.Core.Runtime.Internal.Preference.PreferenceSettingsProvider))]
+    public class OtherTestSettings : System.Configuration.ApplicationSettingsBase
+    {
+        [System.Configuration.UserScopedSetting]
+        public string Text
+        {
+            get { return (string)this["Text"]; }
+            set { this["Text"] = value; }
+        }
+    }
+
+    /// <summary>
     /// Preferences that keep the values of their extending properties.
     /// </summary>
     public class ExtendablePreferences : TestPreferences, IPropertyExtendable

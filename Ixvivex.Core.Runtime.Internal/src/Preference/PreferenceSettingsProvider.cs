@@ -431,12 +431,18 @@ namespace Ixvivex.Core.Runtime.Internal.Preference
 		/// </summary>
 		public void Reset(SettingsContext context)
 		{
-			// Clears the whole shared document, covering every section in both scopes and not only
-			// this context. Nothing is saved here.
+			// Removes this context's section from both scopes; the sections of other settings
+			// classes in the shared document stay. Nothing is saved here.
 			EnsureStaticInitialization();
 
-			m_XmlDoc.RemoveAll();
-			CreateDefaultXmlElements();
+			foreach (XmlNode scopeNode in new[] { m_UserSettingsNode, m_ApplicationSettingsNode })
+			{
+				XmlNode sectionNode = scopeNode.SelectSingleNode(@"./" + GetSectionName(context));
+				if (sectionNode != null)
+				{
+					scopeNode.RemoveChild(sectionNode);
+				}
+			}
 		}
 
 		/// <summary>
