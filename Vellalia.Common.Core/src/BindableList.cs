@@ -327,9 +327,13 @@ namespace Vellalia.Common.Core
     /// <param name="value"></param>
     private void InsertCore(int index, object value)
     {
-      // An insert runs the add callback and raises an ItemAdded event but does not set
-      // ListIndex.
-      if (SafeAccess((T)value, (T t) => { InnerList.Insert(index, t); return true; }, CallAddItemDelegate) && m_ListChanged != null)
+      // An insert runs the add callback, sets the item's ListIndex and raises an ItemAdded event.
+      if (!SafeAccess((T)value, (T t) => { InnerList.Insert(index, t); return true; }, CallAddItemDelegate))
+        return;
+
+      ((T)value).ListIndex = index;
+
+      if (m_ListChanged != null)
         m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index));
     }
 

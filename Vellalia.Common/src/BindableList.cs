@@ -295,7 +295,7 @@ namespace Vellalia.Common
         }
 
         /// <summary>
-        /// Unlike AddCore, this sets no ListIndex; it raises ItemAdded for the inserted item.
+        /// Like AddCore, this sets the inserted item's ListIndex and raises ItemAdded for it.
         /// </summary>
         private void InsertCore(int index, object value)
         {
@@ -306,6 +306,10 @@ namespace Vellalia.Common
                     return true;
                 },
                 CallAddItemDelegate);
+            if (success)
+            {
+                ((T)value).ListIndex = index;
+            }
             if (success && m_ListChanged != null)
             {
                 m_ListChanged(this, new ListChangedEventArgs(ListChangedType.ItemAdded, index, -1));

@@ -80,6 +80,27 @@ namespace Vellalia.Common.Core.Tests
         }
 
         [Fact]
+        public void BindableListInsertGivesTheItemItsPositionAndAnnouncesIt()
+        {
+            var added = new List<Item>();
+            var list = new BindableList<Item>(added.Add, null);
+            ((IWrapper)list).Value = new ArrayList();
+            var events = new List<ListChangedEventArgs>();
+            ((IBindingList)list).ListChanged += (s, e) => events.Add(e);
+            var a = new Item();
+            var b = new Item();
+            list.Add(a);
+
+            ((IList<Item>)list).Insert(1, b);
+
+            Assert.Equal(1, b.ListIndex);
+            Assert.Equal(new[] { a, b }, list.ToArray());
+            Assert.Equal(new[] { a, b }, added);
+            Assert.Equal(ListChangedType.ItemAdded, events[1].ListChangedType);
+            Assert.Equal(1, events[1].NewIndex);
+        }
+
+        [Fact]
         public void BindableSetKeepsItemsDistinct()
         {
             var removed = new List<Item>();
