@@ -372,12 +372,22 @@ namespace Ixvivex.DomainModel.Default
 
         /// <summary>
         /// No LastRemovedItem is set, and a Reset event is not one of the types
-        /// DomainCollectionBaseListChanged handles. Clearing therefore leaves the shadowed set
-        /// untouched.
+        /// DomainCollectionBaseListChanged handles, so the items leave the shadowed set here.
         /// </summary>
         protected override void ClearItems()
         {
             AddClearItemsUndoRedoAction();
+            if (m_ShadowedList != null)
+            {
+                foreach (T item in Items)
+                {
+                    if (m_ShadowedList.Remove(item))
+                    {
+                        AddUndoRedoSetAction(m_ShadowedList, item, SetModification.Remove);
+                        Parent.IsDirty = true;
+                    }
+                }
+            }
             base.ClearItems();
             LookupSet.Clear();
         }

@@ -73,5 +73,19 @@ namespace Ixvivex.DomainModel.Tests
 
             Assert.Same(wheel, Assert.Single(parts));
         }
+
+        [Fact]
+        public void ClearingACollectionEmptiesItsPersistedSet()
+        {
+            var frame = new Widget { Name = "frame" };
+            var set = new Iesi.Collections.HashedSet();
+            var parts = new DomainCollection<IWidget>(frame, set) { new Widget { Name = "wheel" } };
+            Assert.Equal(1, set.Count);
+
+            parts.Clear();
+
+            Assert.Empty(parts);
+            Assert.True(set.IsEmpty);
+        }
     }
 }
