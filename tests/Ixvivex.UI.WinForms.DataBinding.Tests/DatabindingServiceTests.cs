@@ -130,6 +130,21 @@ namespace Ixvivex.UI.WinForms.DataBinding.Tests
         }
 
         [Fact]
+        public void ATypedBindingListOverABindingListReportsEachChangeOnce()
+        {
+            var content = new BindingList<Part>();
+            var list = new Generic.TypedBindingList<Part>(TypeDescriptor.GetProvider(typeof(Part)).GetTypeDescriptor(typeof(Part)), "Parts", content);
+            var changes = new List<ListChangedType>();
+            list.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+
+            list.Add(new Part());
+            list.RemoveAt(0);
+            content.Add(new Part());
+
+            Assert.Equal(new[] { ListChangedType.ItemAdded, ListChangedType.ItemDeleted, ListChangedType.ItemAdded }, changes.ToArray());
+        }
+
+        [Fact]
         public void ANameFilterWithoutUndoTransactionStillRenamesTheProperty()
         {
             PropertyDescriptor label = TypeDescriptor.GetProperties(typeof(Part))["Label"];

@@ -16,12 +16,13 @@ namespace Ixvivex.UI.WinForms.DataBinding.Generic
     public TypedBindingList(ICustomTypeDescriptor typeDescriptor, string name, IList<T> content):
       base(content)
     {
-      // Relays the content's own change events when it has them; otherwise outside changes to
-      // content are not reported.
+      // Relays the content's own change events when it has them, in place of this list's own, so
+      // each change is reported once; otherwise outside changes to content are not reported.
       IBindingList bindingList = content as IBindingList;
       if(bindingList != null)
       {
         bindingList.ListChanged += InnerListChanged;
+        RaiseListChangedEvents = false;
       }
       TypeDescriptor = typeDescriptor;
       Name = name;
