@@ -146,10 +146,15 @@ namespace Vellalia.SyntaxEditor
 		/// </summary>
 		protected virtual void OnLinesCountChanged(int lineNumber)
 		{
-		     // Any content change reaches here, not only added or removed lines. oldLinesCount
-		     // starts at 0 and LinesCount is 0 for empty text, so clearing a 5-line text gives 5 >
-		     // 0 and RemovedLine.
+		     // Any content change reaches here, not only added or removed lines; an edit that
+		     // leaves the line count unchanged is not reported. oldLinesCount starts at 0 and
+		     // LinesCount is 0 for empty text, so clearing a 5-line text gives 5 > 0 and RemovedLine.
 		     LinesCountChangedType type;
+
+		     if (oldLinesCount == LinesCount)
+		     {
+		         return;
+		     }
 
 		     //check if it is a new Line, or the line is removed.
 		     if (oldLinesCount > LinesCount)
@@ -158,8 +163,6 @@ namespace Vellalia.SyntaxEditor
 		     }
 		     else
 		     {
-		         // An unchanged count also lands here. An edit inside a line that leaves 10 lines
-		         // before and after is reported as NewLine.
 		         type = LinesCountChangedType.NewLine;
 		     }
 

@@ -432,6 +432,24 @@ namespace Vellalia.SyntaxEditor.Tests
         }
 
         [Fact]
+        public void TypingInsideALineReportsNoLineCountChangeAndKeepsTheBookmarksBelow()
+        {
+            WithEditor(editor =>
+            {
+                editor.Text = Sample;
+                editor.Bookmarks.SetBookmark(3);
+                int changes = 0;
+                editor.LinesCountChanged += (sender, e) => changes++;
+
+                editor.TextFunctions.MoveTo(2, 1);
+                editor.TextFunctions.Insert("x");
+
+                Assert.Equal(0, changes);
+                Assert.True(editor.Bookmarks.HasLineBookmark(3));
+            });
+        }
+
+        [Fact]
         public void InsertedLinesEndWithoutALineBreak()
         {
             WithEditor(editor =>
