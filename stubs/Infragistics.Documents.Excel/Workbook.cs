@@ -42,6 +42,15 @@ namespace Infragistics.Documents.Excel
             }
         }
 
+        /// <summary>
+        /// Writes the workbook with all changes made in memory to the file, replacing it if it
+        /// exists.
+        /// </summary>
+        public void Save(string fileName)
+        {
+            m_Package.SaveAs(new FileInfo(fileName));
+        }
+
         public WorksheetCollection Worksheets { get; private set; }
 
         public NamedReferencesCollection NamedReferences { get; private set; }

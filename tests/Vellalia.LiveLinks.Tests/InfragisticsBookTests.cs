@@ -30,5 +30,35 @@ namespace Vellalia.LiveLinks.Tests
             Assert.Equal("Sheet1", sheet);
             Assert.Equal("A1", cell);
         }
+
+        [Fact]
+        public void SaveAsWritesTheNamesSetInMemory()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string source = Path.Combine(folder, "Book.xlsx");
+            string target = Path.Combine(folder, "Copy.xlsx");
+            try
+            {
+                using (var package = new ExcelPackage())
+                {
+                    package.Workbook.Worksheets.Add("Sheet1");
+                    package.SaveAs(new FileInfo(source));
+                }
+                var book = new InfragisticsBook(new NullLog(), source, Workbook.Load(new MemoryStream(File.ReadAllBytes(source)), false), (oldName, b) => { });
+                book.SetNamedReference("N", null, "Sheet1", "B2");
+                book.SaveAs(target);
+
+                Assert.Equal(target, book.GetFullFilenameUNC());
+                var saved = new InfragisticsBook(new NullLog(), target, Workbook.Load(new MemoryStream(File.ReadAllBytes(target)), false), null);
+                Assert.True(saved.TryResolveNamedReference("N", null, out string sheet, out string cell));
+                Assert.Equal("Sheet1", sheet);
+                Assert.Equal("B2", cell);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

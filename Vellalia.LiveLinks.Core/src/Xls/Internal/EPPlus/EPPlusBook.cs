@@ -93,12 +93,12 @@ namespace Vellalia.LiveLinks.Xls.Internal.EPPlus
         }
 
         /// <summary>
-        /// Copies the file on disk rather than writing the package, so unsaved in-memory edits are
-        /// not in the copy. The app's book dictionary is then re-keyed to the new name.
+        /// Writes the package with its in-memory edits to the file. The app's book dictionary is
+        /// then re-keyed to the new name.
         /// </summary>
         public void SaveAs(string fullFilename)
         {
-            File.Copy(m_FileName, fullFilename);
+            m_Package.SaveAs(new FileInfo(fullFilename));
             var oldValue = m_FileName;
             m_FileName = fullFilename;
             m_OnRename(oldValue, this);

@@ -82,12 +82,12 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.InfragisticsAdapter
         }
 
         /// <summary>
-        /// Copies the file on disk and then points this book at the copy; in-memory edits are not
-        /// written by this call. File.Copy throws if the target exists.
+        /// Writes the workbook with its in-memory edits to the file and then points this book at
+        /// it.
         /// </summary>
         public void SaveAs(string fullFilename)
         {
-            File.Copy(m_Filename, fullFilename);
+            m_Book.Save(fullFilename);
             string oldValue = m_Filename;
             m_Filename = fullFilename;
             m_OnRename(oldValue, this);
