@@ -107,7 +107,9 @@ namespace Infragistics.Documents.Excel
         }
 
         /// <summary>
-        /// formula is a reference such as "=Data!B2"; scope is the worksheet the name is defined on.
+        /// formula is a reference such as "=Data!B2" or "='My Data'!B2" (an inner ' doubled); a sheet
+        /// name that needs quotes but has none is refused with an ArgumentException, as in Excel.
+        /// scope is the worksheet the name is defined on.
         /// </summary>
         public NamedReference Add(string name, string formula, CellReferenceMode cellReferenceMode)
         {
@@ -141,7 +143,16 @@ namespace Infragistics.Documents.Excel
         {
             string reference = formula.TrimStart('=');
             int separator = reference.LastIndexOf('!');
-            return m_Workbook.Worksheets[reference.Substring(0, separator).Trim('\'')].Inner.Cells[reference.Substring(separator + 1)];
+            string sheetName = reference.Substring(0, separator);
+            if (sheetName.Length > 1 && sheetName.StartsWith("'") && sheetName.EndsWith("'"))
+            {
+                sheetName = sheetName.Substring(1, sheetName.Length - 2).Replace("''", "'");
+            }
+            else if (sheetName.Any(c => !char.IsLetterOrDigit(c) && c != '_' && c != '.'))
+            {
+                throw new ArgumentException($"'{formula}' is no valid formula: the sheet name needs quotes.", nameof(formula));
+            }
+            return m_Workbook.Worksheets[sheetName].Inner.Cells[reference.Substring(separator + 1)];
         }
     }
 

@@ -32,6 +32,28 @@ namespace Vellalia.LiveLinks.Tests
         }
 
         [Fact]
+        public void NamesCanReferToSheetsWhoseNamesNeedQuotes()
+        {
+            byte[] data;
+            using (var package = new ExcelPackage())
+            {
+                package.Workbook.Worksheets.Add("My Data");
+                package.Workbook.Worksheets.Add("Bob's");
+                data = package.GetAsByteArray();
+            }
+            var book = new InfragisticsBook(new NullLog(), "Book.xlsx", Workbook.Load(new MemoryStream(data), false), null);
+            book.SetNamedReference("N", null, "My Data", "B2");
+            book.SetNamedReference("M", "My Data", "Bob's", "C3");
+
+            Assert.True(book.TryResolveNamedReference("N", null, out string sheet, out string cell));
+            Assert.Equal("My Data", sheet);
+            Assert.Equal("B2", cell);
+            Assert.True(book.TryResolveNamedReference("M", "My Data", out sheet, out cell));
+            Assert.Equal("Bob's", sheet);
+            Assert.Equal("C3", cell);
+        }
+
+        [Fact]
         public void SaveAsWritesTheNamesSetInMemory()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
