@@ -142,6 +142,18 @@ namespace Vellalia.Shared.FileHandling.Tests
         }
 
         [Fact]
+        public void LocalStorage_OpeningAMissingFolder_ReportsFailure()
+        {
+            RunOnUiThread(async () =>
+            {
+                using (var dialog = new TestFileDialog(DialogType.Open))
+                {
+                    Assert.False(await dialog.InitializeStoragesAsync(LocalConfiguration(m_Root), Path.Combine(m_Root, "missing")));
+                }
+            });
+        }
+
+        [Fact]
         public void CloudStorages_SelectableButNotSignedIn()
         {
             RunOnUiThread(async () =>

@@ -80,8 +80,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
                 try
                 {
                     // Goes to the storage's initial path, not to the folder that holds the file.
-                    await StorageModel.SetCurrentFolderByPath(StorageModel.InitialPath);
-                    result = true;
+                    result = await StorageModel.SetCurrentFolderByPath(StorageModel.InitialPath) is not null;
                 }
                 catch (UniversalFileNotFoundException exception)
                 {
@@ -96,8 +95,7 @@ namespace Vellalia.Shared.FileHandling.Storages.GoogleDrive
             bool result = false;
             try
             {
-                await StorageModel.SetCurrentFolderByPath(path);
-                result = true;
+                result = await StorageModel.SetCurrentFolderByPath(path) is not null;
             }
             catch (UniversalFileNotFoundException exception)
             {

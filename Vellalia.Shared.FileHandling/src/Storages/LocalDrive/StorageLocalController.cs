@@ -62,7 +62,8 @@ namespace Vellalia.Shared.FileHandling.Storages.LocalDrive
       {
         // A file path is passed directly; the model itself switches to the file's containing
         // folder.
-        await StorageModel.SetCurrentFolderByPath(localFile.FullPath);
+        if (await StorageModel.SetCurrentFolderByPath(localFile.FullPath) == null)
+          return false;
       }
       catch (UniversalFileNotFoundException)
       {
@@ -84,7 +85,8 @@ namespace Vellalia.Shared.FileHandling.Storages.LocalDrive
       // set identified folder as current, if it not already was current
       try
       {
-        await StorageModel.SetCurrentFolderByPath(path);
+        if (await StorageModel.SetCurrentFolderByPath(path) == null)
+          return false;
       }
       catch (UniversalFileNotFoundException)
       {
