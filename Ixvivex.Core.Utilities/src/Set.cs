@@ -397,8 +397,7 @@ namespace Ixvivex.Core.Utilities
       /// <returns>true if equal, false otherwise</returns>
       public static bool Equals(object setA, object setB)
       {
-         // Both arguments must be non-null Set<T> instances; anything else throws instead of
-         // returning false.
+         // Two nulls are equal; a null or a non-Set<T> argument against anything else is not.
          if ((setA != null) && (setB != null))//check nulls, types
          {
             if ((setA is Set<T>) && (setB is Set<T>))
@@ -408,12 +407,12 @@ namespace Ixvivex.Core.Utilities
             }
             else
             {
-               throw new ArgumentException(String.Format("given parameter: {0}, {1} are not valid. The type of parameter 1: {2} and/or type of parameter 2: {3} are not same type like {4}", setA, setB, setA.GetType(), setB.GetType(), typeof(Set<T>)));
+               return false;
             }
          }
          else
          {
-            throw new ArgumentNullException();
+            return setA == setB;
          }
       }
       /// <summary>
@@ -674,8 +673,8 @@ namespace Ixvivex.Core.Utilities
       /// <returns>true on success, false otherwise.</returns>
       public static bool operator ==(Set<T> a, Set<T> b)
       {
-         // Compares contents, not references; a null operand throws.
-         return a.Equals(b);
+         // Compares contents, not references; null equals only null.
+         return Set<T>.Equals(a, b);
       }
 
       /// <summary>
@@ -687,7 +686,7 @@ namespace Ixvivex.Core.Utilities
       /// <returns>true on success, false otherwise.</returns>
       public static bool operator !=(Set<T> a, Set<T> b)
       {
-         return !a.Equals(b);//simply return the reverse value of the call to the Equals() function
+         return !Set<T>.Equals(a, b);//simply return the reverse value of the call to the Equals() function
       }
 
       /// <summary>

@@ -22,6 +22,20 @@ namespace Ixvivex.Core.Runtime.Tests
         }
 
         [Fact]
+        public void ASetIsUnequalToNullAndToANonSet()
+        {
+            var a = new Set<DayOfWeek>(new[] { DayOfWeek.Monday });
+            Set<DayOfWeek> none = null;
+
+            Assert.False(a == null);
+            Assert.False(null == a);
+            Assert.True(a != null);
+            Assert.True(none == null);
+            Assert.False(a.Equals(null));
+            Assert.False(a.Equals("Monday"));
+        }
+
+        [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
             var dictionary = new WeakReferenceKeyDictionary<int, string>();
