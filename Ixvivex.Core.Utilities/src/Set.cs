@@ -426,11 +426,16 @@ namespace Ixvivex.Core.Utilities
       }
 
       /// <summary>
-      /// GetHashCode override, uses the inherited object type method
+      /// GetHashCode override, combines the keys of the contained items so that equal sets give equal hash codes
       /// </summary>
       public override int GetHashCode()
       {
-         return base.GetHashCode();
+         int hash = 0;
+         foreach (int key in m_EnumItems.Keys)
+         {
+            hash = unchecked(hash * 31 + key);
+         }
+         return hash;
       }
       /// <summary>
       /// Parses the given comma seperated enum values in the form "foo1,foo2,foo3" and converts them into T[] consisting of those items.

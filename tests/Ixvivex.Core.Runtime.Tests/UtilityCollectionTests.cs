@@ -36,6 +36,17 @@ namespace Ixvivex.Core.Runtime.Tests
         }
 
         [Fact]
+        public void ASetWithTheSameContentsFindsAHashedEntry()
+        {
+            var a = new Set<DayOfWeek>(new[] { DayOfWeek.Monday, DayOfWeek.Friday });
+            var b = new Set<DayOfWeek>(new[] { DayOfWeek.Friday, DayOfWeek.Monday });
+            var dictionary = new System.Collections.Generic.Dictionary<Set<DayOfWeek>, string> { { a, "x" } };
+
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
+            Assert.True(dictionary.ContainsKey(b));
+        }
+
+        [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
             var dictionary = new WeakReferenceKeyDictionary<int, string>();
