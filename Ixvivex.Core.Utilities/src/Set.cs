@@ -325,7 +325,7 @@ namespace Ixvivex.Core.Utilities
       /// </summary>
       public Set<T> Clone()
       {
-         return new Set<T>(this.EnumItems);
+         return new Set<T> { this.EnumItems };
       }
 
       /// <summary>

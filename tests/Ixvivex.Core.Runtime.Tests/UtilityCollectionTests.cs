@@ -47,6 +47,16 @@ namespace Ixvivex.Core.Runtime.Tests
         }
 
         [Fact]
+        public void AFlagsSetCanBeClonedAndComplemented()
+        {
+            var set = Set<System.IO.FileShare>.FromFlaggedEnum(System.IO.FileShare.Read);
+
+            Assert.True(set.Clone().ContainsExact(System.IO.FileShare.None, System.IO.FileShare.Read));
+            Assert.True((~set).ContainsExact(System.IO.FileShare.Write, System.IO.FileShare.ReadWrite,
+                System.IO.FileShare.Delete, System.IO.FileShare.Inheritable));
+        }
+
+        [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
             var dictionary = new WeakReferenceKeyDictionary<int, string>();
