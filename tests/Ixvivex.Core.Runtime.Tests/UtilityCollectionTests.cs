@@ -57,6 +57,20 @@ namespace Ixvivex.Core.Runtime.Tests
         }
 
         [Fact]
+        public void ItemsAddedAndRemovedWhileFilteredStayThatWayAfterTheFilterGoes()
+        {
+            var list = new Ixvivex.Core.Utilities.Collections.SortedBindingList<string> { "a", "bb", "cc" };
+            list.Filter = "Length=2";
+
+            list.Remove("bb");
+            list.Add("dd");
+            list.Insert(0, "ee");
+            list.RemoveFilter();
+
+            Assert.Equal(new[] { "a", "ee", "cc", "dd" }, list);
+        }
+
+        [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
             var dictionary = new WeakReferenceKeyDictionary<int, string>();

@@ -158,6 +158,20 @@ namespace Vellalia.Common.Core.Tests
         }
 
         [Fact]
+        public void SortedBindingListKeepsChangesMadeWhileFiltered()
+        {
+            var list = new Vellalia.Common.Core.Collections.SortedBindingList<string> { "a", "bb", "cc" };
+            list.Filter = "Length=2";
+
+            list.Remove("bb");
+            list.Add("dd");
+            list.Insert(0, "ee");
+            list.RemoveFilter();
+
+            Assert.Equal(new[] { "a", "ee", "cc", "dd" }, list.ToArray());
+        }
+
+        [Fact]
         public void LocalizationHelpersReadResourcesAndTranslateLists()
         {
             Assert.Equal("ApplySort failed to sort",

@@ -206,8 +206,6 @@ namespace Ixvivex.Core.Utilities.Collections
         /// <returns>The newly created object.</returns>
         protected override object AddNewCore()
         {
-            // While filtered, a new item would enter only the visible list, not m_OriginalList,
-            // and would be dropped when RemoveFilter rebuilds from m_OriginalList.
             if (m_Filtered)
             {
                 throw new ApplicationException(Resources.AddNewCoreFailed);
@@ -242,6 +240,13 @@ namespace Ixvivex.Core.Utilities.Collections
 
             if (!args.Cancel)
             {
+                // While filtered, items inserted by callers also enter the saved full list, before
+                // the item they are inserted in front of, so RemoveFilter keeps them.
+                if (m_Filtered && RaiseListChangedEvents)
+                {
+                    m_OriginalList.Insert(index < Count ? m_OriginalList.IndexOf(this[index]) : m_OriginalList.Count, item);
+                }
+
                 base.InsertItem(index, item);
                 m_IsSorted = false;
             }
@@ -282,6 +287,13 @@ namespace Ixvivex.Core.Utilities.Collections
             if (RaiseListChangedEvents)
             {
                 RaiseRemovingItemEvent();
+            }
+
+            // While filtered, items removed by callers also leave the saved full list, so
+            // RemoveFilter does not bring them back.
+            if (m_Filtered && RaiseListChangedEvents)
+            {
+                m_OriginalList.Remove(item);
             }
 
             base.RemoveItem(index);
@@ -388,7 +400,8 @@ namespace Ixvivex.Core.Utilities.Collections
             }
 
             // The visible items are saved before Clear when no saved content exists yet; RemoveFilter
-            // later restores exactly this saved content.
+            // later restores this saved content, which adds and removes made while filtered keep up
+            // to date.
             if (m_OriginalList.Count == 0)
             {
                 m_OriginalList.AddRange(this);

@@ -207,8 +207,7 @@ namespace Vellalia.Common.Core.Collections
         #region Adding Items
         protected override object AddNewCore()
         {
-            // New rows are refused while filtered, because they would not be in the saved full
-            // list and RemoveFilter would drop them.
+            // New rows are refused while filtered.
             if (m_Filtered)
                 throw new ApplicationException(Resources.AddNewCoreFailed);
 
@@ -234,6 +233,11 @@ namespace Vellalia.Common.Core.Collections
             // A handler that sets Cancel drops the item silently, and no ListChanged is raised.
             if (args.Cancel)
                 return;
+
+            // While filtered, items inserted by callers also enter the saved full list, before the
+            // item they are inserted in front of, so RemoveFilter keeps them.
+            if (m_Filtered && RaiseListChangedEvents)
+                m_OriginalList.Insert(index < Count ? m_OriginalList.IndexOf(this[index]) : m_OriginalList.Count, item);
 
             base.InsertItem(index, item);
             m_IsSorted = false;
@@ -263,6 +267,11 @@ namespace Vellalia.Common.Core.Collections
             // moves stay silent.
             if (RaiseListChangedEvents)
                 RaiseRemovingItemEvent();
+
+            // While filtered, items removed by callers also leave the saved full list, so
+            // RemoveFilter does not bring them back.
+            if (m_Filtered && RaiseListChangedEvents)
+                m_OriginalList.Remove(removedItem);
 
             base.RemoveItem(index);
 
