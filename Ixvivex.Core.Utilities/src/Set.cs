@@ -208,10 +208,9 @@ namespace Ixvivex.Core.Utilities
       /// </summary>
       public void Complement()
       {
-         // Toggles every declared value. If two names share a value, GetValues lists it twice, so
-         // it is toggled twice and ends unchanged. Values outside the declared names are left as
-         // they are.
-         foreach (object enumItem in System.Enum.GetValues(typeof(T)))//loop through all the items the type supports and each item...
+         // Toggles every declared value once, also when several names share it. Values outside
+         // the declared names are left as they are.
+         foreach (object enumItem in new Set<T> { (T[])System.Enum.GetValues(typeof(T)) })//loop through all the items the type supports and each item...
          {
             if (!Contains((T)enumItem))
             {
@@ -497,7 +496,7 @@ namespace Ixvivex.Core.Utilities
          SortedList<int, T> sortedItems = new SortedList<int, T>();//use a sorted list so that we can find the surrounding values easily
          foreach (T enumItem in System.Enum.GetValues(typeof(T)))//loop through all items
          {
-            sortedItems.Add(enumItem.GetHashCode(), enumItem);//add items
+            sortedItems[enumItem.GetHashCode()] = enumItem;//add items, once for names sharing a value
          }
 
          int lowIndex = sortedItems.Values.IndexOf(low);//get low index

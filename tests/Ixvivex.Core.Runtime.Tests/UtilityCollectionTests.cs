@@ -70,6 +70,15 @@ namespace Ixvivex.Core.Runtime.Tests
             Assert.Equal(new[] { "a", "ee", "cc", "dd" }, list);
         }
 
+        private enum Level { Low = 1, Default = 1, High = 2 }
+
+        [Fact]
+        public void SetsHandleEnumNamesThatShareAValue()
+        {
+            Assert.True((~new Set<Level>()).ContainsExact(Level.Low, Level.High));
+            Assert.True(Set<Level>.FromRange(Level.Default, Level.High).ContainsExact(Level.Low, Level.High));
+        }
+
         [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
