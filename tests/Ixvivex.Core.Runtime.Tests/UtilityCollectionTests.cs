@@ -80,6 +80,15 @@ namespace Ixvivex.Core.Runtime.Tests
         }
 
         [Fact]
+        public void TheSortedIndexOfANewLargestItemIsTheEnd()
+        {
+            var list = new Ixvivex.Core.Utilities.Collections.SortedBindingList<string> { "a", "b" };
+
+            Assert.Equal(2, list.GetSortedIndex("c"));
+            Assert.Equal(1, list.GetSortedIndex(list[1]));
+        }
+
+        [Fact]
         public void AValueTypeKeyOutlivesAGarbageCollection()
         {
             var dictionary = new WeakReferenceKeyDictionary<int, string>();

@@ -172,6 +172,15 @@ namespace Vellalia.Common.Core.Tests
         }
 
         [Fact]
+        public void SortedBindingListPlacesANewLargestItemAtTheEnd()
+        {
+            var list = new Vellalia.Common.Core.Collections.SortedBindingList<string> { "a", "b" };
+
+            Assert.Equal(2, list.GetSortedIndex("c"));
+            Assert.Equal(1, list.GetSortedIndex(list[1]));
+        }
+
+        [Fact]
         public void LocalizationHelpersReadResourcesAndTranslateLists()
         {
             Assert.Equal("ApplySort failed to sort",

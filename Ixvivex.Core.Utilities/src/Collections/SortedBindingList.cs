@@ -481,9 +481,9 @@ namespace Ixvivex.Core.Utilities.Collections
                 }
             }
 
-            // When no other element compares greater or equal, this returns Count - 1, or 0 for an
-            // empty list.
-            return Count > 0 ? Count - 1 : 0;
+            // When no other element compares greater or equal, this returns the number of other
+            // items, so the item goes at the end.
+            return Count - itemsOffset;
         }
 
         /// <summary>

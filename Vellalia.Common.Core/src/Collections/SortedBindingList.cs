@@ -418,7 +418,7 @@ namespace Vellalia.Common.Core.Collections
             }
 
             // No larger element was found, so the item belongs at the end.
-            return (Count > 0) ? Count - 1 : 0;
+            return Count - row;
         }
 
         public event EventHandler RemovingItem;
