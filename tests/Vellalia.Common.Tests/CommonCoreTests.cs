@@ -155,6 +155,8 @@ namespace Vellalia.Common.Core.Tests
             var list = new Vellalia.Common.Core.Collections.SortedBindingList<string> { "c", "a", "b" };
             list.Sort(ListSortDirection.Ascending);
             Assert.Equal(new[] { "a", "b", "c" }, list.ToArray());
+            list.Sort(ListSortDirection.Descending);
+            Assert.Equal(new[] { "c", "b", "a" }, list.ToArray());
         }
 
         [Fact]

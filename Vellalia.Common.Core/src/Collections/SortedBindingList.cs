@@ -193,6 +193,8 @@ namespace Vellalia.Common.Core.Collections
             if (this.Items is List<T>)
             {
                 (this.Items as List<T>).Sort();
+                if (sortDirection == ListSortDirection.Descending)
+                    (this.Items as List<T>).Reverse();
                 m_IsSorted = true;
             }
             else
