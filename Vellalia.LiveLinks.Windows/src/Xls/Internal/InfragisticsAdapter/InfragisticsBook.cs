@@ -139,18 +139,19 @@ namespace Vellalia.LiveLinks.Windows.Xls.Internal.InfragisticsAdapter
             {
                 throw new ArgumentException($"Failed to set named reference. Referenced worksheet '{referencedSheet}' is not contained in workbook.", nameof(referencedSheet));
             }
+            // A formula such as "='Data'!B2"; the sheet name is always quoted, with any inner '
+            // doubled.
+            string formula = $"='{referencedSheet.Replace("'", "''")}'!{referencedCell}";
             if (string.IsNullOrEmpty(scope))
             {
-                // Builds a formula such as "='Data'!B2"; the sheet name is always quoted, with any
-                // inner ' doubled.
-                m_Book.NamedReferences.Add(name, $"='{referencedSheet.Replace("'", "''")}'!{referencedCell}", CellReferenceMode.A1);
+                m_Book.NamedReferences.Add(name, formula, CellReferenceMode.A1);
                 return;
             }
             if (!Contains(scope, out Worksheet scopedWorksheet))
             {
                 throw new ArgumentException($"Failed to set named reference. Scoped worksheet '{scope}' is not contained in workbook.", nameof(scope));
             }
-            m_Book.NamedReferences.Add(name, $"='{referencedSheet.Replace("'", "''")}'!{referencedCell}", CellReferenceMode.A1, scopedWorksheet);
+            m_Book.NamedReferences.Add(name, formula, CellReferenceMode.A1, scopedWorksheet);
         }
 
         private bool Contains(string sheetName, out Worksheet sheet)
